@@ -1,0 +1,16 @@
+using System;
+using System.Xml.Serialization;
+
+[XmlTypeAttribute("CVAConfig")]
+public class CVAConfig : Serializable<CVAConfig>
+{   
+    [XmlAttribute("Type", typeof(VideoRewardType))]
+    public VideoRewardType Type;
+    
+    /// <summary>
+    /// The name implies a value in seconds, but nothing here validates it or gives it a default, so
+    /// an absent attribute leaves it at 0.
+    /// </summary>
+    [XmlAttribute("IntervalTimeSec", typeof(int))]
+    public int IntervalTimeSec;
+}

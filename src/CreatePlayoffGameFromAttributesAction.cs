@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using zenmetor.Telbeto;
+
+/// <summary>
+/// Creates a server group for an existing playoff game, storing its metadata and data as
+/// uncompressed XML.
+/// </summary>
+public class CreatePlayoffGameFromAttributesAction : GameAction
+{
+    private Action<bool> _callback;
+    private GameData _gameData;
+
+    public CreatePlayoffGameFromAttributesAction(GameData gameData, Action<bool> callback)
+    {
+        _callback = callback;
+        _gameData = gameData;
+    }
+    
+    public override void Start()
+    {
+        base.Start();
+        UnityEngine.Debug.Log("Creating playoff game from game data ");
+        if (Telbeto.Instance.loginType == LoginType.NONE)
+        {
+            // Fail the creation because we are not logged in
+            Terminate();
+        }
+        
+        // Create the Group
+        List<GroupAttribute> attributes = new List<GroupAttribute>();
+        
+        // Metadata attribute
+        GroupAttribute gameMetaInfoAttribute = new GroupAttribute();
+        // Uses the uncompressed attribute keys. Readers must tell these apart from the compressed
+        // ones.
+        gameMetaInfoAttribute.name = ETelbeToGroupAttributeKey.GameMetaData.ToString();
+        gameMetaInfoAttribute.value = _gameData.ToMetaData().ToXML();
+        attributes.Add(gameMetaInfoAttribute);
+        
+        // Game data attribute
+        GroupAttribute gameDataAttribute = new GroupAttribute();
+        gameDataAttribute.name = ETelbeToGroupAttributeKey.GameData.ToString();
+        gameDataAttribute.value = _gameData.ToXML();
+        attributes.Add(gameDataAttribute);
+        
+        // The group is keyed by the game ID and deleted if its owner abandons it.
+        Telbeto.Instance.CreateGroup(_gameData.ID, "Game", attributes, true, CreateGroupRequest.OwnerAbandonBehaviour.DELETE_GROUP, CreateGroupCallback);
+    }
+    
+    void CreateGroupCallback(CreateGroupMessage message)
+    {
+        bool success = true;
+        if (message.response.status == Status.SUCCESS)
+        {
+            UnityEngine.Debug.Log("Created game(group).");
+            Finish();
+        }
+        else
+        {
+            success = false;
+            UnityEngine.Debug.Log("Could not create game(group)");
+            Terminate();
+        }
+
+        // The callback runs after the action has already finished or terminated.
+        if (_callback != null)
+        {
+            _callback(success);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using zenmetor.Telbeto;
+using zenmetor.Telbeto.Commons.Cml;
+using folsom.concurrent;
+
+
+public class RemoveFromLeagueRequest : BaseRequest
+{
+	
+	
+	
+	public RemoveFromLeagueRequest()
+	{
+		requestHandler = "baseball.handlers.RemoveFromLeagueHandler";
+	}
+	
+	public string LeagueId
+	{ get; set; }
+	
+}

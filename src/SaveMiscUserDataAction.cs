@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using zenmetor.Telbeto;
+
+public class SaveMiscUserDataAction : GameAction
+{
+    private Action<bool> _callback;
+
+    public SaveMiscUserDataAction( Action<bool> callback  )
+    {
+        this._callback = callback;
+    }
+
+    public override void Start()
+    {
+        base.Start();
+
+        if (Telbeto.Instance.loginType == LoginType.NONE)
+        {
+            Terminate();
+            return;
+        }
+
+        List<PlayerAttribute> attributeList = new List<PlayerAttribute>();
+
+        PlayerAttribute miscData = TelbeToAttribute.MiscUserDataAttribute(AppManager.Instance.StorageManager.UserData);
+        attributeList.Add(miscData);
+
+        Telbeto.Instance.SetAttributes(Telbeto.Instance.playerInfo.playerId, attributeList, new SetAttributesMessage.OnResponse(OnSetAttributes));
+    }
+
+    private void OnSetAttributes(SetAttributesMessage message)
+    {
+        bool dataSaved = true;
+        if (message.response.status == OperationStatus.OPERATION_STATUS_OK)
+        {
+            Finish();
+        }
+        else
+        {
+            dataSaved = false;
+            Terminate();
+        }
+
+        if (_callback != null)
+        {
+            _callback(dataSaved);
+        }
+    }
+}

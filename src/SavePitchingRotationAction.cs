@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using mega;
+using zenmetor.Telbeto;
+using UnityEngine;
+
+public class SavePitchingRotationAction : GameAction
+{
+    private Action<bool> _callback;
+
+    public SavePitchingRotationAction(Action<bool> callback)
+    {
+        this._callback = callback;
+    }
+
+    public override void Start()
+    {
+        base.Start();
+
+		Debug.Log("Saving pitcher rotation data");
+
+        if (Telbeto.Instance.loginType == LoginType.NONE)
+        {
+            Terminate();
+            return;
+        }
+
+        List<PlayerAttribute> attributeList = new List<PlayerAttribute>();
+
+        PlayerAttribute missionAttr = TelbeToAttribute.PitcherRotationAttribute(AppManager.Instance.StorageManager.UserData);
+        attributeList.Add(missionAttr);
+
+        Telbeto.Instance.SetAttributes(Telbeto.Instance.playerInfo.playerId, attributeList, new SetAttributesMessage.OnResponse(this.OnSaveAttributeCallback));
+    }
+
+    private void OnSaveAttributeCallback(SetAttributesMessage message)
+    {
+        bool dataSaved = true;
+        if (message.response.status == OperationStatus.OPERATION_STATUS_OK)
+        {
+            Finish();
+        }
+        else
+        {
+            dataSaved = false;
+            Terminate();
+        }
+
+        if (_callback != null)
+        {
+            _callback(dataSaved);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using zenmetor.Telbeto;
+
+public class SaveUniformsOwnedAction : GameAction
+{
+    private Action<bool> _callback;
+
+    public SaveUniformsOwnedAction( Action<bool> callback  )
+    {
+        this._callback = callback;
+    }
+
+    public override void Start()
+    {
+        base.Start();
+
+        if (Telbeto.Instance.loginType == LoginType.NONE)
+        {
+            Terminate();
+            return;
+        }
+
+        List<PlayerAttribute> attributeList = new List<PlayerAttribute>();
+
+        PlayerAttribute uniformOwnedData = TelbeToAttribute.UniformsOwnedAttribute(AppManager.Instance.StorageManager.UserData);
+        attributeList.Add(uniformOwnedData);
+
+        Telbeto.Instance.SetAttributes( Telbeto.Instance.playerInfo.playerId, attributeList,
+                                      new SetAttributesMessage.OnResponse( this.OnSetAttributes ) );
+    }
+
+    private void OnSetAttributes( SetAttributesMessage message )
+    {
+        bool dataSaved = true;
+        if( message.response.status == OperationStatus.OPERATION_STATUS_OK )
+        {
+            Finish();
+        }
+        else
+        {
+            dataSaved = false;
+            Terminate();
+        }
+
+        if( _callback != null )
+        {
+            _callback( dataSaved );
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Collections.Generic;
+using mega;
+using zenmetor.Telbeto;
+
+public class SaveUserAchievementsAction : GameAction
+{
+    private Action<bool> _callback;
+
+    public SaveUserAchievementsAction( Action<bool> callback  )
+    {
+        this._callback = callback;
+    }
+
+    public override void Start()
+    {
+        base.Start();
+
+        if (Telbeto.Instance.loginType == LoginType.NONE)
+        {
+            Terminate();
+            return;
+        }
+
+        List<PlayerAttribute> attributeList = new List<PlayerAttribute>();
+
+        PlayerAttribute achievementDataAttribute = TelbeToAttribute.UserAchievementDataAttribute( AppManager.Instance.StorageManager.UserData );
+        attributeList.Add( achievementDataAttribute );
+
+        Telbeto.Instance.SetAttributes(Telbeto.Instance.playerInfo.playerId, attributeList, new SetAttributesMessage.OnResponse(OnSaveUserAchievements));
+    }
+
+    private void OnSaveUserAchievements( SetAttributesMessage message )
+    {
+        bool dataSaved = true;
+        if (message.response.status == OperationStatus.OPERATION_STATUS_OK)
+        {
+            Finish();
+        }
+        else
+        {
+            dataSaved = false;
+            Terminate();
+        }
+
+        if (_callback != null)
+        {
+            _callback(dataSaved);
+        }
+    }
+}

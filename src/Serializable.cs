@@ -1,0 +1,32 @@
+#region using directives
+
+using System;
+using System.IO;
+
+using System.Xml.Serialization;
+
+#endregion
+
+/// <summary>
+/// Base for XML round-tripping: T must be public with a parameterless constructor, or XmlSerializer
+/// throws when constructed.
+/// </summary>
+public abstract class Serializable<T> {
+	public static T Deserialize(string xml) {
+		TextReader reader = new StringReader( xml );
+		XmlSerializer s = new XmlSerializer( typeof(T) );
+		// Throws InvalidOperationException on malformed XML or a root not matching T; the reader
+		// is then left unclosed.
+		T ret = (T)s.Deserialize(reader);
+		reader.Close();
+		return ret;
+	}
+
+	public static string Serialize(T thisObject) {
+		TextWriter writer = new StringWriter();
+		XmlSerializer s = new XmlSerializer( typeof(T) );
+		s.Serialize( writer, thisObject );
+		writer.Close();
+		return writer.ToString();
+	}
+}

@@ -1,0 +1,19 @@
+using zenmetor.Telbeto;
+using zenmetor.Telbeto.Commons.Cml;
+using folsom.concurrent;
+
+
+public class TestRequest : BaseRequest
+{
+	
+	
+	
+	public TestRequest()
+	{
+		requestHandler = "baseball.handlers.TestHandler";
+		test = "Alex Sample";
+	}
+	
+	public string test
+	{ get; set; }
+}

@@ -1,0 +1,18 @@
+using zenmetor.Telbeto;
+using zenmetor.Telbeto.Commons.Cml;
+using folsom.concurrent;
+
+
+public class TestResponse : BaseResponse<TestResponse>
+{
+	
+	
+	public TestResponse ():base()
+	{
+		
+	}
+	
+	public string data {get;set;}
+	
+	
+}

@@ -1,0 +1,9 @@
+using zenmetor.Telbeto;
+using zenmetor.Telbeto.Commons.Cml;
+using folsom.concurrent;
+
+
+public class UpdateLeaderboardEntriesResponse:CustomGameServerMessageResponse
+{
+
+}
