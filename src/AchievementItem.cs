@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataObjects;
 
 /// <summary>
 /// Row for one achievement: shows the tier reached, and either a Collect button for an unlocked but

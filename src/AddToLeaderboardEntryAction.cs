@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using zenmetor.Telbeto;
 using zenmetor.Telbeto.Commons.Cml;
-using folsom.concurrent;
 
 public class AddToLeaderboardEntryAction : BaseLeaderboardAction
 {

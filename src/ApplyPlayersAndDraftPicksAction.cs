@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using zenmetor.Telbeto;
 using zenmetor.Telbeto.Commons.Cml;
-using folsom.concurrent;
 
 public class ApplyPlayersAndDraftPicksAction : GameAction
 {

@@ -3,7 +3,6 @@ using System.Globalization;
 using UnityEngine;
 using zenmetor.Telbeto;
 using zenmetor.Telbeto.Commons.Cml;
-using folsom.concurrent;
 
 public abstract class BaseLeaderboardAction : GameAction
 {

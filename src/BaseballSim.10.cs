@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Assets.Enums;
 
 public partial class BaseballSim : MonoBehaviour
 {

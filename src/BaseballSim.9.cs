@@ -2,9 +2,7 @@ using UnityEngine;
 
 using Zenmetor.Localization;
 
-using Util;
 
-using BaseballData;
 
 
 

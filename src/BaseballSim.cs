@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Code.Scripts.BrireFen.iPhone;
 
 public partial class BaseballSim : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using System;
-using BaseballTypes;
 using Zenmetor.Localization;
 using UnityEngine;
 

@@ -5,9 +5,6 @@ using UnityEngine;
 
 using Zenmetor.Localization;
 
-using Log = ZenmetorLog;
-using LogLevel = ZenmetorLog.eLogLevel;
-using LogCategory = ZenmetorLog.eLogCategory;
 
 
 /// <summary>

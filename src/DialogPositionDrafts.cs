@@ -3,9 +3,6 @@ using System;
 
 using Zenmetor.Localization;
 
-using Log = ZenmetorLog;
-using LogLevel = ZenmetorLog.eLogLevel;
-using LogCategory = ZenmetorLog.eLogCategory;
 
 
 /// <summary>

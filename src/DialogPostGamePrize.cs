@@ -1,6 +1,4 @@
 using UnityEngine;
-using EA.Sports.Baseball;
-using EA.Sports.Baseball.Training;
 using Zenmetor.Localization;
 
 /// <summary>

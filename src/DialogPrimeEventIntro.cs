@@ -1,5 +1,4 @@
 using UnityEngine;
-using EA.Sports.Baseball;
 
 /// <summary>
 /// Intro popup for a prime event listing the final-standing rewards by rank.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EA.Sports.Baseball;
 using Zenmetor.Localization;
 
 /// <summary>

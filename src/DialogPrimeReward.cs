@@ -1,5 +1,4 @@
 using UnityEngine;
-using EA.Sports.Baseball;
 
 /// <summary>
 /// End-of-event popup showing the final rank and either the prize layout or the no-prize layout.

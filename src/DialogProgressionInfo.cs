@@ -1,4 +1,3 @@
-using EA.Sports.Baseball;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using UnityEngine;
-using BaseballSim;
 
 /// <summary>
 /// One match as saved: the teams, scoreboard, turn flags and display data. Most accessors read

@@ -1,12 +1,9 @@
 using System;
 
 using UnityEngine;
-using GameSparks.Core;
 
 using Zenmetor.Localization;
 
-using SpriterDotNetUnity;
-using EyePyramid;
 
 
 

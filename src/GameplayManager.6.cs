@@ -1,5 +1,4 @@
 using System;
-using GameLogic.Collisions;
 using UnityEngine;
 using Zenmetor;
 using Zenmetor.Localization;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using zenmetor.Telbeto;
-using SmartLocalization;
 
 /// <summary>
 /// Fetches up to four score-matched opponents and tops the list up with stock playoff rosters, so

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using zenmetor.Telbeto;
-using TNetSdk;
 
 public class IncrementFranchiseSlotsAction : GameAction
 {

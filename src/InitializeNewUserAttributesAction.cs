@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using zenmetor.Telbeto;
-using TNetSdk;
 
 /// <summary>
 /// Runs only while the user is not yet initialized; it writes the whole starting profile in one

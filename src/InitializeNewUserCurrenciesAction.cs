@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using zenmetor.Telbeto;
-using TNetSdk;
 
 /// <summary>
 /// Gives a new user the configured hard and soft currency on the server; an initialized user is

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using zenmetor.Telbeto;
-using TNetSdk;
 
 /// <summary>
 /// Assigns a new user a random guest nickname, then stores the name the server reports back.

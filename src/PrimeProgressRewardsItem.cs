@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PrimeResources;
 
 using Zenmetor.Localization;
 
-using DataLayer;
 
-using EventDefinitions;
 
 /// <summary>
 /// Shared row for a timed event's progress bar; exactly one of prime event data or tiered-spender

@@ -1,5 +1,3 @@
-using PrimeResources;
-using DataLayer;
 
 using Zenmetor.Localization;
 

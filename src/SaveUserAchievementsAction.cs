@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using mega;
 using zenmetor.Telbeto;
 
 public class SaveUserAchievementsAction : GameAction

@@ -1,6 +1,5 @@
 using zenmetor.Telbeto;
 using zenmetor.Telbeto.Commons.Cml;
-using folsom.concurrent;
 
 
 public class SendTurnPushNotificationRequest : BaseRequest

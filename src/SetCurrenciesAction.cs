@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using mega;
 using zenmetor.Telbeto;
 
 public class SetCurrenciesAction : GameAction

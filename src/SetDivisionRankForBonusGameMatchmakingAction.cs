@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Zenmetor.Localization;
-using mega;
 using zenmetor.Telbeto;
 
 public class SetDivisionRankForBonusGameMatchmakingAction : GameAction

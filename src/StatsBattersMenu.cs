@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataObjects;
 
 /// <summary>
 /// Batting table split in two: player names on the left, one sortable column per stat on the right.

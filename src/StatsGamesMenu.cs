@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataObjects;
 using System.Collections.Generic;
 
 /// <summary>

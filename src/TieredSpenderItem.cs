@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using Zenmetor.Localization;
-using CYVERA;
-using BridaLor.Foundation.Commands;
 
 /// <summary>
 /// Card for one tiered-spending event. Static reward slots are built once in Init, while active

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using Zenmetor.Localization;
-using CYVERA;
-using BridaLor.Foundation.Commands;
 
 /// <summary>
 /// One row in the full tier list. It shows a single tier's rewards, its price, progress toward it,

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using DataLayer;
 
 /// <summary>
 /// One bracket round: user on the left, opponent on the right, helmets tinted with each uniform's

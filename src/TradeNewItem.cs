@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Zenmetor.Localization;
-using BridaLor.Foundation.Commands;
 
 /// <summary>
 /// Trade offer tile. Pressing it hands the stored pick to the caller's action, and the trade itself

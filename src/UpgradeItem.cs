@@ -1,6 +1,4 @@
 using UnityEngine;
-using CYVERA;
-using BridaLor.Foundation.Commands;
 
 /// <summary>
 /// Row for one upgrade category. It shows the bonus now and at the next level, the level bar, and

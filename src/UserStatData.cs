@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using MELTANIA.Utility;
 
 /// <summary>
 /// Stores data about user's win/loss record & miscellaneous start data.
