@@ -1,7 +1,4 @@
 using Zenmetor.Localization;
-using Zenmetor.Plugins.AConnection;
-using Zenmetor.Plugins.AConnection.ConnectionCommon;
-using Zenmetor.Plugins.AGameObjectPool;
 using zenmetor.Telbeto;
 using zenmetor.Telbeto.Notifications;
 using System;

@@ -74,7 +74,7 @@ public class DialogPlayerAcquired : UIDialog
 
         if ( NameLabel != null )
         {
-            string formattedName = Localization.Strings.GetString("{0} {1} ({2})");
+            string formattedName = Strings.GetString("{0} {1} ({2})");
             NameLabel.text = string.Format( formattedName, pd.Firstname.ToUpper(), pd.Lastname.ToUpper(), PlayerPositions.Abbr( pd.PlayerPosition ) );
         }
 
@@ -84,7 +84,7 @@ public class DialogPlayerAcquired : UIDialog
         {
             if(Info1Title != null && Info1Value != null)
             {
-                Info1Title.text = Localization.Strings.GetString("BAT");
+                Info1Title.text = Strings.GetString("BAT");
                 // Only the first character of the handedness name is shown, so the enum name must
                 // never be empty.
                 Info1Value.text = pd.Handedness.ToString().Substring(0, 1);
@@ -92,19 +92,19 @@ public class DialogPlayerAcquired : UIDialog
 
             if (Info2Title != null && Info2Value != null)
             {
-                Info2Title.text = Localization.Strings.GetString("HIT");
+                Info2Title.text = Strings.GetString("HIT");
                 Info2Value.text = pd.HittingRating.ToString();
             }
 
             if (Info3Title != null && Info3Value != null)
             {
-                Info3Title.text = Localization.Strings.GetString("PWR");
+                Info3Title.text = Strings.GetString("PWR");
                 Info3Value.text = pd.PowerRating.ToString();
             }
 
             if (Info4Title != null && Info4Value != null)
             {
-                Info4Title.text = Localization.Strings.GetString("SPD");
+                Info4Title.text = Strings.GetString("SPD");
                 Info4Value.text = pd.SpeedRating.ToString();
             }
 
@@ -115,25 +115,25 @@ public class DialogPlayerAcquired : UIDialog
         {
             if (Info1Title != null && Info1Value != null)
             {
-                Info1Title.text = Localization.Strings.GetString("THR");
+                Info1Title.text = Strings.GetString("THR");
                 Info1Value.text = pd.Handedness.ToString().Substring(0, 1);
             }
 
             if (Info2Title != null && Info2Value != null)
             {
-                Info2Title.text = Localization.Strings.GetString("ARM");
+                Info2Title.text = Strings.GetString("ARM");
                 Info2Value.text = pd.ArmRating.ToString();
             }
 
             if (Info3Title != null && Info3Value != null)
             {
-                Info3Title.text = Localization.Strings.GetString("CTL");
+                Info3Title.text = Strings.GetString("CTL");
                 Info3Value.text = pd.ControlRating.ToString();
             }
 
             if (Info4Title != null && Info4Value != null)
             {
-                Info4Title.text = Localization.Strings.GetString("STF");
+                Info4Title.text = Strings.GetString("STF");
                 Info4Value.text = pd.StuffRating.ToString();
             }
 
@@ -152,12 +152,12 @@ public class DialogPlayerAcquired : UIDialog
 
         if (DismissLabel != null)
         {
-            DismissLabel.text = Localization.Strings.GetString("OK");
+            DismissLabel.text = Strings.GetString("OK");
         }
 
         if (TitleLabel != null)
         {
-            TitleLabel.text = Localization.Strings.GetString("YOUR NEW PLAYER");
+            TitleLabel.text = Strings.GetString("YOUR NEW PLAYER");
         }
 
         if (PlacementInfoLabel != null)
@@ -166,7 +166,7 @@ public class DialogPlayerAcquired : UIDialog
             // rather than left showing an empty label.
             if (rpt != ERosterPositionType.Inactive)
             {
-                PlacementInfoLabel.text = string.Format(Localization.Strings.GetString("{0}"), RosterData.GetRosterPositionAbbreviation(rpt).ToUpper());
+                PlacementInfoLabel.text = string.Format(Strings.GetString("{0}"), RosterData.GetRosterPositionAbbreviation(rpt).ToUpper());
             }
             else
             {

@@ -50,7 +50,7 @@ public class DialogPlayerPacks : UIDialog
         filters.Clear();
 
         // Add the "All" option
-        FilterList.items.Add( Localization.Strings.GetString( "All" ) );
+        FilterList.items.Add( Strings.GetString( "All" ) );
 
         foreach( PlayerPack pp in packs.Items )
         {
@@ -62,7 +62,7 @@ public class DialogPlayerPacks : UIDialog
 
         for( int i = 0; i < filters.Count; ++i )
         {
-            FilterList.items.Add( Localization.Strings.GetString( filters[i] ) );
+            FilterList.items.Add( Strings.GetString( filters[i] ) );
         }
 
         currentPackType = null;
@@ -89,7 +89,7 @@ public class DialogPlayerPacks : UIDialog
 
                 if (saleLeftLabel != null)
                 {
-                    saleLeftLabel.text = string.Format(Localization.Strings.GetString("PLAYER PACK SALE! UP TO {0}% OFF!"), itemSale.MaxPercentOff);
+                    saleLeftLabel.text = string.Format(Strings.GetString("PLAYER PACK SALE! UP TO {0}% OFF!"), itemSale.MaxPercentOff);
                 }
             }
 
@@ -227,7 +227,7 @@ public class DialogPlayerPacks : UIDialog
                 if (!string.IsNullOrEmpty(currentPackType))
                 {
                     currentPackType = null;    
-                    FilterList.selection = Localization.Strings.GetString("All");
+                    FilterList.selection = Strings.GetString("All");
                 }
                 else
                 {
@@ -333,7 +333,7 @@ public class DialogPlayerPacks : UIDialog
 
         if (timeRemaining > TimeSpan.Zero)
         {
-            label = string.Format(Localization.Strings.GetString("SALE ENDS IN: {0}"), StringUtils.GetTimeRemainingLabel(timeRemaining));
+            label = string.Format(Strings.GetString("SALE ENDS IN: {0}"), StringUtils.GetTimeRemainingLabel(timeRemaining));
         }
         else
         {

@@ -44,7 +44,7 @@ public class DialogPositionDrafts : UIDialog
 
         if (labelTitle != null)
         {
-            labelTitle.text = Localization.Strings.GetString("DRAFT BY POSITION");
+            labelTitle.text = Strings.GetString("DRAFT BY POSITION");
         }
 
         if (cancelButton != null)
@@ -55,7 +55,7 @@ public class DialogPositionDrafts : UIDialog
 
         if (0 < dps)
         {
-            AddDraftPickHeader(Localization.Strings.GetString("AVAILABLE POSITIONS"));
+            AddDraftPickHeader(Strings.GetString("AVAILABLE POSITIONS"));
         }
 
         int i;
@@ -89,7 +89,7 @@ public class DialogPositionDrafts : UIDialog
                     if( pick.IsCurrentlyOnSale() && AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Ownes(pick)==0 )
                     {
                         // show sale top item before the item
-                        AddSaleTopBracket(string.Format(Localization.Strings.GetString("DRAFT PICK SALE! UP TO {0}% OFF!"), currentItemSale.MaxPercentOff));
+                        AddSaleTopBracket(string.Format(Strings.GetString("DRAFT PICK SALE! UP TO {0}% OFF!"), currentItemSale.MaxPercentOff));
                         bShowBegin = false;
                         bShowBottom = true;
                     }

@@ -183,7 +183,7 @@ public class DialogStartOfInning : MonoBehaviour
 	/// </summary>
 	void OnGetMailForThisGame(zenmetor.Telbeto.GetMailMessage message)
 	{
-		if (message.response.status == zenmetor.Telbeto.RESPONSE_SUCCESS &&
+		if (message.response.status == zenmetor.Telbeto.Status.OK &&
 			message.response.messages != null && message.response.messages.Count > 0)
 		{
 			if (MessageIndicator != null)

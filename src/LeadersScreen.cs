@@ -1,15 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Zenmetor;
-using Zenmetor.DataManagement;
 using Zenmetor.Localization;
 using zenmetor.Analytics;
 using zenmetor.Telbeto;
 using System;
 using System.Linq;
 
-using PlayHaven;
-using PlayHaven.Declarations;
 
 /// <summary>
 /// Leaderboard screen: the player's rank and score, the prize tiers, the top entries and, when the

@@ -5,7 +5,6 @@ using UnityEngine;
 using Zenmetor;
 using Zenmetor.Localization;
 
-using Zenmetor.Plugins.AAds;
 using Zenmetor.Plugins.AInAppPurchase;
 
 public class MainMenu : ShellMenu

@@ -2,8 +2,6 @@ using UnityEngine;
 using zenmetor.Analytics;
 using Zenmetor.Localization;
 using Zenmetor;
-using PlayHaven;
-using PlayHaven.Declarations;
 
 /// <summary>
 /// Header row for one past ranking period, shown as its date range.

@@ -51,7 +51,7 @@ public class SettingsMenu : ShellMenu
             DestroyImmediate(DebugRoot);
         }
 
-        if (zenmetor.ASocial_Wrapper.Instance.AndroidGameServices.IsPgsSupported)
+        if (ASocial_Wrapper.Instance.AndroidGameServices.IsPgsSupported)
         {
             InitGooglePlusButton();
             InitPlayServicesButton();
@@ -59,7 +59,7 @@ public class SettingsMenu : ShellMenu
         }
         else
         {
-            zenmetor.ADebug.Log("QXT --> no pgs --> setting up email button"); 
+            ADebug.Log("QXT --> no pgs --> setting up email button"); 
             EmailButton.SetActive(true);
         }
 
@@ -225,7 +225,7 @@ public class SettingsMenu : ShellMenu
                     FacebookButton.SetActive(false);
                 }
 
-                if (zenmetor.ASocial_Wrapper.Instance.AndroidGameServices.IsPgsSupported && GooglePlusButton != null)
+                if (ASocial_Wrapper.Instance.AndroidGameServices.IsPgsSupported && GooglePlusButton != null)
                 {
                     PlayServicesButton.gameObject.SetActive(true);
 
@@ -499,7 +499,7 @@ public class SettingsMenu : ShellMenu
 	{
         // The user ID is set before support opens so that the support session belongs to this
         // player.
-        zenmetor.ACS_Wrapper.Instance.SetUserId(AppManager.Instance.StorageManager.UserData.ID);
+        ACS_Wrapper.Instance.SetUserId(AppManager.Instance.StorageManager.UserData.ID);
         ACS_Wrapper.Instance.LaunchCustomerSupport();
 	}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using UnityEngine;
 using zenmetor.Telbeto;
-using zenmetor.Telbeto.Enumerations;
 
 /// <summary>
 /// Saved progress for one tiered spending event. Tier indices start at zero, and -1 means no tier,

@@ -1,0 +1,18 @@
+// Stand-in for the UI toolkit's screen anchor (UIAnchor). There is no screen here, so placing the
+// object against a screen side has nothing to do; the game calls Awake/Start/Update directly.
+using UnityEngine;
+
+public class UIAnchor : MonoBehaviour
+{
+	public void Awake()
+	{
+	}
+
+	public void Start()
+	{
+	}
+
+	void Update()
+	{
+	}
+}

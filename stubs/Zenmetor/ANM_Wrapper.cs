@@ -1,0 +1,50 @@
+// Stands in for the maker's Android local-notification manager wrapper (ANM_Wrapper): keeps what is
+// scheduled, with its fire time, and whether notifications are enabled. This machine shows none.
+using System;
+using System.Collections.Generic;
+
+public class ANM_Wrapper
+{
+	public class Notification
+	{
+		public DateTime FireTime;
+		public string Message;
+		public string Data;
+	}
+
+	static ANM_Wrapper instance;
+
+	public static ANM_Wrapper Instance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				instance = new ANM_Wrapper();
+			}
+			return instance;
+		}
+	}
+
+	public bool Enable;
+
+	/// <summary>Scheduled notifications, in the order they were sent.</summary>
+	public readonly List<Notification> Scheduled = new List<Notification>();
+
+	public void SendNotificationSecsFromNow(int seconds, string message, string data)
+	{
+		Scheduled.Add(new Notification { FireTime = DateTime.UtcNow.AddSeconds(seconds), Message = message, Data = data });
+	}
+
+	/// <summary>Clears the notifications already shown: those whose time has come.</summary>
+	public void ClearActive()
+	{
+		DateTime now = DateTime.UtcNow;
+		Scheduled.RemoveAll(n => n.FireTime <= now);
+	}
+
+	public void ClearScheduled()
+	{
+		Scheduled.Clear();
+	}
+}
