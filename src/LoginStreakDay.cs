@@ -5,16 +5,16 @@ using System.Xml.Serialization;
 [XmlTypeAttribute("LoginStreakDay")]
 public class LoginStreakDay : Serializable<LoginStreakDay>
 {   
-    [XmlAttribute("Day", typeof(int))]
+    [XmlAttribute("Day")]
     public int Day { get; set; }
     
-    [XmlAttribute("Reward", typeof(string))]
+    [XmlAttribute("Reward")]
     public string Reward { get; set; }
     
-    [XmlAttribute("Quantity", typeof(int))]
+    [XmlAttribute("Quantity")]
     public int Quantity { get; set; }
     
-    [XmlAttribute("PossibleShortTermGoal", typeof(bool))]
+    [XmlAttribute("PossibleShortTermGoal")]
     public bool PossibleShortTermGoal { get; set; }
 
     public RewardType GetRewardTypeFromReward()

@@ -538,7 +538,7 @@ public class MiscUserData : Serializable<MiscUserData>
     /// ON THE XCODE BUILD FROM THE TESTING DEVICE
     /// </summary>
     [XmlElement("FirstRatedAppVersion")]
-    public string FirstRatedAppVersion { get; private set; }
+    public string FirstRatedAppVersion { get; set; }
 
     /// <summary>
     /// True once any version has been recorded, even if RatedAppVersion was later cleared or

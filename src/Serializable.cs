@@ -23,10 +23,28 @@ public abstract class Serializable<T> {
 	}
 
 	public static string Serialize(T thisObject) {
+		return Serialize( thisObject, new XmlSerializer( typeof(T) ) );
+	}
+
+	/// <summary>
+	/// Same as Serialize(T), with a serializer the caller keeps and reuses.
+	/// </summary>
+	public static string Serialize(T thisObject, XmlSerializer s) {
 		TextWriter writer = new StringWriter();
-		XmlSerializer s = new XmlSerializer( typeof(T) );
 		s.Serialize( writer, thisObject );
 		writer.Close();
 		return writer.ToString();
+	}
+
+	public static T FromXML(string xml) {
+		return Deserialize( xml );
+	}
+
+	public string ToXML() {
+		return Serialize( (T)(object)this );
+	}
+
+	public string ToXML(XmlSerializer serializer) {
+		return Serialize( (T)(object)this, serializer );
 	}
 }

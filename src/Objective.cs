@@ -1,0 +1,23 @@
+using System;
+using System.Xml.Serialization;
+
+/// <summary>
+/// The goal of a daily challenge. Cumulative objectives add up over the day's games, Meta ones
+/// count actions in the menus (buying, viewing, changing the gameplan).
+/// </summary>
+[Serializable]
+[XmlType("Objective")]
+public class Objective
+{
+    public enum ObjectiveType
+    {
+        Cumulative,
+        Meta,
+    }
+
+    [XmlAttribute("Type")]
+    public ObjectiveType Type { get; set; }
+
+    [XmlElement("Requirement")]
+    public Requirement[] Requirements;
+}
