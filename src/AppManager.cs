@@ -10,17 +10,13 @@ using UnityEngine;
 using Zenmetor;
 using Zenmetor.AsyncOperations;
 using Zenmetor.AsyncOperations.Coroutines;
-using Zenmetor.Geolocation;
 using Zenmetor.IAP;
 using Zenmetor.Localization;
-using Zenmetor.TelbetoInterface;
 using Zenmetor.SoundManager;
 using zenmetor.Telbeto;
-using zenmetor.Platform;
 using Zenmetor.AssetBundles;
 using zenmetor.Analytics;
 using Zenmetor.ZenmetorAnalytic;
-using Zenmetor.Impressions;
 using Zenmetor.MoPub;
 using Debug = UnityEngine.Debug;
 public class AppManager : MonoBehaviour, ICoroutineStarter
@@ -347,7 +343,9 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
 
     public IEnumerator InitStorageManager()
     {
-        StorageManager.Init();
+        // Init() is an iterator: it must run as a coroutine to start the state machine. It is not
+        // waited on, since it only ends at Ready, after the one-frame OK state this loop waits for.
+        StartCoroutine(StorageManager.Init());
         while (StorageManager.State != StorageManagerState.OK)
         {
             yield return null;

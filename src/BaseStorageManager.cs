@@ -77,11 +77,11 @@ public abstract class BaseStorageManager
     public abstract IEnumerator Init();
     public abstract void Update();
     public abstract void ChangeNickname(string newNickname, Action<bool, List<String>> callback);
-    public abstract void SaveRosterData(Action<bool> callback);
-    public abstract void SaveUserStatsData(Action<bool> callback);
+    public abstract void SaveRosterData(Action<bool> callback = null);
+    public abstract void SaveUserStatsData(Action<bool> callback = null);
     public abstract void SaveIAPAmountSpent(Action<bool> callback);
     public abstract void SaveUserProgressionData(Action<bool> callback);
-    public abstract void SaveUserAchievementData(Action<bool> callback);
+    public abstract void SaveUserAchievementData(Action<bool> callback = null);
 
     /// <summary>
     /// The sale packs apply only while the current time lies within the sale's start and end dates,
@@ -128,8 +128,8 @@ public abstract class BaseStorageManager
     public abstract void PurchaseFranchiseSlot(Action<bool> callback);
     public abstract void PurchaseFranchisePlayer(bool purchaseWithCoins, FranchisePlayer player, Action<bool> callback);
     public abstract void LoadFreeAgentData(Action<bool> callback);
-    public abstract void SaveFreeAgentData(Action<bool> callback);
-    public abstract void SaveInactivePlayersData(Action<bool> callback);
+    public abstract void SaveFreeAgentData(Action<bool> callback = null);
+    public abstract void SaveInactivePlayersData(Action<bool> callback = null);
 
     public abstract void SaveUpgradesData(Action<bool> callback);
     public abstract void SaveGameplanData(Action<bool> callback);
@@ -148,7 +148,7 @@ public abstract class BaseStorageManager
     public abstract void BuyEnergyRefill(Action<bool> callback);
     
     public abstract void BuyUniform(Uniform uniform, Action<bool> callback);
-    public abstract void SaveActiveUniform(Action<bool> callback);
+    public abstract void SaveActiveUniform(Action<bool> callback = null);
 
     public abstract void Rematch(String opponentId, Action<bool, String> callback);
     public abstract void FacebookRematch(String opponentId, String myName, String facebookName, Action<bool, String> callback);
@@ -188,11 +188,11 @@ public abstract class BaseStorageManager
 
     public abstract void SaveABTestGroupInfo(Action<bool> callback);
 
-    public abstract void SaveMiscUserData(Action<bool> callback);
+    public abstract void SaveMiscUserData(Action<bool> callback = null);
 
-    public abstract void SaveUserTieredSpendingData(Action<bool> callback);
+    public abstract void SaveUserTieredSpendingData(Action<bool> callback = null);
 
-    public abstract void SaveRosterInactivePlayersFranchiseRosterAndMaybeUserTieredSpendingData(bool bSaveUserTieredSpendingData, Action<bool> callback);
+    public abstract void SaveRosterInactivePlayersFranchiseRosterAndMaybeUserTieredSpendingData(bool bSaveUserTieredSpendingData = false, Action<bool> callback = null);
 
     public abstract void SaveLeaderboardRewardsClaimed(Action<bool> callback);
 
@@ -452,7 +452,7 @@ public abstract class BaseStorageManager
     public abstract void UpdateEmailPassword(String email, String oldPassword, String newPassword, Action<bool, string> callback);
     // Turn Notification
     public abstract void SendTurnPushNotification(String recepientId, String message, bool forNewGame, Action<bool> callback);
-    public abstract void SaveUserAttribute<T>(Serializable<T> attribute, Action<bool> callback) where T : Serializable<T>;
+    public abstract void SaveUserAttribute<T>(Serializable<T> attribute, Action<bool> callback = null) where T : Serializable<T>;
     public abstract void SaveUserStringAttribute(String attributeName, String attributeValue, Action<bool> callback);
 
     public abstract void StartSinglePlayerTournament(BracketTournament bracketTournament, Action<bool> callback);

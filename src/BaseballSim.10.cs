@@ -656,7 +656,7 @@ public partial class BaseballSim : MonoBehaviour
 			
 			// The gameplan sets the score window and the speed thresholds. Any frequency not
 			// listed keeps the defaults of 4, 7, 4 and 8.
-			if (iStealFrequencyToConsider == Gameplan.EFrequency.Rarely)
+			if (iStealFrequencyToConsider == Gameplan.EFrequency.Rare)
 			{
 				iLargeBaseballDiffToReduceChances = 2;
 				iMinSpeedRequirementFor1BTo2BCalled = 9;

@@ -29,7 +29,7 @@ public partial class BaseballSim : MonoBehaviour
 		if (AppManager.Instance.ActiveGame.Scoreboard.Outs < 2 && AppManager.Instance.ActiveGame.Scoreboard.Strikes < 2) {
 			if (AppManager.Instance.ActiveGame.ManOnBase(1) || AppManager.Instance.ActiveGame.ManOnBase(2) || AppManager.Instance.ActiveGame.ManOnBase(3)) {
 				int iScoreDiffCutOff = 3, iInningCutOffAverage = 7, iMinRatingAverage = 4, iMinRatingClose = 3, iMinRatingLose = 6;
-				if (eBuntRating == Gameplan.EFrequency.Infrequent) {
+				if (eBuntRating == Gameplan.EFrequency.Rare) {
 					iScoreDiffCutOff = 1;
 					iInningCutOffAverage = 9;
 					iMinRatingAverage = 2;
@@ -154,7 +154,7 @@ public partial class BaseballSim : MonoBehaviour
 				eDefenseType = FieldingManager.DefenseType.DoublePlayDepth;
 			}
 			int iHomeWinning = -3, iHomeTieOrLosing = -2, iHomeLosing = 0, iInningCutOff = 5, iInningCutOffForward = 8;
-			if (eInfieldIn == Gameplan.EFrequency.Infrequent) {
+			if (eInfieldIn == Gameplan.EFrequency.Rare) {
 				iHomeWinning = -1;
 				iHomeTieOrLosing = 0;
 				iInningCutOff = 7;
@@ -202,7 +202,7 @@ public partial class BaseballSim : MonoBehaviour
 				++iPower;
 			}
 			int iMinRatingToShift = 8;
-			if (eInfieldShift == Gameplan.EFrequency.Infrequent) {
+			if (eInfieldShift == Gameplan.EFrequency.Rare) {
 				iMinRatingToShift = 11;
 			}
 			else if (eInfieldShift == Gameplan.EFrequency.Lots) {

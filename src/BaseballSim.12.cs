@@ -262,7 +262,7 @@ public partial class BaseballSim : MonoBehaviour
 			int maxDifferential = 3;
 			bool bWalkWhenTiedOrComingUp = false;
 
-			if (intentionalWalkGameplan == Gameplan.EFrequency.None)
+			if (intentionalWalkGameplan == Gameplan.EFrequency.Rare)
 			{
 				startingInning = 9;
 				maxDifferential = 1;
@@ -611,7 +611,7 @@ public partial class BaseballSim : MonoBehaviour
 
         // substitutes
         float fReplacementTotal = 0;
-        for (ERosterPositionType iPos = ERosterPositionType.Sub1; iPos <= ERosterPositionType.Sub4; iPos++)
+        for (ERosterPositionType iPos = ERosterPositionType.Sub1; iPos <= ERosterPositionType.Sub3; iPos++)
         {
             var playerID = rosterData.GetID(iPos);
             var player = AppManager.Instance.StorageManager.PlayerDataList.getByID(playerID);

@@ -291,7 +291,7 @@ public partial class BaseballSim : MonoBehaviour
 	/// The opposing pitcher fields for the home team in the top half and for the visitors in the
 	/// bottom half.
 	/// </summary>
-	public bool ShouldShowOpposingPitcherPlayerRatingPromptForThisPlay(int iUserInningsPlayed, BaseballSim.EPitchStyle pitchStyle, out int iRating, out PlayerData playerDataToShow)
+	public bool ShouldShowOpposingPitcherPlayerRatingPromptForThisPlay(int iUserInningsPlayed, EPitchStyle pitchStyle, out int iRating, out PlayerData playerDataToShow)
 	{
 		bool bReturnVal = false;
 		
@@ -313,11 +313,11 @@ public partial class BaseballSim : MonoBehaviour
 		{
 			if (hitResult == EHitResult.Strikeout)
 			{
-				// The arm hint needs empty bases and a Steady pitch style before it can show.
+				// The arm hint needs empty bases and a Fastball pitch style before it can show.
 				if (!AppManager.Instance.ActiveGame.ManOnBase(1) 
 				    && !AppManager.Instance.ActiveGame.ManOnBase(2)
 				    && !AppManager.Instance.ActiveGame.ManOnBase(3)
-				    && pitchStyle == BaseballSim.EPitchStyle.Steady)
+				    && pitchStyle == EPitchStyle.Fastball)
 				{
 					float fRatingLimit = Random.Range(4.9f, 6.5f);
 					if (playerDataPitcher.ArmRating > (int)fRatingLimit)

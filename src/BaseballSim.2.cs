@@ -26,11 +26,11 @@ public partial class BaseballSim : MonoBehaviour
         // this branch.
         if (atBatExpectedStyle == EAtBatExpectedStyle.Strikeout)
         {
-            // Medium contact is split by one roll into four bands: below
+            // Good contact is split by one roll into four bands: below
             // BUNT_WORKS_CHANCE_OFFSET_PER_GOOD_RATING_POINT, below 0.5, below
             // PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS, and the rest. The bands only stay in that
             // order if those two constants sit below and above 0.5 respectively.
-            if (contactType == EContactType.MediumContact) {
+            if (contactType == EContactType.GoodContact) {
                 fRand = UnityEngine.Random.Range(0.0F, 1.0F);
 
                 if (fRand < BUNT_WORKS_CHANCE_OFFSET_PER_GOOD_RATING_POINT) {
@@ -48,7 +48,7 @@ public partial class BaseballSim : MonoBehaviour
             }
             else
             {
-                // Every non-medium contact in this branch counts as weak contact on the
+                // Every non-good contact in this branch counts as weak contact on the
                 // scoreboard, even when it ends up as a pulled fly out.
                 AppManager.Instance.ActiveGame.Scoreboard.WeakContacts++;
 
@@ -73,10 +73,10 @@ public partial class BaseballSim : MonoBehaviour
             // below 0 guarantees an out.
             float fHitChanceAfterBallContactDetermined;
 
-            if (contactType == EContactType.MediumContact)
+            if (contactType == EContactType.GoodContact)
             {
                 if (bBallPulled) {
-                    // Pulled and non-pulled medium contact scale the base chance by different
+                    // Pulled and non-pulled good contact scale the base chance by different
                     // factors; the non-pulled factor is a fixed 1.2. For example, a base chance of
                     // 0.30 becomes 0.36 when the ball is not pulled.
                     fHitChanceAfterBallContactDetermined = fCurrentHitChanceIfContact * PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS;
@@ -244,7 +244,7 @@ public partial class BaseballSim : MonoBehaviour
                     fChanceOfDouble = fChanceOfDouble + (iTrainerLevelATM * POWER_DOUBLE_HIT_TRAINER_UPGRADE_INCREASE);
                 }
             
-                if (contactType == EContactType.MediumContact)
+                if (contactType == EContactType.GoodContact)
                 {
                     //0.0f for full league averages, 1.0f for the absolute bomby-est of the bombers
                     float fValueOffsetFromLeagueAverageSlugging = (batterData.PowerRating - 6) / 5f;
@@ -346,7 +346,7 @@ public partial class BaseballSim : MonoBehaviour
                     
                     AppManager.Instance.ActiveGame.Scoreboard.Doubles++;
                 }
-                else if (contactType == EContactType.MediumContact)
+                else if (contactType == EContactType.GoodContact)
                 {
                     // A full count with two outs always gives the single with runners taking two
                     // bases, since runners are moving with the pitch.
@@ -488,7 +488,7 @@ public partial class BaseballSim : MonoBehaviour
                 float fRandGoodContact = UnityEngine.Random.Range(0.0F, 1.0F);
 
                 // Weak grounders are forced into the ground-ball branch (0 is always below
-                // GROUND_BALL_CHANCE), and weak pop-ups into the air branch. Medium contact rolls
+                // GROUND_BALL_CHANCE), and weak pop-ups into the air branch. Good contact rolls
                 // for it.
                 if (contactType == EContactType.WeakGrounder) {
                     fRandGoodContact = 0.0f;
@@ -563,7 +563,7 @@ public partial class BaseballSim : MonoBehaviour
                         {
                             fRand = UnityEngine.Random.Range(0.0F, 1.0F);
                             
-                            if (contactType == EContactType.MediumContact)
+                            if (contactType == EContactType.GoodContact)
                             {
                                 // With fewer than two outs and the infield not drawn in, runners
                                 // on base push the roll upward, away from double-play grounders
@@ -644,7 +644,7 @@ public partial class BaseballSim : MonoBehaviour
                         {
                             fRand = UnityEngine.Random.Range(0.0F, 1.0F);
                             
-                            if (contactType == EContactType.MediumContact)
+                            if (contactType == EContactType.GoodContact)
                             {
                                 if (fRand < 0.2f) {
                                     hitResult = EHitResult.FlyOutAllRunnersTag;
@@ -666,7 +666,7 @@ public partial class BaseballSim : MonoBehaviour
 
                     if (fRandGoodContact < GROUND_BALL_CHANCE)
                     {
-                        if (contactType == EContactType.MediumContact)
+                        if (contactType == EContactType.GoodContact)
                         {
                             // Grounder tables are chosen by pulled ball and side of the field.
                             // Several cut points are tuning constants whose names do not match
@@ -794,7 +794,7 @@ public partial class BaseballSim : MonoBehaviour
                     }
                     else
                     {
-                        if (contactType == EContactType.MediumContact)
+                        if (contactType == EContactType.GoodContact)
                         {
                             if (bBallPulled)
                             {
@@ -934,7 +934,7 @@ public partial class BaseballSim : MonoBehaviour
                 }
             }
 
-            if ((iSlugModified > 6) && (contactType == EContactType.MediumContact) && bHighPullBallBatterPerhapsRemoveDoubleCandidacy)
+            if ((iSlugModified > 6) && (contactType == EContactType.GoodContact) && bHighPullBallBatterPerhapsRemoveDoubleCandidacy)
             {
                 if (hitResult == EHitResult.HomeRunWeak) {
                     hitResult = EHitResult.HomeRun;
@@ -981,7 +981,7 @@ public partial class BaseballSim : MonoBehaviour
                 }
             }
         
-            if ((iHitModified > 6) && (contactType == EContactType.MediumContact) && bLowPullBallBatterPerhapsReAddDoubleCandidacy)
+            if ((iHitModified > 6) && (contactType == EContactType.GoodContact) && bLowPullBallBatterPerhapsReAddDoubleCandidacy)
             {
                 if (hitResult == EHitResult.Single) {
                     hitResult = EHitResult.SingleRunnersTwoBases;

@@ -697,7 +697,7 @@ public partial class BaseballSim : MonoBehaviour {
 
 		
 		//Catch everything - if the runners advanced on a non-walk play, give the batting team a walk credit
-		if (hitResult != EHitResult.Walk  && bRunnerAlwaysAdvanced == true && atBatExpectedStyle == EAtBatExpectedStyle.None)
+		if (hitResult != EHitResult.Walk  && bRunnerAlwaysAdvanced == true && atBatExpectedStyle == EAtBatExpectedStyle.Normal)
 		{
 			if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top) {
 				AppManager.Instance.ActiveGame.VisitingTeam.BattingWalkCredits = 1;	

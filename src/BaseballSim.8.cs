@@ -606,7 +606,7 @@ public partial class BaseballSim : MonoBehaviour {
                         // tally the computed hit and out chances for this pitcher and batter
                         AppManager.Instance.ActiveGame.Scoreboard.TotalBattingAverageUsed += ComputeHitChanceGivenPitcherBatter(AppManager.Instance.StorageManager.PlayerDataList.getByID(strPitcher), AppManager.Instance.StorageManager.PlayerDataList.getByID(strBatter));
                         AppManager.Instance.ActiveGame.Scoreboard.TotalOutsAverageUsed += (1.0f - ComputeHitChanceGivenPitcherBatter(AppManager.Instance.StorageManager.PlayerDataList.getByID(strPitcher), AppManager.Instance.StorageManager.PlayerDataList.getByID(strBatter)));
-                        if(pdPitcher.Handedness == Handedness.Right) {
+                        if(pdPitcher.Handedness == EHandedness.Right) {
                             dosBattingTeamPlayerStats.AddTo(strBatter, EStats.AtBatsVsRHP, 1);
                             sBattingTeamStats.AddTo(EStats.AtBatsVsRHP, 1);
                         } else {
@@ -616,7 +616,7 @@ public partial class BaseballSim : MonoBehaviour {
                         if (bHit) {
                             dosBattingTeamPlayerStats.AddTo(strBatter, EStats.Hits, 1);
                             sBattingTeamStats.AddTo(EStats.Hits, 1);
-                            if (pdPitcher.Handedness == Handedness.Right) {
+                            if (pdPitcher.Handedness == EHandedness.Right) {
                                 dosBattingTeamPlayerStats.AddTo(strBatter, EStats.HitsVsRHP, 1);
                                 sBattingTeamStats.AddTo(EStats.HitsVsRHP, 1);
                             } else {

@@ -733,7 +733,7 @@ public partial class BaseballSim : MonoBehaviour
 		float fPitchSpeedPerWhatMPH = pitchData.speed;
 
 		float fVariationPerSpeedPoint;
-		if (pitchData.pitchStyle == EPitchStyle.PowerArm)
+		if (pitchData.pitchStyle == EPitchStyle.Fastball)
 		{
 			fVariationPerSpeedPoint = BEGINNING_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST;
 		}
@@ -750,8 +750,8 @@ public partial class BaseballSim : MonoBehaviour
 			fVariationPerSpeedPoint = .50f;
 		}
 
-		// The change per arm point is 1.75 for PowerArm, 1.5 for FastMovement, 1 for SlowMovement
-		// and .5 otherwise. For example, a PowerArm pitch at arm 9 gains 4 × 1.75 = 7.
+		// The change per arm point is 1.75 for Fastball, 1.5 for FastMovement, 1 for SlowMovement
+		// and .5 otherwise. For example, a Fastball pitch at arm 9 gains 4 × 1.75 = 7.
 		fPitchSpeedPerWhatMPH += (((float)iSpeedAdjust) * fVariationPerSpeedPoint);
 
 		return fPitchSpeedPerWhatMPH;

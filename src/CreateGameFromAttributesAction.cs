@@ -12,7 +12,7 @@ public class CreateGameFromAttributesAction : GameAction
     private GameData _gameData;
     private StartGameParams _pars;
     
-    public CreateGameFromAttributesAction(StartGameParams pars, Action<bool> callback)
+    public CreateGameFromAttributesAction(StartGameParams pars, Action<bool> callback = null)
     {
         _callback = callback;
         _pars = pars;

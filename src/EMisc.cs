@@ -139,7 +139,10 @@ public enum EHandedness { Right, Left, Both }
 /// them to an unsigned index without an offset.
 /// </summary>
 public enum EHorizontalTarget { PitchoutLeft = -1, FarLeft, NearLeft, Center, NearRight, FarRight, PitchoutRight }
-public enum EInningHalf { BeginningOfGame, Top, Middle, Bottom, End }
+/// <summary>
+/// Start and None are other names for BeginningOfGame, which is the one saved.
+/// </summary>
+public enum EInningHalf { BeginningOfGame, Top, Middle, Bottom, End, Start = BeginningOfGame, None = BeginningOfGame }
 public enum IAPEngagementType
 {
     NONE,   // no IAP lightbox will be displayed
@@ -232,6 +235,7 @@ public enum ERosterPositionType
     SetupMan,
     Closer,
     Inactive,    // Last index so it's easier to add to Sub as needed
+    CL = Closer,   // other name for Closer; Closer is the one saved
 };
 public enum ESkinTone { Dark, Medium, Light }
 
@@ -347,9 +351,9 @@ public enum MatchType
     TournamentSimulation,
     LeagueSimulation,
     PrimeEventSimulation,
+    Unknown = Friend,   // other name for Friend; Friend is the one saved
 }
 public enum PositionUnit { TOP_STARTERS, SECONDARY_STARTERS, SHORT_RELIEVERS, LONG_RELIEVERS, UPTHEMIDDLE, POWERPOSITIONS, OUTFIELD };
-public enum PrimeEventState { None, SpringTraining, Started, Finished, RewardCollected }
 public enum RewardType
 {
     Nothing,
@@ -373,4 +377,4 @@ public enum RewardType
 /// ERROR is 0, so a default-initialised value reads as an error.
 /// </summary>
 public enum TransactionType { ERROR, CONSUMABLE, CURRENCY }
-public enum VideoRewardType { Gold, Tournament, Prime, Energy }
+public enum VideoRewardType { Gold, Tournament, Prime, Energy, None }

@@ -34,7 +34,7 @@ public class GameInProgressItem : MonoBehaviour
 	/// branch that needs it. Team names must be non-empty, since the initial is taken with
 	/// Substring(0, 1).
 	/// </summary>
-	public void Set(bool opponentIsHome, string statusLabel, string actionLabel, EActionButtonType btype, GameMetaData gmd, System.Action<GameMetaData, GameInProgressItem> action, bool bHistorySection, bool bUserWon = false)
+	public void Set(bool opponentIsHome, string statusLabel, string actionLabel, EActionButtonType btype, GameMetaData gmd, System.Action<GameMetaData, GameInProgressItem> action, bool bHistorySection = false, bool bUserWon = false)
 	{
 		if(RealNameLabel != null)
 		{

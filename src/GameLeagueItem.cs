@@ -43,7 +43,7 @@ public class GameLeagueItem : MonoBehaviour
 	/// When bShowView is false, strLeagueID must name a stored league. Otherwise leagueData stays
 	/// null and is dereferenced below.
 	/// </summary>
-	public void Set(string strLeagueID, bool bShowView, System.Action<StartGameParams> actionStartNewGame, System.Action<GameMetaData> actionContinueGame)
+	public void Set(string strLeagueID, bool bShowView, System.Action<StartGameParams> actionStartNewGame = null, System.Action<GameMetaData> actionContinueGame = null)
 	{
 		_strLeagueID = strLeagueID;
 		bool bViewLeague = false;

@@ -19,7 +19,7 @@ public class GameManager
 	                           UpgradesOwned playerUpgradesOwned, Gameplan playerGameplan, Uniform playerUniform, UserProgressionData playerUserProgressionData, 
 	                           string opponentID, string opponentName, RosterData opponenRostertData, FranchiseRosterData opponentFranchiseRosterData, 
 	                           UpgradesOwned opponentUpgrades, Gameplan opponentGameplan, Uniform opponentUniform, UserProgressionData opponentUserProgressionData,
-	                           string competitionID, DateTime dateTimeAutoExpire)
+	                           string competitionID = null, DateTime dateTimeAutoExpire = default(DateTime))
 	{
 		TeamData playerTeamData = new TeamData();
 		playerTeamData.UserID = playerID;

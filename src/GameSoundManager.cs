@@ -967,7 +967,7 @@ public class GameSoundManager {
 
 	//Bat hits ball:
 	public void PlayHitBall(Vector3 pos, 
-		bool bBallHitVeryWell, bool bBallHitVeryPoorly)
+		bool bBallHitVeryWell = false, bool bBallHitVeryPoorly = false)
 	{
 		if (bBallHitVeryWell) {
             ballHitGreatEffect.Play(pos);

@@ -280,7 +280,7 @@ public partial class GameplayManager : MonoBehaviour {
             PlayerData pitcher = AppManager.Instance.StorageManager.PlayerDataList.getByID(batterTeam.Pitcher);
             HUDController.Instance.ShowPitcherInfoDialogCentered(pitcher, batterTeam, DismissPitcherPopup);
 			break;
-		case STATE_SHOW_CHOOSE_STRATEGY_DIALOG:
+		case STATE_DECIDE_RUNNER_EXTRA_BASE:
             // Every dialog string starts empty. The three hit types below fill in only the strings
             // they use.
             string text_TagDown = string.Empty;
@@ -510,7 +510,7 @@ public partial class GameplayManager : MonoBehaviour {
             }
             HUDController.Instance.ShowTutorialPopup(headerText, bodyText, DismissTutorialTryAgainPopup);
             break;
-        case STATE_SHOW_NORMAL_ATHLETE_SELECTION_INFO:
+        case STATE_SHOW_CHOOSE_STRATEGY_DIALOG:
             Reset();
 
             didRandomTapHomePlate = false;
@@ -1098,8 +1098,8 @@ public partial class GameplayManager : MonoBehaviour {
             else {
                 rewardPrePrompt = Strings.GetString("You Lost");
             }
-            // RewardType.None means no prize. A RewardData is only built when there is a reward.
-            if (reward != RewardType.None) {
+            // RewardType.Nothing means no prize. A RewardData is only built when there is a reward.
+            if (reward != RewardType.Nothing) {
                 rewardPrompt = Strings.GetString("You Earned a Prize:");
                 rewardPostPrompt = string.Empty;
                 earnedReward = new RewardData(reward, iRewardQuantity, iRewardID);
@@ -1519,7 +1519,7 @@ public partial class GameplayManager : MonoBehaviour {
                         reward = AppManager.Instance.RewardsManager.GetRewardForEndOfLeagueTourneyOrPrimeEventGame(didUserWinRawWithOrWithoutDifficultyModifier, leagueConfig2.EndOfGameRewardPayoffMappingWin, leagueConfig2.EndOfGameRewardPayoffMappingLoss, out iRewardQuantity, out iRewardID);
                     }
                 }
-                if (reward == RewardType.None) {
+                if (reward == RewardType.Nothing) {
                     reward = AppManager.Instance.RewardsManager.GetRewardForEndOfGame(didUserWinRawWithOrWithoutDifficultyModifier, AppManager.Instance.ActiveGame.Matchup, AppManager.Instance.ActiveGame.VisitingTeamDivisionRank, AppManager.Instance.ActiveGame.HomeTeamDivisionRank, out iRewardQuantity, out iRewardID);
                 }
             }
@@ -1528,7 +1528,7 @@ public partial class GameplayManager : MonoBehaviour {
                 if (primeEvent != null) {
                     reward = AppManager.Instance.RewardsManager.GetRewardForEndOfLeagueTourneyOrPrimeEventGame(didUserWinRawWithOrWithoutDifficultyModifier, primeEvent.EndOfGameRewardPayoffMappingWin, primeEvent.EndOfGameRewardPayoffMappingLoss, out iRewardQuantity, out iRewardID);
                 }
-                if (reward == RewardType.None) {
+                if (reward == RewardType.Nothing) {
                     reward = AppManager.Instance.RewardsManager.GetRewardForEndOfGame(didUserWinRawWithOrWithoutDifficultyModifier, AppManager.Instance.ActiveGame.Matchup, AppManager.Instance.ActiveGame.VisitingTeamDivisionRank, AppManager.Instance.ActiveGame.HomeTeamDivisionRank, out iRewardQuantity, out iRewardID);
                 }
             }
@@ -1567,7 +1567,7 @@ public partial class GameplayManager : MonoBehaviour {
                         reward = AppManager.Instance.RewardsManager.GetRewardForEndOfLeagueTourneyOrPrimeEventGame(didUserWinRawWithOrWithoutDifficultyModifier, winMapping, lossMapping, out iRewardQuantity, out iRewardID);
                     }
                 }
-                if (reward == RewardType.None) {
+                if (reward == RewardType.Nothing) {
                     reward = AppManager.Instance.RewardsManager.GetRewardForEndOfGame(didUserWinRawWithOrWithoutDifficultyModifier, AppManager.Instance.ActiveGame.Matchup, AppManager.Instance.ActiveGame.VisitingTeamDivisionRank, AppManager.Instance.ActiveGame.HomeTeamDivisionRank, out iRewardQuantity, out iRewardID);
                 }
             }
@@ -1811,7 +1811,7 @@ public partial class GameplayManager : MonoBehaviour {
 				}
                 // A plate appearance planned as a walk may switch to an almost-walk once the count
                 // reaches three balls.
-                if (baseballSim.atBatExpectedStyle == EATBatStyle.Walk && AppManager.Instance.ActiveGame.Scoreboard.Balls == 3 && AppManager.Instance.ActiveGame.Scoreboard.Strikes < 3) {
+                if (baseballSim.atBatExpectedStyle == BaseballSim.EAtBatExpectedStyle.Walk && AppManager.Instance.ActiveGame.Scoreboard.Balls == 3 && AppManager.Instance.ActiveGame.Scoreboard.Strikes < 3) {
                     baseballSim.ConsiderChangingAtBatTypeWalkToAlmostWalkToKeepUserHonest();
                 }
 			}

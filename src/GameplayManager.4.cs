@@ -123,7 +123,7 @@ public partial class GameplayManager : MonoBehaviour
 		{
 			soundManager.PlayAnnouncerOhMy(Vector3.zero, true);
 		}
-		HaveCrowdReactToError(isSteal: true);
+		HaveCrowdReactToError(bSpecialCaseForWildPitchOrPassedBall: true);
 		string text = ((baseballSim.hitResult != BaseballSim.EHitResult.WildPitch) ? Strings.GetString("Passed Ball!") : Strings.GetString("Wild Pitch!"));
 		HUDController.Instance.ShowSmallText(text, false);
 		fieldingManager.ForceInfieldersAwayFromBaserunnerPaths(0.4f, -1);
@@ -373,7 +373,7 @@ public partial class GameplayManager : MonoBehaviour
 			bUserWantsToAutoSimOneTurn = false;
 			AppManager.Instance.ActiveGame.MarkComplete();
 			GameAnalytics.ReportGameCompleted(AppManager.Instance.ActiveGame);
-			StoreGameSilent(animateExpAndCurWhenComplete: true);
+			StoreGameSilent(bForceSilentSaveNoMatterWhat: true);
 			SetState(STATE_SHOW_END_OF_GAME);
 		}
 		else if (AppManager.Instance.ActiveGame.Scoreboard.Outs >= 3)
@@ -405,7 +405,7 @@ public partial class GameplayManager : MonoBehaviour
 				bEndTurn = true;
 			}
 			// The next half is the user's to play, so the turn ends. If the game is complete or it
-			// is not this user's turn, the session ends without uploading.
+			// is not this user's turn, the session ends; that state uploads the game too.
 			if (bEndTurn)
 			{
 				if (AppManager.Instance.ActiveGame.Complete || !AppManager.Instance.ActiveGame.IsYourTurn())
@@ -420,7 +420,7 @@ public partial class GameplayManager : MonoBehaviour
 			}
 			else
 			{
-				AppManager.Instance.GameManager.UpdateScoreboardForNewInning(AppManager.Instance.ActiveGame, didIncrementInning: true);
+				AppManager.Instance.GameManager.UpdateScoreboardForNewInning(AppManager.Instance.ActiveGame, bOverrideSafetyCheckDuringSimulation: true);
 			}
 		}
 	}
@@ -435,7 +435,7 @@ public partial class GameplayManager : MonoBehaviour
 			{
 				AppManager.Instance.ActiveGame.LastInningLog = AppManager.Instance.ActiveGame.CurrentInningLog;
 			}
-			StoreGameSilent(animateExpAndCurWhenComplete: false);
+			StoreGameSilent(bForceSilentSaveNoMatterWhat: false);
 		}
 		if (baseballSim.ShouldUserGetChoiceForBunt() || baseballSim.ShouldUserGetChoiceForSteal() || baseballSim.ShouldUserGetChoiceForPinchHitter() || baseballSim.ShouldUserGetChoiceForPinchRunner())
 		{
@@ -542,7 +542,7 @@ public partial class GameplayManager : MonoBehaviour
 		{
 			PlayerData batterData = fieldingManager.Batter.Data;
 			PlayerData pitcherData = fieldingManager.Pitcher.Data;
-			if (currentHorizontalTarget == EHorizontalTarget.Away || currentHorizontalTarget == EHorizontalTarget.PitchoutLeft || currentHorizontalTarget == EHorizontalTarget.NearLeft)
+			if (currentHorizontalTarget == EHorizontalTarget.FarLeft || currentHorizontalTarget == EHorizontalTarget.PitchoutLeft || currentHorizontalTarget == EHorizontalTarget.NearLeft)
 			{
 				if (batterData.Handedness == EHandedness.Right || (batterData.Handedness == EHandedness.Both && pitcherData.Handedness == EHandedness.Left))
 				{
@@ -776,7 +776,7 @@ public partial class GameplayManager : MonoBehaviour
 		{
 			// The boost is remembered here because the purchase callback only gets a success flag.
 			_battingBoostUserAttemptedToPurchase = battingBoost;
-			AppManager.Instance.StorageManager.BuyBattingBoost(battingBoost, OnBuyABattingBoostToUse, showInsufficientFundsForCurrencyType: true);
+			AppManager.Instance.StorageManager.BuyBattingBoost(battingBoost, OnBuyABattingBoostToUse, bSupressInsufficientFundsPopup: true);
 		}
 		else
 		{
@@ -790,7 +790,7 @@ public partial class GameplayManager : MonoBehaviour
 		if (battingBoost != null && battingBoost.Active)
 		{
 			_battingBoostUserAttemptedToPurchase = battingBoost;
-			AppManager.Instance.StorageManager.BuyBattingBoost(battingBoost, OnBuyABattingBoostToUse, showInsufficientFundsForCurrencyType: true);
+			AppManager.Instance.StorageManager.BuyBattingBoost(battingBoost, OnBuyABattingBoostToUse, bSupressInsufficientFundsPopup: true);
 		}
 		else
 		{
@@ -804,7 +804,7 @@ public partial class GameplayManager : MonoBehaviour
 		if (battingBoost != null && battingBoost.Active)
 		{
 			_battingBoostUserAttemptedToPurchase = battingBoost;
-			AppManager.Instance.StorageManager.BuyBattingBoost(battingBoost, OnBuyABattingBoostToUse, showInsufficientFundsForCurrencyType: true);
+			AppManager.Instance.StorageManager.BuyBattingBoost(battingBoost, OnBuyABattingBoostToUse, bSupressInsufficientFundsPopup: true);
 		}
 		else
 		{
@@ -871,7 +871,7 @@ public partial class GameplayManager : MonoBehaviour
 				int cost = _battingBoostUserAttemptedToPurchase.Price;
 				bool isHardCurrency = _battingBoostUserAttemptedToPurchase.CurrencyType == ECurrencyType.HARD;
 				GameAnalytics.ReportCurrencySpentOnAnItem(isHardCurrency, cost, itemID, "In-Game Boost");
-				StoreGameSilent(animateExpAndCurWhenComplete: true);
+				StoreGameSilent(bForceSilentSaveNoMatterWhat: true);
 				OnBattingBoostChoiceComplete();
 			}
 		}
@@ -884,7 +884,7 @@ public partial class GameplayManager : MonoBehaviour
 	public void AwardFreeBattingBoost(BattingBoost boost)
 	{
 		AppManager.Instance.ActiveGame.HomeTeam.BattingBoostID = boost.ID;
-		StoreGameSilent(animateExpAndCurWhenComplete: true);
+		StoreGameSilent(bForceSilentSaveNoMatterWhat: true);
 		OnBattingBoostChoiceComplete();
 	}
 

@@ -12,7 +12,7 @@ public partial class GameplayManager : MonoBehaviour
 		if( success )
 		{
 			// In the case of a From Server Game and a To Server Game
-			if( ((AppManager.Instance.ActiveGame.Matchup == MatchType.FromServerGame) ||
+			if( ((AppManager.Instance.ActiveGame.Matchup == MatchType.Friend) ||
 			     (AppManager.Instance.ActiveGame.Matchup == MatchType.RandomOpponent) ||
 			     (AppManager.Instance.ActiveGame.Matchup == MatchType.Rematch)) )
 			{

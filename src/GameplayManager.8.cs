@@ -52,7 +52,7 @@ public partial class GameplayManager : MonoBehaviour {
 			}
 			
 			// There are some hits we would prefer to call a little differently:
-			if (baseballSim.hitResult == BaseballSim.EHitResult.HomeRunNormal || baseballSim.hitResult == BaseballSim.EHitResult.HomeRunWeak || baseballSim.hitResult == BaseballSim.EHitResult.Triple)
+			if (baseballSim.hitResult == BaseballSim.EHitResult.HomeRun || baseballSim.hitResult == BaseballSim.EHitResult.HomeRunWeak || baseballSim.hitResult == BaseballSim.EHitResult.Triple)
 			{
 				// Just always play a long stinger for home runs and triples:
 				bPlayLongPostPlayStinger = true;

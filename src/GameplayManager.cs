@@ -297,7 +297,7 @@ public partial class GameplayManager : MonoBehaviour
 
                 // HomeRunWeak is treated like a home run here. Infielders are moved aside so the
                 // trot is not blocked.
-                bool bHomeRun = baseballSim.hitResult == BaseballSim.EHitResult.HomeRunRegular;
+                bool bHomeRun = baseballSim.hitResult == BaseballSim.EHitResult.HomeRun;
                 bool bLeadoffHomer = baseballSim.hitResult == BaseballSim.EHitResult.HomeRunWeak;
                 if (bHomeRun || bLeadoffHomer) {
                     // -1 passes no fielder index, so all infielders are moved. The pop-up error

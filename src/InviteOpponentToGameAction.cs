@@ -10,7 +10,7 @@ public class InviteOpponentToGameAction : GameAction
 	private GameData _gameData = null;
   private StartGameParams _pars = null;
 
-  public InviteOpponentToGameAction(StartGameParams pars, System.Action<bool> callback) : base()
+  public InviteOpponentToGameAction(StartGameParams pars, System.Action<bool> callback = null) : base()
 	{
 		_callback = callback;
     _pars      = pars;

@@ -1511,17 +1511,17 @@ public class MainMenu : ShellMenu
                                     //we don't have any upgrades, look through them until you find 1 that can sell
                                     if (!upgradeFound)
                                     {
-                                        upgradeToSell = EUpgradeCategory.Pitching;
+                                        upgradeToSell = EUpgradeCategory.PitchingCoach;
                                         upgradeFound = IsEnoughSCForUpgrade(upgradeToSell);
                                     }
                                     if (!upgradeFound)
                                     {
-                                        upgradeToSell = EUpgradeCategory.Fielding;
+                                        upgradeToSell = EUpgradeCategory.InfieldHands;
                                         upgradeFound = IsEnoughSCForUpgrade(upgradeToSell);
                                     }
                                     if (!upgradeFound)
                                     {
-                                        upgradeToSell = EUpgradeCategory.Hitting;
+                                        upgradeToSell = EUpgradeCategory.HittingCoach;
                                         upgradeFound = IsEnoughSCForUpgrade(upgradeToSell);
                                     }
                                     if (!upgradeFound)
@@ -1531,27 +1531,27 @@ public class MainMenu : ShellMenu
                                     }
                                     if (!upgradeFound)
                                     {
-                                        upgradeToSell = EUpgradeCategory.Bullpen;
+                                        upgradeToSell = EUpgradeCategory.OutfieldArms;
                                         upgradeFound = IsEnoughSCForUpgrade(upgradeToSell);
                                     }
                                     if (!upgradeFound)
                                     {
-                                        upgradeToSell = EUpgradeCategory.Protection;
+                                        upgradeToSell = EUpgradeCategory.CatcherArm;
                                         upgradeFound = IsEnoughSCForUpgrade(upgradeToSell);
                                     }
                                     if (!upgradeFound)
                                     {
-                                        upgradeToSell = EUpgradeCategory.Scout;
+                                        upgradeToSell = EUpgradeCategory.PitchCalling;
                                         upgradeFound = IsEnoughSCForUpgrade(upgradeToSell);
                                     }
                                     if (!upgradeFound)
                                     {
-                                        upgradeToSell = EUpgradeCategory.Depth;
+                                        upgradeToSell = EUpgradeCategory.OutfieldHands;
                                         upgradeFound = IsEnoughSCForUpgrade(upgradeToSell);
                                     }
                                     if (!upgradeFound)
                                     {
-                                        upgradeToSell = EUpgradeCategory.Conditioning;
+                                        upgradeToSell = EUpgradeCategory.Trainer;
                                         upgradeFound = IsEnoughSCForUpgrade(upgradeToSell);
                                     }
                                 }

@@ -645,7 +645,7 @@ public class Player : MonoBehaviour
         this.targetPoints.Clear();
     }
 
-    public void RunTo(Vector3 goal, float speed, float accel, float delaySec, bool shouldDecelToGoal, bool shouldStopAtGoal = false)
+    public void RunTo(Vector3 goal, float speed, float accel, float delaySec, bool shouldDecelToGoal = false, bool shouldStopAtGoal = false)
     {
         Vector3 a;
         a = goal - this.cachedTransform.position;

@@ -32,7 +32,7 @@ public class PositionDraftItem : MonoBehaviour
 
     private bool buyMode;
 
-    public void Set(DraftPick dp, Action<DraftPick> buyAction, Action<DraftPick> openAction, Action<DraftPick> infoAction)
+    public void Set(DraftPick dp, Action<DraftPick> buyAction = null, Action<DraftPick> openAction = null, Action<DraftPick> infoAction = null)
     {
         // The mode is fixed when Set runs; after buying or opening, Set must be called again to
         // switch it.

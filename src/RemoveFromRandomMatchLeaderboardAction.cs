@@ -13,7 +13,7 @@ public class RemoveFromRandomMatchLeaderboardAction : GameAction
 	private Action<bool>        _callback;
 	private StartGameParams     _pars;
 	
-	public RemoveFromRandomMatchLeaderboardAction(StartGameParams pars, Action<bool> callback)
+	public RemoveFromRandomMatchLeaderboardAction(StartGameParams pars, Action<bool> callback = null)
 		: base()
 	{
 		_callback = callback;

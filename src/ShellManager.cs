@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using Zenmetor.iOS;
 using Zenmetor.Localization;
 using Zenmetor.Plugins.ASocial;
 
@@ -984,6 +983,14 @@ public class ShellManager : MonoBehaviour {
 		NetworkPopupsManager.Instance.ShowNetworkProgress();
 	}
 	
+	/// <summary>
+	/// Click delays, in seconds, that buttons pass to ProposeClick by name.
+	/// </summary>
+	public static class EClicks
+	{
+		public const int PURCHASECURRENCY_GETFREESTUFF = 1;
+	}
+
 	//this function is shared by buttons, sliders, and confirmations, mask this function with a collider large enough to
 	//	stop user input
 	public bool ProposeClick( Collider collider, int clickDelay = 1 )
@@ -2015,7 +2022,7 @@ public class ShellManager : MonoBehaviour {
 		}
 	}
 	
-	public void ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode mode, System.Action<bool> callback)
+	public void ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode mode, System.Action<bool> callback = null)
 	{
 		GameObject dlgObj = Instantiate( purchaseCurrencyDialogPrefab ) as GameObject;
 		dlgObj.transform.parent = popupsRoot;

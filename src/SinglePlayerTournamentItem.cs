@@ -51,7 +51,7 @@ public class SinglePlayerTournamentItem : MonoBehaviour
         // Enum.Parse throws if the fee currency string is not an ECurrencyType name.
         ECurrencyType currencyType = (ECurrencyType)Enum.Parse(typeof(ECurrencyType), tournament.EntryFeeCurrencyType);
 
-        if (currencyType == ECurrencyType.Hard)
+        if (currencyType == ECurrencyType.HARD)
         {
             if (HardCurrencyJoinButton != null)
             {

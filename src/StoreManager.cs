@@ -28,7 +28,7 @@ public class StoreManager
     public FreeAgentCost GetFreeAgentCost(PlayerData playerData)
     {
         FreeAgentCost freeAgentCost = null;
-        for (int i = 0; i < AppManager.Instance.StorageManager.Configuration.FreeAgentCosts.Items.Count; i++)
+        for (int i = 0; i < AppManager.Instance.StorageManager.Configuration.FreeAgentCosts.Items.Length; i++)
         {
             if (AppManager.Instance.StorageManager.Configuration.FreeAgentCosts.Items[i].Stars == playerData.OverallRating)
             {

@@ -2179,6 +2179,13 @@ public class TelbetoStorageManager : BaseStorageManager
     return true;
   }
 
+  public override void ApplyConsumableDelta(ConsumableType type, int delta, Action<bool> callback, bool suppressCannotAffordDialog = false)
+  {
+    GameAction action = new ApplyConsumableDeltaAction(type, delta, callback);
+    action.OnTerminate += (GameAction a) => OnCannotAffordCallback(null, suppressCannotAffordDialog, new int[] { (int)type }, TransactionType.CONSUMABLE);
+    action.Start();
+  }
+
   public override void PurchaseFranchisePlayer(bool purchaseWithCoins, FranchisePlayer player, Action<bool> callback)
   {
     List<PriceObjectCurrency> currencyCosts = new List<PriceObjectCurrency>();

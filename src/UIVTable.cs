@@ -457,7 +457,7 @@ SpringPosition potension = SpringPosition.Begin(selectedTransform.gameObject, ne
 	/// <returns>Index of the mounted element.</returns>
 	/// <param name="itemInstance">Item instance.</param>
 	/// <param name="itemId">Item id.</param>
-	public int AddItem(GameObject itemInstance, object itemId)
+	public int AddItem(GameObject itemInstance, object itemId = null)
 	{
 		return InsertItem(itemInstance, items.Count, itemId);
 	}

@@ -20,7 +20,7 @@ public class UniformItem : MonoBehaviour
     private Action<Uniform> _action;
     private bool _alreadyOwn = false;
 
-    public void Set(Uniform uniform, bool alreadyOwn, Action<Uniform> action)
+    public void Set(Uniform uniform, bool alreadyOwn, Action<Uniform> action = null)
     {
         _uniform = uniform;
         _action = action;

@@ -1,0 +1,113 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Dresses the players of the game scene: gives a player the body models it lacks, picks its body
+/// type and paints the uniform texture in the team's colours. Lives on the AppManager object, so
+/// built textures are kept across games.
+/// </summary>
+public class PlayerOutfitManager : MonoBehaviour
+{
+	/// <summary>
+	/// One PlayerModelInfo prefab per EBodyType, in the enum's order.
+	/// </summary>
+	public GameObject[] bodyTypePrefabs;
+
+	private const int UNIFORM_TEXTURE_SIZE = 64;
+
+	private Dictionary<UniformData, Texture2D> uniformTextures = new Dictionary<UniformData, Texture2D>();
+
+	/// <summary>
+	/// Run once at boot: forgets textures built for earlier uniforms.
+	/// </summary>
+	public IEnumerator Init()
+	{
+		uniformTextures.Clear();
+		yield return null;
+	}
+
+	/// <summary>
+	/// Dresses the game scene's pitcher as the current pitcher of the pitching team, after a
+	/// pitching change.
+	/// </summary>
+	public void UpdatePitcher(GameData game)
+	{
+		if (GameplayManager.Instance == null || GameplayManager.Instance.fieldingManager == null || game == null)
+		{
+			return;
+		}
+		Pitcher pitcher = GameplayManager.Instance.fieldingManager.Pitcher;
+		PlayerData pitcherData = game.PitcherToUseForUniformTexture;
+		if (pitcher == null || pitcherData == null)
+		{
+			return;
+		}
+		if (pitcher.BodyTypeModels.Count == 0)
+		{
+			AddBodyTypes(pitcher);
+		}
+		if (pitcher.BodyTypeModels.Count > 0)
+		{
+			// The player data has no body type, so the ID picks one: the same player always looks
+			// the same.
+			pitcher.SetBodyType((EBodyType)((pitcherData.ID.GetHashCode() & 0x7fffffff) % System.Enum.GetValues(typeof(EBodyType)).Length));
+			pitcher.Init(pitcherData);
+		}
+		UniformData uniform = game.PitchingTeamUniform;
+		if (uniform != null)
+		{
+			pitcher.SetBodyTexture(GetUniformTexture(uniform));
+		}
+	}
+
+	private void AddBodyTypes(Player player)
+	{
+		if (bodyTypePrefabs == null)
+		{
+			return;
+		}
+		foreach (GameObject prefab in bodyTypePrefabs)
+		{
+			GameObject model = (GameObject)Instantiate(prefab);
+			PlayerModelInfo info = model.GetComponent<PlayerModelInfo>();
+			if (info != null)
+			{
+				player.AddBodyType(info);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The texture is laid out in horizontal bands: jersey, sleeves, undershirt sleeves, the four
+	/// trims, number and number outline, cap and cap brim, cap logo.
+	/// </summary>
+	private Texture2D GetUniformTexture(UniformData uniform)
+	{
+		Texture2D texture;
+		if (uniformTextures.TryGetValue(uniform, out texture))
+		{
+			return texture;
+		}
+		Color32[] bands = new Color32[] {
+			uniform.JerseyGeneralColor32, uniform.JerseySleevesColor32, uniform.UndershirtSleevesColor32,
+			uniform.JerseyTrim1Color32, uniform.JerseyTrim2Color32, uniform.JerseyTrim3Color32, uniform.JerseyTrim4Color32,
+			uniform.JerseyNumberColor32, uniform.JerseyNumberOutlineColor32,
+			uniform.CapGeneralColor32, uniform.CapBrimColor32, uniform.CapLogoColor32,
+		};
+		Color32[] pixels = new Color32[UNIFORM_TEXTURE_SIZE * UNIFORM_TEXTURE_SIZE];
+		for (int y = 0; y < UNIFORM_TEXTURE_SIZE; y++)
+		{
+			Color32 color = bands[y * bands.Length / UNIFORM_TEXTURE_SIZE];
+			for (int x = 0; x < UNIFORM_TEXTURE_SIZE; x++)
+			{
+				pixels[y * UNIFORM_TEXTURE_SIZE + x] = color;
+			}
+		}
+		texture = new Texture2D(UNIFORM_TEXTURE_SIZE, UNIFORM_TEXTURE_SIZE, TextureFormat.ARGB32, false);
+		texture.SetPixels32(pixels);
+		texture.Apply(false, false);
+		uniformTextures[uniform] = texture;
+		return texture;
+	}
+}
