@@ -37,9 +37,8 @@ public class InitializeNewUserAttributesAction : GameAction
 
 			// Select a random starting roster
 			System.Random rnd = new System.Random();
-			// Next's upper bound is exclusive, so this picks from 0 to Length-2 and the last
-			// default roster is never chosen; an array of length 1 gives index 0.
-			int randomIndex = rnd.Next(0, AppManager.Instance.StorageManager.Configuration.DefaultRosters.Rosters.Length - 1);
+			// Next's upper bound is exclusive, so this picks any of the default rosters.
+			int randomIndex = rnd.Next(0, AppManager.Instance.StorageManager.Configuration.DefaultRosters.Rosters.Length);
 			AppManager.Instance.StorageManager.UserData.RosterData = AppManager.Instance.StorageManager.Configuration.DefaultRosters.Rosters[randomIndex];
 			
 			Uniform startingUniform = AppManager.Instance.StorageManager.Configuration.Uniforms.PickRandomDefault();
