@@ -125,6 +125,8 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
             RewardsManager = new RewardsManager();
             StorageManager = new TelbetoStorageManager();
             _iap = new IAPAndroid();
+            AIAP_Wrapper.Instance.OnPurchaseCompleted += IAPTransactionCompleted;
+            AIAP_Wrapper.Instance.OnPurchaseFailed += IAPTransactionFailed;
             Application.targetFrameRate = 60;
             DotZLib.NativeInterface.Current = new DotZLib.ZlibNativeIos();
         }
