@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +15,14 @@ using Xunit;
 /// </summary>
 public static class Game
 {
+	/// <summary>What the game logged as exceptions (the engine logs them and goes on, as the real one does).</summary>
+	public static readonly List<string> Exceptions = new List<string>();
+
+	static Game()
+	{
+		Console.SetOut(new LogWriter(Console.Out));
+	}
+
 	public static BaseStorageManager SM { get { return AppManager.Instance.StorageManager; } }
 	public static UserData User { get { return SM.UserData; } }
 
@@ -33,12 +43,34 @@ public static class Game
 		RunUntil(() => Application.loadedLevelName == Loading.MENU_SCENE && SM.State == StorageManagerState.Ready);
 	}
 
+	/// <summary>
+	/// Loads the menu scene (ShellManager and the network popups, their editor references filled by Scene) and
+	/// runs frames until ShellManager's start-up is done; the game itself asks for it at the end of the boot.
+	/// </summary>
+	public static ShellManager OpenMenu()
+	{
+		Boot();
+		if (ShellManager.Instance != null && !ShellManager.Instance.IsLoading())
+		{
+			return ShellManager.Instance;
+		}
+		EngineHost.RegisterScene(Loading.MENU_SCENE, () =>
+		{
+			Scene.Create<NetworkPopupsManager>("NetworkPopupsManager");
+			Scene.Create<ShellManager>("ShellManager");
+		});
+		Application.LoadLevel(Loading.MENU_SCENE);
+		RunUntil(() => ShellManager.Instance != null && !ShellManager.Instance.IsLoading());
+		return ShellManager.Instance;
+	}
+
 	/// <summary>Runs frames until the condition holds; fails after the limit.</summary>
 	public static void RunUntil(Func<bool> done, int frameLimit = 3000)
 	{
 		for (int frame = 0; !done(); frame++)
 		{
-			Assert.True(frame < frameLimit, "the game did not get there in " + frameLimit + " frames");
+			Assert.True(frame < frameLimit, "the game did not get there in " + frameLimit + " frames; its last exceptions:\n"
+				+ string.Join("\n", new HashSet<string>(Exceptions)));
 			EngineHost.RunFrame();
 		}
 	}
@@ -49,5 +81,22 @@ public static class Game
 		{
 			EngineHost.RunFrame();
 		}
+	}
+}
+
+/// <summary>Passes the game's console log on, keeping the exceptions it reports.</summary>
+class LogWriter : TextWriter
+{
+	readonly TextWriter inner;
+	public LogWriter(TextWriter inner) { this.inner = inner; }
+	public override Encoding Encoding { get { return inner.Encoding; } }
+	public override void Write(char value) { inner.Write(value); }
+	public override void WriteLine(string value)
+	{
+		if (value != null && value.StartsWith("Exception: "))
+		{
+			Game.Exceptions.Add(value);
+		}
+		inner.WriteLine(value);
 	}
 }
