@@ -13,7 +13,7 @@ using Xunit;
 /// has loaded its player and asks for the menu. The game and the server stand-in live for the whole test run,
 /// as they do in the app, so the first test to ask boots them and the others share the logged-in player.
 /// </summary>
-public static class Game
+public static partial class Game
 {
 	/// <summary>What the game logged as exceptions (the engine logs them and goes on, as the real one does).</summary>
 	public static readonly List<string> Exceptions = new List<string>();
