@@ -15,8 +15,8 @@ public static class Scene
 	static readonly Type[] GameTypes = typeof(AppManager).Assembly.GetTypes()
 		.Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).ToArray();
 	static readonly HashSet<string> Generic = new HashSet<string> { "prefab", "obj", "go" };
-	/// <summary>Fields whose name does not say which component the editor put there.</summary>
-	static readonly Dictionary<string, Type> Known = new Dictionary<string, Type>
+	/// <summary>Fields whose name does not say which component the editor put there ("Owner.field"); tests add theirs.</summary>
+	public static readonly Dictionary<string, Type> Known = new Dictionary<string, Type>
 	{
 		{ "CompetePrimeMenu.RewardTiersPrefab", typeof(PrimeProgressRewardsItem) },
 	};
