@@ -74,6 +74,9 @@ public class FindRandomMatchAction : GameAction {
     /// failing.
     /// </summary>
     private void OnGetOpponentAttributesFail(bool success) {
+        if(success) {
+            return;
+        }
         // must have been a leaderboards issue, adding the user to the wants to play list... 
         Debug.Log("Could not find opponent by id, might be a leaderboard issue, marking user as wanting to play...");
         new MarkUserAsWantsToPlayAction(true, true, MarkUserAsWantsToPlayActionCallback).Start();
