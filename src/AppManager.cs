@@ -1149,7 +1149,7 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
 
         long intervalMilliSec = StorageManager.Configuration.MiscAppConfig.GetCVAIntervalTimeMilliSeconds(videoType);
         bool hasMonetized = StorageManager.UserData.HasMonetizedCount > 0;
-        if ( deltaSec >= intervalMilliSec  && !hasMonetized)
+        if ( deltaSec * 1000 >= intervalMilliSec  && !hasMonetized)
         {
             return true;
         }
