@@ -213,8 +213,8 @@ public class DialogTieredSpenderIntroduction : UIDialog
             if (currentTier < 3)
             {
                 // lTiers is filled in descending order, so iterating backwards assigns the lowest
-                // held tier to the next free slot.
-                for (int x = (lTiers.Count -1); x >= 0; x--)
+                // held tier to the next free slot, until the three slots are full.
+                for (int x = (lTiers.Count -1); x >= 0 && currentTier < 3; x--)
                 {
                     currentTier++;
                     SetupTier(currentTier, lTiers[x]);
