@@ -1,0 +1,587 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+using zenmetor.Telbeto;
+
+[assembly: TestCollectionOrderer("Game+BootTestsFirst", "Baseball.Tests")]
+
+public static partial class Game
+{
+	/// <summary>
+	/// The boot test checks the new player's defaults on the server, so it runs before the tests that spend or
+	/// award; the other test classes keep their order.
+	/// </summary>
+	public class BootTestsFirst : ITestCollectionOrderer
+	{
+		public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+		{
+			return testCollections.OrderBy(c => c.DisplayName.EndsWith(" BootTests") ? 0 : 1);
+		}
+	}
+
+	/// <summary>Menu-scene prefabs whose field names the scene filler would match to another component.</summary>
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void RewardScenes()
+	{
+		Scene.Known["ShellManager.tieredSpenderIntroPrefab"] = typeof(DialogTieredSpenderIntroduction);
+		Scene.Known["MainMenu.dailyChallengeItemPrefab"] = typeof(DailyChallengeHeaderItem);
+		Scene.Known["MainMenu.dailyChallengeTaskListPrefab"] = typeof(DailyChallengeTaskItem);
+	}
+
+	/// <summary>
+	/// Does the editor's part for the daily challenge row: its progress labels sit in groups of their own (the row
+	/// hides a finished challenge's progress through the label's parent), not on the row itself.
+	/// </summary>
+	public static void RewardGroupProgressLabels(GameObject rowPrefab)
+	{
+		DailyChallengeTaskItem row = rowPrefab.GetComponent<DailyChallengeTaskItem>();
+		foreach (UILabel label in row.CurrentProgressObjective.Concat(row.TotalProgressObjective).Where(l => l.transform.parent == row.transform))
+		{
+			GameObject group = new GameObject(label.name + "Group");
+			group.transform.parent = row.transform;
+			label.transform.parent = group.transform;
+		}
+	}
+
+	/// <summary>The open objects with that component, oldest first.</summary>
+	public static List<T> RewardOpen<T>() where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().ToList();
+	}
+
+	/// <summary>Runs frames until the game's callback answers, and gives its answer.</summary>
+	public static bool RewardAwait(Action<Action<bool>> call)
+	{
+		bool? answer = null;
+		call(b => answer = b);
+		RunUntil(() => answer != null, 300);
+		return answer.Value;
+	}
+
+	/// <summary>The player attribute the server stand-in holds under that key, read back from its XML.</summary>
+	public static T RewardSaved<T>(ETelbeToPlayerAttributeKey key) where T : Serializable<T>
+	{
+		List<PlayerAttribute> saved = null;
+		Telbeto.Instance.GetAllAttributes(User.ID, message => saved = message.response.attributes);
+		RunUntil(() => saved != null, 100);
+		return Serializable<T>.FromXML((string)saved.Single(a => a.name == key.ToString()).value);
+	}
+}
+
+/// <summary>H: achievements, daily challenges, login streak, welcome code, rewards, free stuff, start-up dialogs.</summary>
+public class RewardsTests
+{
+	static BaseStorageManager SM { get { return Game.SM; } }
+
+	static GameData GameWithUserAtHome(int hits, int homeRuns)
+	{
+		GameData game = new GameData { HomeTeam = new TeamData { UserID = Game.User.ID }, VisitingTeam = new TeamData() };
+		game.HomeTeam.TeamStats.Set(EStats.Hits, hits);
+		game.HomeTeam.TeamStats.Set(EStats.HomeRuns, homeRuns);
+		return game;
+	}
+
+	static AchievementItem AchievementRow(string nameID)
+	{
+		return Game.RewardOpen<AchievementItem>().Single(row => row.name.text == nameID);
+	}
+
+	// H1
+	[Fact]
+	public void AchievementsRiseAtTheEndOfAnInningAndACollectPaysTheNextTier()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData user = Game.User;
+		UserAchievementData kept = user.UserAchievementData;
+		try
+		{
+			user.UserAchievementData = new UserAchievementData();
+			string name;
+			int count;
+			Assert.True(Achievements.UpdateAllUserAchievementLevelsAtEndOfInning(GameWithUserAtHome(12, 1), true, out name, out count));
+			Assert.Equal(EUserAchievementLevel.Silver, user.UserAchievementData.GetLevelUnlocked(3));
+			Assert.Equal(EUserAchievementLevel.Bronze, user.UserAchievementData.GetLevelUnlocked(4));
+
+			shell.StatsAchievementsPressed();
+			shell.RefreshStatsAchievementsMenu();
+			Game.RunFrames(1);
+			long soft = user.SoftCurrency;
+			int shown = Game.RewardOpen<DialogAchievementRewardCollected>().Count;
+			AchievementRow("Hits in a Game").CollectAction();
+			Game.RunUntil(() => Game.RewardOpen<DialogAchievementRewardCollected>().Count > shown, 100);
+
+			Assert.Equal(soft + 250, user.SoftCurrency);
+			Assert.Equal("250", Game.RewardOpen<DialogAchievementRewardCollected>().Last().rewardQuantity.text);
+			Assert.Equal(EUserAchievementLevel.Bronze, user.UserAchievementData.GetLevelCollected(3));
+			UserAchievementData saved = Game.RewardSaved<UserAchievementData>(ETelbeToPlayerAttributeKey.UserAchievementData);
+			Assert.Equal(EUserAchievementLevel.Silver, saved.GetLevelUnlocked(3));
+			Assert.Equal(EUserAchievementLevel.Bronze, saved.GetLevelCollected(3));
+		}
+		finally
+		{
+			user.UserAchievementData = kept;
+		}
+	}
+
+	[Fact]
+	public void AchievementLevelsOnlyRiseAndCollectAllPaysEveryTierUpToTheUnlockedOne()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData user = Game.User;
+		UserAchievementData kept = user.UserAchievementData;
+		try
+		{
+			user.UserAchievementData = new UserAchievementData();
+			string name;
+			int count;
+			// Gold is tested first, and a later inning with fewer hits never lowers a level.
+			Achievements.UpdateAllUserAchievementLevelsAtEndOfInning(GameWithUserAtHome(15, 0), true, out name, out count);
+			Assert.Equal(EUserAchievementLevel.Gold, user.UserAchievementData.GetLevelUnlocked(3));
+			Achievements.UpdateUserAchievementDataAtEndOfGame(GameWithUserAtHome(0, 0), true, out name, out count);
+			Assert.Equal(EUserAchievementLevel.Gold, user.UserAchievementData.GetLevelUnlocked(3));
+			user.UserAchievementData.SetLevelUnlocked(9, EUserAchievementLevel.Bronze);
+			Assert.Equal(2, Achievements.HowManyDoesUserHaveUncollected());
+
+			shell.StatsAchievementsPressed();
+			shell.RefreshStatsAchievementsMenu();
+			Game.RunFrames(1);
+			long soft = user.SoftCurrency, hard = user.HardCurrency;
+			int shown = Game.RewardOpen<DialogRewardGeneric>().Count;
+			Game.RewardOpen<AchievementCollectAllItem>().Single().CollectAction();
+			Game.RunUntil(() => Game.RewardOpen<DialogRewardGeneric>().Count > shown, 100);
+
+			// Beginner bronze 250 and silver 500 soft, gold 5 hard; advanced bronze 750 soft.
+			Assert.Equal(hard + 5, user.HardCurrency);
+			Assert.Equal(soft + 1500, user.SoftCurrency);
+			Assert.Equal(EUserAchievementLevel.Gold, user.UserAchievementData.GetLevelCollected(3));
+			Assert.Equal(EUserAchievementLevel.Bronze, user.UserAchievementData.GetLevelCollected(9));
+			Assert.Equal(0, Achievements.HowManyDoesUserHaveUncollected());
+		}
+		finally
+		{
+			user.UserAchievementData = kept;
+		}
+	}
+
+	// H2
+	[Fact]
+	public void DailyChallengesArePickedOnePerSlotCountedAndCollectedOnce()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData user = Game.User;
+		bool triedTutorial = user.UserStatData.HasTriedTutorial;
+		try
+		{
+			user.UserStatData.HasTriedTutorial = true;
+			user.UserDailyChallengeData = null;
+			shell.GetDailyChallenges();
+			UserDailyChallengeData today = user.UserDailyChallengeData;
+			Assert.Equal(new[] { 0, 1, 2 }, today.Items.Select(c => c.Slot));
+			Assert.All(today.Items, c => Assert.Equal(c.Slot, SM.DailyChallengeList.GetByID(c.ID).Slot));
+			Assert.Equal(SM.CurrentStartDateTimePT(), today.ActiveDay);
+
+			DailyChallengeData third = shell.dailyChallengesData[2];
+			Requirement.TargetType target = third.GetTargetType();
+			for (int i = 0; i < third.GetMaxAmount(target); i++)
+			{
+				shell.UpdateMetaDailyChallengeByTarget(target);
+			}
+			Assert.True(today.Items[2].Complete);
+			Game.RunUntil(() => Game.RewardSaved<UserDailyChallengeData>(ETelbeToPlayerAttributeKey.UserDailyChallengeData).Items[2].Complete, 100);
+
+			Game.RewardGroupProgressLabels(((MainMenu)shell.mainMenu).dailyChallengeTaskListPrefab);
+			shell.GamePressed(false);
+			Game.RunFrames(1);
+			DailyChallengeTaskItem row = Game.RewardOpen<DailyChallengeTaskItem>().Single();
+			RewardData reward = third.Rewards[0].RewardData[0];
+			long soft = user.SoftCurrency;
+			int owned = user.ConsumablesOwned.HowManyOwned(reward.ConsumableID);
+			row.SendMessage("CollectTask3Action");
+			Game.RunUntil(() => today.Items[2].RewardCollected, 100);
+			row.SendMessage("CollectTask3Action");
+			Game.RunFrames(5);
+
+			Assert.Equal(soft + reward.SoftCurrency, user.SoftCurrency);
+			Assert.Equal(owned + reward.ConsumableCount, user.ConsumablesOwned.HowManyOwned(reward.ConsumableID));
+			Assert.NotEmpty(Game.RewardOpen<DialogRewardGeneric>());
+		}
+		finally
+		{
+			user.UserStatData.HasTriedTutorial = triedTutorial;
+		}
+	}
+
+	[Fact]
+	public void DailyChallengesCountOnlyTheirOwnTargetAndChangeTheNextDay()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData user = Game.User;
+		user.UserDailyChallengeData = new UserDailyChallengeData { ActiveDay = SM.CurrentDateTime() };
+		foreach (string id in new[] { "PLAY_BONUS_1", "BUY_LATE_PICK_1", "VIEW_STATS_1" })
+		{
+			user.UserDailyChallengeData.Items.Add(new UserDailyChallengeEventData { ID = id, Slot = SM.DailyChallengeList.GetByID(id).Slot });
+		}
+		List<UserDailyChallengeEventData> today = user.UserDailyChallengeData.Items;
+		shell.GetDailyChallenges();
+		Assert.Equal("VIEW_STATS_1", shell.dailyChallengesData[2].ID);
+
+		// A simulated game from the fifth inning on is a quick bonus game, not a bonus game.
+		shell.UpdateMetaDailyChallengePlayGame(new GameMetaData { Matchup = MatchType.Simulation, Inning = 5 });
+		Assert.Equal(0, today[0].Count);
+		shell.UpdateMetaDailyChallengePlayGame(new GameMetaData { Matchup = MatchType.Simulation, Inning = 1 });
+		Assert.True(today[0].Complete);
+		shell.UpdateMetaDailyChallengeDraftPicks(SM.Configuration.DraftPicks.FindByID("SecondRoundDraftPick"), null);
+		Assert.False(today[1].Complete);
+		shell.UpdateMetaDailyChallengeDraftPicks(SM.Configuration.DraftPicks.FindByID("LateRoundDraftPick"), null);
+		Assert.True(today[1].Complete);
+		shell.UpdateMetaDailyChallengeByTarget(Requirement.TargetType.ViewStatsMenu);
+		shell.UpdateMetaDailyChallengeByTarget(Requirement.TargetType.ViewStatsMenu);
+		Assert.Equal(1, today[2].Count);
+
+		// Within the day the same challenges stay; a day later each slot gets one the user did not hold.
+		shell.GetDailyChallenges();
+		Assert.Same(today, user.UserDailyChallengeData.Items);
+		user.UserDailyChallengeData.ActiveDay = SM.CurrentDateTime().AddHours(-25);
+		string[] before = today.Select(c => c.ID).ToArray();
+		shell.GetDailyChallenges();
+		for (int slot = 0; slot < 3; slot++)
+		{
+			UserDailyChallengeEventData next = user.UserDailyChallengeData.Items[slot];
+			Assert.DoesNotContain(next.ID, before);
+			Assert.Equal(slot, next.Slot);
+			Assert.False(next.Complete);
+		}
+	}
+
+	// H3
+	[Theory]
+	[InlineData(0, "250 Cash")]
+	[InlineData(2, "1 Late Round Draft Pick")]
+	[InlineData(4, "5 Gold")]
+	public void ALoginOnTheNextStreakDayPaysThatDaysReward(int daysSoFar, string rewardText)
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData user = Game.User;
+		user.MiscUserData.LoginBonusDaysSoFar = daysSoFar;
+		user.MiscUserData.LoginBonusStartTime = SM.CurrentDateTime().AddDays(-daysSoFar - 1.5);
+		LoginStreakDay day = SM.Configuration.LoginStreakDays.GetByDay(daysSoFar + 1);
+		long soft = user.SoftCurrency, hard = user.HardCurrency;
+		int picks = user.DraftPicksOwned.Items.Count(p => p.ID == day.Reward);
+		int shown = Game.RewardOpen<DialogLoginStreak>().Count;
+
+		shell.UpdateMiscellaneousDialogRelatedData();
+		Game.RunUntil(() => Game.RewardOpen<DialogLoginStreak>().Count > shown, 100);
+
+		Assert.Equal(daysSoFar + 1, user.MiscUserData.LoginBonusDaysSoFar);
+		Assert.Equal("You Won " + rewardText, Game.RewardOpen<DialogLoginStreak>().Last().RewardTextLabel.text);
+		Assert.Equal(soft + (day.Reward == "SoftCurrency" ? day.Quantity : 0), user.SoftCurrency);
+		Assert.Equal(hard + (day.Reward == "HardCurrency" ? day.Quantity : 0), user.HardCurrency);
+		Assert.Equal(picks + (day.Reward.EndsWith("DraftPick") ? day.Quantity : 0), user.DraftPicksOwned.Items.Count(p => p.ID == day.Reward));
+		Assert.Equal(daysSoFar + 1, Game.RewardSaved<MiscUserData>(ETelbeToPlayerAttributeKey.MiscUserData).LoginBonusDaysSoFar);
+	}
+
+	[Theory]
+	[InlineData(0, 0.5, false, false, -1, 0, false)] // too soon: nothing changes
+	[InlineData(2, 3.5, true, false, -1, 3, false)]  // the next day adds one
+	[InlineData(2, 4.5, true, true, 3, 0, true)]     // a missed day ends the streak
+	[InlineData(0, 2.5, false, false, -1, 0, true)]  // a missed day with no streak restarts it silently
+	[InlineData(7, 8.5, false, false, -1, 0, false)] // past the final configured day the count wraps to 0
+	public void TheLoginStreakCountsDaysFromItsStart(int daysSoFar, double daysSinceStart, bool update, bool ended, int dayEnded, int daysAfter, bool restarted)
+	{
+		Game.Boot();
+		MiscUserData misc = Game.User.MiscUserData;
+		DateTime start = SM.CurrentDateTime().AddDays(-daysSinceStart);
+		misc.LoginBonusDaysSoFar = daysSoFar;
+		misc.LoginBonusStartTime = start;
+		bool streakEnded;
+		int dayWhenEnded;
+
+		Assert.Equal(update, SM.CheckForLoginStreakUpdate(out streakEnded, out dayWhenEnded));
+		Assert.Equal(ended, streakEnded);
+		Assert.Equal(dayEnded, dayWhenEnded);
+		Assert.Equal(daysAfter, misc.LoginBonusDaysSoFar);
+		Assert.Equal(restarted, misc.LoginBonusStartTime != start);
+	}
+
+	// H4
+	[Fact]
+	public void TheWelcomeCodeDialogShowsTheCodeTheServerGaveTheUser()
+	{
+		ShellManager shell = Game.OpenMenu();
+		int shown = Game.RewardOpen<DialogWelcomeCode>().Count;
+		shell.WelcomeCodePressed();
+		Game.RunUntil(() => Game.RewardOpen<DialogWelcomeCode>().Count > shown, 100);
+
+		DialogWelcomeCode dialog = Game.RewardOpen<DialogWelcomeCode>().Last();
+		Assert.Matches("^[A-Z0-9]{8}$", dialog.codeLabel.text);
+		Assert.True(dialog.codeLabel.enabled);
+		Assert.False(dialog.explanationLabel.enabled);
+	}
+
+	[Theory]
+	[InlineData(0, 0, 1)]
+	[InlineData(499, 11, 1)]
+	[InlineData(500, 0, 2)]
+	[InlineData(4999, 3, 2)]
+	[InlineData(5000, 0, 3)]
+	[InlineData(100000, 5, 3)]
+	[InlineData(100000, 12, 0)] // an old division rank past every pack's limit gets none
+	public void TheWelcomePackFollowsTheOldGamesSpendingAndRank(int centsSpent, int divisionRank, int packID)
+	{
+		Game.Boot();
+		WelcomePackInfo pack = SM.Configuration.WelcomePackages.GetWelcomePackForGivenUserData(centsSpent, divisionRank);
+		Assert.Equal(packID, pack == null ? 0 : pack.ID);
+	}
+
+	// H5
+	[Fact]
+	public void AwardedRewardsReachTheUsersInventoryAndTheServer()
+	{
+		Game.OpenMenu();
+		UserData user = Game.User;
+		string box = SM.Configuration.MysteryBoxes.Items[0].ID;
+		RewardData[] rewards =
+		{
+			new RewardData { SoftCurrency = 100 },
+			new RewardData { HardCurrency = 7 },
+			new RewardData { DraftPickID = "LateRoundDraftPick", DraftPickCount = 2 },
+			new RewardData { ConsumableID = "Blue Ring", ConsumableCount = 2 },
+			new RewardData { MysteryBoxID = box, MysteryBoxCount = 1 },
+		};
+		long soft = user.SoftCurrency, hard = user.HardCurrency;
+		int picks = user.DraftPicksOwned.Items.Count, rings = user.ConsumablesOwned.HowManyOwned("Blue Ring"), boxes = user.MysteryBoxesOwned.Items.Count;
+
+		Assert.True(Game.RewardAwait(done => SM.AwardListOfRewards(rewards, done)));
+
+		Assert.Equal(soft + 100, user.SoftCurrency);
+		Assert.Equal(hard + 7, user.HardCurrency);
+		Assert.Equal(picks + 2, user.DraftPicksOwned.Items.Count);
+		Assert.Equal(rings + 2, user.ConsumablesOwned.HowManyOwned("Blue Ring"));
+		Assert.Equal(boxes + 1, user.MysteryBoxesOwned.Items.Count);
+		Assert.Equal(picks + 2, Game.RewardSaved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Items.Count);
+		Assert.Equal(rings + 2, Game.RewardSaved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned("Blue Ring"));
+		Assert.Equal(boxes + 1, Game.RewardSaved<MysteryBoxesOwned>(ETelbeToPlayerAttributeKey.MysteryBoxesOwned).Items.Count);
+		List<Currency> currencies = null;
+		Telbeto.Instance.GetCurrencies(message => currencies = message.response.currencies);
+		Game.RunUntil(() => currencies != null, 100);
+		Assert.Equal(user.HardCurrency, currencies.Single(c => c.type == MTX_CurrencyType.HARD).value);
+		Assert.Equal(user.SoftCurrency, currencies.Single(c => c.type == MTX_CurrencyType.SOFT).value);
+	}
+
+	[Fact]
+	public void ASpecialtyPackGivesEachOfItsItemsAndAnOwnedFreeAgentIsReplaced()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData user = Game.User;
+		SpecialtyPack starter = SM.Configuration.SpecialtyPacks.Items.Single(p => p.ID == "BASEBALL_STARTER_PACK");
+		long hard = user.HardCurrency;
+		int picks = user.DraftPicksOwned.Items.Count(p => p.ID == "SecondRoundDraftPick"), bonusGames = user.ConsumablesOwned.HowManyOwned("Bonus Game");
+
+		Assert.True(Game.RewardAwait(done => SM.AwardSpecialtyPack(starter, done)));
+		Assert.Equal(hard + 30, user.HardCurrency);
+		Assert.Equal(picks + 2, user.DraftPicksOwned.Items.Count(p => p.ID == "SecondRoundDraftPick"));
+		Assert.Equal(bonusGames + 3, user.ConsumablesOwned.HowManyOwned("Bonus Game"));
+
+		// A free agent the user already has is swapped for one the user does not own.
+		string catcher = user.RosterData.Catcher;
+		RewardData player = new RewardData { FreeAgentID = catcher, FreeAgentCount = 1 };
+		Assert.True(Game.RewardAwait(done => SM.AwardReward(player, done)));
+		Assert.NotEqual(catcher, player.FreeAgentIDAwardedToLocalUser);
+		Assert.True(user.IsPlayerOwned(player.FreeAgentIDAwardedToLocalUser, false));
+		int acquired = Game.RewardOpen<DialogPlayerAcquired>().Count;
+		shell.ShowRewardDialog(player);
+		Assert.Equal(acquired + 1, Game.RewardOpen<DialogPlayerAcquired>().Count);
+	}
+
+	// H6
+	[Fact]
+	public void AVideoRewardPaysAtMostTwentyGoldAndNotWhileAnItemVideoPlays()
+	{
+		Game.OpenMenu();
+		AppManager app = AppManager.Instance;
+		UserData user = Game.User;
+		try
+		{
+			app.CurrentPlayingVideoType = VideoRewardType.None;
+			app.CurrentPlayingVideoCallback = null;
+			long hard = user.HardCurrency;
+			int shown = Game.RewardOpen<DialogOk>().Count;
+			app.OnVideoReward(25);
+			Game.RunUntil(() => Game.RewardOpen<DialogOk>().Count > shown, 100);
+
+			Assert.Equal(hard + 20, user.HardCurrency);
+			Assert.Equal("You got 20 Gold!", Game.RewardOpen<DialogOk>().Last().textLabel.text);
+			Assert.True(user.MiscUserData.FlaggedAsCheater);
+
+			app.PlayVideoForItem(VideoRewardType.Energy, null);
+			app.OnVideoReward(5);
+			Game.RunFrames(5);
+			Assert.Equal(hard + 20, user.HardCurrency);
+		}
+		finally
+		{
+			user.MiscUserData.FlaggedAsCheater = false;
+			app.CurrentPlayingVideoType = VideoRewardType.None;
+			app.CurrentPlayingVideoCallback = null;
+		}
+	}
+
+	[Fact]
+	public void AnItemVideoWaitsOutItsConfiguredIntervalAndAnUnfilledAdGrantsNothing()
+	{
+		Game.OpenMenu();
+		AppManager app = AppManager.Instance;
+		UserData user = Game.User;
+		MiscUserData misc = user.MiscUserData;
+		long monetized = user.HasMonetizedCount;
+		try
+		{
+			user.HasMonetizedCount = 0;
+			misc.SetLastCVAClaimedTimeSec(VideoRewardType.Energy, 0);
+			Assert.True(app.IsVideoForItemAvailable(VideoRewardType.Energy));
+			bool? answered = null;
+			app.PlayVideoForItem(VideoRewardType.Energy, b => answered = b);
+			Game.RunFrames(3);
+			Assert.Null(answered);
+			Assert.False(app.IsVideoForItemAvailable(VideoRewardType.Energy));
+
+			// The energy video's interval is 1800 s (CVAConfig).
+			long now = DateUtils.ToUnixTimestamp(SM.CurrentDateTime());
+			misc.SetLastCVAClaimedTimeSec(VideoRewardType.Energy, now - 1799);
+			Assert.False(app.IsVideoForItemAvailable(VideoRewardType.Energy));
+			misc.SetLastCVAClaimedTimeSec(VideoRewardType.Energy, now - 1801);
+			Assert.True(app.IsVideoForItemAvailable(VideoRewardType.Energy));
+			user.HasMonetizedCount = 1;
+			Assert.False(app.IsVideoForItemAvailable(VideoRewardType.Energy));
+		}
+		finally
+		{
+			user.HasMonetizedCount = monetized;
+			app.CurrentPlayingVideoType = VideoRewardType.None;
+			app.CurrentPlayingVideoCallback = null;
+		}
+	}
+
+	[Fact]
+	public void AnAppInviteRewardIsGrantedOnlyOnce()
+	{
+		Game.OpenMenu();
+		UserData user = Game.User;
+		user.UserStatData.HasReceivedAppInviteReceiverReward = false;
+		long hard = user.HardCurrency;
+		int shown = Game.RewardOpen<DialogRewardGeneric>().Count;
+
+		AppManager.Instance.GrantAppInviteReceiverReward();
+		Game.RunUntil(() => Game.RewardOpen<DialogRewardGeneric>().Count > shown, 100);
+		AppManager.Instance.GrantAppInviteReceiverReward();
+		Game.RunFrames(5);
+
+		Assert.Equal(hard + 10, user.HardCurrency);
+		Assert.True(Game.RewardSaved<UserStatData>(ETelbeToPlayerAttributeKey.UserStatData).HasReceivedAppInviteReceiverReward);
+	}
+
+	// H7
+	[Fact]
+	public void TheStartUpDialogsIntroduceAnActiveTieredSpenderEventOnce()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData user = Game.User;
+		int rank = user.UserProgressionData.DivisionRank;
+		UserTieredSpendingData spending = user.UserTieredSpendingData;
+		UserPrimeEventData prime = user.PrimeEventData;
+		try
+		{
+			user.UserProgressionData.DivisionRank = 1;
+			user.UserTieredSpendingData = new UserTieredSpendingData();
+			user.PrimeEventData = null;
+			user.MiscUserData.LoginBonusStartTime = SM.CurrentDateTime();
+			user.MiscUserData.LoginBonusDaysSoFar = 0;
+			int shown = Game.RewardOpen<DialogTieredSpenderIntroduction>().Count;
+
+			shell.UpdateMiscellaneousDialogRelatedData();
+			Assert.Equal(shown + 1, Game.RewardOpen<DialogTieredSpenderIntroduction>().Count);
+			Assert.Equal("Gold Rush Rewards HAS STARTED!", Game.RewardOpen<DialogTieredSpenderIntroduction>().Last().OverallTitleLabel.text);
+			Assert.True(user.UserTieredSpendingData.GetByID("TSE_GOLD_RUSH").UserAlertedThatEventHasBegun);
+
+			shell.UpdateMiscellaneousDialogRelatedData();
+			Assert.Equal(shown + 1, Game.RewardOpen<DialogTieredSpenderIntroduction>().Count);
+		}
+		finally
+		{
+			user.UserProgressionData.DivisionRank = rank;
+			user.UserTieredSpendingData = spending;
+			user.PrimeEventData = prime;
+		}
+	}
+
+	[Theory]
+	[InlineData(null, 100, 72, true)]           // never shown
+	[InlineData("SALE_SPRING", 1, 72, false)]   // shown within the last 12 hours
+	[InlineData("SALE_SPRING", 13, 72, false)]  // already shown for this sale
+	[InlineData("SALE_SPRING", 13, 10, true)]   // once more in the sale's last day
+	[InlineData("SALE_OTHER", 13, 72, true)]    // shown for another sale
+	public void TheSaleDialogComesOncePerSaleAndAgainNearItsEnd(string shownSaleID, int hoursSinceShown, int hoursLeft, bool show)
+	{
+		Game.Boot();
+		ItemSale sale = SM.Configuration.ItemSales.Items.Single();
+		MiscUserData misc = Game.User.MiscUserData;
+		DateTime start = sale.SaleStartDate, end = sale.SaleEndDate, lastShown = misc.ItemSaleDialogLastShown;
+		string lastID = misc.ItemSaleDialogSaleID;
+		try
+		{
+			DateTime now = SM.CurrentDateTime();
+			sale.SaleStartDate = now.AddDays(-1);
+			sale.SaleEndDate = now.AddHours(hoursLeft);
+			misc.ItemSaleDialogSaleID = shownSaleID;
+			misc.ItemSaleDialogLastShown = now.AddHours(-hoursSinceShown);
+			Assert.Equal(show, SM.CheckIfItemSaleDialogShouldBeShown());
+		}
+		finally
+		{
+			sale.SaleStartDate = start;
+			sale.SaleEndDate = end;
+			misc.ItemSaleDialogLastShown = lastShown;
+			misc.ItemSaleDialogSaleID = lastID;
+		}
+	}
+
+	[Theory]
+	[InlineData(-1, 48, true, false)]   // the rival finished a game against the user since the last showing
+	[InlineData(-30, 48, false, false)] // ... before the last showing
+	[InlineData(-30, 3, true, true)]    // the user's own home game is still to play and the league ends within 4 hours
+	public void TheLeagueUpdateDialogTellsOfNewResultsAndOfALeagueRunningOut(int rivalGameHoursAgo, int hoursLeft, bool show, bool runningOut)
+	{
+		Game.Boot();
+		UserData user = Game.User;
+		LeagueList leagues = user.LeagueList;
+		DateTime lastShown = user.MiscUserData.LeagueUpdateDialogLastShown;
+		try
+		{
+			DateTime now = SM.CurrentDateTime();
+			user.MiscUserData.LeagueUpdateDialogLastShown = now.AddHours(-24);
+			LeagueData league = new LeagueData { LeagueStarted = true, ExpirationDateTime = now.AddHours(hoursLeft) };
+			LeagueUserData rival = new LeagueUserData { ID = "rival", Name = "Rival" };
+			rival.LeagueGameProgressionDataList.Add(new LeagueGameProgressionData { OpponentId = user.ID, CompletionTime = now.AddHours(rivalGameHoursAgo) });
+			league.LeagueUserDataDictionary[user.ID] = new LeagueUserData { ID = user.ID };
+			league.LeagueUserDataDictionary[rival.ID] = rival;
+			user.LeagueList = new LeagueList();
+			user.LeagueList.Add(league);
+			bool complete, timeRunningOut;
+			List<LeagueGameProgressionData> games;
+			string rivalName;
+
+			Assert.Equal(show, SM.CheckIfLeagueUpdateDialogShouldBeShown(out complete, out games, out rivalName, out timeRunningOut));
+			Assert.False(complete);
+			Assert.Equal(runningOut, timeRunningOut);
+			Assert.Equal(rivalGameHoursAgo > -24 ? "Rival" : null, rivalName);
+		}
+		finally
+		{
+			user.LeagueList = leagues;
+			user.MiscUserData.LeagueUpdateDialogLastShown = lastShown;
+		}
+	}
+}
