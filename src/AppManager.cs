@@ -366,6 +366,8 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
         if (soundManagerInitialized == false)
         {
             SoundManager.Init();
+            GameSoundManager = new GameSoundManager();
+            GameSoundManager.Init();
             soundManagerInitialized = true;
         }
 
@@ -1147,7 +1149,7 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
 
         long intervalMilliSec = StorageManager.Configuration.MiscAppConfig.GetCVAIntervalTimeMilliSeconds(videoType);
         bool hasMonetized = StorageManager.UserData.HasMonetizedCount > 0;
-        if ( deltaSec >= intervalMilliSec  && !hasMonetized)
+        if ( deltaSec * 1000 >= intervalMilliSec  && !hasMonetized)
         {
             return true;
         }
