@@ -20,6 +20,8 @@ public static class Scene
 	{
 		{ "CompetePrimeMenu.RewardTiersPrefab", typeof(PrimeProgressRewardsItem) },
 	};
+	/// <summary>BestMatch's ranking by field name, base type and minimum score (the same every time; the scenes are rebuilt often).</summary>
+	static readonly Dictionary<(string, Type, int), Type[]> Ranked = new Dictionary<(string, Type, int), Type[]>();
 	static readonly Dictionary<Type, GameObject> Prefabs = new Dictionary<Type, GameObject>();
 	const int PrefabDepth = 3;
 	static GameObject prefabs;
@@ -140,14 +142,19 @@ public static class Scene
 	/// </summary>
 	static Type BestMatch(string fieldName, Type baseType, int minScore, HashSet<Type> used)
 	{
-		HashSet<string> words = Words(fieldName);
-		words.ExceptWith(Generic);
-		Type best = GameTypes.Where(t => baseType.IsAssignableFrom(t))
-			.Select(t => new { t, w = Words(t.Name) })
-			.Select(x => new { x.t, score = x.w.Count(words.Contains), extra = x.w.Count(w => !words.Contains(w)) })
-			.Where(x => x.score >= minScore)
-			.OrderBy(x => used.Contains(x.t)).ThenByDescending(x => x.score).ThenBy(x => x.extra).ThenBy(x => x.t.Name.Length)
-			.Select(x => x.t).FirstOrDefault();
+		Type[] ranked;
+		if (!Ranked.TryGetValue((fieldName, baseType, minScore), out ranked))
+		{
+			HashSet<string> words = Words(fieldName);
+			words.ExceptWith(Generic);
+			Ranked[(fieldName, baseType, minScore)] = ranked = GameTypes.Where(t => baseType.IsAssignableFrom(t))
+				.Select(t => new { t, w = Words(t.Name) })
+				.Select(x => new { x.t, score = x.w.Count(words.Contains), extra = x.w.Count(w => !words.Contains(w)) })
+				.Where(x => x.score >= minScore)
+				.OrderByDescending(x => x.score).ThenBy(x => x.extra).ThenBy(x => x.t.Name.Length)
+				.Select(x => x.t).ToArray();
+		}
+		Type best = ranked.FirstOrDefault(t => !used.Contains(t)) ?? ranked.FirstOrDefault();
 		if (best != null)
 		{
 			used.Add(best);
