@@ -1005,6 +1005,7 @@ public partial class GameplayManager:MonoBehaviour
 		if (DoesItMakeSenseToTelbetoForUsToDoASilentSave())
 		{
 			AppManager.Instance.ActiveGame.IsDirtyAndNeedsSave = false;
+			AppManager.Instance.StorageManager.SaveActiveGameHitResult(null);
 		}
 	}
 	
@@ -1019,6 +1020,7 @@ public partial class GameplayManager:MonoBehaviour
 		if (DoesItMakeSenseToTelbetoForUsToDoASilentSave() || bForceSilentSaveNoMatterWhat)
 		{
 			AppManager.Instance.ActiveGame.IsDirtyAndNeedsSave = false;
+			AppManager.Instance.StorageManager.SaveActiveGame(null);
 		}
 	}
 	
