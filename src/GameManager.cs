@@ -241,8 +241,8 @@ public class GameManager
 			bWouldHaveLostIfMidgameWhenResigned = true;
 		}
 
-		// The return value is true only when the local user was trailing, which is the case that
-		// settles as a finished game.
+		// The return value is true only when the opponent was trailing (he would have lost), which
+		// is the case that settles as a finished game.
 		if (bWouldHaveLostIfMidgameWhenResigned) {
 			if (gameData.Scoreboard.Inning < 9) {
 				gameData.Scoreboard.Inning = 9;
