@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using zenmetor.Telbeto;
+
+/// <summary>
+/// B1, B2, B9, B10: a game is created with both teams set up and loads back from the server as saved; the
+/// tutorial game starts; a game is resigned, expired, nudged and rematched.
+/// </summary>
+public class MatchTests
+{
+	static GameManager GM { get { return AppManager.Instance.GameManager; } }
+
+	static GameData CreateAgainstAI()
+	{
+		UserData user = Game.User;
+		UserData ai = Game.SM.Configuration.PlayoffRosters.getByRank(0);
+		return GM.CreateGame(MatchType.RandomOpponent, user.ID, user.Name, user.RosterData, null,
+			user.UpgradesOwned, user.Gameplan, user.ActiveUniform, user.UserProgressionData,
+			ai.ID, ai.Name, ai.RosterData, null, ai.UpgradesOwned, ai.Gameplan, ai.ActiveUniform, ai.UserProgressionData);
+	}
+
+	[Fact]
+	public void CreateGameSetsUpBothTeamsFromTheRotationAndSavesTheRotation()
+	{
+		Game.Boot();
+		UserData user = Game.User;
+		UserData ai = Game.SM.Configuration.PlayoffRosters.getByRank(0);
+		int gameNumber = user.PitchingRotationData != null ? user.PitchingRotationData.NextGameNumber : 5;
+
+		GameData game = CreateAgainstAI();
+
+		// The user starts the game and visits; each side starts the pitcher of the slot the user's rotation gave.
+		Assert.Equal(user.ID, game.VisitingTeam.UserID);
+		Assert.Equal(ai.ID, game.HomeTeam.UserID);
+		int slot = Enumerable.Range(1, 5).Single(s => GM.GetStartingPitcherIDForSlot(user.RosterData, s) == game.VisitingTeam.Pitcher);
+		Assert.Equal(GM.GetStartingPitcherIDForSlot(ai.RosterData, slot), game.HomeTeam.Pitcher);
+		Assert.Equal(gameNumber, user.PitchingRotationData.Get(game.VisitingTeam.Pitcher));
+		Assert.Equal(gameNumber + 1, user.PitchingRotationData.NextGameNumber);
+		foreach (TeamData team in new[] { game.VisitingTeam, game.HomeTeam })
+		{
+			RosterData r = team.RosterData;
+			Assert.Equal(new[] { r.Catcher, r.FirstBase, r.SecondBase, r.ThirdBase, r.Shortstop, r.LeftField, r.CenterField, r.RightField, r.DesignatedHitter }.OrderBy(id => id),
+				team.BattingOrder.OrderBy(id => id));
+			Assert.Equal(team.BattingOrder.Concat(new[] { "-1", "-1", "-1" }), team.BoxScoreOrderBatters);
+			Assert.Equal(new[] { team.Pitcher, "-1", "-1", "-1", "-1", "-1" }, team.BoxScoreOrderPitchers);
+		}
+		Assert.Equal(1, game.Scoreboard.Inning);
+		Assert.Equal(EInningHalf.BeginningOfGame, game.Scoreboard.InningHalf);
+		Assert.Equal("-1", game.Scoreboard.PlayerOnFirst);
+		Assert.True(game.IsYourTurn());
+
+		// The rotation is saved on the server as it advances.
+		List<PlayerAttribute> saved = null;
+		Game.RunFrames(2);
+		Telbeto.Instance.GetAttributes(user.ID, new List<string> { ETelbeToPlayerAttributeKey.PitchingRotationData.ToString() }, m => saved = m.response.attributes);
+		Game.RunUntil(() => saved != null);
+		Assert.Equal(gameNumber + 1, Serializable<PitchingRotationData>.FromXML((string)saved.Single().value).NextGameNumber);
+	}
+
+	[Fact]
+	public void TheRotationStartsTheFirstRestedStarterOrTheFifthWhenNoneIsRested()
+	{
+		Game.Boot();
+		RosterData roster = Game.User.RosterData;
+		PitchingRotationData saved = Game.User.PitchingRotationData;
+		try
+		{
+			// A starter who pitched within the last four games sits; the first rested one in slot order starts.
+			PitchingRotationData rotation = Game.User.PitchingRotationData = new PitchingRotationData { NextGameNumber = 20 };
+			rotation.Set(roster.SP1, 19);
+			rotation.Set(roster.SP2, 15);
+			Assert.Equal(roster.SP2, CreateAgainstAI().VisitingTeam.Pitcher);
+
+			// Now game 21: SP1 (19) and SP2 (20) are tired, SP3 never pitched.
+			Assert.Equal(roster.SP3, CreateAgainstAI().VisitingTeam.Pitcher);
+
+			// Nobody rested: the fifth starter goes again.
+			foreach (string sp in new[] { roster.SP1, roster.SP2, roster.SP3, roster.SP4, roster.SP5 })
+			{
+				rotation.Set(sp, 21);
+			}
+			Assert.Equal(roster.SP5, CreateAgainstAI().VisitingTeam.Pitcher);
+		}
+		finally
+		{
+			Game.User.PitchingRotationData = saved;
+			Game.SM.SavePitchingRotationData(null);
+		}
+	}
+
+	[Fact]
+	public void TheTutorialGameStartsInTheGameScene()
+	{
+		ShellManager shell = Game.OpenMenu();
+		Game.RegisterGameScene1();
+		try
+		{
+			shell.StartTutorialGame();
+
+			GameData game = AppManager.Instance.ActiveGame;
+			Assert.Equal(Loading.GAMEPLAY_SCENE, Application.loadedLevelName);
+			Assert.True(game.IsTutorial);
+			Assert.Equal(MatchType.Tutorial, game.Matchup);
+			Assert.Equal("Stars", game.VisitingTeam.Name);
+			Assert.Equal("Stripes", game.HomeTeam.Name);
+			Assert.Equal(Game.SM.Configuration.TutorialUserData.RosterData.Catcher, game.HomeTeam.RosterData.Catcher);
+			Assert.NotNull(game.CurrentInningLog);
+		}
+		finally
+		{
+			Loading.LoadMenu();
+		}
+	}
+
+	[Fact]
+	public void AGameCreatedOnTheServerLoadsBackEqual()
+	{
+		GameData created = Game.NewSimGame1();
+		AppManager.Instance.ActiveGame = null;
+		bool? loaded = null;
+
+		Game.SM.LoadActiveGame(created.ToMetaData(), ok => loaded = ok);
+		Game.RunUntil(() => loaded != null);
+
+		Assert.True(loaded);
+		Assert.Equal(created.ToXML(), AppManager.Instance.ActiveGame.ToXML());
+	}
+
+	static bool Run(Action<Action<bool>> request)
+	{
+		bool? result = null;
+		request(ok => result = ok);
+		Game.RunUntil(() => result != null);
+		return result.Value;
+	}
+
+	static GameData Saved(GameData game)
+	{
+		return Serializable<GameData>.FromXML((string)Game.GameGroup1(game.ID)[ETelbeToGroupAttributeKey.GameDataCompressed.ToString()]);
+	}
+
+	/// <summary>A game against the second player, the user having batted the top of the 3rd: the opponent's turn, saved.</summary>
+	static GameData WaitingForTheOpponent(int userRuns, int opponentRuns)
+	{
+		GameData game = Game.NewFriendGame1();
+		game.Scoreboard.Inning = 3;
+		game.Scoreboard.InningHalf = EInningHalf.Middle;
+		game.Scoreboard.VisitingTeamScore = userRuns;
+		game.Scoreboard.HomeTeamScore = opponentRuns;
+		AppManager.Instance.ActiveGame = game;
+		Assert.True(Run(Game.SM.SaveActiveGame));
+		return game;
+	}
+
+	[Fact]
+	public void ResigningWhileBehindEndsTheGameAsALossAfterTheNinthAndSavesIt()
+	{
+		GameData game = WaitingForTheOpponent(0, 2);
+		Game.PlayGame1(game);
+
+		Game.Dialog1<DialogNotYourTurn>().ResignAction();
+		DialogResignationConfirmation confirm = Game.Dialog1<DialogResignationConfirmation>();
+		Assert.Equal("Resigning while losing will cost you a Division Win!", confirm.textLabelInfo.text);
+		confirm.YesAction();
+		Game.RunUntil(() => Application.loadedLevelName == Loading.MENU_SCENE, 10);
+
+		GameData saved = Saved(game);
+		Assert.True(saved.Complete);
+		Assert.Equal(Game.User.ID, saved.ResignedBy);
+		Assert.Equal(9, saved.Scoreboard.Inning);
+		Assert.Equal(EInningHalf.End, saved.Scoreboard.InningHalf);
+		Assert.True(saved.VisitingTeamUserDataPostGameUpdate);
+		Assert.Equal(saved.HomeTeam.UserID, saved.ToMetaData().WinnerID);
+	}
+
+	[Fact]
+	public void ResigningWhileAheadOrTiedLeavesNoResultButInLeaguesAndTournamentsItIsALoss()
+	{
+		Game.Boot();
+		GameData game = CreateAgainstAI();
+		AppManager.Instance.ActiveGame = game;
+		game.Scoreboard.Inning = 4;
+		game.Scoreboard.VisitingTeamScore = 1;
+
+		Assert.False(GM.MarkActiveGameAsResigned());
+		Assert.True(game.Complete && game.RestrictGameFromShowingUpInHistoryMenu && game.HomeTeamUserDataPostGameUpdate);
+		Assert.Equal(4, game.Scoreboard.Inning);
+
+		game = CreateAgainstAI();
+		AppManager.Instance.ActiveGame = game;
+		game.Matchup = MatchType.LeagueSimulation;
+		game.Scoreboard.VisitingTeamScore = 1;
+		Assert.True(GM.WouldCurrentUserGetPenaltyIfHeResignedActiveGame());
+		Assert.True(GM.MarkActiveGameAsResigned());
+		Assert.Equal(9, game.Scoreboard.Inning);
+		Assert.False(game.RestrictGameFromShowingUpInHistoryMenu);
+	}
+
+	[Theory]
+	[InlineData(3, 1, true)]   // the user ahead when the opponent let the game run out: settled as finished, the opponent resigned
+	[InlineData(0, 2, false)]  // behind (or tied): no result
+	public void AGameTheOpponentLetRunOutIsExpiredAsResignedByTheOpponent(int userRuns, int opponentRuns, bool settled)
+	{
+		GameData game = WaitingForTheOpponent(userRuns, opponentRuns);
+		Game.Popups1();
+
+		Assert.True(Run(done => Game.SM.ExpireGame(game.ToMetaData(), done)));
+
+		GameData saved = Saved(game);
+		Assert.True(saved.Complete);
+		Assert.Equal(game.HomeTeam.UserID, saved.ResignedBy);
+		Assert.Equal(settled ? 9 : 3, saved.Scoreboard.Inning);
+		Assert.Equal(!settled, saved.RestrictGameFromShowingUpInHistoryMenu);
+		Assert.Equal(Game.User.ID, saved.ToMetaData().WinnerID);
+	}
+
+	[Fact]
+	public void NudgingTheOpponentRecordsTheTimeOnTheGame()
+	{
+		GameData game = WaitingForTheOpponent(0, 0);
+
+		Assert.True(Run(done => Game.SM.NudgeOpponent(game.ToMetaData(), done)));
+
+		Assert.True(DateTime.Parse((string)Game.GameGroup1(game.ID)[ETelbeToGroupAttributeKey.VisitingTeamLastNudged.ToString()]) > DateTime.UtcNow.AddMinutes(-1));
+	}
+
+	[Fact]
+	public void ARematchCreatesANewGameWithTheUserVisitingAndInvitesTheOpponent()
+	{
+		zenmetor.Telbeto.Telbeto other = Game.OtherPlayer1();
+		string opponent = other.playerInfo.playerId;
+		Game.Popups1();
+		HashSet<string> before = new HashSet<string>(Game.MyGames1().Keys);
+		string rematched = null;
+
+		Game.SM.Rematch(opponent, (ok, id) => rematched = ok ? id : "failed");
+		Game.RunUntil(() => rematched != null);
+
+		Assert.Equal(opponent, rematched);
+		GameMetaData game = Game.MyGames1().Where(g => !before.Contains(g.Key)).Single().Value;
+		Assert.Equal(MatchType.Rematch, game.Matchup);
+		Assert.Equal(Game.User.ID, game.VisitingTeamUserID);
+		Assert.Equal(opponent, game.HomeTeamUserID);
+		List<ReceivedGroupInvite> invites = null;
+		other.GetMyReceivedGroupInvites("Game", m => invites = m.response.receivedGroupInvites);
+		Game.RunUntil(() => { other.Think(); return invites != null; });
+		Assert.Contains(invites, i => i.senderPlayerInfo.playerId == Game.User.ID);
+	}
+}
