@@ -250,7 +250,7 @@ namespace UnityEngine
 			{
 				if (g.activeInHierarchy) ActivationChanged(g, false);
 				DestroyTree(g);
-				// Removed in one pass: a scene of tens of thousands of objects goes at once on a level load.
+				// One pass over the engine's lists for the whole tree (a search per object took seconds for a scene).
 				objects.RemoveAll(x => x.destroyed);
 				behaviours.RemoveAll(x => x.destroyed);
 				g.transform.Detach();
