@@ -12,6 +12,7 @@ public class MatchmakingTests
 		Game.SecondPlayer();
 		string home = Game.User.ID;
 		int rank = Game.User.UserProgressionData.DivisionRank;
+		bool cheater = Game.User.MiscUserData.FlaggedAsCheater;
 
 		// Nobody waits at the home player's score: it is queued, then cancels.
 		Assert.Null(Game.Answer<GameData>(SM.FindRandomMatch));
@@ -19,9 +20,10 @@ public class MatchmakingTests
 		Assert.True(Game.Answer<bool>(SM.CancelRandomMatching));
 		Assert.False(Game.User.WantsToPlay);
 
-		// The second player, put at the same division, is queued in turn.
+		// The second player, put in the same match pool (division, cheater flag), is queued in turn.
 		Game.UseDevice(Game.SecondDevice);
 		Game.User.UserProgressionData.DivisionRank = rank;
+		Game.User.MiscUserData.FlaggedAsCheater = cheater;
 		Assert.Null(Game.Answer<GameData>(SM.FindRandomMatch));
 		Assert.True(Game.User.WantsToPlay);
 

@@ -132,9 +132,16 @@ public class RewardsTests
 		ShellManager shell = Game.OpenMenu();
 		UserData user = Game.User;
 		UserAchievementData kept = user.UserAchievementData;
+		UserStatData keptStats = user.UserStatData;
+		Stats keptTeamStats = user.ForTeamStats;
+		DictionaryOfStats keptPlayerStats = user.PlayerStats;
 		try
 		{
+			// A player with no achievements and no stats yet, whatever games other tests played.
 			user.UserAchievementData = new UserAchievementData();
+			user.UserStatData = new UserStatData();
+			user.ForTeamStats = new Stats();
+			user.PlayerStats = new DictionaryOfStats();
 			string name;
 			int count;
 			// Gold is tested first, and a later inning with fewer hits never lowers a level.
@@ -163,6 +170,9 @@ public class RewardsTests
 		finally
 		{
 			user.UserAchievementData = kept;
+			user.UserStatData = keptStats;
+			user.ForTeamStats = keptTeamStats;
+			user.PlayerStats = keptPlayerStats;
 		}
 	}
 
