@@ -681,8 +681,7 @@ public class MiscUserData : Serializable<MiscUserData>
     {
         // A zero stored count means the dialog has never been shown, so it is always allowed.
         // Otherwise the user needs more than two wins since it was last shown. For example, shown
-        // at 10 wins: 11, 12 and 13 wins are refused and 13 is the highest that is still refused,
-        // so 13 + 1 = 14... more exactly, 10 + 2 = 12, so 13 wins and above pass.
+        // at 10 wins: 11 and 12 wins are refused, 13 wins and above pass.
         if ((this.WinsWhenRateDialogLastShown == 0) ||
             (AppManager.Instance.StorageManager.UserData.UserStatData.OverallWins > (this.WinsWhenRateDialogLastShown + 2)))
         {//user has never had the dialog or has won more than two games since it was last shown
