@@ -3,7 +3,7 @@ using System;
 
 /// <summary>
 /// Runs child actions one at a time in list order, starting each one when the previous one
-/// finishes.
+/// finishes. A child that terminates ends the sequence as terminated.
 /// </summary>
 public class ActionSequence : GameAction {
     protected List<GameAction> actions;
@@ -73,6 +73,7 @@ public class ActionSequence : GameAction {
         // Only the current child is subscribed. The next one gets its handler in NextAction, just
         // before it starts.
         actions[0].OnFinish += NextAction;
+        actions[0].OnTerminate += ChildTerminated;
         actions[0].Start();
     }
 
@@ -81,6 +82,7 @@ public class ActionSequence : GameAction {
         for (int i = curActionPtr; i < this.actions.Count; i++)
         {
             actions[i].OnFinish -= NextAction;
+            actions[i].OnTerminate -= ChildTerminated;
             actions[i].Terminate();
         }
         base.Terminate();
@@ -115,8 +117,15 @@ public class ActionSequence : GameAction {
             Finish();
         else {
             actions[curActionPtr].OnFinish += NextAction;
+            actions[curActionPtr].OnTerminate += ChildTerminated;
             actions[curActionPtr].Start();
         }
+    }
+
+    private void ChildTerminated(GameAction child)
+    {
+        child.OnFinish -= NextAction;
+        base.Terminate();
     }
 
 
