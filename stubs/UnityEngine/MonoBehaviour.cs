@@ -251,6 +251,10 @@ namespace UnityEngine
 				if (g.activeInHierarchy) ActivationChanged(g, false);
 				DestroyTree(g);
 				g.transform.Detach();
+				// One sweep for the whole tree: removing each object from the engine's lists one by one
+				// costs the length of those lists per object.
+				objects.RemoveAll(x => x.destroyed);
+				behaviours.RemoveAll(x => x.destroyed);
 			}
 			else if (o is Transform) Debug.LogError("Destroying the transform component is not allowed.");
 			else if (o is Component c)
@@ -272,11 +276,10 @@ namespace UnityEngine
 			foreach (var t in g.transform.children.ToArray()) DestroyTree(t.gameObject);
 			foreach (var c in g.components.ToArray())
 			{
-				if (c is MonoBehaviour mb) { if (mb.awoken) Call(mb, "OnDestroy"); behaviours.Remove(mb); }
+				if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
 				c.destroyed = true;
 			}
 			g.destroyed = true;
-			objects.Remove(g);
 		}
 
 		// ---- levels ----
