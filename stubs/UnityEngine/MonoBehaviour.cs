@@ -254,6 +254,10 @@ namespace UnityEngine
 				objects.RemoveAll(x => x.destroyed);
 				behaviours.RemoveAll(x => x.destroyed);
 				g.transform.Detach();
+				// One sweep for the whole tree: removing each object from the engine's lists one by one
+				// costs the length of those lists per object.
+				objects.RemoveAll(x => x.destroyed);
+				behaviours.RemoveAll(x => x.destroyed);
 			}
 			else if (o is Transform) Debug.LogError("Destroying the transform component is not allowed.");
 			else if (o is Component c)
