@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Game+BootTestsFirst", "Baseball.Tests")]
 
 /// <summary>
 /// Plays the engine's part for the tests, as boot/ does: builds the Boot scene (AppManager with its outfit
@@ -15,6 +18,18 @@ using Xunit;
 /// </summary>
 public static partial class Game
 {
+	/// <summary>
+	/// The test classes share one player: the boot test, which checks the new player's defaults, runs first, then
+	/// the others by name, so every run takes the same order.
+	/// </summary>
+	public class BootTestsFirst : ITestCollectionOrderer
+	{
+		public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+		{
+			return collections.OrderBy(c => c.DisplayName.EndsWith(" BootTests") ? 0 : 1).ThenBy(c => c.DisplayName, StringComparer.Ordinal);
+		}
+	}
+
 	/// <summary>What the game logged as exceptions (the engine logs them and goes on, as the real one does).</summary>
 	public static readonly List<string> Exceptions = new List<string>();
 

@@ -6,22 +6,8 @@ using Xunit;
 using Xunit.Abstractions;
 using zenmetor.Telbeto;
 
-[assembly: TestCollectionOrderer("Game+BootTestsFirst", "Baseball.Tests")]
-
 public static partial class Game
 {
-	/// <summary>
-	/// The boot test checks the new player's defaults on the server, so it runs before the tests that spend or
-	/// award; the other test classes keep their order.
-	/// </summary>
-	public class BootTestsFirst : ITestCollectionOrderer
-	{
-		public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
-		{
-			return testCollections.OrderBy(c => c.DisplayName.EndsWith(" BootTests") ? 0 : 1);
-		}
-	}
-
 	/// <summary>Menu-scene prefabs whose field names the scene filler would match to another component.</summary>
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void RewardScenes()

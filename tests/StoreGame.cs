@@ -5,18 +5,6 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 
-// The test classes share one player, and xunit orders them by a per-process hash, so a run could reach the boot
-// test after the store's purchases changed that player; ordered by name, the boot test sees the new player.
-[assembly: TestCollectionOrderer("CollectionsByName", "Baseball.Tests")]
-
-public class CollectionsByName : ITestCollectionOrderer
-{
-	public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
-	{
-		return collections.OrderBy(c => c.DisplayName, StringComparer.Ordinal);
-	}
-}
-
 /// <summary>The store's scene references that the scene filler cannot guess or does not reach.</summary>
 public static partial class Game
 {
