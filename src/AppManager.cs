@@ -366,6 +366,9 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
         if (soundManagerInitialized == false)
         {
             SoundManager.Init();
+            // The game's effects and crowd, which the game scene plays through.
+            GameSoundManager = new GameSoundManager();
+            GameSoundManager.Init();
             soundManagerInitialized = true;
         }
 
