@@ -161,6 +161,10 @@ public class FieldingManager : MonoBehaviour
 	private bool[] runnerActive = new bool[4];
 	private bool bFirstBasemanHoldingRunner = false;
 
+	/// <summary>
+	/// Every player on the field gets his body models here: a player's model (ModelInfo) is not kept by
+	/// the scene but set at run time, and Reset dresses each as the one he plays.
+	/// </summary>
 	void Awake()
 	{
 		if (Fielders[0] == null)
@@ -172,8 +176,13 @@ public class FieldingManager : MonoBehaviour
 			if (Fielders[i] != null)
 			{
 				Fielders[i].iFieldingIndex = i;
+				AppManager.Instance.OutfitManager.Dress(Fielders[i], null, null);
 			}
 		}
+		AppManager.Instance.OutfitManager.Dress(Batter, null, null);
+		AppManager.Instance.OutfitManager.Dress(FirstBaseRunner, null, null);
+		AppManager.Instance.OutfitManager.Dress(SecondBaseRunner, null, null);
+		AppManager.Instance.OutfitManager.Dress(ThirdBaseRunner, null, null);
 	}
 
 	/// <summary>
@@ -207,7 +216,7 @@ public class FieldingManager : MonoBehaviour
 			roster.Shortstop, roster.LeftField, roster.CenterField, roster.RightField };
 		for (int i = 0; i < Fielders.Length; i++)
 		{
-			Fielders[i].Init(players.getByID(fielderIDs[i]));
+			AppManager.Instance.OutfitManager.Dress(Fielders[i], players.getByID(fielderIDs[i]), game.PitchingTeamUniform);
 			initialLocations[i] = GetDefensivePosition(i);
 			Fielders[i].InitPosition(initialLocations[i]);
 			Fielders[i].SetFacing(Player.FacingState.FaceHomePlate, 0f);
@@ -215,7 +224,7 @@ public class FieldingManager : MonoBehaviour
 		}
 
 		PlayerData batterData = game.BatterData;
-		Batter.Init(batterData);
+		AppManager.Instance.OutfitManager.Dress(Batter, batterData, game.BattingTeamUniform);
 		EHandedness hand = batterData.Handedness;
 		if (hand == EHandedness.Both)
 		{
@@ -235,7 +244,7 @@ public class FieldingManager : MonoBehaviour
 			runner.gameObject.SetActive(bOnBase);
 			if (bOnBase)
 			{
-				runner.Init(iBase == 1 ? game.PlayerOnFirstData : (iBase == 2 ? game.PlayerOnSecondData : game.PlayerOnThirdData));
+				AppManager.Instance.OutfitManager.Dress(runner, iBase == 1 ? game.PlayerOnFirstData : (iBase == 2 ? game.PlayerOnSecondData : game.PlayerOnThirdData), game.BattingTeamUniform);
 				runner.InitPosition(iBase);
 				runner.SetFacing(Player.FacingState.FacePitchingRubber, 0f);
 			}

@@ -37,27 +37,40 @@ public class PlayerOutfitManager : MonoBehaviour
 		{
 			return;
 		}
-		Pitcher pitcher = GameplayManager.Instance.fieldingManager.Pitcher;
 		PlayerData pitcherData = game.PitcherToUseForUniformTexture;
-		if (pitcher == null || pitcherData == null)
+		if (pitcherData != null)
+		{
+			Dress(GameplayManager.Instance.fieldingManager.Pitcher, pitcherData, game.PitchingTeamUniform);
+		}
+	}
+
+	/// <summary>
+	/// Gives the player his body models if he lacks them, the body type of the one he plays (the
+	/// first type while he plays no one yet) and the uniform's texture.
+	/// </summary>
+	public void Dress(Player player, PlayerData data, UniformData uniform)
+	{
+		if (player == null)
 		{
 			return;
 		}
-		if (pitcher.BodyTypeModels.Count == 0)
+		if (player.BodyTypeModels.Count == 0)
 		{
-			AddBodyTypes(pitcher);
+			AddBodyTypes(player);
 		}
-		if (pitcher.BodyTypeModels.Count > 0)
+		if (player.BodyTypeModels.Count > 0)
 		{
 			// The player data has no body type, so the ID picks one: the same player always looks
 			// the same.
-			pitcher.SetBodyType((EBodyType)((pitcherData.ID.GetHashCode() & 0x7fffffff) % System.Enum.GetValues(typeof(EBodyType)).Length));
-			pitcher.Init(pitcherData);
+			player.SetBodyType(data == null ? (EBodyType)0 : (EBodyType)((data.ID.GetHashCode() & 0x7fffffff) % System.Enum.GetValues(typeof(EBodyType)).Length));
 		}
-		UniformData uniform = game.PitchingTeamUniform;
+		if (data != null)
+		{
+			player.Init(data);
+		}
 		if (uniform != null)
 		{
-			pitcher.SetBodyTexture(GetUniformTexture(uniform));
+			player.SetBodyTexture(GetUniformTexture(uniform));
 		}
 	}
 
