@@ -10,7 +10,10 @@ namespace UnityEngine
 		public int nameHash { get; internal set; }
 	}
 
-	/// <summary>Holds the parameters set and the state last played; no animation runs.</summary>
+	/// <summary>
+	/// Holds the parameters set and the state last played on the base layer (layer 0, whose states are named
+	/// "Base.x"; states of the other layers leave it be); no animation runs.
+	/// </summary>
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -24,9 +27,12 @@ namespace UnityEngine
 			foreach (char c in name) { h ^= c; h *= 16777619; }
 			return (int)h;
 		}
-		public void Play(string stateName) => state = StringToHash(stateName);
+		public void Play(string stateName)
+		{
+			if (!stateName.Contains('.') || stateName.StartsWith("Base.")) state = StringToHash(stateName);
+		}
 		public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { nameHash = state };
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { nameHash = layerIndex == 0 ? state : 0 };
 		public void SetBool(string name, bool value) => parameters[name] = value;
 		public void SetFloat(string name, float value) => parameters[name] = value;
 		public void SetTrigger(string name) => parameters[name] = true;
