@@ -14,6 +14,7 @@ public static class Scene
 {
 	static readonly Type[] GameTypes = typeof(AppManager).Assembly.GetTypes()
 		.Where(t => typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType).ToArray();
+	static readonly Dictionary<Type, HashSet<string>> TypeWords = GameTypes.ToDictionary(t => t, t => Words(t.Name));
 	static readonly HashSet<string> Generic = new HashSet<string> { "prefab", "obj", "go" };
 	/// <summary>Fields whose name does not say which component the editor put there ("Owner.field"); tests add theirs.</summary>
 	public static readonly Dictionary<string, Type> Known = new Dictionary<string, Type>
@@ -143,7 +144,7 @@ public static class Scene
 		HashSet<string> words = Words(fieldName);
 		words.ExceptWith(Generic);
 		Type best = GameTypes.Where(t => baseType.IsAssignableFrom(t))
-			.Select(t => new { t, w = Words(t.Name) })
+			.Select(t => new { t, w = TypeWords[t] })
 			.Select(x => new { x.t, score = x.w.Count(words.Contains), extra = x.w.Count(w => !words.Contains(w)) })
 			.Where(x => x.score >= minScore)
 			.OrderBy(x => used.Contains(x.t)).ThenByDescending(x => x.score).ThenBy(x => x.extra).ThenBy(x => x.t.Name.Length)
