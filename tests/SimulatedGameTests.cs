@@ -1,0 +1,42 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>B5: simulated half-innings and whole games, through GameplayManager's simulation states.</summary>
+public class SimulatedGameTests
+{
+	[Fact]
+	public void AFullSimGameAutoplayedEveryTurnEndsWithAWinnerAndABoxScoreThatMatchesTheScoreboard()
+	{
+		EngineHost.Seed(5);
+		GameData game = Game.PlayFullSimGame();
+		int exceptions = Game.Exceptions.Count;
+
+		// The visitors' halves simulate on their own; at each of the user's halves he presses autoplay.
+		Game.RunUntil(() =>
+		{
+			DialogStartOfInning startOfInning = Game.OpenDialog<DialogStartOfInning>();
+			if (startOfInning != null && startOfInning.AutoplayButton.activeSelf)
+			{
+				startOfInning.Autoplay();
+			}
+			return game.Complete;
+		}, 2000);
+
+		ScoreboardData score = game.Scoreboard;
+		Assert.True(score.Inning >= 9);
+		Assert.NotEqual(score.HomeTeamScore, score.VisitingTeamScore);
+		Assert.Equal(score.HomeTeamScore > score.VisitingTeamScore, game.DidCurrentUserWon());
+		Assert.NotNull(Game.OpenDialog<DialogEndOfGame>());
+		// The box score: each team's batters add up to its runs and hits on the scoreboard, as do its team stats.
+		foreach (var side in new[] { (game.HomeTeam, score.HomeTeamScore, score.HomeTeamHits), (game.VisitingTeam, score.VisitingTeamScore, score.VisitingTeamHits) })
+		{
+			string[] batters = side.Item1.BoxScoreOrderBatters.Where(id => id != "-1").Distinct().ToArray();
+			Assert.Equal(side.Item2, batters.Sum(id => side.Item1.PlayerStats.Get(id, EStats.Runs)));
+			Assert.Equal(side.Item3, batters.Sum(id => side.Item1.PlayerStats.Get(id, EStats.Hits)));
+			Assert.Equal(side.Item2, side.Item1.TeamStats.Get(EStats.Runs));
+			Assert.Equal(side.Item3, side.Item1.TeamStats.Get(EStats.Hits));
+		}
+		Assert.Equal(exceptions, Game.Exceptions.Count);
+	}
+}
