@@ -7,7 +7,7 @@ using Xunit;
 public class AtBatTests
 {
 	// GameplayManager's states the test waits for (its constants are private).
-	const int PRE_PITCH = 0, PITCH_BALL = 2, TRACK_BALL_FLIGHT = 3, CHOOSE_ATHLETE_AS_PITCHER = 6;
+	const int PRE_PITCH = 0, PITCH_BALL = 2, TRACK_BALL_FLIGHT = 3;
 
 	[Fact]
 	public void APitchDownTheMiddleSwungAtInTimeIsHitAndLaunchedAtTheHitAngle()
@@ -17,15 +17,11 @@ public class AtBatTests
 		FieldingManager field = gameplay.fieldingManager;
 		Ball ball = field.Ball;
 		List<int> states = new List<int>();
+		Game.SeedUsersHalves(gameplay, 3);
 		gameplay.OnStateChange += (state, previous) =>
 		{
 			states.Add(state);
-			if (state == CHOOSE_ATHLETE_AS_PITCHER)
-			{
-				// The user's half-inning starts the same whatever was drawn before.
-				EngineHost.Seed(3);
-			}
-			else if (state == PRE_PITCH)
+			if (state == PRE_PITCH)
 			{
 				// The pitcher has chosen his pitch; this one goes down the middle.
 				field.Pitcher.currentHorizontalTarget = EHorizontalTarget.Center;
@@ -58,9 +54,9 @@ public class AtBatTests
 		Assert.Equal(BaseballSim.EContactType.GoodContact, sim.contactType);
 		Assert.NotEqual(BaseballSim.EHitResult.None, sim.hitResult);
 		// The ball leaves from the plate along the hit angle (0 down the first base line, 90 down the third).
-		Vector3 end = ball.Trajectory.Last();
-		Assert.True(ball.Trajectory.First().magnitude < 5f);
-		Assert.InRange((float)(System.Math.Atan2(end.z, end.x) * 180 / System.Math.PI), sim.fFinalHitAngleUsed - 1f, sim.fFinalHitAngleUsed + 1f);
+		Vector3 start = ball.Trajectory.First(), flight = ball.Trajectory.Last() - start;
+		Assert.True(start.magnitude < 5f);
+		Assert.InRange((float)(System.Math.Atan2(flight.z, flight.x) * 180 / System.Math.PI), sim.fFinalHitAngleUsed - 0.5f, sim.fFinalHitAngleUsed + 0.5f);
 		Assert.Equal(0, game.Scoreboard.Strikes);
 	}
 }

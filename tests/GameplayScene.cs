@@ -57,8 +57,8 @@ public static partial class Game
 				bat.angleCurve.AddKey(1f, 1f);
 				return new Batter.BatterData { root = root, bat = bat };
 			}).ToArray();
-			// The pitcher lets go of the ball 6 ft over the rubber, from either hand; the strike zone's 5 by 5
-			// targets span 4 by 3.5 ft over the plate, facing the mound.
+			// The pitcher lets go of the ball 6 ft over the rubber, from either hand; the 5 by 5 pitch targets
+			// span 5 by 5 ft over the plate, facing the mound.
 			field.Pitcher.releasePoints = field.Pitcher.releasePointsWindup = new[] { 1f, -1f, 1f }.Select(x =>
 			{
 				Transform point = Child(field.Pitcher.gameObject, "Release").transform;
@@ -66,8 +66,8 @@ public static partial class Game
 				return new Pitcher.ReleasePointData { releasePoint = point, xMultiplier = x };
 			}).ToArray();
 			TargetBox zone = gameplay.baseballSim.targetBox;
-			zone.width = 4f;
-			zone.height = 3.5f;
+			zone.width = 5f;
+			zone.height = 5f;
 			zone.transform.position = new Vector3(0f, 2.5f, 0f);
 			zone.transform.rotation = Quaternion.Euler(0f, 45f, 0f);
 			for (int i = 1; i < field.Fielders.Length; i++)
@@ -124,20 +124,45 @@ public static partial class Game
 		SM.LoadActiveGame(pars.GameData.ToMetaData(), success => Loading.LoadGameplay());
 		RunUntil(() => GameplayManager.Instance != null && GameplayManager.Instance != previous && !GameplayManager.Instance.IsLoading());
 		OpenDialog<DialogChooseGameLength>().ChoiceFullAction();
-		if (!keepPreGameOffers && OpenDialog<DialogFirstTurn>() != null)
+		if (!keepPreGameOffers)
 		{
-			OpenDialog<DialogFirstTurn>().Choice2Action();
-		}
-		if (!keepPreGameOffers && OpenDialog<DialogMatchUp>() != null)
-		{
-			OpenDialog<DialogMatchUp>().OKAction();
+			PassPreGameOffers();
 		}
 		return AppManager.Instance.ActiveGame;
 	}
 
-	/// <summary>The dialog of that type the HUD has open (active under its popups root), or null.</summary>
+	/// <summary>
+	/// From now on each of the user's half-innings (GameplayManager's state 6, which shows him the pitcher he
+	/// faces) starts from the same draws, whatever was drawn before.
+	/// </summary>
+	public static void SeedUsersHalves(GameplayManager gameplay, int seed)
+	{
+		gameplay.OnStateChange += (state, previous) =>
+		{
+			if (state == 6)
+			{
+				EngineHost.Seed(seed);
+			}
+		};
+	}
+
+	/// <summary>Declines the ice wrap and closes the matchup a seasoned player (27 innings) is shown before his first turn.</summary>
+	public static void PassPreGameOffers()
+	{
+		if (OpenDialog<DialogFirstTurn>() != null)
+		{
+			OpenDialog<DialogFirstTurn>().Choice2Action();
+		}
+		if (OpenDialog<DialogMatchUp>() != null)
+		{
+			OpenDialog<DialogMatchUp>().OKAction();
+		}
+	}
+
+	/// <summary>The last dialog of that type the HUD opened (active, right under its popups root), or null.</summary>
 	public static T OpenDialog<T>() where T : Component
 	{
-		return HUDController.Instance.popupsRoot.GetComponentsInChildren<T>().LastOrDefault(d => d.gameObject.activeInHierarchy);
+		Transform root = HUDController.Instance.popupsRoot;
+		return root.GetComponentsInChildren<T>().LastOrDefault(d => d.transform.parent == root);
 	}
 }
