@@ -59,4 +59,39 @@ public class AtBatTests
 		Assert.InRange((float)(System.Math.Atan2(flight.z, flight.x) * 180 / System.Math.PI), sim.fFinalHitAngleUsed - 0.5f, sim.fFinalHitAngleUsed + 0.5f);
 		Assert.Equal(0, game.Scoreboard.Strikes);
 	}
+
+	[Fact]
+	public void ContactDependsOnWhereAndHowThePitchIsMetAndPitchSpeedOnItsTypeAndTheArm()
+	{
+		Game.PlayFullSimGame();
+		BaseballSim sim = GameplayManager.Instance.baseballSim;
+		PlayerData[] players = Game.SM.PlayerDataList.Players;
+		PlayerData batter = players.First(p => p.Handedness == EHandedness.Right), pitcher = players.First(p => p.Handedness == EHandedness.Left);
+		var cases = new[]
+		{
+			// Down the middle is met well; high or low over the middle pops up or grounds out weakly; high or low
+			// and inside or outside is tipped foul; far off the plate is not met at all.
+			(EHorizontalTarget.Center, EVerticalTarget.Medium, 45f, BaseballSim.EContactType.GoodContact, true),
+			(EHorizontalTarget.Center, EVerticalTarget.High, 45f, BaseballSim.EContactType.WeakPopFly, true),
+			(EHorizontalTarget.Center, EVerticalTarget.Low, 45f, BaseballSim.EContactType.WeakGrounder, true),
+			(EHorizontalTarget.NearRight, EVerticalTarget.High, 45f, BaseballSim.EContactType.FoulTip, false),
+			(EHorizontalTarget.FarLeft, EVerticalTarget.Medium, 45f, BaseballSim.EContactType.None, false),
+			// A right-handed batter meets the pitch on his left well when he pulls it (past 45 degrees), weakly
+			// when he pushes it; the pitch on his right the other way round.
+			(EHorizontalTarget.NearLeft, EVerticalTarget.Medium, 60f, BaseballSim.EContactType.GoodContact, true),
+			(EHorizontalTarget.NearLeft, EVerticalTarget.Medium, 30f, BaseballSim.EContactType.WeakContact, true),
+			(EHorizontalTarget.NearRight, EVerticalTarget.Medium, 30f, BaseballSim.EContactType.GoodContact, true),
+			(EHorizontalTarget.NearRight, EVerticalTarget.Medium, 60f, BaseballSim.EContactType.WeakContact, true),
+		};
+		foreach (var c in cases)
+		{
+			Assert.Equal(c.Item5, sim.DetrmineContactType(c.Item1, c.Item2, c.Item3, pitcher, batter));
+			Assert.Equal(c.Item4, sim.contactType);
+		}
+
+		// A fastball gains 1.75 mph per arm point over 5 (arms above 9 count as 9), a curve 1 mph.
+		Assert.Equal(95f + 4 * 1.75f, sim.CalculatePitchSpeedForPitchTypeAndArmRating(EPitchType.Fastball, 9));
+		Assert.Equal(95f + 4 * 1.75f, sim.CalculatePitchSpeedForPitchTypeAndArmRating(EPitchType.Fastball, 12));
+		Assert.Equal(75f - 4f, sim.CalculatePitchSpeedForPitchTypeAndArmRating(EPitchType.Curve, 1));
+	}
 }

@@ -39,4 +39,32 @@ public class SimulatedGameTests
 		}
 		Assert.Equal(exceptions, Game.Exceptions.Count);
 	}
+
+	[Fact]
+	public void TheVisitorsHalvesOfAPartlySimulatedGameAndAutoplayedTurnsAreSimulatedButNotInAFinishedGame()
+	{
+		GameData game = Game.PlayFullSimGame();
+		GameplayManager gameplay = GameplayManager.Instance;
+		ScoreboardData score = game.Scoreboard;
+		gameplay.bUserWantsToAutoSimOneTurn = false;
+		Assert.True(gameplay.ShouldHalfInningBeSimulated(3, EInningHalf.Top));
+		Assert.False(gameplay.ShouldHalfInningBeSimulated(3, EInningHalf.Bottom));
+		// The half coming up: the bottom of this inning between the halves, the top of the next after it.
+		score.InningHalf = EInningHalf.Middle;
+		Assert.False(gameplay.SeeIfTheUpcomingHalfInningShouldBeSimulated());
+		score.InningHalf = EInningHalf.End;
+		Assert.True(gameplay.SeeIfTheUpcomingHalfInningShouldBeSimulated());
+		score.InningHalf = EInningHalf.Top;
+		Assert.False(gameplay.SeeIfTheUpcomingHalfInningShouldBeSimulated());
+
+		gameplay.bUserWantsToAutoSimOneTurn = true;
+		Assert.True(gameplay.ShouldHalfInningBeSimulated(3, EInningHalf.Bottom));
+		game.SimulatePartsOfGame = false;
+		Assert.True(gameplay.ShouldHalfInningBeSimulated(3, EInningHalf.Bottom));
+		gameplay.bUserWantsToAutoSimOneTurn = false;
+		Assert.False(gameplay.ShouldHalfInningBeSimulated(3, EInningHalf.Top));
+		game.SimulatePartsOfGame = true;
+		game.Complete = true;
+		Assert.False(gameplay.ShouldHalfInningBeSimulated(3, EInningHalf.Top));
+	}
 }

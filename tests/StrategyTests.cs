@@ -80,6 +80,17 @@ public class StrategyTests
 		score.PlayerOnSecond = "-1";
 		Assert.False(sim.ShouldUserGetChoiceForSteal());
 
+		// Bunt, for a team that bunts a lot, from the 2nd inning: with a runner on and fewer than two outs.
+		game.HomeTeam.Gameplan.ConsiderBunting = Gameplan.EFrequency.Extreme;
+		score.Inning = 2;
+		Assert.True(sim.ShouldUserGetChoiceForBunt());
+		score.Outs = 2;
+		Assert.False(sim.ShouldUserGetChoiceForBunt());
+		score.Outs = 0;
+		score.PlayerOnFirst = "-1";
+		Assert.False(sim.ShouldUserGetChoiceForBunt());
+		score.PlayerOnFirst = slow;
+
 		// Extra base: a runner on third after a double, or tagging on a fly ball before the third out.
 		score.PlayerOnThird = fast;
 		sim.hitResult = BaseballSim.EHitResult.Double;
@@ -115,7 +126,7 @@ public class StrategyTests
 	}
 
 	[Fact]
-	public void APinchRunnerAndAReliefPitcherTakeTheirPlacesInTheLineupAndTheBoxScore()
+	public void APinchRunnerAPinchHitterAndAReliefPitcherTakeTheirPlacesInTheLineupAndTheBoxScore()
 	{
 		GameData game = AtTheUsersFirstHalf();
 		BaseballSim sim = GameplayManager.Instance.baseballSim;
@@ -132,6 +143,13 @@ public class StrategyTests
 		Assert.True(sim.HasSubBeenUsedYet(sub, home));
 		int boxSlot = System.Array.IndexOf(home.BoxScoreOrderBatters, runner);
 		Assert.Equal(sub, home.BoxScoreOrderBatters[boxSlot + 1]);
+
+		// Then a second sub bats for the next batter, who leaves the box score after the pinch runner.
+		string batter = home.BattingOrder[home.NextBatterSlot], hitter = home.RosterData.Sub2;
+		sim.ManualPutInPinchHitter(Game.SM.PlayerDataList.getByID(hitter), home);
+		Assert.Equal(hitter, home.BattingOrder[home.NextBatterSlot]);
+		Assert.Equal(new[] { sub, hitter }, home.UsedSubs.Take(2));
+		Assert.Equal(hitter, home.BoxScoreOrderBatters[System.Array.IndexOf(home.BoxScoreOrderBatters, batter) + 1]);
 
 		// Between the halves of the 8th the visitors, up by two, bring in their setup man, who may save it.
 		score.InningHalf = EInningHalf.Middle;
