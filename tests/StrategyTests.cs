@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 /// <summary>B4: the strategy choices offered to the batting side and what choosing them does.</summary>
