@@ -66,6 +66,12 @@ public class StrategyTests
 		string slow = players.First(p => p.SpeedRating == 1 && p.ID != game.HomeTeam.RosterData.Sub1).ID;
 		game.HomeTeam.Gameplan.ConsiderStealing = Gameplan.EFrequency.Average;
 		score.VisitingTeamScore = score.HomeTeamScore;
+		// Fresh pitchers, whatever the simulated first half did to them.
+		foreach (TeamData team in new[] { game.HomeTeam, game.VisitingTeam })
+		{
+			team.CurrentPitcherInningsPitched = 0;
+			team.CurrentPitcherRunsAllowed = 0;
+		}
 
 		// Steal: a fast runner alone on first, before two strikes.
 		score.PlayerOnFirst = fast;
