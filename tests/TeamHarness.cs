@@ -22,12 +22,19 @@ public static partial class Game
 	}
 
 	/// <summary>
-	/// The menu, with the swap dialog's roster row holding the picture children its first child has in the
-	/// editor (TeamSwapDialog.AddNewRosterItem finds them by path).
+	/// The menu as the editor links it: every screen's parent is the scene's ShellManager (the scene filler
+	/// gives each a ShellManager of its own, which destroys itself), the draft pick dialog has no roll tween
+	/// groups, and the swap dialog's roster row holds the picture children its first child has in the editor
+	/// (TeamSwapDialog.AddNewRosterItem finds them by path).
 	/// </summary>
-	public static ShellManager OpenTeamSwap()
+	public static ShellManager TeamMenu()
 	{
 		ShellManager shell = OpenMenu();
+		foreach (ShellMenu menu in shell.GetComponentsInChildren<ShellMenu>(true))
+		{
+			menu.parent = shell;
+		}
+		shell.draftPickDialogPrefab.GetComponent<DialogOpenDraftPick>().rollTweenGroups = new int[0];
 		Transform item = shell.teamSwapDialog.GetComponent<TeamSwapDialog>().rosterItemPrefab.transform;
 		if (item.Find("Item") == null)
 		{

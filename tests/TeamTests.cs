@@ -21,7 +21,7 @@ public class TeamTests
 	[Fact]
 	public void SwappingAnInactiveStarterIntoTheRotationMovesTheRowsAndSavesBothLists()
 	{
-		ShellManager shell = Game.OpenTeamSwap();
+		ShellManager shell = Game.TeamMenu();
 		RosterData roster = Game.User.RosterData;
 		string starter = Unowned(p => p.PlayerPosition == EPlayerPosition.Starter).ID, sp3 = roster.SP3;
 		Game.User.InactivePlayers.PlayerIds.Add(starter);
@@ -109,7 +109,7 @@ public class TeamTests
 	[Fact]
 	public void GameplanChosenInTheMenuIsSavedAndDecidesTheSimsBuntChoice()
 	{
-		ShellManager shell = Game.OpenMenu();
+		ShellManager shell = Game.TeamMenu();
 		TeamCustomizeMenu menu = (TeamCustomizeMenu)shell.teamCustomizeMenu;
 		shell.TeamCustomizePressed();
 		menu.ConsiderBuntingList.eventReceiver = menu.gameObject;
@@ -144,7 +144,7 @@ public class TeamTests
 	[Fact]
 	public void UpgradeBoughtWithSoftCurrencyGoesUpALevelForItsPrice()
 	{
-		Game.OpenMenu();
+		Game.TeamMenu();
 		UpgradesOwned owned = Game.User.UpgradesOwned;
 		EUpgradeCategory category = Enum.GetValues(typeof(EUpgradeCategory)).Cast<EUpgradeCategory>().OrderBy(owned.GetUpgradeLevel).First();
 		int level = owned.GetUpgradeLevel(category);
@@ -161,7 +161,7 @@ public class TeamTests
 	[Fact]
 	public void UniformBoughtInTheStoreIsOwnedWornAndPaidFor()
 	{
-		ShellManager shell = Game.OpenMenu();
+		ShellManager shell = Game.TeamMenu();
 		StoreUniformsMenu menu = (StoreUniformsMenu)shell.storeUniformsMenu;
 		Uniform uniform = Game.SM.Configuration.Uniforms.ToList().Where(u => u.AvailableInStore && !Game.User.UniformsOwned.Items.Contains(u.ID)).OrderBy(u => u.SortIndex).Last();
 		UniformCost cost = Game.SM.Configuration.UniformCosts.GetByType(uniform.Type);
@@ -197,7 +197,7 @@ public class TeamTests
 	[InlineData("free agent")]
 	public void APurchaseTheUserCannotAffordIsRefusedAndChangesNothing(string what)
 	{
-		ShellManager shell = Game.OpenMenu();
+		ShellManager shell = Game.TeamMenu();
 		UserData user = Game.User;
 		EUpgradeCategory category = Enum.GetValues(typeof(EUpgradeCategory)).Cast<EUpgradeCategory>().OrderBy(user.UpgradesOwned.GetUpgradeLevel).First();
 		Uniform uniform = Game.SM.Configuration.Uniforms.ToList().First(u => u.Type == "Premium" && !user.UniformsOwned.Items.Contains(u.ID));
@@ -228,7 +228,7 @@ public class TeamTests
 	[Fact]
 	public void FreeAgentBoughtInTheStoreJoinsTheTeamForItsPrice()
 	{
-		ShellManager shell = Game.OpenMenu();
+		ShellManager shell = Game.TeamMenu();
 		shell.FreeAgentsPressed();
 		List<string> agents = AppManager.Instance.StoreManager.GetFreeAgentIds();
 		Assert.NotEmpty(agents);
@@ -265,6 +265,30 @@ public class TeamTests
 		Assert.Equal(Game.User.FreeAgentData.PlayerIds, Game.TeamSaved<FreeAgentData>(ETelbeToPlayerAttributeKey.FreeAgentData).PlayerIds);
 	}
 
+	[Fact]
+	public void TheInactivePlayersAreTradedAllTogetherForTheDraftPickTheyAreWorth()
+	{
+		ShellManager shell = Game.TeamMenu();
+		UserData user = Game.User;
+		DraftPick pick = Game.SM.Configuration.GetDraftPick("LateRoundDraftPick");
+		// Three 1-star players are worth one of 1.5 stars, the late round pick's value.
+		user.InactivePlayers.PlayerIds.Clear();
+		List<string> traded = Game.SM.PlayerDataList.Players.Where(p => p.OverallRating == 1f && !user.IsPlayerOwned(p.ID, true)).Take(3).Select(p => p.ID).ToList();
+		user.InactivePlayers.PlayerIds.AddRange(traded);
+		int owned = user.DraftPicksOwned.Ownes(pick);
+		shell.DraftPicksPressed();
+		StoreDraftPicksMenu menu = (StoreDraftPicksMenu)shell.draftPicksMenu;
+		menu.Refresh();
+		int dialogs = shell.popupsRoot.GetComponentsInChildren<DialogOpenDraftPick>(true).Length;
+		menu.table.GetComponentsInChildren<TradeNewItem>().Single().ClickAction();
+		Assert.Equal(dialogs + 1, shell.popupsRoot.GetComponentsInChildren<DialogOpenDraftPick>(true).Length);
+		// The pick is granted and opened at once, and none of the traded players can be drawn.
+		Game.RunFrames(20);
+		Assert.DoesNotContain(traded, id => user.IsPlayerOwned(id, true));
+		Assert.DoesNotContain(traded, id => Game.TeamSaved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers).PlayerIds.Contains(id));
+		Assert.Equal(owned, Game.TeamSaved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
+	}
+
 	/// <summary>
 	/// TradeData (3, 3, 3, 4, 4, 5, 5): three players of a tier make one of the next half star up, lower tiers
 	/// carry upward, higher-rated players count only when allowed, and only as one of the tier under the target.
@@ -287,7 +311,7 @@ public class TeamTests
 	[Fact]
 	public void FranchisePlayerBoughtWithCoinsJoinsTheFranchiseRoster()
 	{
-		ShellManager shell = Game.OpenMenu();
+		ShellManager shell = Game.TeamMenu();
 		shell.FranchisePressed();
 		StoreFranchiseMenu menu = (StoreFranchiseMenu)shell.storeFranchiseMenu;
 		FranchiseRosterData franchise = Game.User.FranchiseRosterData;
@@ -315,7 +339,7 @@ public class TeamTests
 	[Fact]
 	public void AFranchiseSlotCostsItsPlaceInThePriceListAndHardCurrencyBuysMoreGames()
 	{
-		ShellManager shell = Game.OpenMenu();
+		ShellManager shell = Game.TeamMenu();
 		FranchiseRosterData franchise = Game.User.FranchiseRosterData;
 		int slots = franchise.UnlockedSlots;
 		int slotPrice = Game.SM.Configuration.FranchisePlayers.HardCurrencyCost[slots];
@@ -356,7 +380,7 @@ public class TeamTests
 	[Fact]
 	public void PlayerInfoDialogShowsTheCardAndTheSeasonStats()
 	{
-		ShellManager shell = Game.OpenMenu();
+		ShellManager shell = Game.TeamMenu();
 		string id = Game.User.RosterData.FirstBase;
 		PlayerData player = Game.SM.PlayerDataList.getByID(id);
 		Game.User.PlayerStats.Set(id, EStats.AtBats, 8);
