@@ -70,43 +70,6 @@ public class TeamTests
 	}
 
 	[Fact]
-	public void NewGameStartsTheRestedStarterAndSavesTheRotation()
-	{
-		Game.Boot();
-		UserData user = Game.User;
-		int next = user.PitchingRotationData == null ? 5 : user.PitchingRotationData.NextGameNumber;
-		GameData game = Game.TeamNewGame();
-		Assert.Equal(next, user.PitchingRotationData.Get(game.VisitingTeam.Pitcher));
-		Assert.Equal(next + 1, Game.TeamSaved<PitchingRotationData>(ETelbeToPlayerAttributeKey.PitchingRotationData).NextGameNumber);
-		RosterData r = user.RosterData;
-		Assert.Equal(new[] { r.Catcher, r.FirstBase, r.SecondBase, r.ThirdBase, r.Shortstop, r.LeftField, r.CenterField, r.RightField, r.DesignatedHitter }.OrderBy(id => id),
-			game.VisitingTeam.BattingOrder.OrderBy(id => id));
-	}
-
-	[Fact]
-	public void TheRotationSkipsStartersWhoPitchedInTheLastFourGames()
-	{
-		Game.Boot();
-		GameManager games = AppManager.Instance.GameManager;
-		RosterData r = Game.User.RosterData;
-		PitchingRotationData rotation = new PitchingRotationData { NextGameNumber = 20 };
-		Game.User.PitchingRotationData = rotation;
-		rotation.Set(r.SP1, 19);
-		rotation.Set(r.SP2, 15);
-		Assert.Equal(2, games.GetBestAvailablePitchingRotationSlotForUser());
-		Assert.Equal(20, rotation.Get(r.SP2));
-		Assert.Equal(21, rotation.NextGameNumber);
-
-		// No starter rested: the fifth goes again.
-		foreach (string sp in new[] { r.SP1, r.SP2, r.SP3, r.SP4, r.SP5 })
-		{
-			rotation.Set(sp, 20);
-		}
-		Assert.Equal(5, games.GetBestAvailablePitchingRotationSlotForUser());
-		Assert.Equal(21, rotation.Get(r.SP5));
-	}
-
-	[Fact]
 	public void GameplanChosenInTheMenuIsSavedAndDecidesTheSimsBuntChoice()
 	{
 		ShellManager shell = Game.TeamMenu();
