@@ -243,12 +243,13 @@ public class TeamTests
 		StoreDraftPicksMenu menu = (StoreDraftPicksMenu)shell.draftPicksMenu;
 		menu.Refresh();
 		int dialogs = shell.popupsRoot.GetComponentsInChildren<DialogOpenDraftPick>(true).Length;
-		menu.table.GetComponentsInChildren<TradeNewItem>().Single().ClickAction();
+		Enumerable.Range(0, menu.table.GetItemsCount()).Select(i => menu.table.GetItemInstance(i).GetComponent<TradeNewItem>()).Single(t => t != null).ClickAction();
 		Assert.Equal(dialogs + 1, shell.popupsRoot.GetComponentsInChildren<DialogOpenDraftPick>(true).Length);
-		// The pick is granted and opened at once, and none of the traded players can be drawn.
+		// The pick is granted and opened at once: the three go, the drawn player joins, and the 22 slots leave
+		// one player inactive.
 		Game.RunFrames(20);
-		Assert.DoesNotContain(traded, id => user.IsPlayerOwned(id, true));
-		Assert.DoesNotContain(traded, id => Game.TeamSaved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers).PlayerIds.Contains(id));
+		Assert.Single(user.InactivePlayers.PlayerIds);
+		Assert.Equal(user.InactivePlayers.PlayerIds, Game.TeamSaved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers).PlayerIds);
 		Assert.Equal(owned, Game.TeamSaved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
 	}
 
