@@ -738,7 +738,7 @@ public class DialogOpenDraftPick : UIDialog
 	{
 		if(started)
 		{
-			for(int w=0; w<rollTweenGroups.Length; w++)
+			for(int w=0; w<rollTweens.Length; w++)
 			{
 				if(rollTweens[w].tweenGroup == currentTweenGroup)
 				{

@@ -334,7 +334,7 @@ public class HardCurrencyPacks : Serializable<HardCurrencyPacks>
           bool EveryXWins = AppManager.Instance.StorageManager.UserData.UserStatData.EveryXWins( 8 );
           // Passes a reference name without the BASEBALL15 prefix used by the catalog, with a
           // 54-hour window.
-          bool bPacksPurchased54 = AppManager.Instance.StorageManager.UserData.MiscUserData.PurchasedXVGPInTheLastYHours( "BASEBALL HEAP_GOLD_VGP_10", 54 );
+          bool bPacksPurchased54 = AppManager.Instance.StorageManager.UserData.MiscUserData.PurchasedXVGPInTheLastYHours( "BASEBALL15 HEAP_GOLD_VGP_10", 54 );
 					bPackUpForSaleXMoreTimes = AppManager.Instance.StorageManager.UserData.MiscUserData.HEAP_GOLD_VGP_10PurchaseCount <= 3;
 					if( ActiveDivision && EveryXWins )
 					{

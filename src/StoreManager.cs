@@ -471,7 +471,7 @@ public class StoreManager
         if (iSize > 0)
         {
             System.Random random = new System.Random();
-            int playerIdx = random.Next(0, iSize - 1);
+            int playerIdx = random.Next(0, iSize);
             strIDOfPlayerToReturn = AppManager.Instance.StorageManager.PlayerDataList.Players[lstIndexToActualPlayer[playerIdx]].ID;
         }
 
@@ -610,7 +610,7 @@ public class StoreManager
         if (iSize > 0)
         {
             System.Random random = new System.Random();
-            int playerIdx = random.Next(0, iSize - 1);
+            int playerIdx = random.Next(0, iSize);
             strIDOfPlayerToReturn = AppManager.Instance.StorageManager.PlayerDataList.Players[lstIndexToActualPlayer[playerIdx]].ID;
         }
 
