@@ -366,6 +366,8 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
         if (soundManagerInitialized == false)
         {
             SoundManager.Init();
+            GameSoundManager = new GameSoundManager();
+            GameSoundManager.Init();
             soundManagerInitialized = true;
         }
 

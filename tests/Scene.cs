@@ -104,7 +104,9 @@ public static class Scene
 			}
 			else if (typeof(Component).IsAssignableFrom(type) && type != owner.GetType())
 			{
-				Type concrete = BestMatch(field.Name, type, 1, used) ?? (type.IsAbstract ? null : type);
+				Type concrete;
+				if (!Known.TryGetValue(owner.GetType().Name + "." + field.Name, out concrete))
+					concrete = BestMatch(field.Name, type, 1, used) ?? (type.IsAbstract ? null : type);
 				if (concrete == null)
 				{
 					continue;

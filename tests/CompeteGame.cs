@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Reflection;
+using zenmetor.Telbeto;
+using zenmetor.Telbeto.Commons.Cml;
+
+/// <summary>
+/// The compete jobs' part of the harness: editor references of their screens the scene filler cannot guess,
+/// and other players of the server stand-in (for leagues, which start only when full), reached through the
+/// stand-in's own server object, as another device would.
+/// </summary>
+public static partial class Game
+{
+	static readonly bool competeScene = CompeteScene();
+	static readonly Assembly ServerAssembly = typeof(Telbeto).Assembly;
+
+	static bool CompeteScene()
+	{
+		Scene.Known["StatsGamesMenu.statsRowHeaderItem"] = typeof(StatsRowHeader);
+		foreach (string tab in new[] { "Ring", "Player", "Gold", "Mystery" })
+		{
+			Scene.Known["ShellManager.leagues" + tab + "Menu"] = typeof(LeaguesListMenu);
+		}
+		return true;
+	}
+
+	static object Server { get { return ServerAssembly.GetType("zenmetor.Telbeto.TelbetoServer").GetField("Shared").GetValue(null); } }
+
+	static object ServerCall(string method, params object[] args)
+	{
+		return Server.GetType().GetMethod(method).Invoke(Server, args);
+	}
+
+	static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name).GetValue(o); }
+
+	/// <summary>A player of another device, with this player's saved team (its attributes) as his own; returns his ID.</summary>
+	public static string OtherPlayer(string device)
+	{
+		object other = ServerCall("DevicePlayer", device);
+		Dictionary<string, object> attributes = Field<Dictionary<string, object>>(other, "Attributes");
+		foreach (KeyValuePair<string, object> a in Field<Dictionary<string, object>>(ServerCall("Player", User.ID), "Attributes"))
+		{
+			attributes[a.Key] = a.Value;
+		}
+		return Field<string>(other, "Id");
+	}
+
+	/// <summary>Sends a custom game-server request as another player; true when the server accepted it.</summary>
+	public static bool SendAs(string playerId, BaseRequest request)
+	{
+		CustomGameServerMessageResponse response = new CustomGameServerMessageResponse();
+		ServerAssembly.GetType("zenmetor.Telbeto.CustomGameServer").GetMethod("Handle", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+			.Invoke(null, new object[] { Server, ServerCall("Player", playerId), JSON.Encode(request), response });
+		return response.status == Status.SUCCESS;
+	}
+
+	/// <summary>A game of this player (home) against his own team under another name, made by the game's GameManager.</summary>
+	public static GameData NewGame(MatchType matchType, string opponentID, string competitionID = null)
+	{
+		UserData u = User;
+		return AppManager.Instance.GameManager.CreateGame(matchType, u.ID, u.Name, u.RosterData, u.FranchiseRosterData, u.UpgradesOwned, u.Gameplan,
+			u.ActiveUniform, u.UserProgressionData, opponentID, "Rival " + opponentID, u.RosterData, u.FranchiseRosterData, u.UpgradesOwned,
+			u.Gameplan, u.ActiveUniform, u.UserProgressionData, competitionID);
+	}
+
+	/// <summary>Ends the game with the given final score, as the last out of the play loop leaves it.</summary>
+	public static GameData Finish(GameData game, int userRuns, int opponentRuns)
+	{
+		bool visiting = game.IsCurrentUserVisitingTeam();
+		game.Scoreboard.HomeTeamScore = visiting ? opponentRuns : userRuns;
+		game.Scoreboard.VisitingTeamScore = visiting ? userRuns : opponentRuns;
+		game.Complete = true;
+		return game;
+	}
+}

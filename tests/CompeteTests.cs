@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>E1 the stats screens, F1-F6 the competitions: leagues, bracket tournaments, prime events, leaderboards, progression and playoffs, tiered-spender events.</summary>
+public class CompeteTests
+{
+	/// <summary>E1: a finished game's team and player stats are added to the user's and shown formatted on the stats screens.</summary>
+	[Fact]
+	public void StatsScreensShowTheFinishedGamesNumbers()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData u = Game.User;
+		Stats oldFor = u.ForTeamStats, oldAgainst = u.AgainstTeamStats;
+		DictionaryOfStats oldPlayers = u.PlayerStats;
+		int wins = u.UserStatData.OverallWins;
+		try
+		{
+			u.ForTeamStats = null;
+			u.AgainstTeamStats = null;
+			u.PlayerStats = null;
+			GameData game = Game.Finish(Game.NewGame(MatchType.RandomOpponent, "stats-rival"), 5, 3);
+			string batter = u.RosterData.Catcher;
+			TeamData mine = game.IsCurrentUserVisitingTeam() ? game.VisitingTeam : game.HomeTeam;
+			var counts = new Dictionary<EStats, int> { { EStats.AtBats, 100 }, { EStats.Hits, 27 }, { EStats.Doubles, 5 }, { EStats.Triples, 1 },
+				{ EStats.HomeRuns, 3 }, { EStats.Walks, 10 }, { EStats.HitByPitches, 2 }, { EStats.SacrificeFlies, 3 }, { EStats.OutsPitched, 14 },
+				{ EStats.EarnedRuns, 2 }, { EStats.PitchingStrikeouts, 5 }, { EStats.PitchingWalks, 2 }, { EStats.PitchingHitsAllowed, 4 } };
+			foreach (var c in counts)
+			{
+				mine.TeamStats.Set(c.Key, c.Value);
+			}
+			mine.PlayerStats.Set(batter, EStats.AtBats, 4);
+			mine.PlayerStats.Set(batter, EStats.Hits, 2);
+
+			AppManager.Instance.GameManager.UpdateAllUserTeamAndPlayerStatsForLocalUser(game);
+
+			shell.StatsTeamPressed();
+			Game.RunFrames(1);
+			Dictionary<string, string> team = shell.statsTeamMenu.GetComponentsInChildren<StatsTeamRowItem>(true)
+				.GroupBy(r => r.TextLabel.text).ToDictionary(g => g.Key, g => g.First().Col1Label.text);
+			Assert.Equal(".270", team["AVG"]);
+			Assert.Equal(".339", team["OBP"]);  // (27+10+2) / (100+10+2+3)
+			Assert.Equal(".430", team["SLG"]);  // 43 total bases / 100
+			Assert.Equal(".769", team["OPS"]);
+			Assert.Equal("4.2", team["IP"]);    // 14 outs
+			Assert.Equal("3.86", team["ERA"]);
+			Assert.Equal("1.50", team["WHIP"]); // 6 baserunners over 4 whole innings
+			Assert.Equal("9.6", team["K/9"]);
+			Assert.Equal("33.3", team["AB/HR"]);
+
+			shell.StatsBattersPressed();
+			Game.RunFrames(1);
+			List<string> row = shell.statsBattersMenu.GetComponentsInChildren<StatsPlayersRightRowItem>(true).Select(r => r.ValueLabel.text).ToList();
+			Assert.Equal(new[] { "0", "4", ".500" }, row.Take(3));
+
+			shell.StatsGamesPressed();
+			Game.RunFrames(1);
+			Dictionary<string, StatsRowItem> games = shell.statsGamesMenu.GetComponentsInChildren<StatsRowItem>(true)
+				.Where(r => r.gameObject.name.EndsWith("(Clone)")).ToDictionary(r => r.TextLabel.text);
+			Assert.Equal((wins + 1).ToString(), games["All-Time"].Col1Label.text);
+			StatsRowItem rival = games["Rival stats-rival"];
+			Assert.Equal(new[] { "1", "0", "1.000", "W-1" }, new[] { rival.Col1Label.text, rival.Col2Label.text, rival.Col3Label.text, rival.Col4Label.text });
+		}
+		finally
+		{
+			u.ForTeamStats = oldFor;
+			u.AgainstTeamStats = oldAgainst;
+			u.PlayerStats = oldPlayers;
+		}
+	}
+}
