@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using zenmetor.Telbeto;
@@ -70,5 +71,21 @@ public static partial class Game
 		game.Scoreboard.VisitingTeamScore = visiting ? userRuns : opponentRuns;
 		game.Complete = true;
 		return game;
+	}
+
+	/// <summary>Makes a call that answers through a callback, runs frames until it answers, and returns the answer.</summary>
+	public static bool Wait(Action<Action<bool>> call)
+	{
+		bool? answer = null;
+		call(ok => answer = ok);
+		RunUntil(() => answer != null);
+		return answer.Value;
+	}
+
+	/// <summary>Runs a shell-menu step that may load the game scene (and so close the menu), then opens the menu again.</summary>
+	public static ShellManager ThenMenu(Func<bool> done)
+	{
+		RunUntil(done);
+		return OpenMenu();
 	}
 }

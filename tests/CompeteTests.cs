@@ -70,4 +70,68 @@ public class CompeteTests
 			u.PlayerStats = oldPlayers;
 		}
 	}
+
+	/// <summary>
+	/// F1: the user joins a league from its list (soft fee paid), three other players fill it, he plays his home games
+	/// (each result saved to the league), the others post theirs, and he collects the first place reward.
+	/// </summary>
+	[Fact]
+	public void LeagueJoinedFilledPlayedAndRewarded()
+	{
+		ShellManager shell = Game.OpenMenu();
+		LeagueConfig config = Game.SM.Configuration.LeagueConfigs.GetByID("LEAGUE_GOLD_RUSH");
+		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, config.EntryFeeSoftCurrency, done));
+		long soft = Game.User.SoftCurrency;
+		long hard = Game.User.HardCurrency;
+		HashSet<string> old = new HashSet<string>(Game.User.LeagueList.ToList().Select(l => l.LeagueId));
+
+		shell.GoldLeaguesPressed();
+		shell.leaguesGoldMenu.gameObject.SendMessage("JoinSoftPressed", config.ID, SendMessageOptions.RequireReceiver);
+		Func<LeagueData> league = () => Game.User.LeagueList.ToList().SingleOrDefault(l => !old.Contains(l.LeagueId));
+		Game.RunUntil(() => league() != null);
+		Assert.Equal(soft - config.EntryFeeSoftCurrency, Game.User.SoftCurrency);
+		Assert.Equal(ELeagueStatus.WaitingForOthersToJoin, league().GetStatus());
+
+		List<string> rivals = Enumerable.Range(1, config.TotalUsers - 1).Select(i => Game.OtherPlayer("league-rival-" + i)).ToList();
+		foreach (string rival in rivals)
+		{
+			LeagueUserData member = new LeagueUserData { ID = rival, Name = "Rival", JoinedLeagueTime = DateTime.UtcNow.AddMinutes(1) };
+			Assert.True(Game.SendAs(rival, new JoinLeagueRequest { UserId = rival, LeagueTypeId = config.ID, UserBucket = LeagueData.GetBucketForUser(),
+				TotalUsers = config.TotalUsers, TimeLimitInHours = config.TimeLimitInHours, LeagueUserDataXML = member.ToXML() }));
+		}
+		Assert.True(Game.Wait(Game.SM.RefreshLeagues));
+		Assert.Equal(ELeagueStatus.InProgress, league().GetStatus());
+
+		foreach (string rival in rivals)
+		{
+			Assert.Equal(rival, league().GetOpponentIDForUsersNextNewHomeGame());
+			StartGameParams start = null;
+			shell.CreateNextLeagueHomeGame(league().LeagueId, started => start = started);
+			Game.RunUntil(() => start != null);
+			GameData game = start.GameData;
+			Assert.Equal(new[] { MatchType.LeagueSimulation.ToString(), league().LeagueId, rival },
+				new[] { game.Matchup.ToString(), game.CompetitionID, game.IsCurrentUserVisitingTeam() ? game.HomeTeam.UserID : game.VisitingTeam.UserID });
+			Assert.True(AppManager.Instance.GameManager.UpdateLeagueInfoAfterHomeGameCompletedByLocalUser(Game.Finish(game, 4, 1)));
+			Assert.True(Game.Wait(done => Game.SM.UpdateLeagueUserData(league(), done)));
+		}
+		Assert.True(Game.Wait(Game.SM.RefreshLeagues));
+		Assert.Equal(ELeagueStatus.WaitingForRemainingResults, league().GetStatus());
+		Assert.Equal(3, league().GetHomeGamesAlreadyPlayedForLocalUser());
+
+		foreach (string rival in rivals)
+		{
+			LeagueUserData member = league().GetLeagueUserDataForID(rival);
+			member.LeagueGameProgressionDataList = league().LeagueUserDataDictionary.Keys.Where(id => id != rival)
+				.Select(id => new LeagueGameProgressionData { GameID = rival + id, OpponentId = id, UserFinalScore = 2, OpponentFinalScore = 3 }).ToList();
+			Assert.True(Game.SendAs(rival, new UpdateLeagueUserDataRequest { LeagueId = league().LeagueId, LeagueUserDataXML = member.ToXML() }));
+		}
+		Assert.True(Game.Wait(Game.SM.RefreshLeagues));
+		Assert.Equal(ELeagueStatus.WaitingToCollectReward, league().GetStatus());
+		Assert.Equal(0, league().GetUserStanding());
+
+		shell.CollectLeagueReward(league());
+		Game.RunUntil(() => league().IsRewardCollected() && Game.User.HardCurrency == hard + config.Rewards[0].HardCurrency);
+		Assert.Equal(ELeagueStatus.Done, league().GetStatus());
+		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, -config.Rewards[0].HardCurrency, done));
+	}
 }
