@@ -134,4 +134,49 @@ public class CompeteTests
 		Assert.Equal(ELeagueStatus.Done, league().GetStatus());
 		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, -config.Rewards[0].HardCurrency, done));
 	}
+
+	/// <summary>
+	/// F2: the user joins a bracket tournament from its menu (entry fee paid, one opponent a round), wins every round's
+	/// game, and collects the tournament's rewards.
+	/// </summary>
+	[Fact]
+	public void BracketTournamentJoinedWonAndRewarded()
+	{
+		ShellManager shell = Game.OpenMenu();
+		BracketTournament cup = Game.SM.Configuration.BracketTournaments.GetByID("T_ROOKIE_CUP");
+		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, cup.EntryFeeAmount, done));
+		if (Game.User.BracketTournamentData != null)
+		{
+			Game.User.BracketTournamentData.PostTourneyMenuDismissed = true;
+		}
+		long soft = Game.User.SoftCurrency;
+		long hard = Game.User.HardCurrency;
+
+		shell.CompeteTournamentsPressed();
+		shell.competeTournamentsMenu.GetComponentsInChildren<SinglePlayerTournamentItem>(true).First(i => i.TournamentLabel.text == cup.Name).JoinAction();
+		Game.RunUntil(() => Game.User.SoftCurrency == soft - cup.EntryFeeAmount && Game.User.BracketTournamentData.BracketTournamentId == cup.ID);
+		BracketTournamentData bracket = Game.User.BracketTournamentData;
+		Assert.False(bracket.Complete);
+
+		while (!bracket.CanCollectRewardNow)
+		{
+			BracketTournamentRoundData round = bracket.GetRoundDataFromIndex(bracket.RoundIndex);
+			GameData game = null;
+			shell.StartBracketTournamentGame(round, started => game = started);
+			Game.RunUntil(() => game != null);
+			Assert.Equal(new[] { MatchType.TournamentSimulation.ToString(), round.OpponentId, round.GameID },
+				new[] { game.Matchup.ToString(), game.VisitingTeam.UserID, game.ID });
+			Assert.True(AppManager.Instance.GameManager.UpdateBracketTournamentInfoForLocalUser(Game.Finish(game, 3, 2)));
+			Assert.Equal(1, round.Wins);
+		}
+		Assert.Equal(bracket.Rounds.Count, bracket.RoundIndex);
+
+		RewardData[] rewarded = null;
+		bracket.CollectRewards((ok, rewards) => rewarded = ok ? rewards : new RewardData[0]);
+		Game.RunUntil(() => rewarded != null);
+		Assert.Equal(cup.Rewards, rewarded);
+		Assert.Equal(hard + cup.Rewards[0].HardCurrency, Game.User.HardCurrency);
+		Assert.True(bracket.Complete);
+		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, -cup.Rewards[0].HardCurrency, done));
+	}
 }
