@@ -88,4 +88,11 @@ public static partial class Game
 		RunUntil(done);
 		return OpenMenu();
 	}
+
+	/// <summary>Puts the player's currencies back to what a test found, through the game's own currency calls.</summary>
+	public static void RestoreCurrencies(long soft, long hard)
+	{
+		Wait(done => SM.ApplyCurrencyDelta(ECurrencyType.SOFT, (int)(soft - User.SoftCurrency), done));
+		Wait(done => SM.ApplyCurrencyDelta(ECurrencyType.HARD, (int)(hard - User.HardCurrency), done));
+	}
 }

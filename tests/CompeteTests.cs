@@ -80,16 +80,15 @@ public class CompeteTests
 	{
 		ShellManager shell = Game.OpenMenu();
 		LeagueConfig config = Game.SM.Configuration.LeagueConfigs.GetByID("LEAGUE_GOLD_RUSH");
+		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
 		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, config.EntryFeeSoftCurrency, done));
-		long soft = Game.User.SoftCurrency;
-		long hard = Game.User.HardCurrency;
 		HashSet<string> old = new HashSet<string>(Game.User.LeagueList.ToList().Select(l => l.LeagueId));
 
 		shell.GoldLeaguesPressed();
 		shell.leaguesGoldMenu.gameObject.SendMessage("JoinSoftPressed", config.ID, SendMessageOptions.RequireReceiver);
 		Func<LeagueData> league = () => Game.User.LeagueList.ToList().SingleOrDefault(l => !old.Contains(l.LeagueId));
 		Game.RunUntil(() => league() != null);
-		Assert.Equal(soft - config.EntryFeeSoftCurrency, Game.User.SoftCurrency);
+		Assert.Equal(soft, Game.User.SoftCurrency);
 		Assert.Equal(ELeagueStatus.WaitingForOthersToJoin, league().GetStatus());
 
 		List<string> rivals = Enumerable.Range(1, config.TotalUsers - 1).Select(i => Game.OtherPlayer("league-rival-" + i)).ToList();
@@ -132,7 +131,7 @@ public class CompeteTests
 		shell.CollectLeagueReward(league());
 		Game.RunUntil(() => league().IsRewardCollected() && Game.User.HardCurrency == hard + config.Rewards[0].HardCurrency);
 		Assert.Equal(ELeagueStatus.Done, league().GetStatus());
-		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, -config.Rewards[0].HardCurrency, done));
+		Game.RestoreCurrencies(soft, hard);
 	}
 
 	/// <summary>
@@ -144,17 +143,16 @@ public class CompeteTests
 	{
 		ShellManager shell = Game.OpenMenu();
 		BracketTournament cup = Game.SM.Configuration.BracketTournaments.GetByID("T_ROOKIE_CUP");
+		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
 		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, cup.EntryFeeAmount, done));
 		if (Game.User.BracketTournamentData != null)
 		{
 			Game.User.BracketTournamentData.PostTourneyMenuDismissed = true;
 		}
-		long soft = Game.User.SoftCurrency;
-		long hard = Game.User.HardCurrency;
 
 		shell.CompeteTournamentsPressed();
 		shell.competeTournamentsMenu.GetComponentsInChildren<SinglePlayerTournamentItem>(true).First(i => i.TournamentLabel.text == cup.Name).JoinAction();
-		Game.RunUntil(() => Game.User.SoftCurrency == soft - cup.EntryFeeAmount && Game.User.BracketTournamentData.BracketTournamentId == cup.ID);
+		Game.RunUntil(() => Game.User.SoftCurrency == soft && Game.User.BracketTournamentData.BracketTournamentId == cup.ID);
 		BracketTournamentData bracket = Game.User.BracketTournamentData;
 		Assert.False(bracket.Complete);
 
@@ -177,6 +175,56 @@ public class CompeteTests
 		Assert.Equal(cup.Rewards, rewarded);
 		Assert.Equal(hard + cup.Rewards[0].HardCurrency, Game.User.HardCurrency);
 		Assert.True(bracket.Complete);
-		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, -cup.Rewards[0].HardCurrency, done));
+		Game.RestoreCurrencies(soft, hard);
+	}
+
+	/// <summary>
+	/// F3: in a running prime event the user starts a game from the event's item (one energy spent, opponents fetched),
+	/// wins it (streak score), sends the score to the event leaderboard and reads his rank back, then collects the
+	/// first point-threshold reward once his score reaches it.
+	/// </summary>
+	[Fact]
+	public void PrimeEventGameWonScoredAndThresholdRewarded()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserPrimeEventData prime = Game.User.PrimeEventData;
+		Assert.True(Game.Wait(done => prime.UpdateActiveEvent(done)));
+		prime = Game.User.PrimeEventData;
+		Assert.Equal(PrimeEventState.Started, prime.State);
+		PrimeEventsList events = Game.SM.Configuration.PrimeEventsList;
+		Game.User.EnergyData.RefillOneEnergy();
+		int energy = Game.User.EnergyData.GetCurrentEnergy();
+		int score = prime.Score;
+
+		shell.CompetePrimePressed();
+		shell.competePrimeMenu.GetComponentsInChildren<PrimeEventItem>().Last().SendMessage("StartGamePressed", SendMessageOptions.RequireReceiver);
+		GameData game = null;
+		shell = Game.ThenMenu(() => Application.loadedLevelName == Loading.GAMEPLAY_SCENE && (game = AppManager.Instance.ActiveGame) != null);
+		Assert.Equal(MatchType.PrimeEventSimulation, game.Matchup);
+		Assert.Equal(energy - 1, Game.User.EnergyData.GetCurrentEnergy());
+		Assert.Equal(prime.GetRoundDataFromIndex(prime.RoundIndexForNextGame).GameID, game.ID);
+
+		int streak = prime.OverallWinStreakIndex;
+		Assert.True(AppManager.Instance.GameManager.UpdatePrimeEventInfoAfterGameCompleted(Game.Finish(game, 5, 0)));
+		Assert.Equal(streak + 1, prime.OverallWinStreakIndex);
+		Assert.Equal(score + events.GetScoreForWinningStreakLen(streak + 1), prime.Score);
+		Assert.True(Game.Wait(done => Game.SM.SetEventLeaderboardEntry(prime.PrimeEventID, prime.Score, done)));
+		LeaderboardData board = null;
+		Game.SM.GetEventLeaderboardEntries(prime, (data, entries) => board = entries);
+		Game.RunUntil(() => board != null);
+		Assert.Equal(prime.Score, board.me.value);
+
+		int next = prime.LastCollectedPointThresholdRewardIndex + 1;
+		PrimeEventThreshold threshold = events.GetByID(prime.PrimeEventID).PointThresholdsAndRewards.GetThresholdForIndex(next);
+		prime.Score = threshold.Points - 1;
+		Assert.False(shell.CollectPrimeEventThresholdRewardIfEarned(prime));
+		prime.Score = threshold.Points;
+		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
+		Assert.True(shell.CollectPrimeEventThresholdRewardIfEarned(prime));
+		Game.RunUntil(() => prime.LastCollectedPointThresholdRewardIndex == next);
+		Assert.Equal(soft + threshold.Items.Sum(r => r.SoftCurrency), Game.User.SoftCurrency);
+		Assert.Equal(hard + threshold.Items.Sum(r => r.HardCurrency), Game.User.HardCurrency);
+		Assert.False(shell.CollectPrimeEventThresholdRewardIfEarned(prime));
+		Game.RestoreCurrencies(soft, hard);
 	}
 }

@@ -63,7 +63,13 @@ namespace zenmetor.Telbeto
 				break;
 			case "UpdateEventLeaderboardEntriesHandler":
 				if (string.IsNullOrEmpty(Str(request, "EventId"))) response.Fail("BAD_REQUEST", "No event id");
-				else server.AddToLeaderboard("EVENT_" + Str(request, "EventId"), me.Id, Int(request, "Points"));
+				else
+				{
+					// The game sends the event score it has reached (SetEventLeaderboardEntry), so the entry is set to it.
+					string board = "EVENT_" + Str(request, "EventId");
+					RankedLeaderboardEntry mine = server.Ranked(board).FirstOrDefault(e => e.ownerId == me.Id);
+					server.AddToLeaderboard(board, me.Id, Int(request, "Points") - (mine != null ? mine.value : 0));
+				}
 				break;
 			case "JoinLeagueHandler":
 				JoinLeague(server, me, request);
