@@ -95,4 +95,27 @@ public static partial class Game
 		Wait(done => SM.ApplyCurrencyDelta(ECurrencyType.SOFT, (int)(soft - User.SoftCurrency), done));
 		Wait(done => SM.ApplyCurrencyDelta(ECurrencyType.HARD, (int)(hard - User.HardCurrency), done));
 	}
+
+	/// <summary>Adds to a player's entry on a leaderboard of the server stand-in (for boards of past days, which the game only reads).</summary>
+	public static void AddToBoard(string board, string playerId, long value)
+	{
+		ServerCall("AddToLeaderboard", board, playerId, value);
+	}
+
+	/// <summary>Lets a second pass, as a person does between two taps (the shell ignores a tap within a second of the last).</summary>
+	public static void Tap(Action tap)
+	{
+		RunFrames(61);
+		tap();
+	}
+
+	/// <summary>The player attribute as the server stand-in holds it.</summary>
+	public static object SavedAttribute(ETelbeToPlayerAttributeKey key)
+	{
+		List<PlayerAttribute> saved = null;
+		Telbeto.Instance.GetAllAttributes(User.ID, message => saved = message.response.attributes);
+		RunUntil(() => saved != null);
+		PlayerAttribute attribute = saved.Find(a => a.name == key.ToString());
+		return attribute != null ? attribute.value : null;
+	}
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -151,7 +153,7 @@ public class CompeteTests
 		}
 
 		shell.CompeteTournamentsPressed();
-		shell.competeTournamentsMenu.GetComponentsInChildren<SinglePlayerTournamentItem>(true).First(i => i.TournamentLabel.text == cup.Name).JoinAction();
+		Game.Tap(shell.competeTournamentsMenu.GetComponentsInChildren<SinglePlayerTournamentItem>(true).First(i => i.TournamentLabel.text == cup.Name).JoinAction);
 		Game.RunUntil(() => Game.User.SoftCurrency == soft && Game.User.BracketTournamentData.BracketTournamentId == cup.ID);
 		BracketTournamentData bracket = Game.User.BracketTournamentData;
 		Assert.False(bracket.Complete);
@@ -225,6 +227,43 @@ public class CompeteTests
 		Assert.Equal(soft + threshold.Items.Sum(r => r.SoftCurrency), Game.User.SoftCurrency);
 		Assert.Equal(hard + threshold.Items.Sum(r => r.HardCurrency), Game.User.HardCurrency);
 		Assert.False(shell.CollectPrimeEventThresholdRewardIfEarned(prime));
+		Game.RestoreCurrencies(soft, hard);
+	}
+
+	/// <summary>
+	/// F4: the hits and runs of the user's half-inning go to the leaderboards and show on the daily leaders screen;
+	/// the user's first place on yesterday's hits board earns its reward, collected once from the prior standings.
+	/// </summary>
+	[Fact]
+	public void LeaderboardsShowTheUsersHitsAndPayThePriorStandings()
+	{
+		ShellManager shell = Game.OpenMenu();
+		LeadersScreen leaders = (LeadersScreen)shell.leadersScreen;
+		LeaderboardData today = null;
+		Game.SM.GetLeaderboardEntries(ELeaderboardType.Runs, ELeaderboardScope.Daily, ELeaderboardRecency.Current, data => today = data);
+		Game.RunUntil(() => today != null);
+		int runs = today.me != null ? today.me.value : 0;
+
+		typeof(GameplayManager).GetMethod("UpdateLeaderboardEntriesForUserRunsAndHits", BindingFlags.NonPublic | BindingFlags.Static)
+			.Invoke(null, new object[] { new InningLogEntry { BattingTeamID = Game.User.ID, HitsCount = 3, RunsCount = 2 } });
+		shell.CompeteDailyPressed();
+		Game.Tap(leaders.ShowRuns);
+		Game.RunUntil(() => leaders.Score.text == (runs + 2) + " Runs");
+		Assert.Equal("#1", leaders.Rank.text);
+
+		string yesterday = "Hits_DAILY_" + DateTime.UtcNow.AddDays(-1).ToString("M/d/yyyy", CultureInfo.InvariantCulture);
+		Game.AddToBoard(yesterday, Game.User.ID, 7);
+		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
+		Game.Tap(leaders.ShowHits);
+		Game.Tap(leaders.ShowPriorStandings);
+		DialogYourPriorLeaders prior = null;
+		Game.RunUntil(() => (prior = shell.popupsRoot.GetComponentInChildren<DialogYourPriorLeaders>()) != null);
+		Assert.Equal(new[] { "#1", "7 Hits" }, new[] { prior.YourRank.text, prior.YourScore.text });
+		Assert.True(prior.CollectButton.activeSelf);
+		Game.Tap(prior.CollectAction);
+		Game.RunUntil(() => Game.User.HardCurrency > hard && Game.User.LeaderboardRewardsClaimed.RewardIsClaimed(yesterday));
+		Assert.Equal(hard + 20, Game.User.HardCurrency);
+		Assert.Contains(yesterday, (string)Game.SavedAttribute(ETelbeToPlayerAttributeKey.LeaderboardRewardsClaimed));
 		Game.RestoreCurrencies(soft, hard);
 	}
 }
