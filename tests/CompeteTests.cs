@@ -266,4 +266,54 @@ public class CompeteTests
 		Assert.Contains(yesterday, (string)Game.SavedAttribute(ETelbeToPlayerAttributeKey.LeaderboardRewardsClaimed));
 		Game.RestoreCurrencies(soft, hard);
 	}
+
+	/// <summary>
+	/// F5: enough division wins put the user in the playoffs; the main menu then offers the playoff game against the
+	/// division's playoff roster, and winning the playoffs promotes him a division, saved with his progression.
+	/// </summary>
+	[Fact]
+	public void PlayoffsReachedThenWonPromoteTheUser()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData u = Game.User;
+		string progression = u.UserProgressionData.ToXML();
+		bool tutorial = u.UserStatData.HasTriedTutorial;
+		try
+		{
+			u.UserStatData.HasTriedTutorial = true;
+			int rank = u.UserProgressionData.DivisionRank;
+			ProgressionDivision division = Game.SM.Configuration.ProgressionDivisions.getByRank(rank);
+			for (int i = u.UserProgressionData.DivisionWins; i < division.WinsToReachPlayoffs; i++)
+			{
+				Assert.False(u.UserProgressionData.CurrentlyInPlayoffs);
+				Assert.True(AppManager.Instance.GameManager.UpdateProgressionInfoForLocalUser(Game.Finish(Game.NewGame(MatchType.RandomOpponent, "season-rival"), 4, 2)));
+			}
+			Assert.True(u.UserProgressionData.CurrentlyInPlayoffs && u.UserProgressionData.JustMadePlayoffs);
+
+			shell.RefreshMainMenu();
+			StartPlayoffItem start = null;
+			Game.RunUntil(() => (start = shell.mainMenu.GetComponentsInChildren<StartPlayoffItem>().LastOrDefault()) != null);
+			start.ButtonAction();
+			GameData game = null;
+			shell = Game.ThenMenu(() => Application.loadedLevelName == Loading.GAMEPLAY_SCENE && (game = AppManager.Instance.ActiveGame) != null);
+			Assert.Equal(MatchType.PlayoffSimulation, game.Matchup);
+			Assert.Equal(Game.SM.Configuration.PlayoffRosters.getByRank(rank).ID, game.VisitingTeam.UserID);
+
+			for (int i = 0; i < division.WinsToCompletePlayoffs; i++)
+			{
+				Assert.True(AppManager.Instance.GameManager.UpdateProgressionInfoForLocalUser(Game.Finish(game, 6, 1)));
+			}
+			Assert.Equal(rank + 1, u.UserProgressionData.DivisionRank);
+			Assert.True(u.UserProgressionData.JustWonPlayoffsAndGotPromoted && !u.UserProgressionData.CurrentlyInPlayoffs);
+			Assert.Equal(0, u.UserProgressionData.DivisionWins);
+			Assert.True(Game.Wait(Game.SM.SaveUserProgressionData));
+			Assert.Equal(rank + 1, Serializable<UserProgressionData>.FromXML((string)Game.SavedAttribute(ETelbeToPlayerAttributeKey.UserProgressionData)).DivisionRank);
+		}
+		finally
+		{
+			u.UserProgressionData = Serializable<UserProgressionData>.FromXML(progression);
+			u.UserStatData.HasTriedTutorial = tutorial;
+			Game.Wait(Game.SM.SaveUserProgressionData);
+		}
+	}
 }
