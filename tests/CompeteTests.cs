@@ -316,4 +316,44 @@ public class CompeteTests
 			Game.Wait(Game.SM.SaveUserProgressionData);
 		}
 	}
+
+	/// <summary>
+	/// F6: hard currency spent during the running fan-rewards event counts toward its tiers (saved with the user), the
+	/// tier reached unlocks, and collecting pays the unlocked tiers' rewards one at a time.
+	/// </summary>
+	[Fact]
+	public void HardCurrencySpentUnlocksFanRewardTiersThenCollected()
+	{
+		Game.OpenMenu();
+		TieredSpenderEvent fanEvent = Game.SM.Configuration.TieredSpenderEvents.GetActiveForRightNow();
+		UserTieredSpendingEventData fan = Game.User.UserTieredSpendingData.GetActiveForRightNow();
+		int spent = fan != null ? fan.CurrencySpent : 0;
+		int next = Enumerable.Range(0, fanEvent.GetTotalTiers() - 1).First(i => fanEvent.GetTierByIndex(i).GoldNeededForReward > spent);
+		int cost = fanEvent.GetTierByIndex(next).GoldNeededForReward - spent;
+		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
+
+		Assert.True(Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, cost, done)));
+		Assert.Equal(spent, Game.User.UserTieredSpendingData.GetActiveForRightNow()?.CurrencySpent ?? 0);
+		Assert.True(Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, -cost, done)));
+		fan = Game.User.UserTieredSpendingData.GetActiveForRightNow();
+		Assert.Equal(new[] { spent + cost, next }, new[] { fan.CurrencySpent, fan.iHighestThresholdUnlocked });
+		Game.RunUntil(() => Serializable<UserTieredSpendingData>.FromXML((string)Game.SavedAttribute(ETelbeToPlayerAttributeKey.SaveUserTieredSpendingData))
+			.GetByID(fan.EventID).CurrencySpent == spent + cost);
+
+		int collected = fan.iHighestThresholdCollected;
+		long softPaid = 0;
+		while (fan.iHighestThresholdCollected < next)
+		{
+			RewardData[] paid = null;
+			fan.CollectRewards((ok, rewards) => paid = ok ? rewards : new RewardData[0]);
+			Game.RunUntil(() => paid != null);
+			Assert.Equal(fanEvent.GetRewardsForTier(++collected), paid);
+			softPaid += paid.Sum(r => r.SoftCurrency);
+		}
+		Assert.Equal(soft + softPaid, Game.User.SoftCurrency);
+		RewardData[] none = null;
+		fan.CollectRewards((ok, rewards) => none = ok ? rewards : new RewardData[0]);
+		Assert.Empty(none);
+		Game.RestoreCurrencies(soft, hard);
+	}
 }
