@@ -356,4 +356,99 @@ public class CompeteTests
 		Assert.Empty(none);
 		Game.RestoreCurrencies(soft, hard);
 	}
+
+	/// <summary>E1 rules: the stat formats' zero and edge cases, and the milestone and games-back steps.</summary>
+	[Fact]
+	public void StatFormatsKeepTheirEdgeRules()
+	{
+		Game.Boot();
+		DictionaryOfStats pitchers = new DictionaryOfStats();
+		pitchers.Set("a", EStats.OutsPitched, 5);
+		pitchers.Set("a", EStats.PitchingHitsAllowed, 4);
+		pitchers.Set("b", EStats.OutsPitched, 2);
+		pitchers.Set("b", EStats.PitchingWalks, 1);
+		pitchers.Set("c", EStats.PitchingWalks, 1);
+		Assert.Equal(new[] { ".000", "1.000", ".333", "3.1", "99.99", "0.00", "27.0", "0.0", "0.00", "4.00", "0.00", "99.99",
+				"0", "100", "75", "67", "0.0", "-", "2.5", "3", "L-3", "-" },
+			new[] { BaseballStatFormat.CalculateBattingAverage(0, 0), BaseballStatFormat.CalculateBattingAverage(3, 3), BaseballStatFormat.CalculateBattingAverage(1, 3),
+				BaseballStatFormat.CalculateInningsPitched(10), BaseballStatFormat.CalculateEarnedRunAverage(1, 0), BaseballStatFormat.CalculateEarnedRunAverage(0, 0),
+				BaseballStatFormat.CalculateStrikeoutsPer9InningsPitched(2, 0), BaseballStatFormat.CalculateStrikeoutsPer9InningsPitched(0, 0),
+				BaseballStatFormat.CalculateStrikeoutToWalkRatio(4, 0), BaseballStatFormat.CalculateWhipForPlayer("a", pitchers),
+				BaseballStatFormat.CalculateWhipForPlayer("b", pitchers), BaseballStatFormat.CalculateWhipForPlayer("c", pitchers),
+				BaseballStatFormat.CalculateStolenBasePercentage(0, 0), BaseballStatFormat.CalculateStolenBasePercentage(3, 0),
+				BaseballStatFormat.CalculateStolenBasePercentage(3, 1), BaseballStatFormat.CalculateSavePercentage(2, 1),
+				BaseballStatFormat.GetFormattedPlayerStat("a", EStats.AtBatsPerHR, pitchers), BaseballStatFormat.GetGamesBack(2, 2),
+				BaseballStatFormat.GetGamesBack(2, 7), BaseballStatFormat.GetGamesBack(2, 8), BaseballStatFormat.GetStreak(-3), BaseballStatFormat.GetStreak(0) });
+		Assert.Equal(new[] { 5, 10, 10, 60, 75, 100 }, new[] { BaseballStatFormat.GetAppropriateMilestoneLevelForSeasonTotalInStat(4, EStats.HomeRuns),
+			BaseballStatFormat.GetAppropriateMilestoneLevelForSeasonTotalInStat(4, EStats.Hits), BaseballStatFormat.GetAppropriateMilestoneLevelForSeasonTotalInStat(5, EStats.RBIs),
+			BaseballStatFormat.GetAppropriateMilestoneLevelForSeasonTotalInStat(50, EStats.Hits), BaseballStatFormat.GetAppropriateMilestoneLevelForSeasonTotalInStat(51, EStats.Hits),
+			BaseballStatFormat.GetAppropriateMilestoneLevelForSeasonTotalInStat(75, EStats.Hits) });
+	}
+
+	/// <summary>
+	/// F1 rules: standings by games over .500 then run differential (a level score goes to the home team), games back,
+	/// the tiebreak notice, rewards by place, status from the home games played and the expiry, and when a member may withdraw.
+	/// </summary>
+	[Fact]
+	public void LeagueStandingsStatusAndWithdrawRules()
+	{
+		Game.Boot();
+		string me = Game.User.ID;
+		DateTime now = Game.SM.CurrentDateTime();
+		LeagueData league = new LeagueData { LeagueId = "rules", LeagueTypeId = "LEAGUE_GOLD_RUSH", LeagueStarted = true, ExpirationDateTime = now.AddHours(1) };
+		string[] members = { me, "b", "c", "d" };
+		for (int i = 0; i < members.Length; i++)
+		{
+			league.LeagueUserDataDictionary[members[i]] = new LeagueUserData { ID = members[i], Name = members[i], JoinedLeagueTime = now.AddMinutes(i) };
+		}
+		Action<string, string, int, int> home = (host, visitor, hostRuns, visitorRuns) => league.LeagueUserDataDictionary[host].LeagueGameProgressionDataList
+			.Add(new LeagueGameProgressionData { GameID = host + visitor, OpponentId = visitor, UserFinalScore = hostRuns, OpponentFinalScore = visitorRuns });
+		home(me, "b", 3, 3);
+		home(me, "c", 1, 2);
+		home("b", me, 5, 1);
+		home("c", "d", 2, 0);
+
+		List<LeagueScoreboardUser> standings = league.GetScoreboardData();
+		Assert.Equal(new[] { "c", "b", "d", me }, standings.Select(r => r.ID));
+		Assert.Equal(new[] { "1.000", ".500", ".000", ".333" }, standings.Select(r => r.PctToDisplay));
+		Assert.Equal(new[] { "-", "1", "1.5", "1.5" }, standings.Select(r => r.GamesBack));
+		Assert.Equal(3, league.GetUserStanding());
+		Assert.True(league.ShouldShowTiebreakerMessage());
+		LeagueConfig config = Game.SM.Configuration.LeagueConfigs.GetByID(league.LeagueTypeId);
+		Assert.Same(config.Rewards[0], league.GetRewardForUser("c"));
+		Assert.Null(league.GetRewardForUser(me));
+		Assert.Equal("d", league.GetOpponentIDForUsersNextNewHomeGame());
+		Assert.Equal(ELeagueStatus.InProgress, league.GetStatus());
+		league.ExpirationDateTime = now.AddMinutes(-1);
+		Assert.True(league.IsLeagueComplete());
+		Assert.Equal(ELeagueStatus.Done, league.GetStatus());
+
+		league.LeagueStarted = false;
+		Assert.Equal(ELeagueStatus.WaitingForOthersToJoin, league.GetStatus());
+		Assert.False(league.IsWithdrawAllowed());
+		league.LeagueUserDataDictionary[me].JoinedLeagueTime = now.AddSeconds(-Game.SM.Configuration.LeagueConfigs.WithdrawTimeSec);
+		Assert.True(league.IsWithdrawAllowed());
+	}
+
+	/// <summary>F1 leave: withdrawing from a league still filling up (from the leagues in progress) leaves it on the server and refunds the fee, once.</summary>
+	[Fact]
+	public void LeagueWithdrawnWhileFillingRefundsTheFee()
+	{
+		ShellManager shell = Game.OpenMenu();
+		LeagueConfig config = Game.SM.Configuration.LeagueConfigs.GetByID("LEAGUE_MYSTERY_BOX");
+		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
+		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, config.EntryFeeSoftCurrency, done));
+		Assert.True(Game.Wait(done => Game.SM.JoinLeague(config.ID, ECurrencyType.SOFT, LeagueData.GetBucketForUser(), done)));
+		LeagueData league = Game.User.LeagueList.ToList().Single(l => l.LeagueTypeId == config.ID);
+		Assert.Equal(soft, Game.User.SoftCurrency);
+
+		shell.CompeteLeaguesPressed();
+		shell.leaguesInProgressMenu.gameObject.SendMessage("WithdrawPressed", league, SendMessageOptions.RequireReceiver);
+		Game.RunUntil(() => Game.User.LeagueList.Get(league.LeagueId) == null && Game.User.SoftCurrency == soft + config.EntryFeeSoftCurrency);
+		// Leaving again: the server refuses, and nothing is refunded twice.
+		Assert.False(Game.Wait(done => Game.SM.RemoveFromLeague(league, done)));
+		Game.RunFrames(5);
+		Assert.Equal(soft + config.EntryFeeSoftCurrency, Game.User.SoftCurrency);
+		Game.RestoreCurrencies(soft, hard);
+	}
 }
