@@ -451,4 +451,84 @@ public class CompeteTests
 		Assert.Equal(soft + config.EntryFeeSoftCurrency, Game.User.SoftCurrency);
 		Game.RestoreCurrencies(soft, hard);
 	}
+
+	/// <summary>F2 rules: a loss ends the bracket at that round, and an ended bracket without a won final has no reward to collect.</summary>
+	[Fact]
+	public void BracketTournamentEndsAtTheFirstLossWithoutReward()
+	{
+		ShellManager shell = Game.OpenMenu();
+		BracketTournament cup = Game.SM.Configuration.BracketTournaments.GetByID("T_ROOKIE_CUP");
+		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
+		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, cup.EntryFeeAmount, done));
+		Assert.True(Game.Wait(done => Game.SM.StartSinglePlayerTournament(cup, done)));
+		BracketTournamentData bracket = Game.User.BracketTournamentData;
+		Assert.Equal(soft, Game.User.SoftCurrency);
+
+		foreach (int userRuns in new[] { 2, 0 })
+		{
+			GameData game = null;
+			shell.StartBracketTournamentGame(bracket.GetRoundDataFromIndex(bracket.RoundIndex), started => game = started);
+			Game.RunUntil(() => game != null);
+			AppManager.Instance.GameManager.UpdateBracketTournamentInfoForLocalUser(Game.Finish(game, userRuns, 1));
+		}
+		Assert.True(bracket.Complete && !bracket.CanCollectRewardNow);
+		Assert.Equal(1, bracket.RoundIndex);
+		Assert.Equal(new[] { 1, 0, 1 }, new[] { bracket.GetRoundDataFromIndex(1).Losses, bracket.GetRoundDataFromIndex(1).FinalScoreUserMostRecentGame, bracket.GetRoundDataFromIndex(1).FinalScoreOpponentMostRecentGame });
+		bool? collected = null;
+		bracket.CollectRewards((ok, rewards) => collected = ok || rewards != null);
+		Assert.False(collected);
+		Game.RestoreCurrencies(soft, hard);
+	}
+
+	/// <summary>
+	/// F3 rules: a loss ends the win streak, a win after the streak expired starts it again at one, the event leaderboard
+	/// holds the score last sent; once the event's end date passes it finishes, and the final place's reward is paid.
+	/// </summary>
+	[Fact]
+	public void PrimeEventStreaksFinishAndFinalStandingsReward()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserPrimeEventData prime = Game.User.PrimeEventData;
+		Game.Wait(done => prime.UpdateActiveEvent(done));
+		prime = Game.User.PrimeEventData;
+		PrimeEventsList events = Game.SM.Configuration.PrimeEventsList;
+		PrimeEventConfig config = events.GetByID(prime.PrimeEventID);
+		DateTime end = config.EventEndDate;
+		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
+		try
+		{
+			prime.OverallWinStreakIndex = 2;
+			prime.TimeWinStreakExpires = events.GetStreakExpirationTimeFromNowForWinningStreakLen(2);
+			int score = prime.Score;
+			AppManager.Instance.GameManager.UpdatePrimeEventInfoAfterGameCompleted(Game.Finish(Game.NewGame(MatchType.PrimeEventSimulation, "prime-rival"), 1, 3));
+			Assert.Equal(new[] { 0, -1, score }, new[] { prime.OverallWinStreakIndex, prime.RoundIndexForNextGame, prime.Score });
+			prime.OverallWinStreakIndex = 3;
+			prime.TimeWinStreakExpires = Game.SM.CurrentDateTime().AddMinutes(-1);
+			AppManager.Instance.GameManager.UpdatePrimeEventInfoAfterGameCompleted(Game.Finish(Game.NewGame(MatchType.PrimeEventSimulation, "prime-rival"), 3, 1));
+			Assert.Equal(new[] { 1, score + events.GetScoreForWinningStreakLen(1) }, new[] { prime.OverallWinStreakIndex, prime.Score });
+
+			foreach (int points in new[] { prime.Score + 30, prime.Score })
+			{
+				Assert.True(Game.Wait(done => Game.SM.SetEventLeaderboardEntry(prime.PrimeEventID, points, done)));
+			}
+			LeaderboardData board = null;
+			Game.SM.GetEventLeaderboardEntries(prime, (data, entries) => board = entries);
+			Game.RunUntil(() => board != null);
+			Assert.Equal(new[] { 1, prime.Score }, new[] { board.me.rank, board.me.value });
+
+			config.EventEndDate = Game.SM.CurrentDateTime().AddMinutes(-1);
+			Assert.True(Game.Wait(done => prime.UpdateActiveEvent(done)));
+			Assert.Equal(PrimeEventState.Finished, prime.State);
+			shell.CollectPrimeEventRewardIfEarned(prime);
+			Game.RunUntil(() => prime.State == PrimeEventState.None);
+			Assert.Equal(hard + config.FinalStandingsRewards.GetRewardsForUserRank(1).Sum(r => r.HardCurrency), Game.User.HardCurrency);
+		}
+		finally
+		{
+			config.EventEndDate = end;
+			Game.Wait(done => Game.User.PrimeEventData.UpdateActiveEvent(done));
+			Game.RestoreCurrencies(soft, hard);
+		}
+		Assert.Equal(PrimeEventState.Started, Game.User.PrimeEventData.State);
+	}
 }
