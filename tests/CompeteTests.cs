@@ -150,10 +150,12 @@ public class CompeteTests
 		if (Game.User.BracketTournamentData != null)
 		{
 			Game.User.BracketTournamentData.PostTourneyMenuDismissed = true;
+			shell.RefreshCompeteTournamentsMenu();
 		}
 
 		shell.CompeteTournamentsPressed();
-		Game.Tap(shell.competeTournamentsMenu.GetComponentsInChildren<SinglePlayerTournamentItem>(true).First(i => i.TournamentLabel.text == cup.Name).JoinAction);
+		Game.RunFrames(1);
+		Game.Tap(shell.competeTournamentsMenu.GetComponentsInChildren<SinglePlayerTournamentItem>().First(i => i.TournamentLabel != null && i.TournamentLabel.text == cup.Name).JoinAction);
 		Game.RunUntil(() => Game.User.SoftCurrency == soft && Game.User.BracketTournamentData.BracketTournamentId == cup.ID);
 		BracketTournamentData bracket = Game.User.BracketTournamentData;
 		Assert.False(bracket.Complete);
