@@ -533,4 +533,124 @@ public class CompeteTests
 		}
 		Assert.Equal(PrimeEventState.Started, Game.User.PrimeEventData.State);
 	}
+
+	/// <summary>
+	/// F5 rules: losing the playoffs drops the user back with his division wins recounted from the playoff record; a
+	/// resignation against an equal division costs a division win; a win against a lower division counts nothing; a
+	/// playoff win in the top division is a championship, not a promotion.
+	/// </summary>
+	[Fact]
+	public void ProgressionPlayoffLossResignationAndTopDivisionRules()
+	{
+		Game.Boot();
+		UserData u = Game.User;
+		string saved = u.UserProgressionData.ToXML();
+		GameManager games = AppManager.Instance.GameManager;
+		try
+		{
+			UserProgressionData p = u.UserProgressionData;
+			ProgressionDivision rookie = Game.SM.Configuration.ProgressionDivisions.getByRank(2);
+			p.DivisionRank = 2;
+			p.CurrentlyInPlayoffs = true;
+			p.PlayoffWins = 1;
+			p.PlayoffLosses = rookie.WinsToCompletePlayoffs - 1;
+			Assert.True(games.UpdateProgressionInfoForLocalUser(Game.Finish(Game.NewGame(MatchType.PlayoffSimulation, "playoff-rival"), 1, 4)));
+			Assert.True(p.JustLostPlayoffs && !p.CurrentlyInPlayoffs);
+			Assert.Equal(rookie.WinsToReachPlayoffs + 1 - rookie.WinsToCompletePlayoffs, p.DivisionWins);
+
+			int wins = p.DivisionWins;
+			GameData resigned = Game.NewGame(MatchType.RandomOpponent, "season-rival");
+			resigned.ResignedBy = u.ID;
+			games.UpdateProgressionInfoForLocalUser(Game.Finish(resigned, 3, 1));
+			Assert.Equal(wins - 1, p.DivisionWins);
+			GameData weaker = Game.Finish(Game.NewGame(MatchType.RandomOpponent, "season-rival"), 5, 1);
+			weaker.HomeTeamDivisionRank = 1;
+			Assert.False(games.UpdateProgressionInfoForLocalUser(weaker));
+			Assert.Equal(wins - 1, p.DivisionWins);
+
+			int top = Game.SM.Configuration.ProgressionDivisions.getMaxDivisionRank();
+			p.DivisionRank = top;
+			p.CurrentlyInPlayoffs = true;
+			p.PlayoffWins = Game.SM.Configuration.ProgressionDivisions.getByRank(top).WinsToCompletePlayoffs - 1;
+			int championships = p.HighestDivisionChampionships;
+			games.UpdateProgressionInfoForLocalUser(Game.Finish(Game.NewGame(MatchType.PlayoffSimulation, "playoff-rival"), 2, 1));
+			Assert.Equal(new[] { top, championships + 1 }, new[] { p.DivisionRank, p.HighestDivisionChampionships });
+			Assert.True(p.JustWonPlayoffsForHighestDivChampionship && !p.CurrentlyInPlayoffs);
+		}
+		finally
+		{
+			u.UserProgressionData = Serializable<UserProgressionData>.FromXML(saved);
+		}
+	}
+
+	/// <summary>
+	/// F6 rules: one spend (its sign ignored) that crosses two tiers unlocks the higher; once the last tier is collected,
+	/// the gold spent beyond it carries over into a fresh round of tiers.
+	/// </summary>
+	[Fact]
+	public void FanRewardTiersCrossedTogetherAndOverflowCarriedOver()
+	{
+		Game.OpenMenu();
+		UserData u = Game.User;
+		string saved = u.UserTieredSpendingData.ToXML();
+		long soft = u.SoftCurrency, hard = u.HardCurrency;
+		TieredSpenderEvent fanEvent = Game.SM.Configuration.TieredSpenderEvents.GetActiveForRightNow();
+		int last = fanEvent.GetTotalTiers() - 1;
+		try
+		{
+			u.UserTieredSpendingData = new UserTieredSpendingData();
+			Assert.True(u.UserTieredSpendingData.UpdateActiveEventForHardCurrencySpent(-(fanEvent.GetTierByIndex(1).GoldNeededForReward + 5)));
+			UserTieredSpendingEventData fan = u.UserTieredSpendingData.GetActiveForRightNow();
+			Assert.Equal(new[] { fanEvent.GetTierByIndex(1).GoldNeededForReward + 5, 1, -1 }, new[] { fan.CurrencySpent, fan.iHighestThresholdUnlocked, fan.iHighestThresholdCollected });
+
+			u.UserTieredSpendingData.UpdateActiveEventForHardCurrencySpent(fanEvent.GetTierByIndex(last).GoldNeededForReward + 40 - fan.CurrencySpent);
+			Assert.Equal(last, fan.iHighestThresholdUnlocked);
+			for (int tier = 0; tier <= last; tier++)
+			{
+				bool? ok = null;
+				fan.CollectRewards((collected, rewards) => ok = collected);
+				Game.RunUntil(() => ok != null);
+				Assert.True(ok);
+			}
+			Assert.Equal(new[] { 40, -1, -1 }, new[] { fan.CurrencySpent, fan.iHighestThresholdUnlocked, fan.iHighestThresholdCollected });
+		}
+		finally
+		{
+			u.UserTieredSpendingData = Serializable<UserTieredSpendingData>.FromXML(saved);
+			Game.Wait(Game.SM.SaveUserTieredSpendingData);
+			Game.RestoreCurrencies(soft, hard);
+		}
+	}
+
+	/// <summary>F4 rules: a won game adds a win to the boards; a user flagged as a cheater adds nothing, and nor does the opponent's half-inning.</summary>
+	[Fact]
+	public void LeaderboardsTakeNothingFromFlaggedUsersOrTheOpponentsInnings()
+	{
+		Game.OpenMenu();
+		UserData u = Game.User;
+		Func<ELeaderboardType, int> allTime = type =>
+		{
+			LeaderboardData data = null;
+			Game.SM.GetLeaderboardEntries(type, ELeaderboardScope.AllTime, ELeaderboardRecency.Current, d => data = d);
+			Game.RunUntil(() => data != null);
+			return data.me != null ? data.me.value : 0;
+		};
+		MethodInfo halfInning = typeof(GameplayManager).GetMethod("UpdateLeaderboardEntriesForUserRunsAndHits", BindingFlags.NonPublic | BindingFlags.Static);
+		int runs = allTime(ELeaderboardType.Runs), wins = allTime(ELeaderboardType.Wins);
+		try
+		{
+			halfInning.Invoke(null, new object[] { new InningLogEntry { BattingTeamID = "opponent", RunsCount = 4 } });
+			u.MiscUserData.FlaggedAsCheater = true;
+			halfInning.Invoke(null, new object[] { new InningLogEntry { BattingTeamID = u.ID, RunsCount = 4 } });
+			AppManager.Instance.GameManager.UpdateAllUserTeamAndPlayerStatsForLocalUser(Game.Finish(Game.NewGame(MatchType.RandomOpponent, "board-rival"), 2, 1));
+			Assert.Equal(new[] { runs, wins }, new[] { allTime(ELeaderboardType.Runs), allTime(ELeaderboardType.Wins) });
+			u.MiscUserData.FlaggedAsCheater = false;
+			AppManager.Instance.GameManager.UpdateAllUserTeamAndPlayerStatsForLocalUser(Game.Finish(Game.NewGame(MatchType.RandomOpponent, "board-rival"), 2, 1));
+			Assert.Equal(wins + 1, allTime(ELeaderboardType.Wins));
+		}
+		finally
+		{
+			u.MiscUserData.FlaggedAsCheater = false;
+		}
+	}
 }
