@@ -35,6 +35,10 @@ public class CompeteTests
 			}
 			mine.PlayerStats.Set(batter, EStats.AtBats, 4);
 			mine.PlayerStats.Set(batter, EStats.Hits, 2);
+			mine.PlayerStats.Set(u.RosterData.FirstBase, EStats.AtBats, 4);
+			mine.PlayerStats.Set(u.RosterData.FirstBase, EStats.Hits, 1);
+			mine.PlayerStats.Set(u.RosterData.SP1, EStats.OutsPitched, 14);
+			mine.PlayerStats.Set(u.RosterData.SP1, EStats.EarnedRuns, 2);
 
 			AppManager.Instance.GameManager.UpdateAllUserTeamAndPlayerStatsForLocalUser(game);
 
@@ -53,9 +57,21 @@ public class CompeteTests
 			Assert.Equal("33.3", team["AB/HR"]);
 
 			shell.StatsBattersPressed();
+			Func<List<string>> cells = () => shell.statsBattersMenu.GetComponentsInChildren<StatsPlayersRightRowItem>()
+				.Where(r => r.name.EndsWith("(Clone)")).Select(r => r.ValueLabel.text).ToList();
 			Game.RunFrames(1);
-			List<string> row = shell.statsBattersMenu.GetComponentsInChildren<StatsPlayersRightRowItem>(true).Select(r => r.ValueLabel.text).ToList();
-			Assert.Equal(new[] { "0", "4", ".500" }, row.Take(3));
+			Assert.Equal(new[] { "0", "4", ".500" }, cells().Take(3));
+			foreach (string firstAverage in new[] { ".500", ".250" })
+			{
+				shell.statsBattersMenu.gameObject.SendMessage("SetSortColumn", 2, SendMessageOptions.RequireReceiver);  // AVG, then again to turn the order
+				Game.RunFrames(1);
+				Assert.Equal(firstAverage, cells()[2]);
+			}
+
+			shell.StatsPitchersPressed();
+			Game.RunFrames(1);
+			List<string> row = shell.statsPitchersMenu.GetComponentsInChildren<StatsPlayersRightRowItem>(true).Select(r => r.ValueLabel.text).ToList();
+			Assert.Equal(new[] { "4.2", "3.86" }, new[] { row[1], row[5] });
 
 			shell.StatsGamesPressed();
 			Game.RunFrames(1);
