@@ -500,7 +500,8 @@ public class CompeteTests
 
 	/// <summary>
 	/// F3 rules: a loss ends the win streak, a win after the streak expired starts it again at one, the event leaderboard
-	/// holds the score last sent; once the event's end date passes it finishes, and the final place's reward is paid.
+	/// holds the score last sent; once the event's end date passes it finishes, and the final place's reward is paid; an
+	/// event not begun yet is in spring training, and starts on its start date.
 	/// </summary>
 	[Fact]
 	public void PrimeEventStreaksFinishAndFinalStandingsReward()
@@ -511,7 +512,7 @@ public class CompeteTests
 		prime = Game.User.PrimeEventData;
 		PrimeEventsList events = Game.SM.Configuration.PrimeEventsList;
 		PrimeEventConfig config = events.GetByID(prime.PrimeEventID);
-		DateTime end = config.EventEndDate;
+		DateTime start = config.EventStartDate, end = config.EventEndDate;
 		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
 		try
 		{
@@ -540,9 +541,16 @@ public class CompeteTests
 			shell.CollectPrimeEventRewardIfEarned(prime);
 			Game.RunUntil(() => prime.State == PrimeEventState.None);
 			Assert.Equal(hard + config.FinalStandingsRewards.GetRewardsForUserRank(1).Sum(r => r.HardCurrency), Game.User.HardCurrency);
+
+			// The next event, not begun yet, is in spring training until its start date.
+			config.EventEndDate = end;
+			config.EventStartDate = start.AddYears(20);
+			Game.Wait(done => Game.User.PrimeEventData.UpdateActiveEvent(done));
+			Assert.Equal(PrimeEventState.SpringTraining, Game.User.PrimeEventData.State);
 		}
 		finally
 		{
+			config.EventStartDate = start;
 			config.EventEndDate = end;
 			Game.Wait(done => Game.User.PrimeEventData.UpdateActiveEvent(done));
 			Game.RestoreCurrencies(soft, hard);
