@@ -118,4 +118,15 @@ public static partial class Game
 		PlayerAttribute attribute = saved.Find(a => a.name == key.ToString());
 		return attribute != null ? attribute.value : null;
 	}
+
+	/// <summary>Leaves the games a test made, as the game list refresh leaves finished ones, so no other test finds them.</summary>
+	public static void EndGames(IEnumerable<GameData> games)
+	{
+		foreach (GameData game in games)
+		{
+			Telbeto.Instance.LeaveGroup(game.ID, "Game");
+			User.GameList.Delete(game.ID);
+		}
+		RunFrames(1);
+	}
 }

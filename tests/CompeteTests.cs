@@ -119,6 +119,7 @@ public class CompeteTests
 		Assert.True(Game.Wait(Game.SM.RefreshLeagues));
 		Assert.Equal(ELeagueStatus.InProgress, league().GetStatus());
 
+		List<GameData> played = new List<GameData>();
 		foreach (string rival in rivals)
 		{
 			Assert.Equal(rival, league().GetOpponentIDForUsersNextNewHomeGame());
@@ -126,6 +127,7 @@ public class CompeteTests
 			shell.CreateNextLeagueHomeGame(league().LeagueId, started => start = started);
 			Game.RunUntil(() => start != null);
 			GameData game = start.GameData;
+			played.Add(game);
 			Assert.Equal(new[] { MatchType.LeagueSimulation.ToString(), league().LeagueId, rival },
 				new[] { game.Matchup.ToString(), game.CompetitionID, game.IsCurrentUserVisitingTeam() ? game.HomeTeam.UserID : game.VisitingTeam.UserID });
 			Assert.True(AppManager.Instance.GameManager.UpdateLeagueInfoAfterHomeGameCompletedByLocalUser(Game.Finish(game, 4, 1)));
@@ -149,6 +151,7 @@ public class CompeteTests
 		shell.CollectLeagueReward(league());
 		Game.RunUntil(() => league().IsRewardCollected() && Game.User.HardCurrency == hard + config.Rewards[0].HardCurrency);
 		Assert.Equal(ELeagueStatus.Done, league().GetStatus());
+		Game.EndGames(played);
 		Game.RestoreCurrencies(soft, hard);
 	}
 
@@ -176,11 +179,12 @@ public class CompeteTests
 		BracketTournamentData bracket = Game.User.BracketTournamentData;
 		Assert.False(bracket.Complete);
 
+		List<GameData> played = new List<GameData>();
 		while (!bracket.CanCollectRewardNow)
 		{
 			BracketTournamentRoundData round = bracket.GetRoundDataFromIndex(bracket.RoundIndex);
 			GameData game = null;
-			shell.StartBracketTournamentGame(round, started => game = started);
+			shell.StartBracketTournamentGame(round, started => played.Add(game = started));
 			Game.RunUntil(() => game != null);
 			Assert.Equal(new[] { MatchType.TournamentSimulation.ToString(), round.OpponentId, round.GameID },
 				new[] { game.Matchup.ToString(), game.VisitingTeam.UserID, game.ID });
@@ -195,6 +199,7 @@ public class CompeteTests
 		Assert.Equal(cup.Rewards, rewarded);
 		Assert.Equal(hard + cup.Rewards[0].HardCurrency, Game.User.HardCurrency);
 		Assert.True(bracket.Complete);
+		Game.EndGames(played);
 		Game.RestoreCurrencies(soft, hard);
 	}
 
@@ -226,6 +231,7 @@ public class CompeteTests
 
 		int streak = prime.OverallWinStreakIndex;
 		Assert.True(AppManager.Instance.GameManager.UpdatePrimeEventInfoAfterGameCompleted(Game.Finish(game, 5, 0)));
+		Game.EndGames(new[] { game });
 		Assert.Equal(streak + 1, prime.OverallWinStreakIndex);
 		Assert.Equal(score + events.GetScoreForWinningStreakLen(streak + 1), prime.Score);
 		Assert.True(Game.Wait(done => Game.SM.SetEventLeaderboardEntry(prime.PrimeEventID, prime.Score, done)));
@@ -321,6 +327,7 @@ public class CompeteTests
 			{
 				Assert.True(AppManager.Instance.GameManager.UpdateProgressionInfoForLocalUser(Game.Finish(game, 6, 1)));
 			}
+			Game.EndGames(new[] { game });
 			Assert.Equal(rank + 1, u.UserProgressionData.DivisionRank);
 			Assert.True(u.UserProgressionData.JustWonPlayoffsAndGotPromoted && !u.UserProgressionData.CurrentlyInPlayoffs);
 			Assert.Equal(0, u.UserProgressionData.DivisionWins);
@@ -482,13 +489,15 @@ public class CompeteTests
 		BracketTournamentData bracket = Game.User.BracketTournamentData;
 		Assert.Equal(soft, Game.User.SoftCurrency);
 
+		List<GameData> played = new List<GameData>();
 		foreach (int userRuns in new[] { 2, 0 })
 		{
 			GameData game = null;
-			shell.StartBracketTournamentGame(bracket.GetRoundDataFromIndex(bracket.RoundIndex), started => game = started);
+			shell.StartBracketTournamentGame(bracket.GetRoundDataFromIndex(bracket.RoundIndex), started => played.Add(game = started));
 			Game.RunUntil(() => game != null);
 			AppManager.Instance.GameManager.UpdateBracketTournamentInfoForLocalUser(Game.Finish(game, userRuns, 1));
 		}
+		Game.EndGames(played);
 		Assert.True(bracket.Complete && !bracket.CanCollectRewardNow);
 		Assert.Equal(1, bracket.RoundIndex);
 		Assert.Equal(new[] { 1, 0, 1 }, new[] { bracket.GetRoundDataFromIndex(1).Losses, bracket.GetRoundDataFromIndex(1).FinalScoreUserMostRecentGame, bracket.GetRoundDataFromIndex(1).FinalScoreOpponentMostRecentGame });
@@ -535,12 +544,18 @@ public class CompeteTests
 			Game.RunUntil(() => board != null);
 			Assert.Equal(new[] { 1, prime.Score }, new[] { board.me.rank, board.me.value });
 
+			// Three other players finish above him: fourth place's reward.
+			for (int i = 1; i <= 3; i++)
+			{
+				Game.AddToBoard("EVENT_" + prime.PrimeEventID, Game.OtherPlayer("prime-rival-" + i), prime.Score + 100);
+			}
 			config.EventEndDate = Game.SM.CurrentDateTime().AddMinutes(-1);
 			Assert.True(Game.Wait(done => prime.UpdateActiveEvent(done)));
 			Assert.Equal(PrimeEventState.Finished, prime.State);
 			shell.CollectPrimeEventRewardIfEarned(prime);
 			Game.RunUntil(() => prime.State == PrimeEventState.None);
-			Assert.Equal(hard + config.FinalStandingsRewards.GetRewardsForUserRank(1).Sum(r => r.HardCurrency), Game.User.HardCurrency);
+			Assert.Equal(4, prime.MostRecentRank);
+			Assert.Equal(hard + config.FinalStandingsRewards.GetRewardsForUserRank(4).Sum(r => r.HardCurrency), Game.User.HardCurrency);
 
 			// The next event, not begun yet, is in spring training until its start date.
 			config.EventEndDate = end;

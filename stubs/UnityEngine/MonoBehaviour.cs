@@ -250,9 +250,6 @@ namespace UnityEngine
 			{
 				if (g.activeInHierarchy) ActivationChanged(g, false);
 				DestroyTree(g);
-				// One sweep for the whole tree: removing each object on its own scans the lists once an object.
-				objects.RemoveAll(x => x.destroyed);
-				behaviours.RemoveAll(b => b.destroyed);
 				g.transform.Detach();
 			}
 			else if (o is Transform) Debug.LogError("Destroying the transform component is not allowed.");
@@ -275,10 +272,11 @@ namespace UnityEngine
 			foreach (var t in g.transform.children.ToArray()) DestroyTree(t.gameObject);
 			foreach (var c in g.components.ToArray())
 			{
-				if (c is MonoBehaviour mb && mb.awoken) Call(mb, "OnDestroy");
+				if (c is MonoBehaviour mb) { if (mb.awoken) Call(mb, "OnDestroy"); behaviours.Remove(mb); }
 				c.destroyed = true;
 			}
 			g.destroyed = true;
+			objects.Remove(g);
 		}
 
 		// ---- levels ----
