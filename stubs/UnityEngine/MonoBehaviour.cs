@@ -250,9 +250,6 @@ namespace UnityEngine
 			{
 				if (g.activeInHierarchy) ActivationChanged(g, false);
 				DestroyTree(g);
-				// One pass over the engine's lists for the whole tree (a search per object took seconds for a scene).
-				objects.RemoveAll(x => x.destroyed);
-				behaviours.RemoveAll(x => x.destroyed);
 				g.transform.Detach();
 				// One sweep for the whole tree: removing each object from the engine's lists one by one
 				// costs the length of those lists per object.
