@@ -24,19 +24,12 @@ public class AccountTests
 		Assert.Equal(id, Game.User.ID);
 
 		// Forgot password, then a change that needs the old one.
-		bool sent = false;
-		SM.ForgotEmailPassword(email, (ok, address, message) => sent = ok);
-		Game.RunUntil(() => sent);
-		bool changed = true;
-		SM.UpdateEmailPassword(email, "wrong", "second", (ok, message) => changed = ok);
-		Game.RunUntil(() => !changed);
-		SM.UpdateEmailPassword(email, "first", "second", (ok, message) => changed = ok);
-		Game.RunUntil(() => changed);
+		Assert.True(Game.Answer<bool>(done => SM.ForgotEmailPassword(email, (ok, address, message) => done(ok))));
+		Assert.False(Game.Answer<bool>(done => SM.UpdateEmailPassword(email, "wrong", "second", (ok, message) => done(ok))));
+		Assert.True(Game.Answer<bool>(done => SM.UpdateEmailPassword(email, "first", "second", (ok, message) => done(ok))));
 
 		// The old password no longer logs in; the new one reboots into the same player.
-		string refused = null;
-		SM.LoginEmailPlayer(email, "first", (ok, message) => refused = message);
-		Game.RunUntil(() => refused != null);
+		Assert.NotNull(Game.Answer<string>(done => SM.LoginEmailPlayer(email, "first", (ok, message) => done(message))));
 		Game.Reboot(() => SM.LoginEmailPlayer(email.ToUpper(), "second", (ok, message) => { }));
 		Assert.Equal(LoginType.EMAIL, Telbeto.Instance.loginType);
 		Assert.Equal(id, Game.User.ID);
@@ -88,7 +81,7 @@ public class AccountTests
 	public void RefreshRequestBringsNewGamesInAndLeaguesComeFromTheServer()
 	{
 		Game.Boot();
-		GameData game = Game.Answer<StartGameParams>(done => SM.StartSimGame(false, done)).GameData;
+		GameData game = Game.NewSimGame(false);
 		Assert.Null(Game.User.GameList.Get(game.ID));
 		SM.RefreshRequested = true;
 		Game.RunUntil(() => Game.User.GameList.Get(game.ID) != null, 10);

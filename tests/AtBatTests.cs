@@ -33,11 +33,11 @@ public class AtBatTests
 		// dialogs, then swings half a swing before the pitch reaches the plate.
 		Game.RunUntil(() =>
 		{
-			DialogStartOfInning inning = Game.OpenDialog<DialogStartOfInning>();
+			DialogStartOfInning inning = Game.Dialog<DialogStartOfInning>();
 			if (inning != null) { inning.force = true; inning.Dismiss(); }
-			DialogPitcherCentered pitcher = Game.OpenDialog<DialogPitcherCentered>();
+			DialogPitcherCentered pitcher = Game.Dialog<DialogPitcherCentered>();
 			if (pitcher != null) { pitcher.force = true; pitcher.OkAction(); }
-			DialogBatterCentered batter = Game.OpenDialog<DialogBatterCentered>();
+			DialogBatterCentered batter = Game.Dialog<DialogBatterCentered>();
 			if (batter != null) { batter.force = true; batter.OKAction(); }
 			return states.LastOrDefault() == PITCH_BALL;
 		});

@@ -99,7 +99,7 @@ public class CompeteTests
 		ShellManager shell = Game.OpenMenu();
 		LeagueConfig config = Game.SM.Configuration.LeagueConfigs.GetByID("LEAGUE_GOLD_RUSH");
 		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
-		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, config.EntryFeeSoftCurrency, done));
+		Game.Answer<bool>(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, config.EntryFeeSoftCurrency, done));
 		HashSet<string> old = new HashSet<string>(Game.User.LeagueList.ToList().Select(l => l.LeagueId));
 
 		shell.GoldLeaguesPressed();
@@ -116,24 +116,21 @@ public class CompeteTests
 			Assert.True(Game.SendAs(rival, new JoinLeagueRequest { UserId = rival, LeagueTypeId = config.ID, UserBucket = LeagueData.GetBucketForUser(),
 				TotalUsers = config.TotalUsers, TimeLimitInHours = config.TimeLimitInHours, LeagueUserDataXML = member.ToXML() }));
 		}
-		Assert.True(Game.Wait(Game.SM.RefreshLeagues));
+		Assert.True(Game.Answer<bool>(Game.SM.RefreshLeagues));
 		Assert.Equal(ELeagueStatus.InProgress, league().GetStatus());
 
 		List<GameData> played = new List<GameData>();
 		foreach (string rival in rivals)
 		{
 			Assert.Equal(rival, league().GetOpponentIDForUsersNextNewHomeGame());
-			StartGameParams start = null;
-			shell.CreateNextLeagueHomeGame(league().LeagueId, started => start = started);
-			Game.RunUntil(() => start != null);
-			GameData game = start.GameData;
+			GameData game = Game.Answer<StartGameParams>(done => shell.CreateNextLeagueHomeGame(league().LeagueId, done)).GameData;
 			played.Add(game);
 			Assert.Equal(new[] { MatchType.LeagueSimulation.ToString(), league().LeagueId, rival },
 				new[] { game.Matchup.ToString(), game.CompetitionID, game.IsCurrentUserVisitingTeam() ? game.HomeTeam.UserID : game.VisitingTeam.UserID });
 			Assert.True(AppManager.Instance.GameManager.UpdateLeagueInfoAfterHomeGameCompletedByLocalUser(Game.Finish(game, 4, 1)));
-			Assert.True(Game.Wait(done => Game.SM.UpdateLeagueUserData(league(), done)));
+			Assert.True(Game.Answer<bool>(done => Game.SM.UpdateLeagueUserData(league(), done)));
 		}
-		Assert.True(Game.Wait(Game.SM.RefreshLeagues));
+		Assert.True(Game.Answer<bool>(Game.SM.RefreshLeagues));
 		Assert.Equal(ELeagueStatus.WaitingForRemainingResults, league().GetStatus());
 		Assert.Equal(3, league().GetHomeGamesAlreadyPlayedForLocalUser());
 
@@ -144,15 +141,15 @@ public class CompeteTests
 				.Select(id => new LeagueGameProgressionData { GameID = rival + id, OpponentId = id, UserFinalScore = 2, OpponentFinalScore = 3 }).ToList();
 			Assert.True(Game.SendAs(rival, new UpdateLeagueUserDataRequest { LeagueId = league().LeagueId, LeagueUserDataXML = member.ToXML() }));
 		}
-		Assert.True(Game.Wait(Game.SM.RefreshLeagues));
+		Assert.True(Game.Answer<bool>(Game.SM.RefreshLeagues));
 		Assert.Equal(ELeagueStatus.WaitingToCollectReward, league().GetStatus());
 		Assert.Equal(0, league().GetUserStanding());
 
 		shell.CollectLeagueReward(league());
 		Game.RunUntil(() => league().IsRewardCollected() && Game.User.HardCurrency == hard + config.Rewards[0].HardCurrency);
 		Assert.Equal(ELeagueStatus.Done, league().GetStatus());
-		Game.EndGames(played);
-		Game.RestoreCurrencies(soft, hard);
+		Game.Leave(played);
+		Game.SetCurrencies(soft, hard);
 	}
 
 	/// <summary>
@@ -165,7 +162,7 @@ public class CompeteTests
 		ShellManager shell = Game.OpenMenu();
 		BracketTournament cup = Game.SM.Configuration.BracketTournaments.GetByID("T_ROOKIE_CUP");
 		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
-		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, cup.EntryFeeAmount, done));
+		Game.Answer<bool>(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, cup.EntryFeeAmount, done));
 		if (Game.User.BracketTournamentData != null)
 		{
 			Game.User.BracketTournamentData.PostTourneyMenuDismissed = true;
@@ -183,9 +180,8 @@ public class CompeteTests
 		while (!bracket.CanCollectRewardNow)
 		{
 			BracketTournamentRoundData round = bracket.GetRoundDataFromIndex(bracket.RoundIndex);
-			GameData game = null;
-			shell.StartBracketTournamentGame(round, started => played.Add(game = started));
-			Game.RunUntil(() => game != null);
+			GameData game = Game.Answer<GameData>(done => shell.StartBracketTournamentGame(round, done));
+			played.Add(game);
 			Assert.Equal(new[] { MatchType.TournamentSimulation.ToString(), round.OpponentId, round.GameID },
 				new[] { game.Matchup.ToString(), game.VisitingTeam.UserID, game.ID });
 			Assert.True(AppManager.Instance.GameManager.UpdateBracketTournamentInfoForLocalUser(Game.Finish(game, 3, 2)));
@@ -193,14 +189,12 @@ public class CompeteTests
 		}
 		Assert.Equal(bracket.Rounds.Count, bracket.RoundIndex);
 
-		RewardData[] rewarded = null;
-		bracket.CollectRewards((ok, rewards) => rewarded = ok ? rewards : new RewardData[0]);
-		Game.RunUntil(() => rewarded != null);
+		RewardData[] rewarded = Game.Answer<RewardData[]>(done => bracket.CollectRewards((ok, rewards) => done(ok ? rewards : new RewardData[0])));
 		Assert.Equal(cup.Rewards, rewarded);
 		Assert.Equal(hard + cup.Rewards[0].HardCurrency, Game.User.HardCurrency);
 		Assert.True(bracket.Complete);
-		Game.EndGames(played);
-		Game.RestoreCurrencies(soft, hard);
+		Game.Leave(played);
+		Game.SetCurrencies(soft, hard);
 	}
 
 	/// <summary>
@@ -213,7 +207,7 @@ public class CompeteTests
 	{
 		ShellManager shell = Game.OpenMenu();
 		UserPrimeEventData prime = Game.User.PrimeEventData;
-		Assert.True(Game.Wait(done => prime.UpdateActiveEvent(done)));
+		Assert.True(Game.Answer<bool>(done => prime.UpdateActiveEvent(done)));
 		prime = Game.User.PrimeEventData;
 		Assert.Equal(PrimeEventState.Started, prime.State);
 		PrimeEventsList events = Game.SM.Configuration.PrimeEventsList;
@@ -224,20 +218,19 @@ public class CompeteTests
 		shell.CompetePrimePressed();
 		shell.competePrimeMenu.GetComponentsInChildren<PrimeEventItem>().Last().SendMessage("StartGamePressed", SendMessageOptions.RequireReceiver);
 		GameData game = null;
-		shell = Game.ThenMenu(() => Application.loadedLevelName == Loading.GAMEPLAY_SCENE && (game = AppManager.Instance.ActiveGame) != null);
+		Game.RunUntil(() => Application.loadedLevelName == Loading.GAMEPLAY_SCENE && (game = AppManager.Instance.ActiveGame) != null);
+		shell = Game.OpenMenu();
 		Assert.Equal(MatchType.PrimeEventSimulation, game.Matchup);
 		Assert.Equal(energy - 1, Game.User.EnergyData.GetCurrentEnergy());
 		Assert.Equal(prime.GetRoundDataFromIndex(prime.RoundIndexForNextGame).GameID, game.ID);
 
 		int streak = prime.OverallWinStreakIndex;
 		Assert.True(AppManager.Instance.GameManager.UpdatePrimeEventInfoAfterGameCompleted(Game.Finish(game, 5, 0)));
-		Game.EndGames(new[] { game });
+		Game.Leave(new[] { game });
 		Assert.Equal(streak + 1, prime.OverallWinStreakIndex);
 		Assert.Equal(score + events.GetScoreForWinningStreakLen(streak + 1), prime.Score);
-		Assert.True(Game.Wait(done => Game.SM.SetEventLeaderboardEntry(prime.PrimeEventID, prime.Score, done)));
-		LeaderboardData board = null;
-		Game.SM.GetEventLeaderboardEntries(prime, (data, entries) => board = entries);
-		Game.RunUntil(() => board != null);
+		Assert.True(Game.Answer<bool>(done => Game.SM.SetEventLeaderboardEntry(prime.PrimeEventID, prime.Score, done)));
+		LeaderboardData board = Game.Answer<LeaderboardData>(done => Game.SM.GetEventLeaderboardEntries(prime, (data, entries) => done(entries)));
 		Assert.Equal(prime.Score, board.me.value);
 
 		int next = prime.LastCollectedPointThresholdRewardIndex + 1;
@@ -251,7 +244,7 @@ public class CompeteTests
 		Assert.Equal(soft + threshold.Items.Sum(r => r.SoftCurrency), Game.User.SoftCurrency);
 		Assert.Equal(hard + threshold.Items.Sum(r => r.HardCurrency), Game.User.HardCurrency);
 		Assert.False(shell.CollectPrimeEventThresholdRewardIfEarned(prime));
-		Game.RestoreCurrencies(soft, hard);
+		Game.SetCurrencies(soft, hard);
 	}
 
 	/// <summary>
@@ -263,9 +256,7 @@ public class CompeteTests
 	{
 		ShellManager shell = Game.OpenMenu();
 		LeadersScreen leaders = (LeadersScreen)shell.leadersScreen;
-		LeaderboardData today = null;
-		Game.SM.GetLeaderboardEntries(ELeaderboardType.Runs, ELeaderboardScope.Daily, ELeaderboardRecency.Current, data => today = data);
-		Game.RunUntil(() => today != null);
+		LeaderboardData today = Game.Answer<LeaderboardData>(done => Game.SM.GetLeaderboardEntries(ELeaderboardType.Runs, ELeaderboardScope.Daily, ELeaderboardRecency.Current, done));
 		int runs = today.me != null ? today.me.value : 0;
 
 		typeof(GameplayManager).GetMethod("UpdateLeaderboardEntriesForUserRunsAndHits", BindingFlags.NonPublic | BindingFlags.Static)
@@ -281,14 +272,14 @@ public class CompeteTests
 		Game.Tap(leaders.ShowHits);
 		Game.Tap(leaders.ShowPriorStandings);
 		DialogYourPriorLeaders prior = null;
-		Game.RunUntil(() => (prior = shell.popupsRoot.GetComponentInChildren<DialogYourPriorLeaders>()) != null);
+		Game.RunUntil(() => (prior = Game.Dialog<DialogYourPriorLeaders>()) != null);
 		Assert.Equal(new[] { "#1", "7 Hits" }, new[] { prior.YourRank.text, prior.YourScore.text });
 		Assert.True(prior.CollectButton.activeSelf);
 		Game.Tap(prior.CollectAction);
 		Game.RunUntil(() => Game.User.HardCurrency > hard && Game.User.LeaderboardRewardsClaimed.RewardIsClaimed(yesterday));
 		Assert.Equal(hard + 20, Game.User.HardCurrency);
-		Assert.Contains(yesterday, (string)Game.SavedAttribute(ETelbeToPlayerAttributeKey.LeaderboardRewardsClaimed));
-		Game.RestoreCurrencies(soft, hard);
+		Assert.Contains(yesterday, (string)Game.Saved(ETelbeToPlayerAttributeKey.LeaderboardRewardsClaimed));
+		Game.SetCurrencies(soft, hard);
 	}
 
 	/// <summary>
@@ -319,7 +310,8 @@ public class CompeteTests
 			Game.RunUntil(() => (start = shell.mainMenu.GetComponentsInChildren<StartPlayoffItem>().LastOrDefault()) != null);
 			start.ButtonAction();
 			GameData game = null;
-			shell = Game.ThenMenu(() => Application.loadedLevelName == Loading.GAMEPLAY_SCENE && (game = AppManager.Instance.ActiveGame) != null);
+			Game.RunUntil(() => Application.loadedLevelName == Loading.GAMEPLAY_SCENE && (game = AppManager.Instance.ActiveGame) != null);
+			shell = Game.OpenMenu();
 			Assert.Equal(MatchType.PlayoffSimulation, game.Matchup);
 			Assert.Equal(Game.SM.Configuration.PlayoffRosters.getByRank(rank).ID, game.VisitingTeam.UserID);
 
@@ -327,18 +319,18 @@ public class CompeteTests
 			{
 				Assert.True(AppManager.Instance.GameManager.UpdateProgressionInfoForLocalUser(Game.Finish(game, 6, 1)));
 			}
-			Game.EndGames(new[] { game });
+			Game.Leave(new[] { game });
 			Assert.Equal(rank + 1, u.UserProgressionData.DivisionRank);
 			Assert.True(u.UserProgressionData.JustWonPlayoffsAndGotPromoted && !u.UserProgressionData.CurrentlyInPlayoffs);
 			Assert.Equal(0, u.UserProgressionData.DivisionWins);
-			Assert.True(Game.Wait(Game.SM.SaveUserProgressionData));
-			Assert.Equal(rank + 1, Serializable<UserProgressionData>.FromXML((string)Game.SavedAttribute(ETelbeToPlayerAttributeKey.UserProgressionData)).DivisionRank);
+			Assert.True(Game.Answer<bool>(Game.SM.SaveUserProgressionData));
+			Assert.Equal(rank + 1, Game.Saved<UserProgressionData>(ETelbeToPlayerAttributeKey.UserProgressionData).DivisionRank);
 		}
 		finally
 		{
 			u.UserProgressionData = Serializable<UserProgressionData>.FromXML(progression);
 			u.UserStatData.HasTriedTutorial = tutorial;
-			Game.Wait(Game.SM.SaveUserProgressionData);
+			Game.Answer<bool>(Game.SM.SaveUserProgressionData);
 		}
 	}
 
@@ -357,21 +349,19 @@ public class CompeteTests
 		int cost = fanEvent.GetTierByIndex(next).GoldNeededForReward - spent;
 		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
 
-		Assert.True(Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, cost, done)));
+		Assert.True(Game.Answer<bool>(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, cost, done)));
 		Assert.Equal(spent, Game.User.UserTieredSpendingData.GetActiveForRightNow()?.CurrencySpent ?? 0);
-		Assert.True(Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, -cost, done)));
+		Assert.True(Game.Answer<bool>(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, -cost, done)));
 		fan = Game.User.UserTieredSpendingData.GetActiveForRightNow();
 		Assert.Equal(new[] { spent + cost, next }, new[] { fan.CurrencySpent, fan.iHighestThresholdUnlocked });
-		Game.RunUntil(() => Serializable<UserTieredSpendingData>.FromXML((string)Game.SavedAttribute(ETelbeToPlayerAttributeKey.SaveUserTieredSpendingData))
+		Game.RunUntil(() => Game.Saved<UserTieredSpendingData>(ETelbeToPlayerAttributeKey.SaveUserTieredSpendingData)
 			.GetByID(fan.EventID).CurrencySpent == spent + cost);
 
 		int collected = fan.iHighestThresholdCollected;
 		long softPaid = 0;
 		while (fan.iHighestThresholdCollected < next)
 		{
-			RewardData[] paid = null;
-			fan.CollectRewards((ok, rewards) => paid = ok ? rewards : new RewardData[0]);
-			Game.RunUntil(() => paid != null);
+			RewardData[] paid = Game.Answer<RewardData[]>(done => fan.CollectRewards((ok, rewards) => done(ok ? rewards : new RewardData[0])));
 			Assert.Equal(fanEvent.GetRewardsForTier(++collected), paid);
 			softPaid += paid.Sum(r => r.SoftCurrency);
 		}
@@ -379,7 +369,7 @@ public class CompeteTests
 		RewardData[] none = null;
 		fan.CollectRewards((ok, rewards) => none = ok ? rewards : new RewardData[0]);
 		Assert.Empty(none);
-		Game.RestoreCurrencies(soft, hard);
+		Game.SetCurrencies(soft, hard);
 	}
 
 	/// <summary>E1 rules: the stat formats' zero and edge cases, and the milestone and games-back steps.</summary>
@@ -462,8 +452,8 @@ public class CompeteTests
 		ShellManager shell = Game.OpenMenu();
 		LeagueConfig config = Game.SM.Configuration.LeagueConfigs.GetByID("LEAGUE_MYSTERY_BOX");
 		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
-		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, config.EntryFeeSoftCurrency, done));
-		Assert.True(Game.Wait(done => Game.SM.JoinLeague(config.ID, ECurrencyType.SOFT, LeagueData.GetBucketForUser(), done)));
+		Game.Answer<bool>(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, config.EntryFeeSoftCurrency, done));
+		Assert.True(Game.Answer<bool>(done => Game.SM.JoinLeague(config.ID, ECurrencyType.SOFT, LeagueData.GetBucketForUser(), done)));
 		LeagueData league = Game.User.LeagueList.ToList().Single(l => l.LeagueTypeId == config.ID);
 		Assert.Equal(soft, Game.User.SoftCurrency);
 
@@ -471,10 +461,10 @@ public class CompeteTests
 		shell.leaguesInProgressMenu.gameObject.SendMessage("WithdrawPressed", league, SendMessageOptions.RequireReceiver);
 		Game.RunUntil(() => Game.User.LeagueList.Get(league.LeagueId) == null && Game.User.SoftCurrency == soft + config.EntryFeeSoftCurrency);
 		// Leaving again: the server refuses, and nothing is refunded twice.
-		Assert.False(Game.Wait(done => Game.SM.RemoveFromLeague(league, done)));
+		Assert.False(Game.Answer<bool>(done => Game.SM.RemoveFromLeague(league, done)));
 		Game.RunFrames(5);
 		Assert.Equal(soft + config.EntryFeeSoftCurrency, Game.User.SoftCurrency);
-		Game.RestoreCurrencies(soft, hard);
+		Game.SetCurrencies(soft, hard);
 	}
 
 	/// <summary>F2 rules: a loss ends the bracket at that round, and an ended bracket without a won final has no reward to collect.</summary>
@@ -484,27 +474,26 @@ public class CompeteTests
 		ShellManager shell = Game.OpenMenu();
 		BracketTournament cup = Game.SM.Configuration.BracketTournaments.GetByID("T_ROOKIE_CUP");
 		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
-		Game.Wait(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, cup.EntryFeeAmount, done));
-		Assert.True(Game.Wait(done => Game.SM.StartSinglePlayerTournament(cup, done)));
+		Game.Answer<bool>(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, cup.EntryFeeAmount, done));
+		Assert.True(Game.Answer<bool>(done => Game.SM.StartSinglePlayerTournament(cup, done)));
 		BracketTournamentData bracket = Game.User.BracketTournamentData;
 		Assert.Equal(soft, Game.User.SoftCurrency);
 
 		List<GameData> played = new List<GameData>();
 		foreach (int userRuns in new[] { 2, 0 })
 		{
-			GameData game = null;
-			shell.StartBracketTournamentGame(bracket.GetRoundDataFromIndex(bracket.RoundIndex), started => played.Add(game = started));
-			Game.RunUntil(() => game != null);
+			GameData game = Game.Answer<GameData>(done => shell.StartBracketTournamentGame(bracket.GetRoundDataFromIndex(bracket.RoundIndex), done));
+			played.Add(game);
 			AppManager.Instance.GameManager.UpdateBracketTournamentInfoForLocalUser(Game.Finish(game, userRuns, 1));
 		}
-		Game.EndGames(played);
+		Game.Leave(played);
 		Assert.True(bracket.Complete && !bracket.CanCollectRewardNow);
 		Assert.Equal(1, bracket.RoundIndex);
 		Assert.Equal(new[] { 1, 0, 1 }, new[] { bracket.GetRoundDataFromIndex(1).Losses, bracket.GetRoundDataFromIndex(1).FinalScoreUserMostRecentGame, bracket.GetRoundDataFromIndex(1).FinalScoreOpponentMostRecentGame });
 		bool? collected = null;
 		bracket.CollectRewards((ok, rewards) => collected = ok || rewards != null);
 		Assert.False(collected);
-		Game.RestoreCurrencies(soft, hard);
+		Game.SetCurrencies(soft, hard);
 	}
 
 	/// <summary>
@@ -517,7 +506,7 @@ public class CompeteTests
 	{
 		ShellManager shell = Game.OpenMenu();
 		UserPrimeEventData prime = Game.User.PrimeEventData;
-		Game.Wait(done => prime.UpdateActiveEvent(done));
+		Game.Answer<bool>(done => prime.UpdateActiveEvent(done));
 		prime = Game.User.PrimeEventData;
 		PrimeEventsList events = Game.SM.Configuration.PrimeEventsList;
 		PrimeEventConfig config = events.GetByID(prime.PrimeEventID);
@@ -537,11 +526,9 @@ public class CompeteTests
 
 			foreach (int points in new[] { prime.Score + 30, prime.Score })
 			{
-				Assert.True(Game.Wait(done => Game.SM.SetEventLeaderboardEntry(prime.PrimeEventID, points, done)));
+				Assert.True(Game.Answer<bool>(done => Game.SM.SetEventLeaderboardEntry(prime.PrimeEventID, points, done)));
 			}
-			LeaderboardData board = null;
-			Game.SM.GetEventLeaderboardEntries(prime, (data, entries) => board = entries);
-			Game.RunUntil(() => board != null);
+			LeaderboardData board = Game.Answer<LeaderboardData>(done => Game.SM.GetEventLeaderboardEntries(prime, (data, entries) => done(entries)));
 			Assert.Equal(new[] { 1, prime.Score }, new[] { board.me.rank, board.me.value });
 
 			// Three other players finish above him: fourth place's reward.
@@ -550,7 +537,7 @@ public class CompeteTests
 				Game.AddToBoard("EVENT_" + prime.PrimeEventID, Game.OtherPlayer("prime-rival-" + i), prime.Score + 100);
 			}
 			config.EventEndDate = Game.SM.CurrentDateTime().AddMinutes(-1);
-			Assert.True(Game.Wait(done => prime.UpdateActiveEvent(done)));
+			Assert.True(Game.Answer<bool>(done => prime.UpdateActiveEvent(done)));
 			Assert.Equal(PrimeEventState.Finished, prime.State);
 			shell.CollectPrimeEventRewardIfEarned(prime);
 			Game.RunUntil(() => prime.State == PrimeEventState.None);
@@ -560,15 +547,15 @@ public class CompeteTests
 			// The next event, not begun yet, is in spring training until its start date.
 			config.EventEndDate = end;
 			config.EventStartDate = start.AddYears(20);
-			Game.Wait(done => Game.User.PrimeEventData.UpdateActiveEvent(done));
+			Game.Answer<bool>(done => Game.User.PrimeEventData.UpdateActiveEvent(done));
 			Assert.Equal(PrimeEventState.SpringTraining, Game.User.PrimeEventData.State);
 		}
 		finally
 		{
 			config.EventStartDate = start;
 			config.EventEndDate = end;
-			Game.Wait(done => Game.User.PrimeEventData.UpdateActiveEvent(done));
-			Game.RestoreCurrencies(soft, hard);
+			Game.Answer<bool>(done => Game.User.PrimeEventData.UpdateActiveEvent(done));
+			Game.SetCurrencies(soft, hard);
 		}
 		Assert.Equal(PrimeEventState.Started, Game.User.PrimeEventData.State);
 	}
@@ -646,18 +633,15 @@ public class CompeteTests
 			Assert.Equal(last, fan.iHighestThresholdUnlocked);
 			for (int tier = 0; tier <= last; tier++)
 			{
-				bool? ok = null;
-				fan.CollectRewards((collected, rewards) => ok = collected);
-				Game.RunUntil(() => ok != null);
-				Assert.True(ok);
+				Assert.True(Game.Answer<bool>(done => fan.CollectRewards((collected, rewards) => done(collected))));
 			}
 			Assert.Equal(new[] { 40, -1, -1 }, new[] { fan.CurrencySpent, fan.iHighestThresholdUnlocked, fan.iHighestThresholdCollected });
 		}
 		finally
 		{
 			u.UserTieredSpendingData = Serializable<UserTieredSpendingData>.FromXML(saved);
-			Game.Wait(Game.SM.SaveUserTieredSpendingData);
-			Game.RestoreCurrencies(soft, hard);
+			Game.Answer<bool>(Game.SM.SaveUserTieredSpendingData);
+			Game.SetCurrencies(soft, hard);
 		}
 	}
 
@@ -669,9 +653,7 @@ public class CompeteTests
 		UserData u = Game.User;
 		Func<ELeaderboardType, int> allTime = type =>
 		{
-			LeaderboardData data = null;
-			Game.SM.GetLeaderboardEntries(type, ELeaderboardScope.AllTime, ELeaderboardRecency.Current, d => data = d);
-			Game.RunUntil(() => data != null);
+			LeaderboardData data = Game.Answer<LeaderboardData>(done => Game.SM.GetLeaderboardEntries(type, ELeaderboardScope.AllTime, ELeaderboardRecency.Current, done));
 			return data.me != null ? data.me.value : 0;
 		};
 		MethodInfo halfInning = typeof(GameplayManager).GetMethod("UpdateLeaderboardEntriesForUserRunsAndHits", BindingFlags.NonPublic | BindingFlags.Static);

@@ -59,8 +59,8 @@ public static partial class Game
 	}
 
 	/// <summary>
-	/// Loads the menu scene (ShellManager and the network popups, their editor references filled by Scene) and
-	/// runs frames until ShellManager's start-up is done; the game itself asks for it at the end of the boot.
+	/// Loads the menu scene (ShellManager and the network popups, their editor references filled by Scene and
+	/// MenuReferences) and runs frames until ShellManager's start-up is done; the game itself asks for it at the end of the boot.
 	/// </summary>
 	public static ShellManager OpenMenu()
 	{
@@ -72,7 +72,7 @@ public static partial class Game
 		EngineHost.RegisterScene(Loading.MENU_SCENE, () =>
 		{
 			Scene.Create<NetworkPopupsManager>("NetworkPopupsManager");
-			Scene.Create<ShellManager>("ShellManager");
+			MenuReferences(Scene.Create<ShellManager>("ShellManager"));
 		});
 		Application.LoadLevel(Loading.MENU_SCENE);
 		RunUntil(() => ShellManager.Instance != null && !ShellManager.Instance.IsLoading());

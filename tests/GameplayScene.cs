@@ -115,20 +115,25 @@ public static partial class Game
 	/// </summary>
 	public static GameData PlayFullSimGame(bool keepPreGameOffers = false)
 	{
-		Boot();
+		GameData game = NewSimGame();
 		RegisterGameplayScene();
-		StartGameParams pars = null;
-		SM.StartSimGame(true, p => pars = p);
-		RunUntil(() => pars != null);
 		GameplayManager previous = GameplayManager.Instance;
-		SM.LoadActiveGame(pars.GameData.ToMetaData(), success => Loading.LoadGameplay());
+		SM.LoadActiveGame(game.ToMetaData(), success => Loading.LoadGameplay());
 		RunUntil(() => GameplayManager.Instance != null && GameplayManager.Instance != previous && !GameplayManager.Instance.IsLoading());
-		OpenDialog<DialogChooseGameLength>().ChoiceFullAction();
+		Dialog<DialogChooseGameLength>().ChoiceFullAction();
 		if (!keepPreGameOffers)
 		{
 			PassPreGameOffers();
 		}
 		return AppManager.Instance.ActiveGame;
+	}
+
+	/// <summary>A full sim game played to the start of the user's first half (its popup up, the visitors' half simulated); the game waits there.</summary>
+	public static GameData AtTheUsersFirstHalf()
+	{
+		GameData game = PlayFullSimGame();
+		RunUntil(() => Dialog<DialogStartOfInning>() != null);
+		return game;
 	}
 
 	/// <summary>
@@ -149,20 +154,13 @@ public static partial class Game
 	/// <summary>Declines the ice wrap and closes the matchup a seasoned player (27 innings) is shown before his first turn.</summary>
 	public static void PassPreGameOffers()
 	{
-		if (OpenDialog<DialogFirstTurn>() != null)
+		if (Dialog<DialogFirstTurn>() != null)
 		{
-			OpenDialog<DialogFirstTurn>().Choice2Action();
+			Dialog<DialogFirstTurn>().Choice2Action();
 		}
-		if (OpenDialog<DialogMatchUp>() != null)
+		if (Dialog<DialogMatchUp>() != null)
 		{
-			OpenDialog<DialogMatchUp>().OKAction();
+			Dialog<DialogMatchUp>().OKAction();
 		}
-	}
-
-	/// <summary>The last dialog of that type the HUD opened (active, right under its popups root), or null.</summary>
-	public static T OpenDialog<T>() where T : Component
-	{
-		Transform root = HUDController.Instance.popupsRoot;
-		return root.GetComponentsInChildren<T>().LastOrDefault(d => d.transform.parent == root);
 	}
 }

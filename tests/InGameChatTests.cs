@@ -10,27 +10,23 @@ public class InGameChatTests
 	public void AMessageTypedInTheChatIsMailedTaggedWithTheGameShownAsTheUsersLineReadAndListedAgainOnReopening()
 	{
 		Game.Boot();
-		UserData user = Game.User, opponent = Game.SM.Configuration.PlayoffRosters.getByRank(0);
-		GameData game = AppManager.Instance.GameManager.CreateGame(MatchType.RandomOpponent,
-			user.ID, user.Name, user.RosterData, user.FranchiseRosterData, user.UpgradesOwned, user.Gameplan, user.ActiveUniform, user.UserProgressionData,
-			opponent.ID, opponent.Name, opponent.RosterData, null, opponent.UpgradesOwned, opponent.Gameplan, opponent.ActiveUniform, opponent.UserProgressionData);
+		UserData user = Game.User;
+		GameData game = Game.NewGameAgainstAI(MatchType.RandomOpponent);
 		Game.PlayGame(game);
-		Game.OpenDialog<DialogChooseGameLength>().ChoiceFullAction();
+		Game.Dialog<DialogChooseGameLength>().ChoiceFullAction();
 		Game.PassPreGameOffers();
-		Game.RunUntil(() => Game.OpenDialog<DialogStartOfInning>() != null, 60);
-		DialogStartOfInning inning = Game.OpenDialog<DialogStartOfInning>();
+		Game.RunUntil(() => Game.Dialog<DialogStartOfInning>() != null, 60);
+		DialogStartOfInning inning = Game.Dialog<DialogStartOfInning>();
 		Assert.True(inning.ChatButton.activeSelf);
 
 		inning.StartChatAction();
-		DialogChat chat = Game.OpenDialog<DialogChat>();
+		DialogChat chat = Game.Dialog<DialogChat>();
 		chat.message.text = "Nice swing";
 		chat.OnSubmit();
 		Game.RunFrames(3);
 
 		// Mailed to the user himself, tagged with the game, and shown as his own line.
-		List<MailMessage> mail = null;
-		Telbeto.Instance.GetMail(0, 0, false, new List<string> { game.ID }, m => mail = m.response.messages);
-		Game.RunUntil(() => mail != null, 10);
+		List<MailMessage> mail = Game.Answer<List<MailMessage>>(done => Telbeto.Instance.GetMail(0, 0, false, new List<string> { game.ID }, m => done(m.response.messages)));
 		Assert.Equal("Nice swing", mail.Single().body);
 		Assert.Equal(user.ID, mail.Single().fromPlayerInfo.playerId);
 		Assert.Equal(1, chat.chatBody.GetItemsCount());
@@ -43,10 +39,8 @@ public class InGameChatTests
 		Game.RunFrames(60);
 		inning.StartChatAction();
 		Game.RunFrames(3);
-		Assert.Equal(1, Game.OpenDialog<DialogChat>().chatBody.GetItemsCount());
-		mail = null;
-		Telbeto.Instance.GetMail(0, 0, true, new List<string> { game.ID }, m => mail = m.response.messages);
-		Game.RunUntil(() => mail != null, 10);
+		Assert.Equal(1, Game.Dialog<DialogChat>().chatBody.GetItemsCount());
+		mail = Game.Answer<List<MailMessage>>(done => Telbeto.Instance.GetMail(0, 0, true, new List<string> { game.ID }, m => done(m.response.messages)));
 		Assert.Empty(mail);
 	}
 }

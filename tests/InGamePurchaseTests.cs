@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Xunit;
 
 /// <summary>B11: what the user buys during a game, paid from his currencies and refused when they fall short.</summary>
@@ -7,27 +6,11 @@ public class InGamePurchaseTests
 {
 	const string ICE_WRAP = "Ice Wrap", ENERGY_BAR = "Energy Bar";
 
-	/// <summary>Brings the user's hard and soft currency to the given amounts through the game's own currency call.</summary>
-	static void SetCurrencies(long hard, long soft)
-	{
-		foreach (var delta in new[] { (ECurrencyType.HARD, hard - Game.User.HardCurrency), (ECurrencyType.SOFT, soft - Game.User.SoftCurrency) })
-		{
-			bool done = delta.Item2 == 0;
-			if (!done)
-			{
-				Game.SM.ApplyCurrencyDelta(delta.Item1, (int)delta.Item2, ok => done = true);
-			}
-			Game.RunUntil(() => done, 60);
-		}
-	}
-
 	static void UseUp(string category)
 	{
 		while (Game.User.ConsumablesOwned.HowManyOwned(category) > 0)
 		{
-			bool done = false;
-			Game.SM.UseConsumable(category, ok => done = true);
-			Game.RunUntil(() => done, 60);
+			Game.Answer<bool>(done => Game.SM.UseConsumable(category, done));
 		}
 	}
 
@@ -45,23 +28,23 @@ public class InGamePurchaseTests
 		}
 		Game.User.PitchingRotationData.Set(Game.User.RosterData.SP1, Game.User.PitchingRotationData.NextGameNumber - 1);
 		GameData game = Game.PlayFullSimGame(keepPreGameOffers: true);
-		SetCurrencies(10, soft);
+		Game.SetCurrencies(soft, 10);
 		try
 		{
 			Assert.NotEqual(Game.User.RosterData.SP1, game.HomeTeam.Pitcher);
 
-			Game.OpenDialog<DialogFirstTurn>().Choice1Action();
-			Game.RunUntil(() => Game.OpenDialog<DialogBuyInGameFlow>() != null, 60);
-			Game.OpenDialog<DialogBuyInGameFlow>().BuyChoiceAction();
+			Game.Dialog<DialogFirstTurn>().Choice1Action();
+			Game.RunUntil(() => Game.Dialog<DialogBuyInGameFlow>() != null, 60);
+			Game.Dialog<DialogBuyInGameFlow>().BuyChoiceAction();
 			Game.RunUntil(() => game.HomeTeam.Pitcher == Game.User.RosterData.SP1, 300);
 
 			Assert.Equal(10 - 2, Game.User.HardCurrency);
 			Assert.Equal(0, Game.User.ConsumablesOwned.HowManyOwned(ICE_WRAP));
-			Game.RunUntil(() => Game.OpenDialog<DialogStartOfInning>() != null);
+			Game.RunUntil(() => Game.Dialog<DialogStartOfInning>() != null);
 		}
 		finally
 		{
-			SetCurrencies(hard, soft);
+			Game.SetCurrencies(soft, hard);
 		}
 	}
 
@@ -69,9 +52,8 @@ public class InGamePurchaseTests
 	static GameData AtTheUsersFirstHalfWith(long hard, long soft)
 	{
 		UseUp(ENERGY_BAR);
-		GameData game = Game.PlayFullSimGame();
-		Game.RunUntil(() => Game.OpenDialog<DialogStartOfInning>() != null);
-		SetCurrencies(hard, soft);
+		GameData game = Game.AtTheUsersFirstHalf();
+		Game.SetCurrencies(soft, hard);
 		return game;
 	}
 
@@ -79,19 +61,11 @@ public class InGamePurchaseTests
 	static void BuyAnEnergyBar()
 	{
 		GameplayManager.Instance.SendMessage("TransitionToShowPitcherStatus");
-		Game.RunUntil(() => Game.OpenDialog<DialogChangePitcher>() != null, 60);
-		Game.OpenDialog<DialogChangePitcher>().Action2();
-		Game.RunUntil(() => Game.OpenDialog<DialogBuyInGameFlow>() != null, 60);
-		Game.OpenDialog<DialogBuyInGameFlow>().BuyChoiceAction();
+		Game.RunUntil(() => Game.Dialog<DialogChangePitcher>() != null, 60);
+		Game.Dialog<DialogChangePitcher>().Action2();
+		Game.RunUntil(() => Game.Dialog<DialogBuyInGameFlow>() != null, 60);
+		Game.Dialog<DialogBuyInGameFlow>().BuyChoiceAction();
 		Game.RunFrames(30);
-	}
-
-	static bool? Result(Action<Action<bool>> purchase)
-	{
-		bool? result = null;
-		purchase(ok => result = ok);
-		Game.RunUntil(() => result != null, 120);
-		return result;
 	}
 
 	[Fact]
@@ -110,15 +84,15 @@ public class InGamePurchaseTests
 			Assert.Equal(18, Game.User.HardCurrency);
 
 			BattingBoost boost = Game.SM.Configuration.BattingBoosts.GetByID("1");
-			Assert.True(Result(done => Game.SM.BuyBattingBoost(boost, done)));
+			Assert.True(Game.Answer<bool>(done => Game.SM.BuyBattingBoost(boost, done)));
 			Assert.Equal(1000 - boost.Price, Game.User.SoftCurrency);
-			Assert.True(Result(done => Game.SM.BuyTournamentGameRestart(5, true, done)));
+			Assert.True(Game.Answer<bool>(done => Game.SM.BuyTournamentGameRestart(5, true, done)));
 			Assert.Equal(18 - 5, Game.User.HardCurrency);
 			Assert.Equal(1000 - boost.Price, Game.User.SoftCurrency);
 		}
 		finally
 		{
-			SetCurrencies(hard, soft);
+			Game.SetCurrencies(soft, hard);
 		}
 	}
 
@@ -133,16 +107,16 @@ public class InGamePurchaseTests
 			int innings = game.HomeTeam.CurrentPitcherInningsPitched;
 			BuyAnEnergyBar();
 			Assert.Equal(innings, game.HomeTeam.CurrentPitcherInningsPitched);
-			Assert.NotNull(Game.OpenDialog<DialogPurchaseCurrency>());
+			Assert.NotNull(Game.Dialog<DialogPurchaseCurrency>());
 
-			Assert.False(Result(done => Game.SM.BuyBattingBoost(Game.SM.Configuration.BattingBoosts.GetByID("1"), done, true)));
-			Assert.False(Result(done => Game.SM.BuyTournamentGameRestart(2, true, done)));
+			Assert.False(Game.Answer<bool>(done => Game.SM.BuyBattingBoost(Game.SM.Configuration.BattingBoosts.GetByID("1"), done, true)));
+			Assert.False(Game.Answer<bool>(done => Game.SM.BuyTournamentGameRestart(2, true, done)));
 			Assert.Equal(1, Game.User.HardCurrency);
 			Assert.Equal(100, Game.User.SoftCurrency);
 		}
 		finally
 		{
-			SetCurrencies(hard, soft);
+			Game.SetCurrencies(soft, hard);
 		}
 	}
 }

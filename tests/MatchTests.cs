@@ -13,15 +13,6 @@ public class MatchTests
 {
 	static GameManager GM { get { return AppManager.Instance.GameManager; } }
 
-	static GameData CreateAgainstAI()
-	{
-		UserData user = Game.User;
-		UserData ai = Game.SM.Configuration.PlayoffRosters.getByRank(0);
-		return GM.CreateGame(MatchType.RandomOpponent, user.ID, user.Name, user.RosterData, null,
-			user.UpgradesOwned, user.Gameplan, user.ActiveUniform, user.UserProgressionData,
-			ai.ID, ai.Name, ai.RosterData, null, ai.UpgradesOwned, ai.Gameplan, ai.ActiveUniform, ai.UserProgressionData);
-	}
-
 	[Fact]
 	public void CreateGameSetsUpBothTeamsFromTheRotationAndSavesTheRotation()
 	{
@@ -30,7 +21,7 @@ public class MatchTests
 		UserData ai = Game.SM.Configuration.PlayoffRosters.getByRank(0);
 		int gameNumber = user.PitchingRotationData != null ? user.PitchingRotationData.NextGameNumber : 5;
 
-		GameData game = CreateAgainstAI();
+		GameData game = Game.NewGameAgainstAI(MatchType.RandomOpponent);
 
 		// The user starts the game and visits; each side starts the pitcher of the slot the user's rotation gave.
 		Assert.Equal(user.ID, game.VisitingTeam.UserID);
@@ -53,11 +44,8 @@ public class MatchTests
 		Assert.True(game.IsYourTurn());
 
 		// The rotation is saved on the server as it advances.
-		List<PlayerAttribute> saved = null;
 		Game.RunFrames(2);
-		Telbeto.Instance.GetAttributes(user.ID, new List<string> { ETelbeToPlayerAttributeKey.PitchingRotationData.ToString() }, m => saved = m.response.attributes);
-		Game.RunUntil(() => saved != null);
-		Assert.Equal(gameNumber + 1, Serializable<PitchingRotationData>.FromXML((string)saved.Single().value).NextGameNumber);
+		Assert.Equal(gameNumber + 1, Game.Saved<PitchingRotationData>(ETelbeToPlayerAttributeKey.PitchingRotationData).NextGameNumber);
 	}
 
 	[Fact]
@@ -72,17 +60,17 @@ public class MatchTests
 			PitchingRotationData rotation = Game.User.PitchingRotationData = new PitchingRotationData { NextGameNumber = 20 };
 			rotation.Set(roster.SP1, 19);
 			rotation.Set(roster.SP2, 15);
-			Assert.Equal(roster.SP2, CreateAgainstAI().VisitingTeam.Pitcher);
+			Assert.Equal(roster.SP2, Game.NewGameAgainstAI(MatchType.RandomOpponent).VisitingTeam.Pitcher);
 
 			// Now game 21: SP1 (19) and SP2 (20) are tired, SP3 never pitched.
-			Assert.Equal(roster.SP3, CreateAgainstAI().VisitingTeam.Pitcher);
+			Assert.Equal(roster.SP3, Game.NewGameAgainstAI(MatchType.RandomOpponent).VisitingTeam.Pitcher);
 
 			// Nobody rested: the fifth starter goes again.
 			foreach (string sp in new[] { roster.SP1, roster.SP2, roster.SP3, roster.SP4, roster.SP5 })
 			{
 				rotation.Set(sp, 21);
 			}
-			Assert.Equal(roster.SP5, CreateAgainstAI().VisitingTeam.Pitcher);
+			Assert.Equal(roster.SP5, Game.NewGameAgainstAI(MatchType.RandomOpponent).VisitingTeam.Pitcher);
 		}
 		finally
 		{
@@ -95,7 +83,7 @@ public class MatchTests
 	public void TheTutorialGameStartsInTheGameScene()
 	{
 		ShellManager shell = Game.OpenMenu();
-		Game.RegisterGameScene1();
+		Game.RegisterGameplayScene();
 		try
 		{
 			shell.StartTutorialGame();
@@ -118,40 +106,21 @@ public class MatchTests
 	[Fact]
 	public void AGameCreatedOnTheServerLoadsBackEqual()
 	{
-		GameData created = Game.NewSimGame1();
-		AppManager.Instance.ActiveGame = null;
-		bool? loaded = null;
+		GameData created = Game.NewSimGame();
 
-		Game.SM.LoadActiveGame(created.ToMetaData(), ok => loaded = ok);
-		Game.RunUntil(() => loaded != null);
-
-		Assert.True(loaded);
-		Assert.Equal(created.ToXML(), AppManager.Instance.ActiveGame.ToXML());
-	}
-
-	static bool Run(Action<Action<bool>> request)
-	{
-		bool? result = null;
-		request(ok => result = ok);
-		Game.RunUntil(() => result != null);
-		return result.Value;
-	}
-
-	static GameData Saved(GameData game)
-	{
-		return Serializable<GameData>.FromXML((string)Game.GameGroup1(game.ID)[ETelbeToGroupAttributeKey.GameDataCompressed.ToString()]);
+		Assert.Equal(created.ToXML(), Game.LoadGame(created).ToXML());
 	}
 
 	/// <summary>A game against the second player, the user having batted the top of the 3rd: the opponent's turn, saved.</summary>
 	static GameData WaitingForTheOpponent(int userRuns, int opponentRuns)
 	{
-		GameData game = Game.NewFriendGame1();
+		GameData game = Game.NewFriendGame();
 		game.Scoreboard.Inning = 3;
 		game.Scoreboard.InningHalf = EInningHalf.Middle;
 		game.Scoreboard.VisitingTeamScore = userRuns;
 		game.Scoreboard.HomeTeamScore = opponentRuns;
 		AppManager.Instance.ActiveGame = game;
-		Assert.True(Run(Game.SM.SaveActiveGame));
+		Assert.True(Game.Answer<bool>(Game.SM.SaveActiveGame));
 		return game;
 	}
 
@@ -159,15 +128,15 @@ public class MatchTests
 	public void ResigningWhileBehindEndsTheGameAsALossAfterTheNinthAndSavesIt()
 	{
 		GameData game = WaitingForTheOpponent(0, 2);
-		Game.PlayGame1(game);
+		Game.PlayGame(game);
 
-		Game.Dialog1<DialogNotYourTurn>().ResignAction();
-		DialogResignationConfirmation confirm = Game.Dialog1<DialogResignationConfirmation>();
+		Game.Dialog<DialogNotYourTurn>().ResignAction();
+		DialogResignationConfirmation confirm = Game.Dialog<DialogResignationConfirmation>();
 		Assert.Equal("Resigning while losing will cost you a Division Win!", confirm.textLabelInfo.text);
 		confirm.YesAction();
 		Game.RunUntil(() => Application.loadedLevelName == Loading.MENU_SCENE, 10);
 
-		GameData saved = Saved(game);
+		GameData saved = Game.SavedGame(game);
 		Assert.True(saved.Complete);
 		Assert.Equal(Game.User.ID, saved.ResignedBy);
 		Assert.Equal(9, saved.Scoreboard.Inning);
@@ -180,7 +149,7 @@ public class MatchTests
 	public void ResigningWhileAheadOrTiedLeavesNoResultButInLeaguesAndTournamentsItIsALoss()
 	{
 		Game.Boot();
-		GameData game = CreateAgainstAI();
+		GameData game = Game.NewGameAgainstAI(MatchType.RandomOpponent);
 		AppManager.Instance.ActiveGame = game;
 		game.Scoreboard.Inning = 4;
 		game.Scoreboard.VisitingTeamScore = 1;
@@ -189,7 +158,7 @@ public class MatchTests
 		Assert.True(game.Complete && game.RestrictGameFromShowingUpInHistoryMenu && game.HomeTeamUserDataPostGameUpdate);
 		Assert.Equal(4, game.Scoreboard.Inning);
 
-		game = CreateAgainstAI();
+		game = Game.NewGameAgainstAI(MatchType.RandomOpponent);
 		AppManager.Instance.ActiveGame = game;
 		game.Matchup = MatchType.LeagueSimulation;
 		game.Scoreboard.VisitingTeamScore = 1;
@@ -205,11 +174,11 @@ public class MatchTests
 	public void AGameTheOpponentLetRunOutIsExpiredAsResignedByTheOpponent(int userRuns, int opponentRuns, bool settled)
 	{
 		GameData game = WaitingForTheOpponent(userRuns, opponentRuns);
-		Game.Popups1();
+		Game.Popups();
 
-		Assert.True(Run(done => Game.SM.ExpireGame(game.ToMetaData(), done)));
+		Assert.True(Game.Answer<bool>(done => Game.SM.ExpireGame(game.ToMetaData(), done)));
 
-		GameData saved = Saved(game);
+		GameData saved = Game.SavedGame(game);
 		Assert.True(saved.Complete);
 		Assert.Equal(game.HomeTeam.UserID, saved.ResignedBy);
 		Assert.Equal(settled ? 9 : 3, saved.Scoreboard.Inning);
@@ -222,31 +191,34 @@ public class MatchTests
 	{
 		GameData game = WaitingForTheOpponent(0, 0);
 
-		Assert.True(Run(done => Game.SM.NudgeOpponent(game.ToMetaData(), done)));
+		Assert.True(Game.Answer<bool>(done => Game.SM.NudgeOpponent(game.ToMetaData(), done)));
 
-		Assert.True(DateTime.Parse((string)Game.GameGroup1(game.ID)[ETelbeToGroupAttributeKey.VisitingTeamLastNudged.ToString()]) > DateTime.UtcNow.AddMinutes(-1));
+		Assert.True(DateTime.Parse((string)Game.GameGroup(game.ID)[ETelbeToGroupAttributeKey.VisitingTeamLastNudged.ToString()]) > DateTime.UtcNow.AddMinutes(-1));
 	}
 
 	[Fact]
 	public void ARematchCreatesANewGameWithTheUserVisitingAndInvitesTheOpponent()
 	{
-		zenmetor.Telbeto.Telbeto other = Game.OtherPlayer1();
-		string opponent = other.playerInfo.playerId;
-		Game.Popups1();
-		HashSet<string> before = new HashSet<string>(Game.MyGames1().Keys);
-		string rematched = null;
+		Game.SecondPlayer();
+		string opponent = Game.SecondId, home = Game.User.ID;
+		HashSet<string> before = new HashSet<string>(Game.MyGames().Keys);
 
-		Game.SM.Rematch(opponent, (ok, id) => rematched = ok ? id : "failed");
-		Game.RunUntil(() => rematched != null);
+		string rematched = Game.Answer<string>(done => Game.SM.Rematch(opponent, (ok, id) => done(ok ? id : "failed")));
 
 		Assert.Equal(opponent, rematched);
-		GameMetaData game = Game.MyGames1().Where(g => !before.Contains(g.Key)).Single().Value;
+		GameMetaData game = Game.MyGames().Where(g => !before.Contains(g.Key)).Single().Value;
 		Assert.Equal(MatchType.Rematch, game.Matchup);
-		Assert.Equal(Game.User.ID, game.VisitingTeamUserID);
+		Assert.Equal(home, game.VisitingTeamUserID);
 		Assert.Equal(opponent, game.HomeTeamUserID);
-		List<ReceivedGroupInvite> invites = null;
-		other.GetMyReceivedGroupInvites("Game", m => invites = m.response.receivedGroupInvites);
-		Game.RunUntil(() => { other.Think(); return invites != null; });
-		Assert.Contains(invites, i => i.senderPlayerInfo.playerId == Game.User.ID);
+		Game.UseDevice(Game.SecondDevice);
+		try
+		{
+			List<ReceivedGroupInvite> invites = Game.Answer<List<ReceivedGroupInvite>>(done => Telbeto.Instance.GetMyReceivedGroupInvites("Game", m => done(m.response.receivedGroupInvites)));
+			Assert.Contains(invites, i => i.senderPlayerInfo.playerId == home);
+		}
+		finally
+		{
+			Game.UseDevice(null);
+		}
 	}
 }

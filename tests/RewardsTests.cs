@@ -1,61 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 using zenmetor.Telbeto;
-
-public static partial class Game
-{
-	/// <summary>Menu-scene prefabs whose field names the scene filler would match to another component.</summary>
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void RewardScenes()
-	{
-		Scene.Known["ShellManager.tieredSpenderIntroPrefab"] = typeof(DialogTieredSpenderIntroduction);
-		Scene.Known["MainMenu.dailyChallengeItemPrefab"] = typeof(DailyChallengeHeaderItem);
-		Scene.Known["MainMenu.dailyChallengeTaskListPrefab"] = typeof(DailyChallengeTaskItem);
-	}
-
-	/// <summary>
-	/// Does the editor's part for the daily challenge row: its progress labels sit in groups of their own (the row
-	/// hides a finished challenge's progress through the label's parent), not on the row itself.
-	/// </summary>
-	public static void RewardGroupProgressLabels(GameObject rowPrefab)
-	{
-		DailyChallengeTaskItem row = rowPrefab.GetComponent<DailyChallengeTaskItem>();
-		foreach (UILabel label in row.CurrentProgressObjective.Concat(row.TotalProgressObjective).Where(l => l.transform.parent == row.transform))
-		{
-			GameObject group = new GameObject(label.name + "Group");
-			group.transform.parent = row.transform;
-			label.transform.parent = group.transform;
-		}
-	}
-
-	/// <summary>The open objects with that component, oldest first.</summary>
-	public static List<T> RewardOpen<T>() where T : Component
-	{
-		return UnityEngine.Object.FindObjectsOfType<T>().ToList();
-	}
-
-	/// <summary>Runs frames until the game's callback answers, and gives its answer.</summary>
-	public static bool RewardAwait(Action<Action<bool>> call)
-	{
-		bool? answer = null;
-		call(b => answer = b);
-		RunUntil(() => answer != null, 300);
-		return answer.Value;
-	}
-
-	/// <summary>The player attribute the server stand-in holds under that key, read back from its XML.</summary>
-	public static T RewardSaved<T>(ETelbeToPlayerAttributeKey key) where T : Serializable<T>
-	{
-		List<PlayerAttribute> saved = null;
-		Telbeto.Instance.GetAllAttributes(User.ID, message => saved = message.response.attributes);
-		RunUntil(() => saved != null, 100);
-		return Serializable<T>.FromXML((string)saved.Single(a => a.name == key.ToString()).value);
-	}
-}
 
 /// <summary>H: achievements, daily challenges, login streak, welcome code, rewards, free stuff, start-up dialogs.</summary>
 public class RewardsTests
@@ -72,7 +19,7 @@ public class RewardsTests
 
 	static AchievementItem AchievementRow(string nameID)
 	{
-		return Game.RewardOpen<AchievementItem>().Single(row => row.name.text == nameID);
+		return ShellManager.Instance.statsAchievementsMenu.GetComponentsInChildren<AchievementItem>().Single(row => row.name.text == nameID);
 	}
 
 	// H1
@@ -95,14 +42,14 @@ public class RewardsTests
 			shell.RefreshStatsAchievementsMenu();
 			Game.RunFrames(1);
 			long soft = user.SoftCurrency;
-			int shown = Game.RewardOpen<DialogAchievementRewardCollected>().Count;
+			int shown = Game.Shown<DialogAchievementRewardCollected>();
 			AchievementRow("Hits in a Game").CollectAction();
-			Game.RunUntil(() => Game.RewardOpen<DialogAchievementRewardCollected>().Count > shown, 100);
+			Game.RunUntil(() => Game.Shown<DialogAchievementRewardCollected>() > shown, 100);
 
 			Assert.Equal(soft + 250, user.SoftCurrency);
-			Assert.Equal("250", Game.RewardOpen<DialogAchievementRewardCollected>().Last().rewardQuantity.text);
+			Assert.Equal("250", Game.Dialog<DialogAchievementRewardCollected>().rewardQuantity.text);
 			Assert.Equal(EUserAchievementLevel.Bronze, user.UserAchievementData.GetLevelCollected(3));
-			UserAchievementData saved = Game.RewardSaved<UserAchievementData>(ETelbeToPlayerAttributeKey.UserAchievementData);
+			UserAchievementData saved = Game.Saved<UserAchievementData>(ETelbeToPlayerAttributeKey.UserAchievementData);
 			Assert.Equal(EUserAchievementLevel.Silver, saved.GetLevelUnlocked(3));
 			Assert.Equal(EUserAchievementLevel.Bronze, saved.GetLevelCollected(3));
 		}
@@ -142,9 +89,9 @@ public class RewardsTests
 			shell.RefreshStatsAchievementsMenu();
 			Game.RunFrames(1);
 			long soft = user.SoftCurrency, hard = user.HardCurrency;
-			int shown = Game.RewardOpen<DialogRewardGeneric>().Count;
-			Game.RewardOpen<AchievementCollectAllItem>().Single().CollectAction();
-			Game.RunUntil(() => Game.RewardOpen<DialogRewardGeneric>().Count > shown, 100);
+			int shown = Game.Shown<DialogRewardGeneric>();
+			shell.statsAchievementsMenu.GetComponentsInChildren<AchievementCollectAllItem>().Single().CollectAction();
+			Game.RunUntil(() => Game.Shown<DialogRewardGeneric>() > shown, 100);
 
 			// Beginner bronze 250 and silver 500 soft, gold 5 hard; advanced bronze 750 soft.
 			Assert.Equal(hard + 5, user.HardCurrency);
@@ -186,12 +133,11 @@ public class RewardsTests
 				shell.UpdateMetaDailyChallengeByTarget(target);
 			}
 			Assert.True(today.Items[2].Complete);
-			Game.RunUntil(() => Game.RewardSaved<UserDailyChallengeData>(ETelbeToPlayerAttributeKey.UserDailyChallengeData).Items[2].Complete, 100);
+			Game.RunUntil(() => Game.Saved<UserDailyChallengeData>(ETelbeToPlayerAttributeKey.UserDailyChallengeData).Items[2].Complete, 100);
 
-			Game.RewardGroupProgressLabels(((MainMenu)shell.mainMenu).dailyChallengeTaskListPrefab);
 			shell.GamePressed(false);
 			Game.RunFrames(1);
-			DailyChallengeTaskItem row = Game.RewardOpen<DailyChallengeTaskItem>().Single();
+			DailyChallengeTaskItem row = shell.mainMenu.GetComponentsInChildren<DailyChallengeTaskItem>().Single();
 			RewardData reward = third.Rewards[0].RewardData[0];
 			long soft = user.SoftCurrency;
 			int owned = user.ConsumablesOwned.HowManyOwned(reward.ConsumableID);
@@ -202,7 +148,7 @@ public class RewardsTests
 
 			Assert.Equal(soft + reward.SoftCurrency, user.SoftCurrency);
 			Assert.Equal(owned + reward.ConsumableCount, user.ConsumablesOwned.HowManyOwned(reward.ConsumableID));
-			Assert.NotEmpty(Game.RewardOpen<DialogRewardGeneric>());
+			Assert.NotNull(Game.Dialog<DialogRewardGeneric>());
 		}
 		finally
 		{
@@ -266,17 +212,17 @@ public class RewardsTests
 		LoginStreakDay day = SM.Configuration.LoginStreakDays.GetByDay(daysSoFar + 1);
 		long soft = user.SoftCurrency, hard = user.HardCurrency;
 		int picks = user.DraftPicksOwned.Items.Count(p => p.ID == day.Reward);
-		int shown = Game.RewardOpen<DialogLoginStreak>().Count;
+		int shown = Game.Shown<DialogLoginStreak>();
 
 		shell.UpdateMiscellaneousDialogRelatedData();
-		Game.RunUntil(() => Game.RewardOpen<DialogLoginStreak>().Count > shown, 100);
+		Game.RunUntil(() => Game.Shown<DialogLoginStreak>() > shown, 100);
 
 		Assert.Equal(daysSoFar + 1, user.MiscUserData.LoginBonusDaysSoFar);
-		Assert.Equal("You Won " + rewardText, Game.RewardOpen<DialogLoginStreak>().Last().RewardTextLabel.text);
+		Assert.Equal("You Won " + rewardText, Game.Dialog<DialogLoginStreak>().RewardTextLabel.text);
 		Assert.Equal(soft + (day.Reward == "SoftCurrency" ? day.Quantity : 0), user.SoftCurrency);
 		Assert.Equal(hard + (day.Reward == "HardCurrency" ? day.Quantity : 0), user.HardCurrency);
 		Assert.Equal(picks + (day.Reward.EndsWith("DraftPick") ? day.Quantity : 0), user.DraftPicksOwned.Items.Count(p => p.ID == day.Reward));
-		Assert.Equal(daysSoFar + 1, Game.RewardSaved<MiscUserData>(ETelbeToPlayerAttributeKey.MiscUserData).LoginBonusDaysSoFar);
+		Assert.Equal(daysSoFar + 1, Game.Saved<MiscUserData>(ETelbeToPlayerAttributeKey.MiscUserData).LoginBonusDaysSoFar);
 	}
 
 	[Theory]
@@ -307,11 +253,11 @@ public class RewardsTests
 	public void TheWelcomeCodeDialogShowsTheCodeTheServerGaveTheUser()
 	{
 		ShellManager shell = Game.OpenMenu();
-		int shown = Game.RewardOpen<DialogWelcomeCode>().Count;
+		int shown = Game.Shown<DialogWelcomeCode>();
 		shell.WelcomeCodePressed();
-		Game.RunUntil(() => Game.RewardOpen<DialogWelcomeCode>().Count > shown, 100);
+		Game.RunUntil(() => Game.Shown<DialogWelcomeCode>() > shown, 100);
 
-		DialogWelcomeCode dialog = Game.RewardOpen<DialogWelcomeCode>().Last();
+		DialogWelcomeCode dialog = Game.Dialog<DialogWelcomeCode>();
 		Assert.Matches("^[A-Z0-9]{8}$", dialog.codeLabel.text);
 		Assert.True(dialog.codeLabel.enabled);
 		Assert.False(dialog.explanationLabel.enabled);
@@ -350,21 +296,18 @@ public class RewardsTests
 		long soft = user.SoftCurrency, hard = user.HardCurrency;
 		int picks = user.DraftPicksOwned.Items.Count, rings = user.ConsumablesOwned.HowManyOwned("Blue Ring"), boxes = user.MysteryBoxesOwned.Items.Count;
 
-		Assert.True(Game.RewardAwait(done => SM.AwardListOfRewards(rewards, done)));
+		Assert.True(Game.Answer<bool>(done => SM.AwardListOfRewards(rewards, done)));
 
 		Assert.Equal(soft + 100, user.SoftCurrency);
 		Assert.Equal(hard + 7, user.HardCurrency);
 		Assert.Equal(picks + 2, user.DraftPicksOwned.Items.Count);
 		Assert.Equal(rings + 2, user.ConsumablesOwned.HowManyOwned("Blue Ring"));
 		Assert.Equal(boxes + 1, user.MysteryBoxesOwned.Items.Count);
-		Assert.Equal(picks + 2, Game.RewardSaved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Items.Count);
-		Assert.Equal(rings + 2, Game.RewardSaved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned("Blue Ring"));
-		Assert.Equal(boxes + 1, Game.RewardSaved<MysteryBoxesOwned>(ETelbeToPlayerAttributeKey.MysteryBoxesOwned).Items.Count);
-		List<Currency> currencies = null;
-		Telbeto.Instance.GetCurrencies(message => currencies = message.response.currencies);
-		Game.RunUntil(() => currencies != null, 100);
-		Assert.Equal(user.HardCurrency, currencies.Single(c => c.type == MTX_CurrencyType.HARD).value);
-		Assert.Equal(user.SoftCurrency, currencies.Single(c => c.type == MTX_CurrencyType.SOFT).value);
+		Assert.Equal(picks + 2, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Items.Count);
+		Assert.Equal(rings + 2, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned("Blue Ring"));
+		Assert.Equal(boxes + 1, Game.Saved<MysteryBoxesOwned>(ETelbeToPlayerAttributeKey.MysteryBoxesOwned).Items.Count);
+		Assert.Equal(user.HardCurrency, Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(user.SoftCurrency, Game.ServerCurrency(ECurrencyType.SOFT));
 	}
 
 	[Fact]
@@ -376,7 +319,7 @@ public class RewardsTests
 		long hard = user.HardCurrency;
 		int picks = user.DraftPicksOwned.Items.Count(p => p.ID == "SecondRoundDraftPick"), bonusGames = user.ConsumablesOwned.HowManyOwned("Bonus Game");
 
-		Assert.True(Game.RewardAwait(done => SM.AwardSpecialtyPack(starter, done)));
+		Assert.True(Game.Answer<bool>(done => SM.AwardSpecialtyPack(starter, done)));
 		Assert.Equal(hard + 30, user.HardCurrency);
 		Assert.Equal(picks + 2, user.DraftPicksOwned.Items.Count(p => p.ID == "SecondRoundDraftPick"));
 		Assert.Equal(bonusGames + 3, user.ConsumablesOwned.HowManyOwned("Bonus Game"));
@@ -384,12 +327,12 @@ public class RewardsTests
 		// A free agent the user already has is swapped for one the user does not own.
 		string catcher = user.RosterData.Catcher;
 		RewardData player = new RewardData { FreeAgentID = catcher, FreeAgentCount = 1 };
-		Assert.True(Game.RewardAwait(done => SM.AwardReward(player, done)));
+		Assert.True(Game.Answer<bool>(done => SM.AwardReward(player, done)));
 		Assert.NotEqual(catcher, player.FreeAgentIDAwardedToLocalUser);
 		Assert.True(user.IsPlayerOwned(player.FreeAgentIDAwardedToLocalUser, false));
-		int acquired = Game.RewardOpen<DialogPlayerAcquired>().Count;
+		int acquired = Game.Shown<DialogPlayerAcquired>();
 		shell.ShowRewardDialog(player);
-		Assert.Equal(acquired + 1, Game.RewardOpen<DialogPlayerAcquired>().Count);
+		Assert.Equal(acquired + 1, Game.Shown<DialogPlayerAcquired>());
 	}
 
 	// H6
@@ -404,12 +347,12 @@ public class RewardsTests
 			app.CurrentPlayingVideoType = VideoRewardType.None;
 			app.CurrentPlayingVideoCallback = null;
 			long hard = user.HardCurrency;
-			int shown = Game.RewardOpen<DialogOk>().Count;
+			int shown = Game.Shown<DialogOk>();
 			app.OnVideoReward(25);
-			Game.RunUntil(() => Game.RewardOpen<DialogOk>().Count > shown, 100);
+			Game.RunUntil(() => Game.Shown<DialogOk>() > shown, 100);
 
 			Assert.Equal(hard + 20, user.HardCurrency);
-			Assert.Equal("You got 20 Gold!", Game.RewardOpen<DialogOk>().Last().textLabel.text);
+			Assert.Equal("You got 20 Gold!", Game.Dialog<DialogOk>().textLabel.text);
 			Assert.True(user.MiscUserData.FlaggedAsCheater);
 
 			app.PlayVideoForItem(VideoRewardType.Energy, null);
@@ -468,15 +411,15 @@ public class RewardsTests
 		UserData user = Game.User;
 		user.UserStatData.HasReceivedAppInviteReceiverReward = false;
 		long hard = user.HardCurrency;
-		int shown = Game.RewardOpen<DialogRewardGeneric>().Count;
+		int shown = Game.Shown<DialogRewardGeneric>();
 
 		AppManager.Instance.GrantAppInviteReceiverReward();
-		Game.RunUntil(() => Game.RewardOpen<DialogRewardGeneric>().Count > shown, 100);
+		Game.RunUntil(() => Game.Shown<DialogRewardGeneric>() > shown, 100);
 		AppManager.Instance.GrantAppInviteReceiverReward();
 		Game.RunFrames(5);
 
 		Assert.Equal(hard + 10, user.HardCurrency);
-		Assert.True(Game.RewardSaved<UserStatData>(ETelbeToPlayerAttributeKey.UserStatData).HasReceivedAppInviteReceiverReward);
+		Assert.True(Game.Saved<UserStatData>(ETelbeToPlayerAttributeKey.UserStatData).HasReceivedAppInviteReceiverReward);
 	}
 
 	// H7
@@ -495,15 +438,15 @@ public class RewardsTests
 			user.PrimeEventData = null;
 			user.MiscUserData.LoginBonusStartTime = SM.CurrentDateTime();
 			user.MiscUserData.LoginBonusDaysSoFar = 0;
-			int shown = Game.RewardOpen<DialogTieredSpenderIntroduction>().Count;
+			int shown = Game.Shown<DialogTieredSpenderIntroduction>();
 
 			shell.UpdateMiscellaneousDialogRelatedData();
-			Assert.Equal(shown + 1, Game.RewardOpen<DialogTieredSpenderIntroduction>().Count);
-			Assert.Equal("Gold Rush Rewards HAS STARTED!", Game.RewardOpen<DialogTieredSpenderIntroduction>().Last().OverallTitleLabel.text);
+			Assert.Equal(shown + 1, Game.Shown<DialogTieredSpenderIntroduction>());
+			Assert.Equal("Gold Rush Rewards HAS STARTED!", Game.Dialog<DialogTieredSpenderIntroduction>().OverallTitleLabel.text);
 			Assert.True(user.UserTieredSpendingData.GetByID("TSE_GOLD_RUSH").UserAlertedThatEventHasBegun);
 
 			shell.UpdateMiscellaneousDialogRelatedData();
-			Assert.Equal(shown + 1, Game.RewardOpen<DialogTieredSpenderIntroduction>().Count);
+			Assert.Equal(shown + 1, Game.Shown<DialogTieredSpenderIntroduction>());
 		}
 		finally
 		{

@@ -38,11 +38,11 @@ public class SettingsTests
 	{
 		ShellManager shell = Game.OpenMenu();
 		string original = Game.User.Name;
-		Game.OtherPlayerNamed("Slugger");
+		Game.OtherPlayer("slugger-device", "Slugger");
 		try
 		{
 			shell.ShowChangeNicknameDialog();
-			DialogChangeNickname dialog = Game.Newest<DialogChangeNickname>();
+			DialogChangeNickname dialog = Game.Dialog<DialogChangeNickname>();
 			dialog.input.text = "Slugger";
 			dialog.ChangeNicknameAction();
 			Game.RunUntil(() => dialog.input.text != "Slugger");
@@ -57,9 +57,7 @@ public class SettingsTests
 		}
 		finally
 		{
-			bool restored = false;
-			Game.SM.ChangeNickname(original, (ok, names) => restored = ok);
-			Game.RunUntil(() => restored);
+			Assert.True(Game.Answer<bool>(done => Game.SM.ChangeNickname(original, (ok, names) => done(ok))));
 		}
 	}
 
@@ -72,7 +70,7 @@ public class SettingsTests
 		ShellManager shell = Game.OpenMenu();
 		string original = Game.User.Name;
 		shell.ShowChangeNicknameDialog();
-		DialogChangeNickname dialog = Game.Newest<DialogChangeNickname>();
+		DialogChangeNickname dialog = Game.Dialog<DialogChangeNickname>();
 		dialog.input.text = name;
 		dialog.ChangeNicknameAction();
 		Game.RunFrames(2);
@@ -86,7 +84,7 @@ public class SettingsTests
 	{
 		ShellManager shell = Game.OpenMenu();
 		shell.AboutPressed();
-		DialogAbout about = Game.Newest<DialogAbout>();
+		DialogAbout about = Game.Dialog<DialogAbout>();
 		List<string> rows = about.aboutCompleteInfo.GetComponentsInChildren<MonoBehaviour>(true)
 			.Select(c => c is AboutBodyItem b ? b._line.text : c is AboutHeaderItem h ? h._line.text : c is AboutLinkItem l ? l._line.text : null)
 			.Where(text => text != null).ToList();
@@ -188,11 +186,8 @@ public class SettingsTests
 		try
 		{
 			Game.User.UserStatData.OverallWins = 10;
-			bool? saved = null;
-			Game.SM.MarkUserAsCannotRate(ok => saved = ok);
-			Game.RunUntil(() => saved != null);
-			Assert.True(saved);
-			MiscUserData onServer = Serializable<MiscUserData>.FromXML((string)Game.ServerAttribute(ETelbeToPlayerAttributeKey.MiscUserData.ToString()));
+			Assert.True(Game.Answer<bool>(Game.SM.MarkUserAsCannotRate));
+			MiscUserData onServer = Game.Saved<MiscUserData>(ETelbeToPlayerAttributeKey.MiscUserData);
 			Assert.True(onServer.HasRatedAppThisVersion);
 			Assert.Equal(10, onServer.WinsWhenRateDialogLastShown);
 			Assert.True(misc.HasRatedAppThisVersion);
@@ -201,9 +196,7 @@ public class SettingsTests
 		{
 			Game.User.UserStatData.OverallWins = wins;
 			Game.User.MiscUserData = Serializable<MiscUserData>.FromXML(kept);
-			bool restored = false;
-			Game.SM.SaveMiscUserData(ok => restored = true);
-			Game.RunUntil(() => restored);
+			Game.Answer<bool>(Game.SM.SaveMiscUserData);
 		}
 	}
 
@@ -230,9 +223,7 @@ public class SettingsTests
 		{
 			Game.User.UserStatData.OverallWins = wins;
 			misc.WinsWhenRateDialogLastShown = shown;
-			bool restored = false;
-			Game.SM.SaveMiscUserData(ok => restored = true);
-			Game.RunUntil(() => restored);
+			Game.Answer<bool>(Game.SM.SaveMiscUserData);
 		}
 	}
 
@@ -246,7 +237,7 @@ public class SettingsTests
 		try
 		{
 			shell.DebugPressed();
-			DebugDialog debug = Game.Newest<DebugDialog>();
+			DebugDialog debug = Game.Dialog<DebugDialog>();
 			Assert.Equal(Game.SM.Configuration.ProgressionDivisions.Items.Select(d => d.Name), debug.DivisionRanks.items);
 			Assert.Equal(Game.SM.Configuration.ProgressionDivisions.getByRank(rank).Name, debug.DivisionRanks.selection);
 			debug.AddFirstRoundDraftPressed();
@@ -261,8 +252,8 @@ public class SettingsTests
 			// As its button does: the refresh of every menu after it meets editor references the test scene lacks.
 			debug.SendMessage("ApplyAction");
 			Assert.Equal(division, user.UserProgressionData.DivisionRank);
-			Game.RunUntil(() => Serializable<UserProgressionData>.FromXML((string)Game.ServerAttribute(ETelbeToPlayerAttributeKey.UserProgressionData.ToString())).DivisionRank == division);
-			UserABTestGroups onServer = Serializable<UserABTestGroups>.FromXML((string)Game.ServerAttribute(ETelbeToPlayerAttributeKey.ABTestGroups.ToString()));
+			Game.RunUntil(() => Game.Saved<UserProgressionData>(ETelbeToPlayerAttributeKey.UserProgressionData).DivisionRank == division);
+			UserABTestGroups onServer = Game.Saved<UserABTestGroups>(ETelbeToPlayerAttributeKey.ABTestGroups);
 			Assert.Equal(EABTestGroup.Test, onServer.Get(1));
 			Assert.Equal(Serializable<UserABTestGroups>.FromXML(groups).Get(2), onServer.Get(2));
 		}

@@ -15,7 +15,7 @@ public class SimulatedGameTests
 		// The visitors' halves simulate on their own; at each of the user's halves he presses autoplay.
 		Game.RunUntil(() =>
 		{
-			DialogStartOfInning startOfInning = Game.OpenDialog<DialogStartOfInning>();
+			DialogStartOfInning startOfInning = Game.Dialog<DialogStartOfInning>();
 			if (startOfInning != null && startOfInning.AutoplayButton.activeSelf)
 			{
 				startOfInning.Autoplay();
@@ -27,7 +27,7 @@ public class SimulatedGameTests
 		Assert.True(score.Inning >= 9);
 		Assert.NotEqual(score.HomeTeamScore, score.VisitingTeamScore);
 		Assert.Equal(score.HomeTeamScore > score.VisitingTeamScore, game.DidCurrentUserWon());
-		Assert.NotNull(Game.OpenDialog<DialogEndOfGame>());
+		Assert.NotNull(Game.Dialog<DialogEndOfGame>());
 		// The box score: each team's batters add up to its runs and hits on the scoreboard, as do its team stats.
 		foreach (var side in new[] { (game.HomeTeam, score.HomeTeamScore, score.HomeTeamHits), (game.VisitingTeam, score.VisitingTeamScore, score.VisitingTeamHits) })
 		{

@@ -19,10 +19,7 @@ public class StorageTests
 		user.UserStatData = null;
 		user.PrimeEventData = null;
 
-		bool? loaded = null;
-		new LoadUserDataAction(ok => loaded = ok).Start();
-		Game.RunUntil(() => loaded != null);
-		Assert.True(loaded);
+		Assert.True(Game.Answer<bool>(done => new LoadUserDataAction(done).Start()));
 		Assert.Equal(stats, user.UserStatData.ToXML());
 		Assert.Equal(primeEvent, user.PrimeEventData.ToXML());
 	}
@@ -34,19 +31,14 @@ public class StorageTests
 		GameData active = AppManager.Instance.ActiveGame;
 		try
 		{
-			StartGameParams created = null;
-			Game.SM.StartSimGame(false, pars => created = pars);
-			Game.RunUntil(() => created != null);
-			GameData game = LoadGame(created.GameData.ToMetaData());
+			GameData created = Game.NewSimGame(false);
+			GameData game = Game.LoadGame(created);
 			Assert.True(game.Compressed);
-			Assert.Equal(created.GameData.ToXML(), game.ToXML());
+			Assert.Equal(created.ToXML(), game.ToXML());
 
 			game.Scoreboard.Inning = 5;
-			bool? saved = null;
-			Game.SM.SaveActiveGame(ok => saved = ok);
-			Game.RunUntil(() => saved != null);
-			Assert.True(saved);
-			GameData reloaded = LoadGame(game.ToMetaData());
+			Assert.True(Game.Answer<bool>(Game.SM.SaveActiveGame));
+			GameData reloaded = Game.LoadGame(game);
 			Assert.NotSame(game, reloaded);
 			Assert.Equal(5, reloaded.Scoreboard.Inning);
 			Assert.Equal(game.HomeTeam.BattingOrder, reloaded.HomeTeam.BattingOrder);
@@ -56,15 +48,6 @@ public class StorageTests
 		{
 			AppManager.Instance.ActiveGame = active;
 		}
-	}
-
-	static GameData LoadGame(GameMetaData meta)
-	{
-		bool? loaded = null;
-		Game.SM.LoadActiveGame(meta, ok => loaded = ok);
-		Game.RunUntil(() => loaded != null);
-		Assert.True(loaded);
-		return AppManager.Instance.ActiveGame;
 	}
 
 	[Theory]

@@ -34,23 +34,6 @@ public class StoreTests
 		}
 	}
 
-	static long Server(ECurrencyType type)
-	{
-		List<Currency> currencies = null;
-		Telbeto.Instance.GetCurrencies(m => currencies = m.response.currencies);
-		Game.RunUntil(() => currencies != null);
-		return currencies.Single(c => c.type == (type == ECurrencyType.HARD ? MTX_CurrencyType.HARD : MTX_CurrencyType.SOFT)).value;
-	}
-
-	/// <summary>What the game saved on the server under the key.</summary>
-	static T Saved<T>(ETelbeToPlayerAttributeKey key) where T : Serializable<T>
-	{
-		List<PlayerAttribute> saved = null;
-		Telbeto.Instance.GetAllAttributes(User.ID, m => saved = m.response.attributes);
-		Game.RunUntil(() => saved != null);
-		return Serializable<T>.FromXML((string)saved.Single(a => a.name == key.ToString()).value);
-	}
-
 	/// <summary>The players on the roster and the inactive list (the user's, or the ones given).</summary>
 	static HashSet<string> Owned(RosterData roster = null, InactivePlayers inactive = null)
 	{
@@ -73,27 +56,22 @@ public class StoreTests
 			c.Chance3AndAHalfStar, c.Chance4Star, c.Chance4AndAHalfStar, c.Chance5Star }[(int)(stars * 2) - 2];
 	}
 
-	static int Count<T>() where T : Component
-	{
-		return ShellManager.Instance.popupsRoot.GetComponentsInChildren<T>(true).Length;
-	}
-
 	[Fact]
 	public void D1_AHardCurrencyPurchaseIsCheckedProvisionedChargedOnTheServerAndCountedForTheTieredSpender()
 	{
-		Game.StoreMenu();
+		Game.OpenMenu();
 		DraftPick pick = Config.GetDraftPick("FirstRoundDraftPick");
 		Have(ECurrencyType.HARD, 100);
-		long hard = Server(ECurrencyType.HARD);
+		long hard = Game.ServerCurrency(ECurrencyType.HARD);
 		int owned = User.DraftPicksOwned.Ownes(pick);
 		int spent = User.UserTieredSpendingData.GetActiveForRightNow()?.CurrencySpent ?? 0;
 
 		Assert.True(Answer(cb => SM.BuyDraftPick(pick, cb)));
 
-		Assert.Equal(hard - Price(pick, ECurrencyType.HARD), Server(ECurrencyType.HARD));
+		Assert.Equal(hard - Price(pick, ECurrencyType.HARD), Game.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(hard - Price(pick, ECurrencyType.HARD), User.HardCurrency);
-		Assert.Equal(owned + 1, Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
-		Assert.Equal(spent + Price(pick, ECurrencyType.HARD), Saved<UserTieredSpendingData>(ETelbeToPlayerAttributeKey.SaveUserTieredSpendingData).GetActiveForRightNow().CurrencySpent);
+		Assert.Equal(owned + 1, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
+		Assert.Equal(spent + Price(pick, ECurrencyType.HARD), Game.Saved<UserTieredSpendingData>(ETelbeToPlayerAttributeKey.SaveUserTieredSpendingData).GetActiveForRightNow().CurrencySpent);
 	}
 
 	/// <summary>Not enough hard currency (checked on the server) or rings (checked on the device): refused, nothing changes.</summary>
@@ -102,26 +80,26 @@ public class StoreTests
 	[InlineData("BlueEliteDraftPick")]
 	public void D1_APurchaseTheUserCannotAffordIsRefusedAndChangesNothing(string id)
 	{
-		Game.StoreMenu();
+		Game.OpenMenu();
 		DraftPick pick = Config.GetDraftPick(id) ?? Config.EliteDraftPicks.FindByID(id);
 		Have(ECurrencyType.HARD, 1);
 		Assert.True(Answer(cb => SM.ApplyCurrencyDelta(ECurrencyType.HARD, 1 - (int)User.HardCurrency, cb)));
 		User.ConsumablesOwned.Use(ConsumableType.BLUE_RING, User.ConsumablesOwned.HowManyOwned(ConsumableType.BLUE_RING));
-		long hard = Server(ECurrencyType.HARD), soft = Server(ECurrencyType.SOFT);
-		int owned = Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick);
-		int rings = Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.BLUE_RING);
-		int dialogs = Count<DialogNotEnoughCurrency>() + Count<DialogNotEnoughRings>(), exceptions = Game.Exceptions.Count;
+		long hard = Game.ServerCurrency(ECurrencyType.HARD), soft = Game.ServerCurrency(ECurrencyType.SOFT);
+		int owned = Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick);
+		int rings = Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.BLUE_RING);
+		int dialogs = Game.Shown<DialogNotEnoughCurrency>() + Game.Shown<DialogNotEnoughRings>(), exceptions = Game.Exceptions.Count;
 
 		Assert.False(Answer(cb => SM.BuyDraftPick(pick, cb)));
 
-		Assert.Equal(hard, Server(ECurrencyType.HARD));
-		Assert.Equal(soft, Server(ECurrencyType.SOFT));
+		Assert.Equal(hard, Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(soft, Game.ServerCurrency(ECurrencyType.SOFT));
 		Assert.Equal(hard, User.HardCurrency);
 		Assert.Equal(owned, User.DraftPicksOwned.Ownes(pick));
-		Assert.Equal(owned, Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
+		Assert.Equal(owned, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
 		Assert.Equal(0, User.ConsumablesOwned.HowManyOwned(ConsumableType.BLUE_RING));
-		Assert.Equal(rings, Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.BLUE_RING));
-		Assert.Equal(dialogs + 1, Count<DialogNotEnoughCurrency>() + Count<DialogNotEnoughRings>());
+		Assert.Equal(rings, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.BLUE_RING));
+		Assert.Equal(dialogs + 1, Game.Shown<DialogNotEnoughCurrency>() + Game.Shown<DialogNotEnoughRings>());
 		Assert.Equal(exceptions, Game.Exceptions.Count);
 	}
 
@@ -132,7 +110,7 @@ public class StoreTests
 	[Fact]
 	public void D1_AChargeTheServerRefusesEndsTheFlowAndTakesDownTheProgressPopup()
 	{
-		Game.StoreMenu();
+		Game.OpenMenu();
 		DraftPick pick = Config.GetDraftPick("FirstRoundDraftPick");
 		HardToSoftConversionPack conversion = Config.HardToSoftConversionPacks.Items[0];
 		Have(ECurrencyType.HARD, 1);
@@ -148,7 +126,7 @@ public class StoreTests
 		Game.RunFrames(10);
 
 		Assert.True(converted);
-		Assert.Equal(balance - conversion.HardCost, Server(ECurrencyType.HARD));
+		Assert.Equal(balance - conversion.HardCost, Game.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(popups, NetworkPopupsManager.Instance.GetComponentsInChildren<UIDialog>().Length);
 	}
 
@@ -156,22 +134,22 @@ public class StoreTests
 	[Fact]
 	public void D2_ADraftPickBoughtFromTheStoreIsOpenedAndItsPlayerJoinsTheTeam()
 	{
-		ShellManager shell = Game.StoreMenu();
+		ShellManager shell = Game.OpenMenu();
 		DraftPick pick = Config.GetDraftPick("SecondRoundDraftPick");
 		while (User.DraftPicksOwned.Pop(pick.ID) != null) { }
 		Have(ECurrencyType.SOFT, Price(pick, ECurrencyType.SOFT));
-		long soft = Server(ECurrencyType.SOFT);
+		long soft = Game.ServerCurrency(ECurrencyType.SOFT);
 		HashSet<string> before = Owned();
-		int acquired = Count<DialogPlayerAcquired>(), exceptions = Game.Exceptions.Count;
+		int acquired = Game.Shown<DialogPlayerAcquired>(), exceptions = Game.Exceptions.Count;
 
 		shell.OnDraftPickBuy(pick);
-		Game.RunUntil(() => Count<DialogPlayerAcquired>() > acquired, 30);
+		Game.RunUntil(() => Game.Shown<DialogPlayerAcquired>() > acquired, 30);
 
-		Assert.Equal(soft - Price(pick, ECurrencyType.SOFT), Server(ECurrencyType.SOFT));
-		Assert.Equal(0, Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
+		Assert.Equal(soft - Price(pick, ECurrencyType.SOFT), Game.ServerCurrency(ECurrencyType.SOFT));
+		Assert.Equal(0, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
 		string drawn = Owned().Except(before).Single();
-		RosterData roster = Saved<RosterData>(ETelbeToPlayerAttributeKey.Roster);
-		InactivePlayers inactive = Saved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers);
+		RosterData roster = Game.Saved<RosterData>(ETelbeToPlayerAttributeKey.Roster);
+		InactivePlayers inactive = Game.Saved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers);
 		Assert.True(roster.Contains(drawn) ^ inactive.PlayerIds.Contains(drawn));
 		Assert.True(Chance(pick.GetChancesByType("Standard"), SM.PlayerDataList.getByID(drawn).OverallRating) > 0);
 		Assert.Equal(exceptions, Game.Exceptions.Count);
@@ -232,42 +210,42 @@ public class StoreTests
 	[Fact]
 	public void D2_AnElitePickIsPaidWithRingsOnly()
 	{
-		Game.StoreMenu();
+		Game.OpenMenu();
 		DraftPick pick = Config.EliteDraftPicks.FindByID("GreenEliteDraftPick");
 		Have(ECurrencyType.HARD, 30);
 		Assert.True(Answer(cb => SM.BuyConsumablePack(Config.ConsumablePacks.Items.First(p => p.Category == "Green Ring" && p.Quantity == 3), cb)));
 		int rings = User.ConsumablesOwned.HowManyOwned(ConsumableType.GREEN_RING), owned = User.DraftPicksOwned.Ownes(pick);
-		long hard = Server(ECurrencyType.HARD), soft = Server(ECurrencyType.SOFT);
+		long hard = Game.ServerCurrency(ECurrencyType.HARD), soft = Game.ServerCurrency(ECurrencyType.SOFT);
 
 		Assert.True(Answer(cb => SM.BuyDraftPick(pick, cb)));
 
-		Assert.Equal(rings - 3, Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.GREEN_RING));
-		Assert.Equal(owned + 1, Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
-		Assert.Equal(hard, Server(ECurrencyType.HARD));
-		Assert.Equal(soft, Server(ECurrencyType.SOFT));
+		Assert.Equal(rings - 3, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.GREEN_RING));
+		Assert.Equal(owned + 1, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
+		Assert.Equal(hard, Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(soft, Game.ServerCurrency(ECurrencyType.SOFT));
 	}
 
 	/// <summary>The store row buys a multi-draft and opens every pick in it: five new players, the picks spent.</summary>
 	[Fact]
 	public void D2_AMultiDraftIsBoughtAndEveryPickInItOpened()
 	{
-		Game.StoreMenu();
+		Game.OpenMenu();
 		MultiDraft multi = Config.MultiDrafts.Items.First(m => m.ID == "MultiDraftLateRound5");
 		int price = PriceObjectCurrency.GetTotalCost(multi.GetTransactionDefinition().CurrencyPriceObjects.ToArray(), ECurrencyType.HARD);
 		Have(ECurrencyType.HARD, price);
 		MultiDraftItem item = Scene.Create<MultiDraftItem>("MultiDraftItem");
 		item.Set(multi);
-		long hard = Server(ECurrencyType.HARD);
+		long hard = Game.ServerCurrency(ECurrencyType.HARD);
 		int picks = User.DraftPicksOwned.Ownes("LateRoundDraftPick"), exceptions = Game.Exceptions.Count;
 		HashSet<string> before = Owned();
 
 		item.OnMultiDraftBuy();
 		Game.RunFrames(10);
 
-		Assert.Equal(hard - price, Server(ECurrencyType.HARD));
+		Assert.Equal(hard - price, Game.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(5, Owned().Except(before).Count());
-		Assert.Equal(picks, Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes("LateRoundDraftPick"));
-		Assert.True(Owned().SetEquals(Owned(Saved<RosterData>(ETelbeToPlayerAttributeKey.Roster), Saved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers))));
+		Assert.Equal(picks, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes("LateRoundDraftPick"));
+		Assert.True(Owned().SetEquals(Owned(Game.Saved<RosterData>(ETelbeToPlayerAttributeKey.Roster), Game.Saved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers))));
 		Assert.Equal(exceptions, Game.Exceptions.Count);
 	}
 
@@ -275,7 +253,7 @@ public class StoreTests
 	[Fact]
 	public void D3_APlayerPackGivesEachSlotsPlayerOrItsReplacementOrItsDraftPick()
 	{
-		ShellManager shell = Game.StoreMenu();
+		ShellManager shell = Game.OpenMenu();
 		DialogPlayerPacks.CurrentItemIndex = 0;
 		PlayerPack pack = Config.PlayerPacks.Items[0];
 		Have(ECurrencyType.HARD, pack.GetHardCurrencyPriceForUser());
@@ -284,7 +262,7 @@ public class StoreTests
 			User.InactivePlayers.PlayerIds.Add(id);
 		}
 		HashSet<string> before = Owned();
-		long hard = Server(ECurrencyType.HARD);
+		long hard = Game.ServerCurrency(ECurrencyType.HARD);
 		List<string> players = new List<string>();
 		int picks = 0;
 		foreach (PlayerOrDP slot in pack.Players)
@@ -295,43 +273,43 @@ public class StoreTests
 		int owned = User.DraftPicksOwned.Ownes(pack.Players[1].DraftPickID);
 
 		shell.ShowThreePlayerPacksDialog();
-		shell.popupsRoot.GetComponentsInChildren<DialogPlayerPacks>().Last().SendMessage("BuyPressed");
+		Game.Dialog<DialogPlayerPacks>().SendMessage("BuyPressed");
 		Game.RunFrames(5);
 
-		Assert.Equal(hard - pack.GetHardCurrencyPriceForUser(), Server(ECurrencyType.HARD));
+		Assert.Equal(hard - pack.GetHardCurrencyPriceForUser(), Game.ServerCurrency(ECurrencyType.HARD));
 		Assert.True(Owned().Except(before).ToHashSet().SetEquals(players));
-		Assert.Equal(owned + picks, Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pack.Players[1].DraftPickID));
+		Assert.Equal(owned + picks, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pack.Players[1].DraftPickID));
 	}
 
 	/// <summary>A box is bought, then opened from its store row: the drawn reward is awarded and the box spent.</summary>
 	[Fact]
 	public void D4_AMysteryBoxIsBoughtThenOpenedAndItsRewardAwarded()
 	{
-		ShellManager shell = Game.StoreMenu();
+		ShellManager shell = Game.OpenMenu();
 		MysteryBox box = Config.GetMysteryBox("SilverBox");
 		Have(ECurrencyType.HARD, 15);
 		int boxes = User.MysteryBoxesOwned.Ownes(box);
 		Assert.True(Answer(cb => SM.BuyMysteryBox(box, cb)));
-		Assert.Equal(boxes + 1, Saved<MysteryBoxesOwned>(ETelbeToPlayerAttributeKey.MysteryBoxesOwned).Ownes(box));
+		Assert.Equal(boxes + 1, Game.Saved<MysteryBoxesOwned>(ETelbeToPlayerAttributeKey.MysteryBoxesOwned).Ownes(box));
 		MysteryBoxItem item = Scene.Create<MysteryBoxItem>("MysteryBoxItem");
 		item.gameObject.AddComponent<BoxCollider>();
 		item.Set(box);
-		long hard = Server(ECurrencyType.HARD), soft = Server(ECurrencyType.SOFT);
+		long hard = Game.ServerCurrency(ECurrencyType.HARD), soft = Game.ServerCurrency(ECurrencyType.SOFT);
 		EngineHost.Seed(5);
 		RewardData reward = AppManager.Instance.StoreManager.GetRewardFromMysteryBox(box);
 		int picks = User.DraftPicksOwned.Ownes(reward.DraftPickID), items = User.ConsumablesOwned.HowManyOwned(reward.ConsumableID);
-		int popups = Count<MysteryBoxPopup>();
+		int popups = Game.Shown<MysteryBoxPopup>();
 		Game.RunUntil(() => shell.ProposeClick(item.collider));
 
 		EngineHost.Seed(5);
 		item.ClickAction();
-		Game.RunUntil(() => Count<MysteryBoxPopup>() > popups, 20);
+		Game.RunUntil(() => Game.Shown<MysteryBoxPopup>() > popups, 20);
 
-		Assert.Equal(boxes, Saved<MysteryBoxesOwned>(ETelbeToPlayerAttributeKey.MysteryBoxesOwned).Ownes(box));
-		Assert.Equal(hard + reward.HardCurrency, Server(ECurrencyType.HARD));
-		Assert.Equal(soft + reward.SoftCurrency, Server(ECurrencyType.SOFT));
-		Assert.Equal(picks + reward.DraftPickCount, Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(reward.DraftPickID));
-		Assert.Equal(items + reward.ConsumableCount, Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(reward.ConsumableID));
+		Assert.Equal(boxes, Game.Saved<MysteryBoxesOwned>(ETelbeToPlayerAttributeKey.MysteryBoxesOwned).Ownes(box));
+		Assert.Equal(hard + reward.HardCurrency, Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(soft + reward.SoftCurrency, Game.ServerCurrency(ECurrencyType.SOFT));
+		Assert.Equal(picks + reward.DraftPickCount, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(reward.DraftPickID));
+		Assert.Equal(items + reward.ConsumableCount, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(reward.ConsumableID));
 	}
 
 	/// <summary>Rewards come out in proportion to the box's weights: the non-spender's, or the spender's once the user has paid.</summary>
@@ -367,72 +345,72 @@ public class StoreTests
 	[Fact]
 	public void D5_AConsumablePackIsBoughtAndItsItemsUsedUntilNoneAreLeft()
 	{
-		Game.StoreMenu();
+		Game.OpenMenu();
 		ConsumablePack pack = Config.ConsumablePacks.Items.First(p => p.Category == "Ice Wrap" && p.Quantity == 5);
 		Have(ECurrencyType.HARD, pack.GetPriceForUser());
-		long hard = Server(ECurrencyType.HARD);
+		long hard = Game.ServerCurrency(ECurrencyType.HARD);
 		int owned = User.ConsumablesOwned.HowManyOwned("Ice Wrap");
 
 		Assert.True(Answer(cb => SM.BuyConsumablePack(pack, cb)));
-		Assert.Equal(hard - pack.GetPriceForUser(), Server(ECurrencyType.HARD));
-		Assert.Equal(owned + 5, Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned("Ice Wrap"));
+		Assert.Equal(hard - pack.GetPriceForUser(), Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(owned + 5, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned("Ice Wrap"));
 		for (int i = 0; i < owned + 5; i++)
 		{
 			Assert.True(Answer(cb => SM.UseConsumable("Ice Wrap", cb)));
 		}
 		Assert.False(Answer(cb => SM.UseConsumable("Ice Wrap", cb)));
-		Assert.Equal(0, Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned("Ice Wrap"));
+		Assert.Equal(0, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned("Ice Wrap"));
 	}
 
 	/// <summary>The in-flow price of a pack (bought while playing) is charged in its own currency instead of the list price.</summary>
 	[Fact]
 	public void D5_TheInFlowAlternatePriceIsChargedInItsOwnCurrency()
 	{
-		Game.StoreMenu();
+		Game.OpenMenu();
 		ConsumablePack pack = Config.ConsumablePacks.Items.First(p => p.Category == "Bonus Game" && p.Quantity == 1);
 		Have(ECurrencyType.SOFT, pack.GetInFlowAlternativePriceForUser());
-		long hard = Server(ECurrencyType.HARD), soft = Server(ECurrencyType.SOFT);
+		long hard = Game.ServerCurrency(ECurrencyType.HARD), soft = Game.ServerCurrency(ECurrencyType.SOFT);
 
 		Assert.True(Answer(cb => SM.BuyConsumablePack(pack, cb, true, true)));
 
-		Assert.Equal(hard, Server(ECurrencyType.HARD));
-		Assert.Equal(soft - pack.GetInFlowAlternativePriceForUser(), Server(ECurrencyType.SOFT));
+		Assert.Equal(hard, Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(soft - pack.GetInFlowAlternativePriceForUser(), Game.ServerCurrency(ECurrencyType.SOFT));
 	}
 
 	/// <summary>A conversion trades hard for soft currency; without the hard currency it is refused and changes nothing.</summary>
 	[Fact]
 	public void D6_HardCurrencyIsConvertedToSoftOnlyWhenTheUserHasIt()
 	{
-		Game.StoreMenu();
+		Game.OpenMenu();
 		HardToSoftConversionPack pack = Config.HardToSoftConversionPacks.Items[1];
 		Have(ECurrencyType.HARD, pack.HardCost);
-		long hard = Server(ECurrencyType.HARD), soft = Server(ECurrencyType.SOFT);
+		long hard = Game.ServerCurrency(ECurrencyType.HARD), soft = Game.ServerCurrency(ECurrencyType.SOFT);
 
 		Assert.True(Answer(cb => SM.ConvertHardCurrency(pack, cb)));
-		Assert.Equal(hard - pack.HardCost, Server(ECurrencyType.HARD));
-		Assert.Equal(soft + pack.SoftAmount, Server(ECurrencyType.SOFT));
+		Assert.Equal(hard - pack.HardCost, Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(soft + pack.SoftAmount, Game.ServerCurrency(ECurrencyType.SOFT));
 
 		Assert.True(Answer(cb => SM.ApplyCurrencyDelta(ECurrencyType.HARD, pack.HardCost - 1 - (int)User.HardCurrency, cb)));
-		int dialogs = Count<DialogNotEnoughCurrency>();
+		int dialogs = Game.Shown<DialogNotEnoughCurrency>();
 		Assert.Null(Answer(cb => SM.ConvertHardCurrency(pack, cb)));
-		Assert.Equal(pack.HardCost - 1, Server(ECurrencyType.HARD));
-		Assert.Equal(soft + pack.SoftAmount, Server(ECurrencyType.SOFT));
-		Assert.Equal(dialogs + 1, Count<DialogNotEnoughCurrency>());
+		Assert.Equal(pack.HardCost - 1, Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(soft + pack.SoftAmount, Game.ServerCurrency(ECurrencyType.SOFT));
+		Assert.Equal(dialogs + 1, Game.Shown<DialogNotEnoughCurrency>());
 	}
 
 	[Fact]
 	public void D6_AnEnergyRefillFillsTheEnergyForItsHardCurrencyPrice()
 	{
-		Game.StoreMenu();
+		Game.OpenMenu();
 		MiscGameConfig misc = Config.MiscGameConfig;
 		Have(ECurrencyType.HARD, misc.EnergyRefillPrice);
 		User.EnergyData.UseEnergy(User.EnergyData.GetCurrentEnergy());
-		long hard = Server(ECurrencyType.HARD);
+		long hard = Game.ServerCurrency(ECurrencyType.HARD);
 
 		Assert.True(Answer(cb => SM.BuyEnergyRefill(cb)));
 
-		Assert.Equal(hard - misc.EnergyRefillPrice, Server(ECurrencyType.HARD));
-		Assert.Equal(misc.EnergyMax, Saved<UserEnergyData>(ETelbeToPlayerAttributeKey.UserEnergyData).EnergyLevel);
+		Assert.Equal(hard - misc.EnergyRefillPrice, Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(misc.EnergyMax, Game.Saved<UserEnergyData>(ETelbeToPlayerAttributeKey.UserEnergyData).EnergyLevel);
 	}
 
 	/// <summary>
@@ -481,18 +459,18 @@ public class StoreTests
 	[Fact]
 	public void D7_ARealMoneyPackIsGrantedOnlyWhenPaidAndTheReceiptIsAccepted()
 	{
-		ShellManager shell = Game.StoreMenu();
+		ShellManager shell = Game.OpenMenu();
 		CurrencyPack pack = Config.HardCurrencyPacks.Items[1];
-		long hard = Server(ECurrencyType.HARD), spent = User.IAPAmountSpentInCents, monetized = User.HasMonetizedCount;
+		long hard = Game.ServerCurrency(ECurrencyType.HARD), spent = User.IAPAmountSpentInCents, monetized = User.HasMonetizedCount;
 		try
 		{
 			shell.StartIAPTransaction(pack.AppleIAPProductID);
 			Game.RunFrames(5);
-			Assert.Equal(hard, Server(ECurrencyType.HARD));
+			Assert.Equal(hard, Game.ServerCurrency(ECurrencyType.HARD));
 			AIAP_Wrapper.TestPurchasesSucceed = true;
 			shell.StartIAPTransaction(pack.AppleIAPProductID);
 			Game.RunFrames(5);
-			Assert.Equal(hard, Server(ECurrencyType.HARD));
+			Assert.Equal(hard, Game.ServerCurrency(ECurrencyType.HARD));
 			Assert.Equal(spent, User.IAPAmountSpentInCents);
 			Assert.Equal(monetized, User.HasMonetizedCount);
 
@@ -505,7 +483,7 @@ public class StoreTests
 			AIAP_Wrapper.TestPurchasesSucceed = false;
 			Telbeto.AcceptPurchaseReceipts = false;
 		}
-		Assert.Equal(hard + pack.Amount, Server(ECurrencyType.HARD));
+		Assert.Equal(hard + pack.Amount, Game.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(spent + pack.PriceInCents, User.IAPAmountSpentInCents);
 		Assert.Equal(monetized + 1, User.HasMonetizedCount);
 	}
@@ -558,7 +536,7 @@ public class StoreTests
 	[Fact]
 	public void D8_TheMainMenuUpsellOffersTheDivisionPackOrAQualifyingValueGoldPack()
 	{
-		MainMenu menu = (MainMenu)Game.StoreMenu().mainMenu;
+		MainMenu menu = (MainMenu)Game.OpenMenu().mainMenu;
 		UserStatData stats = User.UserStatData;
 		bool tutorial = stats.HasTriedTutorial;
 		int wins = stats.OverallWins, rank = User.UserProgressionData.DivisionRank;

@@ -5,14 +5,6 @@ using Xunit;
 /// <summary>B4: the strategy choices offered to the batting side and what choosing them does.</summary>
 public class StrategyTests
 {
-	/// <summary>The user's half of the first inning is about to start (its popup is up); the game waits there.</summary>
-	static GameData AtTheUsersFirstHalf()
-	{
-		GameData game = Game.PlayFullSimGame();
-		Game.RunUntil(() => Game.OpenDialog<DialogStartOfInning>() != null);
-		return game;
-	}
-
 	static string Fastest(IEnumerable<string> ids)
 	{
 		return ids.OrderByDescending(id => Game.SM.PlayerDataList.getByID(id).SpeedRating).First();
@@ -21,7 +13,7 @@ public class StrategyTests
 	[Fact]
 	public void AFastRunnerOnFirstIsOfferedTheStealAndTakingItSendsHimWithTheOutcomeDecidedBeforeThePitch()
 	{
-		GameData game = AtTheUsersFirstHalf();
+		GameData game = Game.AtTheUsersFirstHalf();
 		GameplayManager gameplay = GameplayManager.Instance;
 		Game.SeedUsersHalves(gameplay, 3);
 		// A runner of speed 9 (the best the team has, made faster) leads off first in a tied game.
@@ -32,15 +24,15 @@ public class StrategyTests
 		{
 			game.Scoreboard.PlayerOnFirst = runner.ID;
 			game.Scoreboard.VisitingTeamScore = game.Scoreboard.HomeTeamScore;
-			DialogStartOfInning inning = Game.OpenDialog<DialogStartOfInning>();
+			DialogStartOfInning inning = Game.Dialog<DialogStartOfInning>();
 			inning.force = true;
 			inning.Dismiss();
-			DialogPitcherCentered pitcher = Game.OpenDialog<DialogPitcherCentered>();
+			DialogPitcherCentered pitcher = Game.Dialog<DialogPitcherCentered>();
 			pitcher.force = true;
 			pitcher.OkAction();
 
-			Game.RunUntil(() => Game.OpenDialog<DialogBatterChoices>() != null, 60);
-			DialogBatterChoices choices = Game.OpenDialog<DialogBatterChoices>();
+			Game.RunUntil(() => Game.Dialog<DialogBatterChoices>() != null, 60);
+			DialogBatterChoices choices = Game.Dialog<DialogBatterChoices>();
 			Assert.True(choices.stealOption.activeSelf);
 			choices.StealAction();
 			Game.RunUntil(() => gameplay.baseballSim.IsHitResultAStealAttempt(), 300);
@@ -58,7 +50,7 @@ public class StrategyTests
 	[Fact]
 	public void EachChoiceIsOfferedOnlyInItsSituation()
 	{
-		GameData game = AtTheUsersFirstHalf();
+		GameData game = Game.AtTheUsersFirstHalf();
 		BaseballSim sim = GameplayManager.Instance.baseballSim;
 		ScoreboardData score = game.Scoreboard;
 		PlayerData[] players = Game.SM.PlayerDataList.Players;
@@ -133,7 +125,7 @@ public class StrategyTests
 	[Fact]
 	public void APinchRunnerAPinchHitterAndAReliefPitcherTakeTheirPlacesInTheLineupAndTheBoxScore()
 	{
-		GameData game = AtTheUsersFirstHalf();
+		GameData game = Game.AtTheUsersFirstHalf();
 		BaseballSim sim = GameplayManager.Instance.baseballSim;
 		ScoreboardData score = game.Scoreboard;
 		TeamData home = game.HomeTeam, visitors = game.VisitingTeam;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using zenmetor.Telbeto;
 
 /// <summary>C1–C8, team management: the team and store screens' own calls, then the rules they rest on.</summary>
 public class TeamTests
@@ -21,7 +20,7 @@ public class TeamTests
 	[Fact]
 	public void SwappingAnInactiveStarterIntoTheRotationMovesTheRowsAndSavesBothLists()
 	{
-		ShellManager shell = Game.TeamMenu();
+		ShellManager shell = Game.OpenMenu();
 		RosterData roster = Game.User.RosterData;
 		string starter = Unowned(p => p.PlayerPosition == EPlayerPosition.Starter).ID, sp3 = roster.SP3;
 		Game.User.InactivePlayers.PlayerIds.Add(starter);
@@ -30,7 +29,7 @@ public class TeamTests
 		menu.Refresh();
 		Game.RunFrames(61);
 		menu.table.GetItemInstance(starter).GetComponent<TeamRosterItem>().SwapAction();
-		TeamSwapDialog dialog = shell.popupsRoot.GetComponentsInChildren<TeamSwapDialog>().Last();
+		TeamSwapDialog dialog = Game.Dialog<TeamSwapDialog>();
 		// Only the five rotation slots take a starter.
 		Assert.Equal(new[] { roster.SP1, roster.SP2, sp3, roster.SP4, roster.SP5 }, Enumerable.Range(1, 5).Select(i => (string)dialog.table.GetItemId(i)));
 		Game.RunFrames(61);
@@ -38,8 +37,8 @@ public class TeamTests
 		Game.RunUntil(() => roster.SP3 == starter && (string)menu.table.GetItemId(3) == starter, 300);
 		Assert.Equal(sp3, Game.User.InactivePlayers.PlayerIds.Last());
 		Assert.DoesNotContain(starter, Game.User.InactivePlayers.PlayerIds);
-		Assert.Equal(starter, Game.TeamSaved<RosterData>(ETelbeToPlayerAttributeKey.Roster).SP3);
-		Assert.Equal(Game.User.InactivePlayers.PlayerIds, Game.TeamSaved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers).PlayerIds);
+		Assert.Equal(starter, Game.Saved<RosterData>(ETelbeToPlayerAttributeKey.Roster).SP3);
+		Assert.Equal(Game.User.InactivePlayers.PlayerIds, Game.Saved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers).PlayerIds);
 	}
 
 	[Fact]
@@ -72,7 +71,7 @@ public class TeamTests
 	[Fact]
 	public void GameplanChosenInTheMenuIsSavedAndDecidesTheSimsBuntChoice()
 	{
-		ShellManager shell = Game.TeamMenu();
+		ShellManager shell = Game.OpenMenu();
 		TeamCustomizeMenu menu = (TeamCustomizeMenu)shell.teamCustomizeMenu;
 		shell.TeamCustomizePressed();
 		menu.ConsiderBuntingList.eventReceiver = menu.gameObject;
@@ -80,10 +79,10 @@ public class TeamTests
 		menu.ConsiderBuntingList.selection = "Extreme";
 		Game.RunUntil(() => !menu.NetworkIndicator.activeSelf, 300);
 		Assert.Equal(Gameplan.EFrequency.Extreme, Game.User.Gameplan.ConsiderBunting);
-		Assert.Equal(Gameplan.EFrequency.Extreme, Game.TeamSaved<Gameplan>(ETelbeToPlayerAttributeKey.GameplanData).ConsiderBunting);
+		Assert.Equal(Gameplan.EFrequency.Extreme, Game.Saved<Gameplan>(ETelbeToPlayerAttributeKey.GameplanData).ConsiderBunting);
 
 		// Top of the 3rd, tied, a man on first, nobody out: only an extreme bunting plan offers the bunt.
-		GameData game = Game.TeamNewGame();
+		GameData game = Game.NewGame(MatchType.Friend, "opponent");
 		GameData before = AppManager.Instance.ActiveGame;
 		try
 		{
@@ -107,28 +106,28 @@ public class TeamTests
 	[Fact]
 	public void UpgradeBoughtWithSoftCurrencyGoesUpALevelForItsPrice()
 	{
-		Game.TeamMenu();
+		Game.OpenMenu();
 		UpgradesOwned owned = Game.User.UpgradesOwned;
 		EUpgradeCategory category = Enum.GetValues(typeof(EUpgradeCategory)).Cast<EUpgradeCategory>().OrderBy(owned.GetUpgradeLevel).First();
 		int level = owned.GetUpgradeLevel(category);
 		int price = Game.SM.Configuration.UpgradeCosts.GetByLevel(level + 1).SoftCurrencyPrice;
-		Assert.True(Game.TeamAwait(cb => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, price, cb)));
+		Assert.True(Game.Answer<bool>(cb => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, price, cb)));
 		long soft = Game.User.SoftCurrency;
-		Assert.True(Game.TeamAwait(cb => Game.SM.PurchaseUpgrade(category, ECurrencyType.SOFT, cb)));
+		Assert.True(Game.Answer<bool>(cb => Game.SM.PurchaseUpgrade(category, ECurrencyType.SOFT, cb)));
 		Assert.Equal(level + 1, owned.GetUpgradeLevel(category));
 		Assert.Equal(soft - price, Game.User.SoftCurrency);
-		Assert.Equal(soft - price, Game.TeamServerCurrency(MTX_CurrencyType.SOFT));
-		Assert.Equal(level + 1, Game.TeamSaved<UpgradesOwned>(ETelbeToPlayerAttributeKey.UpgradesOwned).GetUpgradeLevel(category));
+		Assert.Equal(soft - price, Game.ServerCurrency(ECurrencyType.SOFT));
+		Assert.Equal(level + 1, Game.Saved<UpgradesOwned>(ETelbeToPlayerAttributeKey.UpgradesOwned).GetUpgradeLevel(category));
 	}
 
 	[Fact]
 	public void UniformBoughtInTheStoreIsOwnedWornAndPaidFor()
 	{
-		ShellManager shell = Game.TeamMenu();
+		ShellManager shell = Game.OpenMenu();
 		StoreUniformsMenu menu = (StoreUniformsMenu)shell.storeUniformsMenu;
 		Uniform uniform = Game.SM.Configuration.Uniforms.ToList().Where(u => u.AvailableInStore && !Game.User.UniformsOwned.Items.Contains(u.ID)).OrderBy(u => u.SortIndex).Last();
 		UniformCost cost = Game.SM.Configuration.UniformCosts.GetByType(uniform.Type);
-		Assert.True(Game.TeamAwait(cb => Game.SM.ApplyCurrencyDelta(cost.PriceCurrencyType, cost.GetPriceForUser(), cb)));
+		Assert.True(Game.Answer<bool>(cb => Game.SM.ApplyCurrencyDelta(cost.PriceCurrencyType, cost.GetPriceForUser(), cb)));
 		long before = Currency(cost.PriceCurrencyType);
 		shell.StoreUniformsPressed();
 		while (!uniform.ID.Equals(menu.table.GetSelectedItemId()))
@@ -139,15 +138,15 @@ public class TeamTests
 		Game.RunUntil(() => Game.User.ActiveUniformID == uniform.ID, 300);
 		Game.RunFrames(3);
 		Assert.Equal(before - cost.GetPriceForUser(), Currency(cost.PriceCurrencyType));
-		Assert.Contains(uniform.ID, Game.TeamSaved<UniformsOwned>(ETelbeToPlayerAttributeKey.UniformsOwned).Items);
-		Assert.Equal(uniform.ID, Game.TeamSavedValue(ETelbeToPlayerAttributeKey.ActiveUniformID));
+		Assert.Contains(uniform.ID, Game.Saved<UniformsOwned>(ETelbeToPlayerAttributeKey.UniformsOwned).Items);
+		Assert.Equal(uniform.ID, Game.Saved(ETelbeToPlayerAttributeKey.ActiveUniformID));
 
 		// Back on the team's uniforms screen the first one owned is chosen to wear again.
 		shell.TeamUniformsPressed();
 		TeamStatusMenu status = (TeamStatusMenu)shell.teamStatusMenu;
 		status.OnUniformClick();
 		string first = Game.User.UniformsOwned.Items[0];
-		Game.RunUntil(() => first.Equals(Game.TeamSavedValue(ETelbeToPlayerAttributeKey.ActiveUniformID)), 60);
+		Game.RunUntil(() => first.Equals(Game.Saved(ETelbeToPlayerAttributeKey.ActiveUniformID)), 60);
 		Assert.Equal(first, Game.User.ActiveUniformID);
 	}
 
@@ -160,7 +159,7 @@ public class TeamTests
 	[InlineData("free agent")]
 	public void APurchaseTheUserCannotAffordIsRefusedAndChangesNothing(string what)
 	{
-		ShellManager shell = Game.TeamMenu();
+		ShellManager shell = Game.OpenMenu();
 		UserData user = Game.User;
 		EUpgradeCategory category = Enum.GetValues(typeof(EUpgradeCategory)).Cast<EUpgradeCategory>().OrderBy(user.UpgradesOwned.GetUpgradeLevel).First();
 		Uniform uniform = Game.SM.Configuration.Uniforms.ToList().First(u => u.Type == "Premium" && !user.UniformsOwned.Items.Contains(u.ID));
@@ -171,42 +170,42 @@ public class TeamTests
 			: what == "franchise slot" ? Game.SM.Configuration.FranchisePlayers.HardCurrencyCost[user.FranchiseRosterData.UnlockedSlots]
 			: what == "franchise player" ? franchisePlayer.PriceHC
 			: AppManager.Instance.StoreManager.GetFreeAgentCost(agent).HardCurrencyPrice;
-		Assert.True(Game.TeamAwait(cb => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, (int)(price - 1 - user.HardCurrency), cb)));
+		Assert.True(Game.Answer<bool>(cb => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, (int)(price - 1 - user.HardCurrency), cb)));
 		string owned = user.UpgradesOwned.ToXML() + user.UniformsOwned.ToXML() + user.FranchiseRosterData.ToXML() + user.RosterData.ToXML() + user.InactivePlayers.ToXML();
-		int dialogs = shell.popupsRoot.GetComponentsInChildren<DialogNotEnoughCurrency>().Length;
+		int dialogs = Game.Shown<DialogNotEnoughCurrency>();
 
 		Action<Action<bool>> purchase = what == "upgrade" ? cb => Game.SM.PurchaseUpgrade(category, ECurrencyType.HARD, cb)
 			: what == "uniform" ? cb => Game.SM.BuyUniform(uniform, cb)
 			: what == "franchise slot" ? cb => Game.SM.PurchaseFranchiseSlot(cb)
 			: what == "franchise player" ? cb => Game.SM.PurchaseFranchisePlayer(false, franchisePlayer, cb)
 			: (Action<Action<bool>>)(cb => Game.SM.PurchasePlayerPack(new List<PlayerData> { agent }, null, null, 0, price, cb));
-		Assert.False(Game.TeamAwait(purchase));
+		Assert.False(Game.Answer<bool>(purchase));
 		Game.RunFrames(3);
 		Assert.Equal(owned, user.UpgradesOwned.ToXML() + user.UniformsOwned.ToXML() + user.FranchiseRosterData.ToXML() + user.RosterData.ToXML() + user.InactivePlayers.ToXML());
 		Assert.Equal(price - 1, user.HardCurrency);
-		Assert.Equal(price - 1, Game.TeamServerCurrency(MTX_CurrencyType.HARD));
-		Assert.Equal(dialogs + 1, shell.popupsRoot.GetComponentsInChildren<DialogNotEnoughCurrency>().Length);
+		Assert.Equal(price - 1, Game.ServerCurrency(ECurrencyType.HARD));
+		Assert.Equal(dialogs + 1, Game.Shown<DialogNotEnoughCurrency>());
 	}
 
 	[Fact]
 	public void FreeAgentBoughtInTheStoreJoinsTheTeamForItsPrice()
 	{
-		ShellManager shell = Game.TeamMenu();
+		ShellManager shell = Game.OpenMenu();
 		shell.FreeAgentsPressed();
 		List<string> agents = AppManager.Instance.StoreManager.GetFreeAgentIds();
 		Assert.NotEmpty(agents);
-		Assert.Equal(agents, Game.TeamSaved<FreeAgentData>(ETelbeToPlayerAttributeKey.FreeAgentData).PlayerIds);
+		Assert.Equal(agents, Game.Saved<FreeAgentData>(ETelbeToPlayerAttributeKey.FreeAgentData).PlayerIds);
 		PlayerData agent = Game.SM.PlayerDataList.getByID(agents[0]);
 		int price = AppManager.Instance.StoreManager.GetFreeAgentCost(agent).SoftCurrencyPrice;
-		Assert.True(Game.TeamAwait(cb => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, price, cb)));
+		Assert.True(Game.Answer<bool>(cb => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, price, cb)));
 		long soft = Game.User.SoftCurrency;
 		shell.storeFreeAgentsMenu.gameObject.SendMessage("BuyFreeAgentSoftPressed", agent.ID, SendMessageOptions.RequireReceiver);
 		Game.RunUntil(() => Game.User.IsPlayerOwned(agent.ID), 300);
 		Game.RunFrames(3);
 		Assert.Equal(soft - price, Game.User.SoftCurrency);
 		Assert.DoesNotContain(agent.ID, Game.User.FreeAgentData.PlayerIds);
-		Assert.True(Game.TeamSaved<RosterData>(ETelbeToPlayerAttributeKey.Roster).Contains(agent.ID)
-			|| Game.TeamSaved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers).PlayerIds.Contains(agent.ID));
+		Assert.True(Game.Saved<RosterData>(ETelbeToPlayerAttributeKey.Roster).Contains(agent.ID)
+			|| Game.Saved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers).PlayerIds.Contains(agent.ID));
 	}
 
 	[Fact]
@@ -225,13 +224,13 @@ public class TeamTests
 		Assert.True(Game.User.FreeAgentData.lastUpdated > made.AddHours(-1));
 		Assert.DoesNotContain(Game.User.FreeAgentData.PlayerIds, id => Game.User.IsPlayerOwned(id));
 		Game.RunFrames(3);
-		Assert.Equal(Game.User.FreeAgentData.PlayerIds, Game.TeamSaved<FreeAgentData>(ETelbeToPlayerAttributeKey.FreeAgentData).PlayerIds);
+		Assert.Equal(Game.User.FreeAgentData.PlayerIds, Game.Saved<FreeAgentData>(ETelbeToPlayerAttributeKey.FreeAgentData).PlayerIds);
 	}
 
 	[Fact]
 	public void TheInactivePlayersAreTradedAllTogetherForTheDraftPickTheyAreWorth()
 	{
-		ShellManager shell = Game.TeamMenu();
+		ShellManager shell = Game.OpenMenu();
 		UserData user = Game.User;
 		DraftPick pick = Game.SM.Configuration.GetDraftPick("LateRoundDraftPick");
 		// Three 1-star players are worth one of 1.5 stars, the late round pick's value.
@@ -242,15 +241,15 @@ public class TeamTests
 		shell.DraftPicksPressed();
 		StoreDraftPicksMenu menu = (StoreDraftPicksMenu)shell.draftPicksMenu;
 		menu.Refresh();
-		int dialogs = shell.popupsRoot.GetComponentsInChildren<DialogOpenDraftPick>(true).Length;
+		int dialogs = Game.Shown<DialogOpenDraftPick>();
 		Enumerable.Range(0, menu.table.GetItemsCount()).Select(i => menu.table.GetItemInstance(i).GetComponent<TradeNewItem>()).Single(t => t != null).ClickAction();
-		Assert.Equal(dialogs + 1, shell.popupsRoot.GetComponentsInChildren<DialogOpenDraftPick>(true).Length);
+		Assert.Equal(dialogs + 1, Game.Shown<DialogOpenDraftPick>());
 		// The pick is granted and opened at once: the three go, the drawn player joins, and the 22 slots leave
 		// one player inactive.
 		Game.RunFrames(20);
 		Assert.Single(user.InactivePlayers.PlayerIds);
-		Assert.Equal(user.InactivePlayers.PlayerIds, Game.TeamSaved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers).PlayerIds);
-		Assert.Equal(owned, Game.TeamSaved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
+		Assert.Equal(user.InactivePlayers.PlayerIds, Game.Saved<InactivePlayers>(ETelbeToPlayerAttributeKey.InactivePlayers).PlayerIds);
+		Assert.Equal(owned, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pick));
 	}
 
 	/// <summary>
@@ -275,7 +274,7 @@ public class TeamTests
 	[Fact]
 	public void FranchisePlayerBoughtWithCoinsJoinsTheFranchiseRoster()
 	{
-		ShellManager shell = Game.TeamMenu();
+		ShellManager shell = Game.OpenMenu();
 		shell.FranchisePressed();
 		StoreFranchiseMenu menu = (StoreFranchiseMenu)shell.storeFranchiseMenu;
 		FranchiseRosterData franchise = Game.User.FranchiseRosterData;
@@ -296,28 +295,28 @@ public class TeamTests
 		Assert.Equal(player.Games, franchise.GetByID(player.ID).GamesLeft);
 		Assert.Equal(coins - player.PriceCoins, Game.User.ConsumablesOwned.HowManyOwned(ConsumableType.FRANCHISE_PLAYER_COIN));
 		Assert.Equal(hard, Game.User.HardCurrency);
-		Assert.Equal(player.Games, Game.TeamSaved<FranchiseRosterData>(ETelbeToPlayerAttributeKey.FranchiseRosterData).GetByID(player.ID).GamesLeft);
-		Assert.Equal(coins - player.PriceCoins, Game.TeamSaved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.FRANCHISE_PLAYER_COIN));
+		Assert.Equal(player.Games, Game.Saved<FranchiseRosterData>(ETelbeToPlayerAttributeKey.FranchiseRosterData).GetByID(player.ID).GamesLeft);
+		Assert.Equal(coins - player.PriceCoins, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.FRANCHISE_PLAYER_COIN));
 	}
 
 	[Fact]
 	public void AFranchiseSlotCostsItsPlaceInThePriceListAndHardCurrencyBuysMoreGames()
 	{
-		ShellManager shell = Game.TeamMenu();
+		ShellManager shell = Game.OpenMenu();
 		FranchiseRosterData franchise = Game.User.FranchiseRosterData;
 		int slots = franchise.UnlockedSlots;
 		int slotPrice = Game.SM.Configuration.FranchisePlayers.HardCurrencyCost[slots];
 		FranchisePlayer player = Game.SM.Configuration.FranchisePlayers.GetFranchisePlayersToShowInStoreForThisUser().First();
-		Assert.True(Game.TeamAwait(cb => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, slotPrice + 2 * player.PriceHC, cb)));
+		Assert.True(Game.Answer<bool>(cb => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, slotPrice + 2 * player.PriceHC, cb)));
 		long hard = Game.User.HardCurrency;
 		shell.PurchaseFranchiseSlot();
 		Game.RunUntil(() => franchise.UnlockedSlots == slots + 1 && Game.User.HardCurrency == hard - slotPrice, 300);
-		Assert.Equal(slots + 1, Game.TeamSaved<FranchiseRosterData>(ETelbeToPlayerAttributeKey.FranchiseRosterData).UnlockedSlots);
+		Assert.Equal(slots + 1, Game.Saved<FranchiseRosterData>(ETelbeToPlayerAttributeKey.FranchiseRosterData).UnlockedSlots);
 
-		Assert.True(Game.TeamAwait(cb => Game.SM.PurchaseFranchisePlayer(false, player, cb)));
-		Assert.True(Game.TeamAwait(cb => Game.SM.PurchaseFranchisePlayer(false, player, cb)));
+		Assert.True(Game.Answer<bool>(cb => Game.SM.PurchaseFranchisePlayer(false, player, cb)));
+		Assert.True(Game.Answer<bool>(cb => Game.SM.PurchaseFranchisePlayer(false, player, cb)));
 		Assert.Equal(2 * player.Games, franchise.GetByID(player.ID).GamesLeft);
-		Assert.Equal(hard - slotPrice - 2 * player.PriceHC, Game.TeamServerCurrency(MTX_CurrencyType.HARD));
+		Assert.Equal(hard - slotPrice - 2 * player.PriceHC, Game.ServerCurrency(ECurrencyType.HARD));
 	}
 
 	[Fact]
@@ -344,14 +343,14 @@ public class TeamTests
 	[Fact]
 	public void PlayerInfoDialogShowsTheCardAndTheSeasonStats()
 	{
-		ShellManager shell = Game.TeamMenu();
+		ShellManager shell = Game.OpenMenu();
 		string id = Game.User.RosterData.FirstBase;
 		PlayerData player = Game.SM.PlayerDataList.getByID(id);
 		Game.User.PlayerStats.Set(id, EStats.AtBats, 8);
 		Game.User.PlayerStats.Set(id, EStats.Hits, 2);
 		Game.User.PlayerStats.Set(id, EStats.HomeRuns, 1);
 		shell.ShowPlayerInfoDialog(player, null);
-		DialogPlayerInfo dialog = shell.popupsRoot.GetComponentsInChildren<DialogPlayerInfo>().Last();
+		DialogPlayerInfo dialog = Game.Dialog<DialogPlayerInfo>();
 		Assert.Equal((player.Firstname + " " + player.Lastname).ToUpper(), dialog.Name.text);
 		Assert.Equal(new[] { "HIT", player.HittingRating.ToString(), "PWR", player.PowerRating.ToString() },
 			new[] { dialog.Stat2Header.text, dialog.Stat2Value.text, dialog.Stat3Header.text, dialog.Stat3Value.text });

@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using zenmetor.Telbeto;
 
 /// <summary>B7, B8: a turn is saved for the opponent; a finished game is counted for the user, rewarded and saved.</summary>
 public class TurnAndEndOfGameTests
@@ -11,7 +9,7 @@ public class TurnAndEndOfGameTests
 	[Fact]
 	public void AFinishedGameCountsForTheUserThenIsRewardedAndSaved()
 	{
-		GameData game = Game.NewSimGame1();
+		GameData game = Game.NewSimGame();
 		UserData user = Game.User;
 		TeamData mine = game.HomeTeam, theirs = game.VisitingTeam;
 		// Played out the way the simulation leaves it: the user's starter threw a complete-game shutout, 5-0, with a homer.
@@ -34,12 +32,12 @@ public class TurnAndEndOfGameTests
 
 		int exceptions = Game.Exceptions.Count;
 
-		Game.PlayGame1(game);
-		Game.Close1<DialogEndOfGame>();
-		Game.RunUntil(() => Game.Dialog1<DialogPostGamePrize>() != null, 60);
-		Game.Close1<DialogPostGamePrize>();
+		Game.PlayGame(game);
+		Game.Close<DialogEndOfGame>();
+		Game.RunUntil(() => Game.Dialog<DialogPostGamePrize>() != null, 60);
+		Game.Close<DialogPostGamePrize>();
 		Assert.Equal(exceptions, Game.Exceptions.Count);
-		Game.Dialog1<DialogNotYourTurn>().Dismiss();
+		Game.Dialog<DialogNotYourTurn>().Dismiss();
 		Game.RunFrames(1);
 
 		Assert.Equal(Loading.MENU_SCENE, Application.loadedLevelName);
@@ -56,16 +54,15 @@ public class TurnAndEndOfGameTests
 		Assert.True(prizes <= 1 && user.SoftCurrency >= soft && user.HardCurrency >= hard);
 
 		// All of it is on the server.
-		Assert.Equal(wins + 1, Game.Saved1<UserStatData>(ETelbeToPlayerAttributeKey.UserStatData).OverallWins);
-		Assert.Equal(user.UserProgressionData.DivisionWins, Game.Saved1<UserProgressionData>(ETelbeToPlayerAttributeKey.UserProgressionData).DivisionWins);
-		Assert.Equal(runs + 5, Game.Saved1<Stats>(ETelbeToPlayerAttributeKey.ForTeamStats).Get(EStats.Runs));
-		Assert.True(Game.Saved1<UserAchievementData>(ETelbeToPlayerAttributeKey.UserAchievementData).GetLevelUnlocked(4) >= EUserAchievementLevel.Bronze);
-		GameData saved = Serializable<GameData>.FromXML((string)Game.GameGroup1(game.ID)[ETelbeToGroupAttributeKey.GameDataCompressed.ToString()]);
+		Assert.Equal(wins + 1, Game.Saved<UserStatData>(ETelbeToPlayerAttributeKey.UserStatData).OverallWins);
+		Assert.Equal(user.UserProgressionData.DivisionWins, Game.Saved<UserProgressionData>(ETelbeToPlayerAttributeKey.UserProgressionData).DivisionWins);
+		Assert.Equal(runs + 5, Game.Saved<Stats>(ETelbeToPlayerAttributeKey.ForTeamStats).Get(EStats.Runs));
+		Assert.True(Game.Saved<UserAchievementData>(ETelbeToPlayerAttributeKey.UserAchievementData).GetLevelUnlocked(4) >= EUserAchievementLevel.Bronze);
+		GameData saved = Game.SavedGame(game);
 		Assert.True(saved.Complete && saved.HomeTeamUserDataPostGameUpdate);
 
 		// The prize money goes back, so the currencies stay as the other tests found them.
-		Assert.True(Run(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.SOFT, (int)(soft - user.SoftCurrency), done)));
-		Assert.True(Run(done => Game.SM.ApplyCurrencyDelta(ECurrencyType.HARD, (int)(hard - user.HardCurrency), done)));
+		Game.SetCurrencies(soft, hard);
 	}
 
 	static int Holdings(UserData user)
@@ -76,15 +73,15 @@ public class TurnAndEndOfGameTests
 	[Fact]
 	public void AtTheEndOfHisTurnTheUsersGameIsSavedForTheOpponentWhoseTurnItIsNow()
 	{
-		GameData game = Game.NewFriendGame1();
-		string opponent = Game.OtherPlayer1().playerInfo.playerId;
-		Game.PlayGame1(game);
-		Assert.NotNull(Game.Dialog1<DialogChooseGameLength>());
+		GameData game = Game.NewFriendGame();
+		string opponent = Game.SecondId;
+		Game.PlayGame(game);
+		Assert.NotNull(Game.Dialog<DialogChooseGameLength>());
 
 		// During the turn the game saves itself silently, here as the top of the 1st begins.
 		GameplayManager.Instance.StoreGameSilent(true);
 		Game.RunFrames(2);
-		Assert.Equal(EInningHalf.Top, Serializable<GameData>.FromXML((string)Game.GameGroup1(game.ID)[ETelbeToGroupAttributeKey.GameDataCompressed.ToString()]).Scoreboard.InningHalf);
+		Assert.Equal(EInningHalf.Top, Game.SavedGame(game).Scoreboard.InningHalf);
 
 		// The user batted the top of the 1st: a run in, three out, and his turn ends.
 		game.Scoreboard.VisitingTeamScore = 1;
@@ -92,15 +89,15 @@ public class TurnAndEndOfGameTests
 		AppManager.Instance.GameManager.UpdateScoreboardForNewInning(game, true);
 		int exceptions = Game.Exceptions.Count;
 		GameplayManager.Instance.StoreGameToServer();
-		Game.RunUntil(() => Game.Dialog1<DialogNotYourTurn>() != null, 10);
+		Game.RunUntil(() => Game.Dialog<DialogNotYourTurn>() != null, 10);
 		Assert.Equal(exceptions, Game.Exceptions.Count);
 
-		Dictionary<string, object> group = Game.GameGroup1(game.ID);
+		Dictionary<string, object> group = Game.GameGroup(game.ID);
 		Assert.Equal(game.ToXML(), group[ETelbeToGroupAttributeKey.GameDataCompressed.ToString()]);
 		Assert.Equal(opponent, group[ETelbeToGroupAttributeKey.NextTurnUserId.ToString()]);
 		Assert.Equal(opponent, Serializable<GameMetaData>.FromXML((string)group[ETelbeToGroupAttributeKey.GameMetaDataCompressed.ToString()]).UserNextTurnID);
 		Assert.False(Serializable<GameHitResult>.FromXML((string)group[ETelbeToGroupAttributeKey.GameHitResultCompressed.ToString()]).DataSavedWhenHitResultDetermined);
-		Game.Dialog1<DialogNotYourTurn>().Dismiss();
+		Game.Dialog<DialogNotYourTurn>().Dismiss();
 		Game.RunFrames(1);
 		Assert.Equal(Loading.MENU_SCENE, Application.loadedLevelName);
 	}
@@ -108,43 +105,29 @@ public class TurnAndEndOfGameTests
 	[Fact]
 	public void AHitResultSavedMidPlayComesBackWithTheGameUntilTheNextSave()
 	{
-		GameData game = Game.NewSimGame1();
+		GameData game = Game.NewSimGame();
 		AppManager.Instance.ActiveGame = game;
 		game.DataSavedWhenHitResultDetermined = true;
 		game.SavedHitResult = BaseballSim.EHitResult.Triple;
 
-		Assert.True(Run(Game.SM.SaveActiveGameHitResult));
-		GameData loaded = Load(game);
+		Assert.True(Game.Answer<bool>(Game.SM.SaveActiveGameHitResult));
+		GameData loaded = Game.LoadGame(game);
 		Assert.True(loaded.DataSavedWhenHitResultDetermined);
 		Assert.Equal(BaseballSim.EHitResult.Triple, loaded.SavedHitResult);
 
 		// Saving the game clears the stored hit result, whatever the game's own fields say.
-		Assert.True(Run(Game.SM.SaveActiveGame));
-		Assert.False(Load(game).DataSavedWhenHitResultDetermined);
-	}
-
-	static bool Run(Action<Action<bool>> request)
-	{
-		bool? result = null;
-		request(ok => result = ok);
-		Game.RunUntil(() => result != null);
-		return result.Value;
-	}
-
-	static GameData Load(GameData game)
-	{
-		AppManager.Instance.ActiveGame = null;
-		Assert.True(Run(done => Game.SM.LoadActiveGame(game.ToMetaData(), done)));
-		return AppManager.Instance.ActiveGame;
+		Assert.True(Game.Answer<bool>(Game.SM.SaveActiveGame));
+		Assert.False(Game.LoadGame(game).DataSavedWhenHitResultDetermined);
 	}
 
 	[Fact]
 	public void TheTurnPushReachesAPlayerOnTheServerAndFailsForAnUnknownOne()
 	{
-		string opponent = Game.OtherPlayer1().playerInfo.playerId;
+		Game.SecondPlayer();
+		string opponent = Game.SecondId;
 
-		Assert.True(Run(done => Game.SM.SendTurnPushNotification(opponent, "Your Move with me!", false, done)));
-		Assert.False(Run(done => Game.SM.SendTurnPushNotification("no-such-player", "Your Move with me!", false, done)));
+		Assert.True(Game.Answer<bool>(done => Game.SM.SendTurnPushNotification(opponent, "Your Move with me!", false, done)));
+		Assert.False(Game.Answer<bool>(done => Game.SM.SendTurnPushNotification("no-such-player", "Your Move with me!", false, done)));
 	}
 
 	[Fact]
@@ -194,11 +177,7 @@ public class TurnAndEndOfGameTests
 	/// <summary>A finished game of that type, the user visiting against a team of that division.</summary>
 	static GameData Finished(MatchType type, int opponentRank, bool userWins)
 	{
-		UserData user = Game.User;
-		UserData ai = Game.SM.Configuration.PlayoffRosters.getByRank(0);
-		GameData game = AppManager.Instance.GameManager.CreateGame(type, user.ID, user.Name, user.RosterData, null,
-			user.UpgradesOwned, user.Gameplan, user.ActiveUniform, user.UserProgressionData,
-			ai.ID, ai.Name, ai.RosterData, null, ai.UpgradesOwned, ai.Gameplan, ai.ActiveUniform, new UserProgressionData { DivisionRank = opponentRank });
+		GameData game = Game.NewGameAgainstAI(type, new UserProgressionData { DivisionRank = opponentRank });
 		game.Scoreboard.Inning = 9;
 		game.Scoreboard.InningHalf = EInningHalf.End;
 		game.Scoreboard.VisitingTeamScore = userWins ? 1 : 0;
