@@ -341,6 +341,29 @@ public class TeamTests
 	}
 
 	[Fact]
+	public void AFranchisePlayerIsInTheGameRosterAndLosesAGameAtTheStartOfTheUsersHalf()
+	{
+		Game.Boot();
+		FranchiseRosterData kept = Game.User.FranchiseRosterData;
+		try
+		{
+			FranchiseRosterData franchise = Game.User.FranchiseRosterData = new FranchiseRosterData { UnlockedSlots = 1 };
+			franchise.Players.Add(new FranchiseRosterPlayer("206", 3));
+			// The user is at home: his team is made up for the game, and counted, as his first half starts.
+			GameData game = Game.AtTheUsersFirstHalf();
+			Assert.Equal(new[] { "206" }, game.HomeTeam.FranchisePlayersInGame);
+			Assert.NotEqual(ERosterPositionType.Inactive, game.HomeTeam.RosterData.GetPosition("206"));
+			Assert.Equal(2, franchise.GetByID("206").GamesLeft);
+			Assert.Equal(2, Game.Saved<FranchiseRosterData>(ETelbeToPlayerAttributeKey.FranchiseRosterData).GetByID("206").GamesLeft);
+		}
+		finally
+		{
+			Game.User.FranchiseRosterData = kept;
+			Assert.True(Game.Answer<bool>(done => Game.SM.SaveUserAttribute(kept, done)));
+		}
+	}
+
+	[Fact]
 	public void PlayerInfoDialogShowsTheCardAndTheSeasonStats()
 	{
 		ShellManager shell = Game.OpenMenu();
