@@ -119,6 +119,7 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
                 throw new Exception("Start the game from Boot sceene while in Telbeto mode");
             }
             Instance = this;
+            AllowRestart = true;
             Input.multiTouchEnabled = false;
             GameManager = new GameManager();
             StoreManager = new StoreManager();

@@ -43,9 +43,7 @@ public class DialogChangeNickname : UIDialog
 			}
 			else
 			{
-				// The untrimmed text is what gets sent, although the checks above ran on the
-				// trimmed copy.
-				AppManager.Instance.StorageManager.ChangeNickname(input.text, OnChangeNickname);
+				AppManager.Instance.StorageManager.ChangeNickname(sDesiredNickname, OnChangeNickname);
 			}
 		}
 	}

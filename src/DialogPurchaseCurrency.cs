@@ -435,11 +435,9 @@ public class DialogPurchaseCurrency : UIDialog
         }
     }
 
-    /// <summary>
-    /// Intentionally left without a body.
-    /// </summary>
     private void ConvertHardCurrencyCallback(HardToSoftConversionPack pack)
     {
+        AppManager.Instance.StorageManager.ConvertHardCurrency(pack, DialogCallback);
     }
     #endregion Hard currency converting to Soft currency
 

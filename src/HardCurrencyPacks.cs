@@ -332,8 +332,7 @@ public class HardCurrencyPacks : Serializable<HardCurrencyPacks>
 				{
 				  ActiveDivision = 4 <= DivisionRank && DivisionRank <= 6;
           bool EveryXWins = AppManager.Instance.StorageManager.UserData.UserStatData.EveryXWins( 8 );
-          // Passes a reference name without the BASEBALL15 prefix used by the catalog, with a
-          // 54-hour window.
+          // Passes the catalog's reference name, with a 54-hour window.
           bool bPacksPurchased54 = AppManager.Instance.StorageManager.UserData.MiscUserData.PurchasedXVGPInTheLastYHours( "BASEBALL15 HEAP_GOLD_VGP_10", 54 );
 					bPackUpForSaleXMoreTimes = AppManager.Instance.StorageManager.UserData.MiscUserData.HEAP_GOLD_VGP_10PurchaseCount <= 3;
 					if( ActiveDivision && EveryXWins )

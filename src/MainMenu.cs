@@ -3179,7 +3179,7 @@ public class MainMenu : ShellMenu
             _rematchItems.AddRange(items);
         }
 
-        if (AppManager.Instance.ActiveGame.IsFacebookMatch)
+        if (gameMetaData.IsFacebookMatch)
         {
             // Both names are passed in order: the user's Facebook name first, then the opponent's,
             // whichever side the user played on.

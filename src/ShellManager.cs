@@ -925,6 +925,10 @@ public class ShellManager : MonoBehaviour {
 			AppManager.Instance.StorageManager.RefreshGameList( null );
 		}
 		
+		if( AppManager.Instance.StorageManager.RefreshNeeded )
+		{
+			UpdateMenusAfterGamesListChange();
+		}
 		
 		if (_TieredSpenderEventActive != null) {
 			_TieredSpenderEventActive = AppManager.Instance.StorageManager.Configuration.TieredSpenderEvents.GetActiveForRightNow();
@@ -1623,7 +1627,7 @@ public class ShellManager : MonoBehaviour {
 		{
 			AppManager.Instance.GameSoundManager.PlayUIClick();
 		}
-		leadersScreen.headerIndex = 4;
+		leadersScreen.headerIndex = 5;
 		SetActiveMenu(leadersScreen, true);
 		SectionName = Strings.GetString( "Compete" );
 		ScreenName = Strings.GetString( "AllTime" );

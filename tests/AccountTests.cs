@@ -45,30 +45,21 @@ public class AccountTests
 	{
 		Game.Boot();
 		UserData before = Game.User;
-		bool allowRestart = AppManager.Instance.AllowRestart;
-		try
-		{
-			AppManager.Instance.AllowRestart = true;
-			Pause(true);
-			Pause(false);
-			Assert.True(SM.RefreshRequested);
-			Game.RunFrames(1);
-			Assert.Same(before, Game.User);
+		Pause(true);
+		Pause(false);
+		Assert.True(SM.RefreshRequested);
+		Game.RunFrames(1);
+		Assert.Same(before, Game.User);
 
-			// A lost connection leaves the storage manager not ready: the next resume reboots.
-			((TelbetoStorageManager)SM).OnTelbetoDisconnected(default(DisconnectReason), "lost");
-			Game.RunFrames(1);
-			Assert.NotEqual(StorageManagerState.Ready, SM.State);
-			Game.Reboot(() => { Pause(true); Pause(false); });
-			Assert.NotSame(before, Game.User);
-			Assert.Equal(before.ID, Game.User.ID);
-			Assert.Equal(before.Name, Game.User.Name);
-			Assert.Equal(before.RosterData.Catcher, Game.User.RosterData.Catcher);
-		}
-		finally
-		{
-			AppManager.Instance.AllowRestart = allowRestart;
-		}
+		// A lost connection leaves the storage manager not ready: the next resume reboots (no ad has been shown).
+		((TelbetoStorageManager)SM).OnTelbetoDisconnected(default(DisconnectReason), "lost");
+		Game.RunFrames(1);
+		Assert.NotEqual(StorageManagerState.Ready, SM.State);
+		Game.Reboot(() => { Pause(true); Pause(false); });
+		Assert.NotSame(before, Game.User);
+		Assert.Equal(before.ID, Game.User.ID);
+		Assert.Equal(before.Name, Game.User.Name);
+		Assert.Equal(before.RosterData.Catcher, Game.User.RosterData.Catcher);
 	}
 
 	/// <summary>What the engine tells the app when it goes to the background or comes back.</summary>

@@ -249,7 +249,8 @@ public class CompeteTests
 
 	/// <summary>
 	/// F4: the hits and runs of the user's half-inning go to the leaderboards and show on the daily leaders screen;
-	/// the user's first place on yesterday's hits board earns its reward, collected once from the prior standings.
+	/// the user's first place on yesterday's hits board earns its reward, collected once from the prior standings;
+	/// the All-Time tab opens the overall boards.
 	/// </summary>
 	[Fact]
 	public void LeaderboardsShowTheUsersHitsAndPayThePriorStandings()
@@ -279,6 +280,8 @@ public class CompeteTests
 		Game.RunUntil(() => Game.User.HardCurrency > hard && Game.User.LeaderboardRewardsClaimed.RewardIsClaimed(yesterday));
 		Assert.Equal(hard + 20, Game.User.HardCurrency);
 		Assert.Contains(yesterday, (string)Game.Saved(ETelbeToPlayerAttributeKey.LeaderboardRewardsClaimed));
+		Game.Tap(shell.CompeteAllTimePressed);
+		Game.RunUntil(() => leaders.StandingsTitleLabel.text.StartsWith("GLOBAL OVERALL "));
 		Game.SetCurrencies(soft, hard);
 	}
 

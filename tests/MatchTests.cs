@@ -196,16 +196,34 @@ public class MatchTests
 		Assert.True(DateTime.Parse((string)Game.GameGroup(game.ID)[ETelbeToGroupAttributeKey.VisitingTeamLastNudged.ToString()]) > DateTime.UtcNow.AddMinutes(-1));
 	}
 
+	/// <summary>The Rematch button of a finished game's row, pressed with no game loaded since the start.</summary>
 	[Fact]
 	public void ARematchCreatesANewGameWithTheUserVisitingAndInvitesTheOpponent()
 	{
 		Game.SecondPlayer();
+		ShellManager shell = Game.OpenMenu();
 		string opponent = Game.SecondId, home = Game.User.ID;
 		HashSet<string> before = new HashSet<string>(Game.MyGames().Keys);
+		GameData finished = Game.Finish(Game.NewGame(MatchType.RandomOpponent, opponent), 5, 2);
+		finished.VisitingTeamUserDataPostGameUpdate = true;
+		Game.User.GameList.Add(finished.ToMetaData());
+		AppManager.Instance.ActiveGame = null;
+		bool tutorial = Game.User.UserStatData.HasTriedTutorial;
+		try
+		{
+			Game.User.UserStatData.HasTriedTutorial = true;
+			shell.mainMenu.Refresh();
+			GameInProgressItem row = shell.mainMenu.GetComponentsInChildren<GameInProgressItem>(true).Single(r => r.GameMetaData != null && r.GameMetaData.ID == finished.ID);
+			Assert.Equal("Rematch", row.ActionLabel.text);
+			Game.Tap(row.ButtonAction);
+			Game.RunUntil(() => Game.MyGames().Count > before.Count, 20);
+		}
+		finally
+		{
+			Game.User.UserStatData.HasTriedTutorial = tutorial;
+			Game.User.GameList.Delete(finished.ID);
+		}
 
-		string rematched = Game.Answer<string>(done => Game.SM.Rematch(opponent, (ok, id) => done(ok ? id : "failed")));
-
-		Assert.Equal(opponent, rematched);
 		GameMetaData game = Game.MyGames().Where(g => !before.Contains(g.Key)).Single().Value;
 		Assert.Equal(MatchType.Rematch, game.Matchup);
 		Assert.Equal(home, game.VisitingTeamUserID);

@@ -14,8 +14,14 @@ public class MatchmakingTests
 		int rank = Game.User.UserProgressionData.DivisionRank;
 		bool cheater = Game.User.MiscUserData.FlaggedAsCheater;
 
-		// Nobody waits at the home player's score: it is queued, then cancels.
-		Assert.Null(Game.Answer<GameData>(SM.FindRandomMatch));
+		// Nobody waits at the home player's score: Match Me queues it, the main menu shows it searching, then it cancels.
+		MainMenu menu = (MainMenu)Game.OpenMenu().mainMenu;
+		bool tutorial = Game.User.UserStatData.HasTriedTutorial;
+		Game.User.UserStatData.HasTriedTutorial = true;
+		menu.MatchMeButtonPressed();
+		int row = 0;
+		Game.RunUntil(() => menu.table.Find("WAITING", ref row), 20);
+		Game.User.UserStatData.HasTriedTutorial = tutorial;
 		Assert.True(Game.User.WantsToPlay);
 		Assert.True(Game.Answer<bool>(SM.CancelRandomMatching));
 		Assert.False(Game.User.WantsToPlay);

@@ -50,6 +50,7 @@ public class SettingsTests
 			Assert.Equal("Slugger1", dialog.input.text);
 			Assert.Equal(original, Game.User.Name);
 
+			dialog.input.text = "  Slugger1 ";
 			dialog.ChangeNicknameAction();
 			Game.RunUntil(() => !dialog);
 			Assert.Equal("Slugger1", Game.User.Name);

@@ -377,16 +377,22 @@ public class StoreTests
 		Assert.Equal(soft - pack.GetInFlowAlternativePriceForUser(), Game.ServerCurrency(ECurrencyType.SOFT));
 	}
 
-	/// <summary>A conversion trades hard for soft currency; without the hard currency it is refused and changes nothing.</summary>
+	/// <summary>
+	/// A conversion from the currency dialog's convert row trades hard for soft currency; without the hard currency
+	/// it is refused and changes nothing.
+	/// </summary>
 	[Fact]
 	public void D6_HardCurrencyIsConvertedToSoftOnlyWhenTheUserHasIt()
 	{
-		Game.OpenMenu();
+		ShellManager shell = Game.OpenMenu();
 		HardToSoftConversionPack pack = Config.HardToSoftConversionPacks.Items[1];
 		Have(ECurrencyType.HARD, pack.HardCost);
 		long hard = Game.ServerCurrency(ECurrencyType.HARD), soft = Game.ServerCurrency(ECurrencyType.SOFT);
 
-		Assert.True(Answer(cb => SM.ConvertHardCurrency(pack, cb)));
+		shell.ShowPurchaseCurrencyDialog(EDialogPurchaseCurrencyMode.ConvertHardToSoftMode);
+		Game.Dialog<DialogPurchaseCurrency>().GetComponentsInChildren<ConvertHardCurrencyItem>()[1].ClickAction();
+		Game.RunUntil(() => Game.ServerCurrency(ECurrencyType.SOFT) != soft, 20);
+		Game.Close<DialogPurchaseCurrency>();
 		Assert.Equal(hard - pack.HardCost, Game.ServerCurrency(ECurrencyType.HARD));
 		Assert.Equal(soft + pack.SoftAmount, Game.ServerCurrency(ECurrencyType.SOFT));
 
