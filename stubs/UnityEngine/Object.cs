@@ -1,5 +1,6 @@
 // Stand-in for the game engine (UnityEngine): Object, GameObject, Component, Behaviour and Transform, the scene tree
-// the game's scripts live in. Instantiate deep-copies a hierarchy; Destroy takes effect at the end of the frame.
+// the game's scripts live in. Instantiate deep-copies a hierarchy (delegates and events are not copied); Destroy
+// takes effect at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -293,7 +294,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>Points fields (and arrays/lists of them) at the copies of objects inside the copied hierarchy;
-		/// arrays and lists are copied so the copy does not share them with the original.</summary>
+		/// arrays and lists are copied so the copy does not share them with the original. Delegate and event fields are
+		/// not serialised, so the copy's are left null.</summary>
 		static void Remap(Component c, Dictionary<Object, Object> map)
 		{
 			for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
@@ -301,6 +303,7 @@ namespace UnityEngine
 				{
 					object v = f.GetValue(c);
 					if (v is Object o) { if (map.TryGetValue(o, out var n)) f.SetValue(c, n); }
+					else if (v is Delegate) f.SetValue(c, null);
 					else if (v is Array a && a.Rank == 1)
 					{
 						var na = (Array)a.Clone();
