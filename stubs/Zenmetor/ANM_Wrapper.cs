@@ -1,7 +1,9 @@
-// Stands in for the maker's Android local-notification manager wrapper (ANM_Wrapper): keeps what is
-// scheduled, with its fire time, and whether notifications are enabled. This machine shows none.
+// Stands in for the maker's Android local-notification manager wrapper (ANM_Wrapper): keeps the device's one list
+// of scheduled local notifications, with their fire times (PushNotifications reports and cancels from the same
+// list), and whether notifications are enabled. This machine shows none.
 using System;
 using System.Collections.Generic;
+using Zenmetor.PushNotifications;
 
 public class ANM_Wrapper
 {
@@ -10,6 +12,8 @@ public class ANM_Wrapper
 		public DateTime FireTime;
 		public string Message;
 		public string Data;
+		/// <summary>How PushNotifications reports it.</summary>
+		internal PushNotifications.ILocalNotification Local;
 	}
 
 	static ANM_Wrapper instance;
@@ -33,7 +37,8 @@ public class ANM_Wrapper
 
 	public void SendNotificationSecsFromNow(int seconds, string message, string data)
 	{
-		Scheduled.Add(new Notification { FireTime = DateTime.UtcNow.AddSeconds(seconds), Message = message, Data = data });
+		DateTime fireTime = DateTime.UtcNow.AddSeconds(seconds);
+		Scheduled.Add(new Notification { FireTime = fireTime, Message = message, Data = data, Local = PushNotifications.GetInstance().Made(message, fireTime) });
 	}
 
 	/// <summary>Clears the notifications already shown: those whose time has come.</summary>

@@ -1,8 +1,9 @@
 // Stands in for the maker's push/local notifications plugin (Zenmetor.PushNotifications): keeps
-// the app badge number and the list of scheduled local notifications (this machine shows none).
+// the app badge number; reports and cancels the device's list of scheduled local notifications, the one
+// ANM_Wrapper schedules into (this machine shows none).
 using System;
 using System.Collections;
-using System.Collections.Generic;
+using System.Linq;
 
 namespace Zenmetor.PushNotifications
 {
@@ -24,7 +25,7 @@ namespace Zenmetor.PushNotifications
 
 		static PushNotifications instance;
 
-		readonly List<ILocalNotification> scheduled = new List<ILocalNotification>();
+		ILocalNotification lastMade;
 
 		public static PushNotifications GetInstance()
 		{
@@ -45,17 +46,28 @@ namespace Zenmetor.PushNotifications
 
 		public ILocalNotification CreateLocalNotification()
 		{
-			return new LocalNotification { userInfo = new Hashtable() };
+			return lastMade = new LocalNotification { userInfo = new Hashtable() };
+		}
+
+		/// <summary>What a notification ANM_Wrapper schedules is reported as: the one last made here when it has that
+		/// text (it keeps its fire date and user info), else one of that text and time.</summary>
+		internal ILocalNotification Made(string message, DateTime fireTime)
+		{
+			if (lastMade != null && lastMade.alertBody == message)
+			{
+				return lastMade;
+			}
+			return new LocalNotification { alertBody = message, fireDate = fireTime, userInfo = new Hashtable() };
 		}
 
 		public ILocalNotification[] GetScheduledLocalNotifications()
 		{
-			return scheduled.ToArray();
+			return ANM_Wrapper.Instance.Scheduled.Select(n => n.Local).ToArray();
 		}
 
 		public void CancelLocalNotification(ILocalNotification notification)
 		{
-			scheduled.Remove(notification);
+			ANM_Wrapper.Instance.Scheduled.RemoveAll(n => n.Local == notification);
 		}
 	}
 }
