@@ -5,7 +5,6 @@ using UnityEngine;
 public class SpringPosition : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
 	public bool ignoreTimeScale;
 
 	/// <summary>Gets or adds the spring on go and starts it towards pos.</summary>
@@ -15,7 +14,6 @@ public class SpringPosition : MonoBehaviour
 		if (sp == null)
 			sp = go.AddComponent<SpringPosition>();
 		sp.target = pos;
-		sp.strength = strength;
 		sp.enabled = true;
 		return sp;
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the UI toolkit's screen anchor (UIAnchor). There is no screen here, so placing the
-// object against a screen side has nothing to do; the game calls Awake/Start/Update directly.
+// object against a screen side has nothing to do; the game calls Awake/Start directly.
 using UnityEngine;
 
 public class UIAnchor : MonoBehaviour
@@ -9,10 +9,6 @@ public class UIAnchor : MonoBehaviour
 	}
 
 	public void Start()
-	{
-	}
-
-	void Update()
 	{
 	}
 }

@@ -1,15 +1,9 @@
-// Stand-in for the UI toolkit's UIForwardEvents: passes the touch events it gets on to target.
+// Stand-in for the UI toolkit's UIForwardEvents: passes the press and drag events it gets on to target.
 using UnityEngine;
 
 public class UIForwardEvents : MonoBehaviour
 {
 	public GameObject target;
-
-	void OnClick()
-	{
-		if (target != null)
-			target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
 
 	void OnPress(bool pressed)
 	{

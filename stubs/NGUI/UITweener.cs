@@ -14,7 +14,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public Style style = Style.Once;
 	public int tweenGroup;
-	public float duration = 1f;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	private bool forward = true;
@@ -22,13 +21,12 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Applies the tween at factor (0 start, 1 end).</summary>
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
-	/// <summary>Gets or adds T on go and starts it over, forward, for duration seconds.</summary>
+	/// <summary>Gets or adds T on go and starts it over, forward (the duration is not kept: the tween jumps to its end).</summary>
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{
 		T comp = go.GetComponent<T>();
 		if (comp == null)
 			comp = go.AddComponent<T>();
-		comp.duration = duration;
 		comp.forward = true;
 		comp.Reset();
 		comp.enabled = true;

@@ -98,19 +98,12 @@ namespace zenmetor.Telbeto
 				}
 			case "SendTurnPushNotificationHandler":
 				if (server.Player(Str(request, "recepientId")) == null) response.Fail("NOT_FOUND", "No player " + Str(request, "recepientId"));
-				else
-				{
-					server.Push(Str(request, "recepientId"), Str(request, "message"));
-					answer["status"] = true;
-				}
+				else answer["status"] = true;
 				break;
 			case "GetWelcomePackAttributesHandler":
 				// This server holds no records of the older baseball game, so no login id has spent or ranked there.
 				answer["iAmountSpentInOldBaseballGameInCents"] = 0;
 				answer["iDivisionRankInOldBaseballGame"] = 0;
-				break;
-			case "TestHandler":
-				answer["data"] = Str(request, "test");
 				break;
 			default:
 				response.Fail("UNKNOWN_HANDLER", "No handler " + handler);

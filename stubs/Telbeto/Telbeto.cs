@@ -358,7 +358,7 @@ namespace zenmetor.Telbeto
 				{
 					ServerGroup g = server.Group(id, null);
 					if (g != null && g.Members.Contains(p.Id))
-						m.response.groupsAndAttributes.Add(new GroupAttributes { groupId = g.Name, attributes = ReadGroup(g.Attributes, names) });
+						m.response.groupsAndAttributes.Add(new GroupAttributes { attributes = ReadGroup(g.Attributes, names) });
 				}
 			}, () => callback?.Invoke(m));
 		}
@@ -538,7 +538,7 @@ namespace zenmetor.Telbeto
 
 		#endregion
 
-		#region Mail and push
+		#region Mail
 
 		public SendMailMessage SendMail(string fromPlayerId, string toPlayerId, string subject, string body, List<string> tags, SendMailMessage.OnResponse callback, float timeout = 0f)
 		{
@@ -598,13 +598,6 @@ namespace zenmetor.Telbeto
 		static MailMessage CopyMail(MailMessage x)
 		{
 			return new MailMessage { id = x.id, fromPlayerInfo = x.fromPlayerInfo, body = x.body, tags = new List<string>(x.tags), isRead = x.isRead };
-		}
-
-		internal void RegisterPush(List<string> tags, bool enabled)
-		{
-			if (me == null) return;
-			me.PushTags = tags != null ? new List<string>(tags) : null;
-			me.PushEnabled = enabled;
 		}
 
 		#endregion

@@ -15,9 +15,6 @@ namespace zenmetor.Telbeto
 		/// <summary>Balances by MTX_CurrencyType id; every player holds both currencies.</summary>
 		public readonly SortedDictionary<int, int> Currencies = new SortedDictionary<int, int> { { MTX_CurrencyType.HARD, 0 }, { MTX_CurrencyType.SOFT, 0 } };
 		public readonly List<MailMessage> Mail = new List<MailMessage>();
-		public readonly List<string> Pushes = new List<string>();
-		public List<string> PushTags;
-		public bool PushEnabled;
 
 		public PlayerInfo Info { get { return new PlayerInfo { playerId = Id, nickName = NickName }; } }
 	}
@@ -133,12 +130,6 @@ namespace zenmetor.Telbeto
 				value = e.Value,
 				extraInfo = (owner = Player(e.Key)) != null ? owner.NickName : null
 			}).ToList();
-		}
-
-		public void Push(string playerId, string message)
-		{
-			ServerPlayer p = Player(playerId);
-			if (p != null) p.Pushes.Add(message);
 		}
 
 		/// <summary>A stored or returned value as the wire would carry it: byte arrays copied, whole numbers as long.</summary>

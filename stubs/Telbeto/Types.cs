@@ -69,7 +69,6 @@ namespace zenmetor.Telbeto
 
 	public class GroupAttributes
 	{
-		public string groupId;
 		public List<GroupAttribute> attributes;
 	}
 
@@ -102,31 +101,25 @@ namespace zenmetor.Telbeto
 	/// <summary>The social sign-in the SDK is handed at InitTelbeto (BasicFacebook implements it).</summary>
 	public interface FacebookWrapper
 	{
-		FacebookStatus status { get; }
 	}
 
-	/// <summary>Push messages go into the recipient's record on the in-process server; there is no device to show them.</summary>
+	/// <summary>There is no device here for push messages to reach: registering and sending do nothing.</summary>
 	public static class PushNotification
 	{
 		public static void Register(List<string> tags, bool enabled)
 		{
-			Telbeto.Instance.RegisterPush(tags, enabled);
 		}
 
 		public static void SendPushNotification(string playerId, string message)
 		{
-			TelbetoServer.Shared.Push(playerId, message);
 		}
 	}
 
-	/// <summary>Base of the game's named loggers; the stand-in keeps the name only.</summary>
+	/// <summary>Base of the game's named loggers; the stand-in logs nothing and drops the name.</summary>
 	public class LoggerSingleton<T>
 	{
-		public static string LoggerName { get; private set; }
-
 		public static void SetLoggerName(string name)
 		{
-			LoggerName = name;
 		}
 	}
 }

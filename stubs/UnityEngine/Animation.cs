@@ -1,5 +1,6 @@
 // Stand-in for the game engine's animation and audio types and editor attributes (UnityEngine): nothing plays here;
-// the animator and audio source hold what the game sets, and AnimationCurve evaluates for real (linear between keys).
+// the animator holds the state last played, the audio source whether it plays, and AnimationCurve evaluates for real
+// (linear between keys).
 using System;
 using System.Collections.Generic;
 
@@ -11,13 +12,11 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Holds the parameters set and the state last played on the base layer (layer 0, whose states are named
-	/// "Base.x"; states of the other layers leave it be); no animation runs.
+	/// Holds the state last played on the base layer (layer 0, whose states are named "Base.x"; states of the other
+	/// layers leave it be); parameters and layer weights are taken and dropped; no animation runs.
 	/// </summary>
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 		int state;
 
 		/// <summary>A stable hash of the name (FNV-1a), the same on every run.</summary>
@@ -33,11 +32,11 @@ namespace UnityEngine
 		}
 		public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { nameHash = layerIndex == 0 ? state : 0 };
-		public void SetBool(string name, bool value) => parameters[name] = value;
-		public void SetFloat(string name, float value) => parameters[name] = value;
-		public void SetTrigger(string name) => parameters[name] = true;
-		public void ResetTrigger(string name) => parameters[name] = false;
-		public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
+		public void SetBool(string name, bool value) { }
+		public void SetFloat(string name, float value) { }
+		public void SetTrigger(string name) { }
+		public void ResetTrigger(string name) { }
+		public void SetLayerWeight(int layerIndex, float weight) { }
 	}
 
 	/// <summary>Keys sorted by time; Evaluate interpolates linearly and holds the end values outside them (0 without keys).</summary>

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		internal const double frameDelta = 1.0 / 60.0;
 		internal static double now, fixedNow;
-		internal static void Reset() { now = fixedNow = 0.0; frameCount = 0; }
 		internal static double Now => Engine.inFixed ? fixedNow : now;
 
 		/// <summary>Seconds of game time at this frame (at this fixed step inside FixedUpdate).</summary>

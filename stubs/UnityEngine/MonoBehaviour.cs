@@ -64,8 +64,6 @@ namespace UnityEngine
 		/// <summary>Runs one frame of 1/60 s: pending Starts, FixedUpdate steps, Update, coroutines, invokes, LateUpdate,
 		/// then the destroys and the level load asked for during the frame.</summary>
 		public static void RunFrame() => Engine.RunFrame();
-		/// <summary>Destroys every object and clears PlayerPrefs, invokes, coroutines, the clock and the loaded level name.</summary>
-		public static void Reset() => Engine.Reset();
 		/// <summary>Seeds the generator behind Random.Range, so a run repeats.</summary>
 		public static void Seed(int seed) => Random.rng = new System.Random(seed);
 	}
@@ -297,22 +295,6 @@ namespace UnityEngine
 			}
 			loading = false;
 			if (pendingLevel != null) { string l = pendingLevel; pendingLevel = null; LoadLevel(l); }
-		}
-
-		internal static void Reset()
-		{
-			destroyQueue.Clear();
-			pendingLevel = null;
-			foreach (var g in objects.ToArray()) if (!g.destroyed && g.transform.parent == null) DestroyNow(g);
-			objects.Clear();
-			behaviours.Clear();
-			coroutines.Clear();
-			invokes.Clear();
-			inFrame = inFixed = loading = false;
-			PlayerPrefs.values.Clear();
-			Time.Reset();
-			Application.loadedLevelName = "";
-			Application.loadedLevel = -1;
 		}
 	}
 }

@@ -134,7 +134,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, false, options, false);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.Send(this, methodName, value, true, options, false);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, false, options, true);
 
 		/// <summary>The first active object with that name, or null.</summary>
 		public static GameObject Find(string name)

@@ -1,5 +1,5 @@
 // Stand-in for the game engine's rendering types (UnityEngine): there is no screen here, so cameras, renderers,
-// materials, textures and gizmos only hold what the game sets.
+// materials, textures and gizmos only hold what the game sets (a texture its size, not its pixels).
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -54,8 +54,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
-		Color32[] pixels;
-		public void SetPixels32(Color32[] colors) => pixels = (Color32[])colors.Clone();
+		public void SetPixels32(Color32[] colors) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		public void Compress(bool highQuality) { }

@@ -53,7 +53,7 @@ namespace Zenmetor.AssetBundles
 			Failed
 		}
 
-		/// <summary>Handed to onDownloadingFailed: the listener gives up (Fail) or tries again (Retry).</summary>
+		/// <summary>Handed to onDownloadingFailed: the listener gives up (Fail).</summary>
 		public class Resolver
 		{
 			readonly IndexInfo index;
@@ -66,11 +66,6 @@ namespace Zenmetor.AssetBundles
 			public void Fail()
 			{
 				index.state = State.Failed;
-			}
-
-			public void Retry()
-			{
-				index.LoadFromCacheOrDownload();
 			}
 		}
 
