@@ -65,7 +65,10 @@ public class EliteDraftPickItem : MonoBehaviour
 		}
 		if (AppManager.Instance.StoreManager.IsPlayersAvailableForDraftPick(_dp, 1, buyMode))
 		{
-			ShellManager.Instance.ShowDraftPickPopup(_dp, !buyMode, null, false, false);
+			// The dialog shows its trade button only when the rings owned cover each ring price.
+			PriceObjectConsumable[] ringCosts = _dp.GetTransactionDefinition().ConsumablePriceObjects.ToArray();
+			bool canAfford = System.Array.TrueForAll(ringCosts, c => PriceObjectConsumable.GetTotalCost(ringCosts, c.Type) <= AppManager.Instance.StorageManager.UserData.ConsumablesOwned.HowManyOwned(c.Type));
+			ShellManager.Instance.ShowDraftPickPopup(_dp, !buyMode, null, false, canAfford);
 		}
 		else
 		{

@@ -91,7 +91,9 @@ public class MysteryBoxItem : MonoBehaviour
 	private void OpenBox()
 	{
 		RewardData reward = AppManager.Instance.StoreManager.GetRewardFromMysteryBox(_box);
-		AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Remove(_box);
+		// Boxes read back from the server are other objects than _box: the owned one is found by ID.
+		MysteryBox owned = AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Find(x => x.ID == _box.ID);
+		AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Remove(owned);
 		NetworkPopupsManager.Instance.ShowNetworkProgress();
 		AppManager.Instance.StorageManager.AwardReward(reward, delegate(bool success)
 		{
@@ -99,7 +101,7 @@ public class MysteryBoxItem : MonoBehaviour
 			{
 				// The box was not spent: it goes back to the owned list.
 				NetworkPopupsManager.Instance.HideNetworkProgress();
-				AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Add(_box);
+				AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Add(owned);
 				return;
 			}
 			AppManager.Instance.StorageManager.SaveMysteryBoxesOwned(delegate(bool saved)

@@ -424,6 +424,38 @@ public class RewardsTests
 
 	// H7
 	[Fact]
+	public void TheVersionOneDotThreeWhatsNewDialogGivesAShippedMysteryBox()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData user = Game.User;
+		string version = Config.VersionNumber;
+		int rank = user.UserProgressionData.DivisionRank;
+		try
+		{
+			Config.VersionNumber = "1.3.0";
+			user.UserProgressionData.DivisionRank = 1;
+			user.MiscUserData.WhatsNewVersionOneDotOneScreenShownToUser = true;
+			user.MiscUserData.WhatsNewVersionOneDotThreeScreenShownToUser = false;
+			user.MiscUserData.LoginBonusStartTime = SM.CurrentDateTime();
+			user.MiscUserData.LoginBonusDaysSoFar = 0;
+			MysteryBox box = SM.Configuration.GetMysteryBox("1000");
+			int boxes = user.MysteryBoxesOwned.Ownes(box), exceptions = Game.Exceptions.Count;
+
+			shell.UpdateMiscellaneousDialogRelatedData();
+			Game.Tap(Game.Dialog<DialogMysteryBoxIntro>().GetMinePressed);
+			Game.RunFrames(10);
+
+			Assert.Equal(boxes + 1, Game.Saved<MysteryBoxesOwned>(ETelbeToPlayerAttributeKey.MysteryBoxesOwned).Ownes(box));
+			Assert.Equal(exceptions, Game.Exceptions.Count);
+		}
+		finally
+		{
+			Config.VersionNumber = version;
+			user.UserProgressionData.DivisionRank = rank;
+		}
+	}
+
+	[Fact]
 	public void TheStartUpDialogsIntroduceAnActiveTieredSpenderEventOnce()
 	{
 		ShellManager shell = Game.OpenMenu();

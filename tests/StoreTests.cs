@@ -225,6 +225,30 @@ public class StoreTests
 		Assert.Equal(soft, Game.ServerCurrency(ECurrencyType.SOFT));
 	}
 
+	/// <summary>The elite row of a pick the rings owned cover opens it with the trade button, which spends them for a player.</summary>
+	[Fact]
+	public void D2_AnElitePickRowTheRingsCoverOffersTheTrade()
+	{
+		ShellManager shell = Game.OpenMenu();
+		DraftPick pick = Config.EliteDraftPicks.FindByID("BlueEliteDraftPick");
+		User.DraftPicksOwned.Items.RemoveAll(p => p.ID == pick.ID);
+		Assert.True(Answer(cb => SM.AwardReward(new RewardData { ConsumableID = "Blue Ring", ConsumableCount = 4 }, cb)));
+		int rings = User.ConsumablesOwned.HowManyOwned(ConsumableType.BLUE_RING);
+		HashSet<string> before = Owned();
+		shell.EliteDraftPicksPressed();
+		EliteDraftPickItem row = shell.eliteDraftPicksMenu.GetComponentsInChildren<EliteDraftPickItem>().Last(r => r.name.text == pick.Name);
+
+		Game.Tap(row.ClickAction);
+		DialogOpenDraftPick dialog = Game.Dialog<DialogOpenDraftPick>();
+		Assert.False(dialog.BuyConsumableButtonController.Dismissed());
+		dialog.SendMessage("DraftPressed");
+		Game.RunFrames(20);
+
+		Assert.Equal(rings - 3, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.BLUE_RING));
+		Assert.Single(Owned().Except(before));
+		Game.Close<DialogOpenDraftPick>();
+	}
+
 	/// <summary>The store row buys a multi-draft and opens every pick in it: five new players, the picks spent.</summary>
 	[Fact]
 	public void D2_AMultiDraftIsBoughtAndEveryPickInItOpened()
@@ -281,16 +305,19 @@ public class StoreTests
 		Assert.Equal(owned + picks, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Ownes(pack.Players[1].DraftPickID));
 	}
 
-	/// <summary>A box is bought, then opened from its store row: the drawn reward is awarded and the box spent.</summary>
+	/// <summary>A box is bought, then after a reboot (the owned box read back from the server) opened from its store row: the drawn reward is awarded and the box spent.</summary>
 	[Fact]
 	public void D4_AMysteryBoxIsBoughtThenOpenedAndItsRewardAwarded()
 	{
-		ShellManager shell = Game.OpenMenu();
+		Game.OpenMenu();
 		MysteryBox box = Config.GetMysteryBox("SilverBox");
 		Have(ECurrencyType.HARD, 15);
 		int boxes = User.MysteryBoxesOwned.Ownes(box);
 		Assert.True(Answer(cb => SM.BuyMysteryBox(box, cb)));
 		Assert.Equal(boxes + 1, Game.Saved<MysteryBoxesOwned>(ETelbeToPlayerAttributeKey.MysteryBoxesOwned).Ownes(box));
+		Game.Reboot();
+		ShellManager shell = Game.OpenMenu();
+		box = Config.GetMysteryBox("SilverBox");
 		MysteryBoxItem item = Scene.Create<MysteryBoxItem>("MysteryBoxItem");
 		item.gameObject.AddComponent<BoxCollider>();
 		item.Set(box);
@@ -319,7 +346,7 @@ public class StoreTests
 	public void D4_MysteryBoxRewardsFollowTheWeightsOfTheUsersSpenderTable(long monetized, string table)
 	{
 		Game.Boot();
-		MysteryBox box = Config.GetMysteryBox("BronzeBox");
+		MysteryBox box = Config.GetMysteryBox("1000");
 		float[] weights = box.GetMysteryBoxRewardWeightsByID(table).Items;
 		long before = User.HasMonetizedCount;
 		int[] counts = new int[weights.Length];
