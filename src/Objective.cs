@@ -2,8 +2,9 @@ using System;
 using System.Xml.Serialization;
 
 /// <summary>
-/// The goal of a daily challenge. Cumulative objectives add up over the day's games, Meta ones
-/// count actions in the menus (buying, viewing, changing the gameplan).
+/// The goal of a daily challenge. Cumulative objectives add up over the day's games, SingleGame ones
+/// are met by one game's total, Meta ones count actions in the menus (buying, viewing, changing the
+/// gameplan).
 /// </summary>
 [Serializable]
 [XmlType("Objective")]
@@ -13,6 +14,7 @@ public class Objective
     {
         Cumulative,
         Meta,
+        SingleGame,
     }
 
     [XmlAttribute("Type")]

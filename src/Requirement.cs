@@ -10,7 +10,8 @@ using System.Xml.Serialization;
 public class Requirement
 {
     /// <summary>
-    /// Actions a challenge can count; the Meta ones are counted by the menus as the user does them.
+    /// Actions a challenge can count; the Meta ones are counted by the menus as the user does them,
+    /// the others (named as the EStats they read) by GameplayManager from the user's team in a game.
     /// </summary>
     public enum TargetType
     {
@@ -57,6 +58,9 @@ public class Requirement
         ViewPlayerCard,
         ViewStatsMenu,
         ViewStoreUniforms,
+        Hits,
+        HomeRuns,
+        RBIs,
     }
 
     [XmlAttribute("Target")]

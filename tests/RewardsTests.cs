@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using zenmetor.Telbeto;
 
@@ -196,6 +197,40 @@ public class RewardsTests
 			Assert.Equal(slot, next.Slot);
 			Assert.False(next.Complete);
 		}
+	}
+
+	[Fact]
+	public void AGamePlayedMovesACumulativeChallengeByTheTeamsHitsAndCompletesASingleGameOneItReached()
+	{
+		Game.Boot();
+		UserData user = Game.User;
+		user.UserDailyChallengeData = new UserDailyChallengeData { ActiveDay = SM.CurrentStartDateTimePT() };
+		foreach (string id in new[] { "HITS_20", "GAME_HITS_6", "VIEW_STATS_1" })
+		{
+			user.UserDailyChallengeData.Items.Add(new UserDailyChallengeEventData { ID = id, Slot = SM.DailyChallengeList.GetByID(id).Slot });
+		}
+		List<UserDailyChallengeEventData> today = user.UserDailyChallengeData.Items;
+
+		EngineHost.Seed(5);
+		GameData game = Game.PlayFullSimGame();
+		Game.RunUntil(() =>
+		{
+			DialogStartOfInning startOfInning = Game.Dialog<DialogStartOfInning>();
+			if (startOfInning != null && startOfInning.AutoplayButton.activeSelf)
+			{
+				startOfInning.Autoplay();
+			}
+			return game.Complete;
+		}, 2000);
+
+		int hits = (game.IsCurrentUserVisitingTeam() ? game.VisitingTeam : game.HomeTeam).TeamStats.Get(EStats.Hits);
+		Assert.InRange(hits, 6, 19);
+		Assert.Equal(hits, today[0].Count);
+		Assert.False(today[0].Complete);
+		Assert.True(today[1].Complete);
+		Assert.Equal(0, today[2].Count);
+		Game.RunUntil(() => Game.Saved<UserDailyChallengeData>(ETelbeToPlayerAttributeKey.UserDailyChallengeData).Items[1].Complete, 100);
+		Assert.Equal(hits, Game.Saved<UserDailyChallengeData>(ETelbeToPlayerAttributeKey.UserDailyChallengeData).Items[0].Count);
 	}
 
 	// H3
