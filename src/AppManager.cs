@@ -348,6 +348,7 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
         // Init() is an iterator: it must run as a coroutine to start the state machine. It is not
         // waited on, since it only ends at Ready, after the one-frame OK state this loop waits for.
         StartCoroutine(StorageManager.Init());
+        StartCoroutine(VerifyWelcomeReward());
         while (StorageManager.State != StorageManagerState.OK)
         {
             yield return null;
@@ -948,6 +949,44 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
             }
             AStats_Wrapper.Instance.LogEvent("APPINVITE_REWARD_RECEIVED", "ECO", "APPINVITE_REWARD_RECEIVED", null, 0, 0, new Dictionary<string, string>());
         }
+    }
+
+    /// <summary>
+    /// Once the user of this boot is loaded and the shell is up, gives him the welcome pack his
+    /// spending and rank in the older game earn, once: the flag is claimed at the check, so a check
+    /// left waiting from an earlier boot gives nothing more, and is kept only when the pack is saved.
+    /// </summary>
+    IEnumerator VerifyWelcomeReward()
+    {
+        while (Instance.StorageManager.State != StorageManagerState.Ready || ShellManager.Instance == null)
+        {
+            yield return new WaitForSeconds(1.00f);
+        }
+
+        MiscUserData misc = Instance.StorageManager.UserData.MiscUserData;
+        if (misc.WelcomeRewardCollected)
+        {
+            yield break;
+        }
+        misc.WelcomeRewardCollected = true;
+        Instance.StorageManager.GetWelcomePackAttributes(delegate(int iCentsSpentInOldGame, int iDivisionRankInOldGame)
+        {
+            WelcomePackInfo welcomePack = Instance.StorageManager.Configuration.WelcomePackages.GetWelcomePackForGivenUserData(iCentsSpentInOldGame, iDivisionRankInOldGame);
+            if (welcomePack != null && welcomePack.Items != null)
+            {
+                RewardData[] rewards = welcomePack.Items;
+                Instance.StorageManager.AwardListOfRewards(rewards, delegate(bool success)
+                {
+                    misc.WelcomeRewardCollected = success;
+                    if (success)
+                    {
+                        StorageManager.SaveMiscUserData(null);
+                        ShellManager.Instance.ShowDialogGeneralRewardsAcquired(rewards);
+                        ShellManager.Instance.RefreshMenusAfterRewardAwarded();
+                    }
+                });
+            }
+        });
     }
 
     private void OnClientSideFyberReward(uint amount)

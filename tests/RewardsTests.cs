@@ -298,6 +298,34 @@ public class RewardsTests
 		Assert.False(dialog.explanationLabel.enabled);
 	}
 
+	[Fact]
+	public void ANewPlayerGetsTheWelcomePackOnceAndNotAtTheNextBoot()
+	{
+		Game.UseDevice("welcome-pack-device");
+		try
+		{
+			NewUserDefaults defaults = SM.Configuration.NewUserDefaults;
+			Game.OpenMenu();
+			Game.RunUntil(() => Game.Dialog<DialogRewardGeneric>() != null, 300);
+
+			// The server holds no record of the older game for this login: nothing spent, rank 0, so pack 1 (2000 cash, a late round pick).
+			Assert.True(Game.Saved<MiscUserData>(ETelbeToPlayerAttributeKey.MiscUserData).WelcomeRewardCollected);
+			Assert.Equal(defaults.DefaultSoftCurrency + 2000, Game.ServerCurrency(ECurrencyType.SOFT));
+			Assert.Equal(2, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Items.Count(p => p.ID == "LateRoundDraftPick"));
+
+			Game.Reboot();
+			Game.OpenMenu();
+			Game.RunFrames(120);
+			Assert.Equal(0, Game.Shown<DialogRewardGeneric>());
+			Assert.Equal(defaults.DefaultSoftCurrency + 2000, Game.User.SoftCurrency);
+			Assert.Equal(2, Game.User.DraftPicksOwned.Items.Count(p => p.ID == "LateRoundDraftPick"));
+		}
+		finally
+		{
+			Game.UseDevice(null);
+		}
+	}
+
 	[Theory]
 	[InlineData(0, 0, 1)]
 	[InlineData(499, 11, 1)]

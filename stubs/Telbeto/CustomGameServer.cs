@@ -105,10 +105,16 @@ namespace zenmetor.Telbeto
 				}
 				break;
 			case "GetWelcomePackAttributesHandler":
-				// This server holds no records of the older baseball game, so no login id has spent or ranked there.
-				answer["iAmountSpentInOldBaseballGameInCents"] = 0;
-				answer["iDivisionRankInOldBaseballGame"] = 0;
-				break;
+				{
+					// The login's record of the older game when the server holds one; none held, nothing answered.
+					(int Cents, int DivisionRank) old;
+					if (server.OldGameRecords.TryGetValue(Str(request, "LoginId") ?? string.Empty, out old))
+					{
+						answer["iAmountSpentInOldBaseballGameInCents"] = old.Cents;
+						answer["iDivisionRankInOldBaseballGame"] = old.DivisionRank;
+					}
+					break;
+				}
 			case "TestHandler":
 				answer["data"] = Str(request, "test");
 				break;

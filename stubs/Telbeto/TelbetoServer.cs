@@ -54,6 +54,8 @@ namespace zenmetor.Telbeto
 		public readonly Dictionary<string, List<MatchmakingScore>> Matchmaking = new Dictionary<string, List<MatchmakingScore>>();
 		public readonly HashSet<string> ValidatedReceipts = new HashSet<string>();
 		public readonly HashSet<string> ConsumedReceipts = new HashSet<string>();
+		/// <summary>The older baseball game's records by login id: cents spent and division rank there. None are held.</summary>
+		public readonly Dictionary<string, (int Cents, int DivisionRank)> OldGameRecords = new Dictionary<string, (int Cents, int DivisionRank)>();
 		long nextPlayerId = 100000, nextId;
 
 		public long NextId() { return ++nextId; }
