@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using zenmetor.Telbeto;
 
@@ -198,6 +199,40 @@ public class RewardsTests
 		}
 	}
 
+	[Fact]
+	public void AGamePlayedMovesACumulativeChallengeByTheTeamsHitsAndCompletesASingleGameOneItReached()
+	{
+		Game.Boot();
+		UserData user = Game.User;
+		user.UserDailyChallengeData = new UserDailyChallengeData { ActiveDay = SM.CurrentStartDateTimePT() };
+		foreach (string id in new[] { "HITS_20", "GAME_HITS_6", "VIEW_STATS_1" })
+		{
+			user.UserDailyChallengeData.Items.Add(new UserDailyChallengeEventData { ID = id, Slot = SM.DailyChallengeList.GetByID(id).Slot });
+		}
+		List<UserDailyChallengeEventData> today = user.UserDailyChallengeData.Items;
+
+		EngineHost.Seed(5);
+		GameData game = Game.PlayFullSimGame();
+		Game.RunUntil(() =>
+		{
+			DialogStartOfInning startOfInning = Game.Dialog<DialogStartOfInning>();
+			if (startOfInning != null && startOfInning.AutoplayButton.activeSelf)
+			{
+				startOfInning.Autoplay();
+			}
+			return game.Complete;
+		}, 2000);
+
+		int hits = (game.IsCurrentUserVisitingTeam() ? game.VisitingTeam : game.HomeTeam).TeamStats.Get(EStats.Hits);
+		Assert.InRange(hits, 6, 19);
+		Assert.Equal(hits, today[0].Count);
+		Assert.False(today[0].Complete);
+		Assert.True(today[1].Complete);
+		Assert.Equal(0, today[2].Count);
+		Game.RunUntil(() => Game.Saved<UserDailyChallengeData>(ETelbeToPlayerAttributeKey.UserDailyChallengeData).Items[1].Complete, 100);
+		Assert.Equal(hits, Game.Saved<UserDailyChallengeData>(ETelbeToPlayerAttributeKey.UserDailyChallengeData).Items[0].Count);
+	}
+
 	// H3
 	[Theory]
 	[InlineData(0, "250 Cash")]
@@ -261,6 +296,34 @@ public class RewardsTests
 		Assert.Matches("^[A-Z0-9]{8}$", dialog.codeLabel.text);
 		Assert.True(dialog.codeLabel.enabled);
 		Assert.False(dialog.explanationLabel.enabled);
+	}
+
+	[Fact]
+	public void ANewPlayerGetsTheWelcomePackOnceAndNotAtTheNextBoot()
+	{
+		Game.UseDevice("welcome-pack-device");
+		try
+		{
+			NewUserDefaults defaults = SM.Configuration.NewUserDefaults;
+			Game.OpenMenu();
+			Game.RunUntil(() => Game.Dialog<DialogRewardGeneric>() != null, 300);
+
+			// The server holds no record of the older game for this login: nothing spent, rank 0, so pack 1 (2000 cash, a late round pick).
+			Assert.True(Game.Saved<MiscUserData>(ETelbeToPlayerAttributeKey.MiscUserData).WelcomeRewardCollected);
+			Assert.Equal(defaults.DefaultSoftCurrency + 2000, Game.ServerCurrency(ECurrencyType.SOFT));
+			Assert.Equal(2, Game.Saved<DraftPicksOwned>(ETelbeToPlayerAttributeKey.DraftPicksOwned).Items.Count(p => p.ID == "LateRoundDraftPick"));
+
+			Game.Reboot();
+			Game.OpenMenu();
+			Game.RunFrames(120);
+			Assert.Equal(0, Game.Shown<DialogRewardGeneric>());
+			Assert.Equal(defaults.DefaultSoftCurrency + 2000, Game.User.SoftCurrency);
+			Assert.Equal(2, Game.User.DraftPicksOwned.Items.Count(p => p.ID == "LateRoundDraftPick"));
+		}
+		finally
+		{
+			Game.UseDevice(null);
+		}
 	}
 
 	[Theory]
