@@ -128,6 +128,20 @@ public static partial class Game
 		return AppManager.Instance.ActiveGame;
 	}
 
+	/// <summary>Plays the game to its end: the visitors' halves simulate on their own; at each of the user's halves he presses autoplay.</summary>
+	public static void AutoplayToTheEnd(GameData game)
+	{
+		RunUntil(() =>
+		{
+			DialogStartOfInning startOfInning = Dialog<DialogStartOfInning>();
+			if (startOfInning != null && startOfInning.AutoplayButton.activeSelf)
+			{
+				startOfInning.Autoplay();
+			}
+			return game.Complete;
+		}, 2000);
+	}
+
 	/// <summary>A full sim game played to the start of the user's first half (its popup up, the visitors' half simulated); the game waits there.</summary>
 	public static GameData AtTheUsersFirstHalf()
 	{

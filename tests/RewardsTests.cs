@@ -213,15 +213,7 @@ public class RewardsTests
 
 		EngineHost.Seed(5);
 		GameData game = Game.PlayFullSimGame();
-		Game.RunUntil(() =>
-		{
-			DialogStartOfInning startOfInning = Game.Dialog<DialogStartOfInning>();
-			if (startOfInning != null && startOfInning.AutoplayButton.activeSelf)
-			{
-				startOfInning.Autoplay();
-			}
-			return game.Complete;
-		}, 2000);
+		Game.AutoplayToTheEnd(game);
 
 		int hits = (game.IsCurrentUserVisitingTeam() ? game.VisitingTeam : game.HomeTeam).TeamStats.Get(EStats.Hits);
 		Assert.InRange(hits, 6, 19);

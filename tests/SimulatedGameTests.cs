@@ -12,16 +12,7 @@ public class SimulatedGameTests
 		GameData game = Game.PlayFullSimGame();
 		int exceptions = Game.Exceptions.Count;
 
-		// The visitors' halves simulate on their own; at each of the user's halves he presses autoplay.
-		Game.RunUntil(() =>
-		{
-			DialogStartOfInning startOfInning = Game.Dialog<DialogStartOfInning>();
-			if (startOfInning != null && startOfInning.AutoplayButton.activeSelf)
-			{
-				startOfInning.Autoplay();
-			}
-			return game.Complete;
-		}, 2000);
+		Game.AutoplayToTheEnd(game);
 
 		ScoreboardData score = game.Scoreboard;
 		Assert.True(score.Inning >= 9);
