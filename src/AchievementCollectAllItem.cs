@@ -15,8 +15,8 @@ public class AchievementCollectAllItem : MonoBehaviour {
     private int _hardRewardCollectedAmount;
 
     /// <summary>
-    /// The totals are reset here and nowhere else, so calling CollectAction twice without a new Set
-    /// adds the new rewards to the old totals.
+    /// The totals are reset here and nowhere else; CollectAction hides the button, so it is not
+    /// tapped twice without a new Set.
     /// </summary>
     public void Set(int iItemsReadyToCollect){
         _softRewardCollectedAmount = 0;
@@ -36,6 +36,9 @@ public class AchievementCollectAllItem : MonoBehaviour {
     }
 
     public void CollectAction(){
+        if (collectButton != null) {
+            collectButton.SetActive(false);
+        }
         // Update DB
         var achievements = Achievements.Items;
         var storedAchievementChanged = false;

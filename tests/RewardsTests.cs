@@ -91,7 +91,10 @@ public class RewardsTests
 			Game.RunFrames(1);
 			long soft = user.SoftCurrency, hard = user.HardCurrency;
 			int shown = Game.Shown<DialogRewardGeneric>();
-			shell.statsAchievementsMenu.GetComponentsInChildren<AchievementCollectAllItem>().Single().CollectAction();
+			AchievementCollectAllItem collectAll = shell.statsAchievementsMenu.GetComponentsInChildren<AchievementCollectAllItem>().Single();
+			collectAll.CollectAction();
+			// The button goes at once, so a second tap cannot pay the same totals again.
+			Assert.False(collectAll.collectButton.activeSelf);
 			Game.RunUntil(() => Game.Shown<DialogRewardGeneric>() > shown, 100);
 
 			// Beginner bronze 250 and silver 500 soft, gold 5 hard; advanced bronze 750 soft.
