@@ -202,6 +202,9 @@ public class AchievementItem : MonoBehaviour
          if (collectButton != null)
             collectButton.SetActive(false);
 
+         if (nextRewardInfo != null)
+            nextRewardInfo.SetActive(true);
+
          if (nextTitle != null)
          {
             if (nextLevel == EUserAchievementLevel.None)
@@ -219,6 +222,12 @@ public class AchievementItem : MonoBehaviour
             else
             {
                nextAchievement.SetActive(true);
+               if (nextBronze != null)
+                  nextBronze.SetActive(nextLevel == EUserAchievementLevel.Bronze);
+               if (nextSilver != null)
+                  nextSilver.SetActive(nextLevel == EUserAchievementLevel.Silver);
+               if (nextGold != null)
+                  nextGold.SetActive(nextLevel == EUserAchievementLevel.Gold);
                if (nextLevel == EUserAchievementLevel.Bronze)
                {
                   if (neededAmountForNext != null)
