@@ -33,6 +33,7 @@ public class AddDraftPickToOwnedAction : GameAction
 		if( Telbeto.Instance.loginType == LoginType.NONE )
 		{
 			Terminate();
+			return;
 		}
 
 		List<PlayerAttribute> playerAttrsToChange = new List<PlayerAttribute>();
@@ -55,7 +56,10 @@ public class AddDraftPickToOwnedAction : GameAction
 		}
 		else
 		{
-			AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Remove( _dp );
+			for( int i = 0; i < _quantity; i++ )
+			{
+				AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Remove( _dp );
+			}
 			success = false;
 
 			Terminate();
