@@ -33,6 +33,7 @@ public class AddMysteryBoxToOwnedAction : GameAction
 		if( Telbeto.Instance.loginType == LoginType.NONE )
 		{
 			Terminate();
+			return;
 		}
 		
 		List<PlayerAttribute> playerAttrsToChange = new List<PlayerAttribute>();
@@ -55,7 +56,10 @@ public class AddMysteryBoxToOwnedAction : GameAction
 		}
 		else
 		{
-			AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Remove( _mb );
+			for( int i = 0; i < _quantity; i++ )
+			{
+				AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Remove( _mb );
+			}
 			success = false;
 			Terminate();
 		}
