@@ -9,6 +9,8 @@ public class AddToLeaderboardEntryAction : BaseLeaderboardAction
 	private int _hits;
 	private int _runs;
 	private int _wins;
+	private int _pending;
+	private bool _done;
 
 	public AddToLeaderboardEntryAction
 	(
@@ -31,6 +33,16 @@ public class AddToLeaderboardEntryAction : BaseLeaderboardAction
 		if( Telbeto.Instance.loginType == LoginType.NONE )
 		{
 			Terminate();
+			return;
+		}
+
+		_done = false;
+		_pending = ( _hits > 0 ? 1 : 0 ) + ( _runs > 0 ? 1 : 0 ) + ( _wins > 0 ? 1 : 0 );
+		if( _pending == 0 )
+		{
+			_done = true;
+			Finish();
+			if( _callback != null ) _callback( true );
 			return;
 		}
 
@@ -59,11 +71,13 @@ public class AddToLeaderboardEntryAction : BaseLeaderboardAction
 
 	private void OnApplyDeltaToLeaderboardEntry( ApplyDeltaToLeaderboardEntryMessage message )
 	{
+		if( _done ) return;
 		bool success = true;
 		if( message.response.status == ResponseStatus.OK )
 		{
 			Debug.Log ( "Updated leaderboard: " + message.response.leaderboardName );
 			success = true;
+			if( --_pending > 0 ) return;
 			Finish();
 		}
 		else
@@ -71,6 +85,7 @@ public class AddToLeaderboardEntryAction : BaseLeaderboardAction
 			success = false;
 			Terminate ();
 		}
+		_done = true;
 		if( _callback != null ) _callback( success );
 	}
 }
