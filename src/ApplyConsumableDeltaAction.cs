@@ -23,6 +23,7 @@ public class ApplyConsumableDeltaAction : GameAction
 		if( Telbeto.Instance.loginType == LoginType.NONE )
 		{
 			Terminate();
+			return;
 		}
 		
 		ApplyConsumableDeltaCallback ();
