@@ -23,6 +23,7 @@ public class ApplyCurrencyDeltaAction : GameAction
 		if( Telbeto.Instance.loginType == LoginType.NONE )
 		{
 			Terminate();
+			return;
 		}
 
 		CurrencyRequest currencyRequest = new CurrencyRequest();
