@@ -24,6 +24,7 @@ public class ApplyFacebookRewardAction : GameAction
 		if( Telbeto.Instance.loginType == LoginType.NONE )
 		{
 			Terminate();
+			return;
 		}
 		
 		List<PlayerAttribute> playerAttrsToChange = new List<PlayerAttribute>();
