@@ -31,6 +31,7 @@ public class ApplyPlayersAndDraftPicksAction : GameAction
 		if( Telbeto.Instance.loginType == LoginType.NONE )
 		{
 			Terminate();
+			return;
 		}
 
 		BaseStorageManager storageManager = AppManager.Instance.StorageManager;
