@@ -28,6 +28,7 @@ public class ApplyUpgradeLevelAction : GameAction
 		if( Telbeto.Instance.loginType == LoginType.NONE )
 		{
 			Terminate();
+			return;
 		}
 
 		UpgradesOwned uo = AppManager.Instance.StorageManager.UserData.UpgradesOwned;
