@@ -206,6 +206,7 @@ public class Ball : MonoBehaviour {
 			Vector3 velocity= (positions[positions.Count-1]-positions[positions.Count-2]) * positions.Count / duration;
 			EnableBallPhysics(true);
 			cachedRigidbody.velocity= velocity;
+			state= State.FlyingFree;
 			
 			Vector3 point= TrajectoryManager.CalculateLandingPoint(currentPosition, velocity);
 			landingSpotX= point.x;
