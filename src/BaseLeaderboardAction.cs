@@ -17,7 +17,7 @@ public abstract class BaseLeaderboardAction : GameAction
 		}
 		else if( leaderboardScope == ELeaderboardScope.Daily )
 		{
-			leaderboard += leaderboardScope.ToString().ToUpper() + "_" + DayDateString( leaderboardRecency );
+			leaderboard += leaderboardScope.ToString().ToUpperInvariant() + "_" + DayDateString( leaderboardRecency );
 		}
 		else if( leaderboardScope == ELeaderboardScope.Weekly )
 		{
@@ -47,18 +47,18 @@ public abstract class BaseLeaderboardAction : GameAction
 			beginDay = beginDay.AddDays( -1 );
 		}
 		
-		return beginDay.ToString ( "M/d/yyyy" );
+		return beginDay.ToString ( "M/d/yyyy", CultureInfo.InvariantCulture );
 	}
 	
 	protected string DayDateString( ELeaderboardRecency leaderboardRecency )
 	{
 		if( leaderboardRecency == ELeaderboardRecency.Previous )
 		{
-			return Telbeto.Instance.GetUtcTime().Value.AddDays( -1 ).ToString ( "M/d/yyyy" );
+			return Telbeto.Instance.GetUtcTime().Value.AddDays( -1 ).ToString ( "M/d/yyyy", CultureInfo.InvariantCulture );
 		}
 		else
 		{
-			return Telbeto.Instance.GetUtcTime().Value.ToString ( "M/d/yyyy" );
+			return Telbeto.Instance.GetUtcTime().Value.ToString ( "M/d/yyyy", CultureInfo.InvariantCulture );
 		}
 	}
 }
