@@ -279,7 +279,7 @@ public abstract class BaseStorageManager
                                     }
                                 }
                             }
-                            else if (leagueUserData.ID != null && leagueUserData.ID == UserData.ID)
+                            else if (leagueUserData != null && leagueUserData.ID != null && leagueUserData.ID == UserData.ID)
                             {
                                 // If myself and have not played enough games and 4 hours away from league expiring, show popup
                                 int iNumGamesComplete = leagueUserData.LeagueGameProgressionDataList.Count;
