@@ -527,7 +527,7 @@ public partial class BaseballSim : MonoBehaviour {
 							if(AppManager.Instance.ActiveGame.Scoreboard.EarnedRunOuts < 3) {
 								if (AppManager.Instance.ActiveGame.Scoreboard.EarnedRunPlayerOnThird != "-1") {nNumRunsScoredEarned++;}
 								AppManager.Instance.ActiveGame.Scoreboard.EarnedRunPlayerOnThird = AppManager.Instance.ActiveGame.Scoreboard.EarnedRunPlayerOnSecond;
-								AppManager.Instance.ActiveGame.Scoreboard.EarnedRunPlayerOnSecond = AppManager.Instance.ActiveGame.Scoreboard.EarnedRunPlayerOnFirst;
+								AppManager.Instance.ActiveGame.Scoreboard.EarnedRunPlayerOnSecond = "-1";
 								AppManager.Instance.ActiveGame.Scoreboard.EarnedRunPlayerOnFirst = "-1";
 							}
 						}

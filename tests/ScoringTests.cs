@@ -67,6 +67,30 @@ public class ScoringTests
 		UnityEngine.Object.Destroy(sim.gameObject);
 	}
 
+	[Fact]
+	public void ARunnerDoubledOffIsNoLongerOnBaseWhenTheNextRunScoresEarned()
+	{
+		GameData game;
+		BaseballSim sim = Sim(out game);
+		ScoreboardData board = game.Scoreboard;
+		TeamData visitors = game.VisitingTeam;
+		// Top of the 1st, none out, men on first and second, both reached on hits.
+		board.InningHalf = EInningHalf.Top;
+		board.PlayerOnFirst = board.EarnedRunPlayerOnFirst = visitors.BattingOrder[0];
+		board.PlayerOnSecond = board.EarnedRunPlayerOnSecond = visitors.BattingOrder[1];
+		visitors.NextBatterSlot = 2;
+
+		// A double play takes the runner from first and the batter; the other runner moves up to third.
+		Play(sim, BaseballSim.EHitResult.GroundOutPossibleDP);
+		visitors.NextBatterSlot = 3;
+		// A double brings him home: one run, earned.
+		Assert.True(Play(sim, BaseballSim.EHitResult.Double));
+
+		Assert.Equal(1, board.VisitingTeamScore);
+		Assert.Equal(1, game.HomeTeam.PlayerStats.Get(game.HomeTeam.Pitcher, EStats.EarnedRuns));
+		UnityEngine.Object.Destroy(sim.gameObject);
+	}
+
 	[Theory]
 	[InlineData(4, false, false)]   // a starter short of five innings gets no win
 	[InlineData(5, false, true)]
