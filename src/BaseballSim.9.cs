@@ -629,7 +629,7 @@ public partial class BaseballSim : MonoBehaviour
 		}
 		else
 		{
-			visitingTeamOffset = iArrayOfHomeTeamOffsetRanks[visitingTeamDivisionRank];
+			visitingTeamOffset = iArrayOfHomeTeamOffsetAmount[visitingTeamDivisionRank];
 		}
 		
 		int homeTeamOffset;
