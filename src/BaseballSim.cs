@@ -402,8 +402,8 @@ public partial class BaseballSim : MonoBehaviour
 
 		float randomNumber = Random.Range(0.0f, 1.0f);
 
-		// The near-strikeout threshold is at most .83 of a non-negative strikeoutChance. Because
-		// the roll must also be at or above strikeoutChance, AlmostButNo is not reached here.
+		// The near-strikeout margin is at most .83 of a non-negative strikeoutChance. The almost
+		// band starts at strikeoutChance and spans that margin.
 		float fAlmostBatterWalksPctAdjust = (strikeoutChance * .33f);
 
 		if (iPitcherStrikeoutMod > 6)
@@ -444,7 +444,7 @@ public partial class BaseballSim : MonoBehaviour
 		{
 			return YesNoAlmostButNo.Yes;
 		}
-		else if (randomNumber < fAlmostBatterWalksPctAdjust)
+		else if (randomNumber < strikeoutChance + fAlmostBatterWalksPctAdjust)
 		{
 			return YesNoAlmostButNo.AlmostButNo;
 		}
