@@ -26,10 +26,11 @@ public class CGSMessageAction : GameAction
     {
         base.Start();
 
-        // Without a login the action terminates, but the message is still sent below.
+        // Without a login the action terminates and no message is sent.
         if(zenmetor.Telbeto.Telbeto.Instance.loginType == LoginType.NONE)
         {
             Terminate();
+            return;
         }
 
         zenmetor.Telbeto.Telbeto.Instance.CustomGameServerMessage(_payload, _cgsId, CGSCallback);
