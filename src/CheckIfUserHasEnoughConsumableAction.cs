@@ -31,6 +31,7 @@ public class CheckIfUserHasEnoughConsumableAction : GameAction
         {
             // Fail the change because we are not logged in
             Terminate();
+            return;
         }
         GetConsumablesCallback();
     }
