@@ -21,6 +21,7 @@ public class CheckIfUserIsWaitingForAMatchAction : GameAction
         {
             // Fail the change because we are not logged in
             Terminate();
+            return;
         }
         List<string> playerIds = new List<string>();
         playerIds.Add(AppManager.Instance.StorageManager.UserData.ID);
