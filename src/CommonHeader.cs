@@ -56,6 +56,9 @@ public class CommonHeader : ShellMenu
 			if ( helpItem == null )
 				helpItem = ShellManager.Instance.SetupHelpItem(MenuNavButtonHelpLocation);
 			
+			if ( ud == null )
+				return;
+			
 			//bonus game help
 			bool  needBonusGameHelp = ud.DoesUserNeedBonusGameHelp();
 			//first draft pick help
