@@ -29,6 +29,7 @@ public class CreateGameFromAttributesAction : GameAction
         {
             // Fail the creation because we are not logged in
             Terminate();
+            return;
         }
 
         // We have opponent ID that we need to find in the players attributes
