@@ -25,6 +25,7 @@ public class CreateTournamentGameFromAttributesAction : GameAction
         {
             // Fail the creation because we are not logged in
             Terminate();
+            return;
         }
         
         // Create the Group
