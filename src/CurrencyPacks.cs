@@ -15,6 +15,11 @@ public class CurrencyPacks : Serializable<CurrencyPacks>
     /// </summary>
     public CurrencyPack GetBySortIndex(int iSortIndex)
     {
+        if (Items == null)
+        {
+            return null;
+        }
+
         foreach(CurrencyPack item in Items)
         {
             if (item.SortIndex == iSortIndex)
