@@ -54,8 +54,8 @@ public class DialogChallengeUser : UIDialog
 			return;
 		}
 		
-		// The dialog closes below whether or not a request was sent, so an error shown later by
-		// OnMatch lands on a closed dialog.
+		// The dialog stays open while a request is pending, so an error shown later by OnMatch
+		// is visible; OnMatch closes it on success.
 		if (inputField.text != null)
 		{
 			if (_challengeType == ChallengeType.NICKNAME)
@@ -79,7 +79,10 @@ public class DialogChallengeUser : UIDialog
 				Debug.Log("Unknown challenge type.");
 			}
 		}
-		Close();
+		else
+		{
+			Close();
+		}
 	}
 		
 	public void OnMatch(StartGameParams pars)
@@ -106,6 +109,7 @@ public class DialogChallengeUser : UIDialog
 		}
 		else
 		{
+			NetworkPopupsManager.Instance.HideNetworkProgress();
 			if (ErrorMessage != null)
 			{
 				ErrorMessage.text = Zenmetor.Localization.Strings.GetString(pars.ErrorDescription);

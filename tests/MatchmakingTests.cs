@@ -92,6 +92,23 @@ public class MatchmakingTests
 	}
 
 	[Fact]
+	public void ChallengeOfNobodyFromTheDialogShowsTheErrorOnTheStillOpenDialog()
+	{
+		ShellManager shell = Game.OpenMenu();
+		shell.ShowChallengeUserDialog(DialogChallengeUser.ChallengeType.NICKNAME);
+		DialogChallengeUser dialog = Game.Dialog<DialogChallengeUser>();
+		dialog.inputField.text = "Nobody Such";
+		Game.Tap(dialog.ChallengeAction);
+		Game.RunUntil(() => dialog.ErrorMessage.text != string.Empty, 20);
+		Game.RunFrames(1);
+
+		Assert.Same(dialog, Game.Dialog<DialogChallengeUser>());
+		Assert.Equal("Could not find an opponent", dialog.ErrorMessage.text);
+		Assert.False(NetworkPopupsManager.Instance.IsPopupActive());
+		Game.Close<DialogChallengeUser>();
+	}
+
+	[Fact]
 	public void InvitedPlayerAcceptsTheGameAndFindsItInItsList()
 	{
 		Game.SecondPlayer();
