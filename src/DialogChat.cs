@@ -17,6 +17,8 @@ public class DialogChat : UIDialog
 
 	bool pushNotificationSent;
 
+	bool closed;
+
 	public DialogChat()
 	{
 	}
@@ -24,6 +26,7 @@ public class DialogChat : UIDialog
 	public void Initialize(GameData gameData)
 	{
 		_gameData = gameData;
+		closed = false;
 		
 		if (gameData != null)
 		{
@@ -78,7 +81,11 @@ public class DialogChat : UIDialog
 		chatBody.ScrollToBottom();
 		// Subscribing after the initial load keeps a live message from being added before the
 		// history; CloseChatAction must remove this callback or it keeps firing.
-		Telbeto.Instance.AddMailMessageCallback(OnMailMessageNotification);
+		if (!closed)
+		{
+			Telbeto.Instance.RemoveMailMessageCallback(OnMailMessageNotification);
+			Telbeto.Instance.AddMailMessageCallback(OnMailMessageNotification);
+		}
 	}
 
 	private void AddMessage(MailMessage message)
@@ -99,6 +106,7 @@ public class DialogChat : UIDialog
 	
 	public void CloseChatAction()
 	{
+		closed = true;
 		Telbeto.Instance.RemoveMailMessageCallback(OnMailMessageNotification);
 		Close();
 	}
@@ -133,6 +141,12 @@ public class DialogChat : UIDialog
 			// opponent gets nothing.
 			Telbeto.Instance.SendMail(AppManager.Instance.StorageManager.UserData.ID, _gameData.OpponentID(AppManager.Instance.StorageManager.UserData.ID), string.Empty, sendMailMessage.request.body, sendMailMessage.request.tags,
 				OnSendMailToOpponent);
+		}
+		else
+		{
+			UnityEngine.Debug.Log("Sending message failed: " + sendMailMessage.request.body);
+			if (message != null && message.text == string.Empty)
+				message.text = sendMailMessage.request.body;
 		}
 	}
 
