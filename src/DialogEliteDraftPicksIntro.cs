@@ -120,9 +120,8 @@ public class DialogEliteDraftPicksIntro : UIDialog
 		}
 		else
 		{
-			// A failed award retries with no limit and no way to cancel.
-			NetworkPopupsManager.Instance.ShowNetworkProgress();	
-			AppManager.Instance.StorageManager.AwardListOfRewards(_rewards, OnEliteDraftPicksIntroRewardsCollected);	
+			// A failed award hides the progress so the player can press again to retry.
+			NetworkPopupsManager.Instance.HideNetworkProgress();
 		}
 	}
 }
