@@ -59,6 +59,8 @@ public class DialogMerchOnSale : UIDialog
 
         _saleEndTime = itemSale.SaleEndDate;
 
+        _bRegularDraftPicksOnSale = itemSale.DraftPick;
+
         if (itemSale.SaleIsAlmostOver())
         {
             bAlmostOver = true;
@@ -217,8 +219,8 @@ public class DialogMerchOnSale : UIDialog
         // The same flag order as Set, so View opens the store page matching the panel on show.
         if (_itemSale.DraftPick == true)
         {
-            // Neither draft-pick flag is set anywhere in this class, so for a draft-pick sale View
-            // only closes the dialog.
+            // Set marks a draft-pick sale as regular; the positional flag is not set in this
+            // class.
             if (_bRegularDraftPicksOnSale == true)
             {
                 ShellManager.Instance.DraftPicksPressed();
