@@ -42,8 +42,8 @@ public class DialogMysteryBoxIntro : UIDialog
     }
 
     /// <summary>
-    /// On failure the progress popup stays up and the award is retried right away with no limit or
-    /// delay. A lasting failure keeps retrying and the dialog never closes.
+    /// On failure the progress popup is hidden and the dialog stays open, so the award can be
+    /// requested again with another tap.
     /// </summary>
     private void OnMysteryBoxIntroRewardCollected(bool success)
     {
@@ -57,9 +57,7 @@ public class DialogMysteryBoxIntro : UIDialog
         }
         else
         {
-            NetworkPopupsManager.Instance.ShowNetworkProgress();
-
-            AppManager.Instance.StorageManager.AwardReward(_reward, OnMysteryBoxIntroRewardCollected);
+            NetworkPopupsManager.Instance.HideNetworkProgress();
         }
     }
 }
