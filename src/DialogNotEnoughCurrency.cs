@@ -101,11 +101,11 @@ public class DialogNotEnoughCurrency : UIDialog
             }
             else
             {
-                // A currency that is not lacking clears both specific delegates, not just its own;
-                // with only soft lacking, the hard pass runs first and clears, then the soft pass
-                // sets its delegate again.
-                _buyHardCurrency = null;
-                _buySoftCurrency = null;
+                // A currency that is not lacking clears only its own specific delegate.
+                if (currencyType == ECurrencyType.HARD)
+                    _buyHardCurrency = null;
+                else if (currencyType == ECurrencyType.SOFT)
+                    _buySoftCurrency = null;
                 icon.SetActive(false);
             }
         }

@@ -446,6 +446,21 @@ public class StoreTests
 		Assert.Equal(misc.EnergyMax, Game.Saved<UserEnergyData>(ETelbeToPlayerAttributeKey.UserEnergyData).EnergyLevel);
 	}
 
+	[Fact]
+	public void D6_ShortOfHardCurrencyForARefillTheDialogOpensTheHardCurrencyStore()
+	{
+		Game.OpenMenu();
+		int price = Config.MiscGameConfig.EnergyRefillPrice;
+		Assert.True(Answer(cb => SM.ApplyCurrencyDelta(ECurrencyType.HARD, price - 1 - (int)User.HardCurrency, cb)));
+		Assert.False(Answer(cb => SM.BuyEnergyRefill(cb)));
+		int shown = Game.Shown<DialogPurchaseCurrency>();
+
+		Game.Dialog<DialogNotEnoughCurrency>().BuyHardCurrencyAction();
+
+		Assert.Equal(shown + 1, Game.Shown<DialogPurchaseCurrency>());
+		Game.Close<DialogPurchaseCurrency>();
+	}
+
 	/// <summary>
 	/// Energy comes back one per period since the last use, carrying the part-period over, up to the maximum;
 	/// leaving a full bar starts the clock; using more than there is fails.
