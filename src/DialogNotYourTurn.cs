@@ -35,8 +35,8 @@ public class DialogNotYourTurn : MonoBehaviour {
 
     /// <summary>
     /// Resets the dialog for the current turn. Rematch, no-rematch and resign are always hidden and
-    /// exit is always shown. The last-inning button is only hidden when there is no log, and
-    /// nothing here turns it back on. Chat is offered only in a non-simulated game whose matchup is
+    /// exit is always shown. The last-inning button is shown when there is a log and hidden when
+    /// there is none. Chat is offered only in a non-simulated game whose matchup is
     /// not a playoff, tournament or league simulation.
     /// </summary>
     public void Setup(string text1, string text2, string text3, string text4, string textExtra, int iCurrencyEarnedForInning, string strEndOfInningAwardAchieved, int iQuantityOfAchievements, Color32 color1, Color32 color2, Color32 color3, Color32 color4, Color32 colorExtra, Action onDismiss)
@@ -57,9 +57,9 @@ public class DialogNotYourTurn : MonoBehaviour {
         {
             ExitButton.SetActive(true);
         }
-        if (LastInningButton != null && AppManager.Instance.ActiveGame.LastInningLog == null)
+        if (LastInningButton != null)
         {
-            LastInningButton.SetActive(false);
+            LastInningButton.SetActive(AppManager.Instance.ActiveGame.LastInningLog != null);
         }
         if (Text1Label != null)
         {
