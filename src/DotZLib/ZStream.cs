@@ -6,19 +6,18 @@ namespace DotZLib
 	/// <summary>
 	/// The zlib stream state passed to the native functions.
 	/// </summary>
-	[StructLayout(LayoutKind.Sequential, Pack = 4)]
+	[StructLayout(LayoutKind.Sequential)]
 	public struct ZStream
 	{
 		public IntPtr next_in;
 		/// <summary>
-		/// IntPtr-sized so the field width follows the platform pointer size, matching native
-		/// unsigned long on common 32-bit and LP64 builds.
+		/// 32-bit to match the native uInt field on every platform.
 		/// </summary>
-		public IntPtr avail_in;
+		public uint avail_in;
 		public IntPtr total_in;
 
 		public IntPtr next_out;
-		public IntPtr avail_out;
+		public uint avail_out;
 		public IntPtr total_out;
 
 		private IntPtr msg;
