@@ -51,6 +51,7 @@ public class FacebookFriendSelect : UIDialog
         InviteFriendsActive.SetActive(false);
         NotInstalledFriendsArea.SetActive(false);
 
+        notInstalledIsDone = true;
         StartCoroutine(this.CreateFriendItem(installed, true));
     }
 

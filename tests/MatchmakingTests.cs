@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 using zenmetor.Telbeto;
 
@@ -127,6 +128,18 @@ public class MatchmakingTests
 			Game.UseDevice(null);
 			Game.Leave(game);
 		}
+	}
+
+	[Fact]
+	public void SocialFriendPickerShowsTheFriendsWhoPlay()
+	{
+		ShellManager shell = Game.OpenMenu();
+		shell.ShowFacebookFriendDialog(new List<FacebookFriendData> { new FacebookFriendData { id = "fb-friend", name = "Friend", installed = true } }, "me");
+		FacebookFriendSelect picker = Game.Dialog<FacebookFriendSelect>();
+		Game.RunFrames(1);
+		Assert.True(picker.InstalledFriendsArea.activeSelf);
+		Assert.Equal(1, picker.InstalledFriendsTable.GetItemsCount());
+		Game.Close<FacebookFriendSelect>();
 	}
 
 	[Fact]
