@@ -33,6 +33,7 @@ public class FindOpponentByEmailAction : GameAction
             {
                 _errorCallback(_pars);
             }
+            return;
         }
 
         List<string> emails = new List<string>();
