@@ -26,6 +26,7 @@ public class FindOpponentByFacebookAction : GameAction
         if (Telbeto.Instance.loginType == LoginType.NONE)
         {
             Terminate();
+            return;
         }
         
         List<string> facebookIds = new List<string>();
