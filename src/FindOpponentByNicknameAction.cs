@@ -62,6 +62,9 @@ public class FindOpponentByNicknameAction : GameAction {
 
                 status = false;
                 Terminate();
+                if(_callback != null) {
+                    _callback(status);
+                }
                 return;
             }
 

@@ -89,6 +89,7 @@ public class MatchmakingTests
 		Game.Popups();
 		Assert.Equal("Could not find an opponent", Game.Answer<StartGameParams>(done => SM.NicknameMatch("Nobody Such", done)).ErrorDescription);
 		Assert.Equal("Cannot challenge yourself", Game.Answer<StartGameParams>(done => SM.NicknameMatch(Game.User.Name, done)).ErrorDescription);
+		Assert.Equal("Cannot challenge yourself", Game.Answer<StartGameParams>(done => SM.NicknameMatch(Game.User.Name.ToUpper(), done)).ErrorDescription);
 		Assert.Equal("Could not find opponent", Game.Answer<StartGameParams>(done => SM.EmailMatch("nobody@mail.test", done)).ErrorDescription);
 	}
 
