@@ -28,6 +28,7 @@ public class FindRandomMatchAction : GameAction {
 
         if(Telbeto.Instance.loginType == LoginType.NONE) {
             Terminate();
+            return;
         }
 
 
