@@ -22,6 +22,7 @@ public class FindRandomOpponentAction : GameAction {
         
         if(Telbeto.Instance.loginType == LoginType.NONE) {
             Terminate();
+            return;
         }
 
 
