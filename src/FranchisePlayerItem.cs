@@ -40,6 +40,7 @@ public class FranchisePlayerItem : MonoBehaviour
 	{
 		outsidePlayer = AppManager.Instance.StorageManager.Configuration.FranchisePlayers.GetByID(rosterPlayer.ID);
 		PlayerData playerData = AppManager.Instance.StorageManager.PlayerDataList.getByID(rosterPlayer.ID);
+		coinsMode = false;
 
 		ConsumablesOwned consumablesOwned = AppManager.Instance.StorageManager.UserData.ConsumablesOwned;
 
@@ -146,6 +147,7 @@ public class FranchisePlayerItem : MonoBehaviour
 		// The ID is read here, before the null check below, so that check does not guard this
 		// line.
 		PlayerData playerData = AppManager.Instance.StorageManager.PlayerDataList.getByID(outsidePlayer.ID);
+		coinsMode = false;
 
 		ConsumablesOwned consumablesOwned = AppManager.Instance.StorageManager.UserData.ConsumablesOwned;
 		if (outsidePlayer != null)
