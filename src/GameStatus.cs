@@ -17,7 +17,7 @@ public class GameStatus : Serializable<GameStatus>
         ErrorCode = (int)GameErrors.NOERROR;
         ErrorDescription = string.Empty;
 
-        EndpointUrl = "https//localhost:8080/home";
+        EndpointUrl = "https://localhost:8080/home";
     }
 
     /// <summary>
