@@ -235,9 +235,15 @@ public partial class GameplayManager:MonoBehaviour
 		}
 		else
 		{
-			HUDController.Instance.ShowNetworkProgress();
-			AppManager.Instance.StorageManager.SaveUserAttribute<FranchiseRosterData>(AppManager.Instance.StorageManager.UserData.FranchiseRosterData,ImmediateUpdateFranchisePlayerGamesRemainingComplete);	
+			HUDController.Instance.HideNetworkProgress();
+			HUDController.Instance.ShowNetworkRetry(RetryImmediateUpdateFranchisePlayerGamesRemaining);
 		}
+	}
+
+	private void RetryImmediateUpdateFranchisePlayerGamesRemaining()
+	{
+		HUDController.Instance.ShowNetworkProgress();
+		AppManager.Instance.StorageManager.SaveUserAttribute<FranchiseRosterData>(AppManager.Instance.StorageManager.UserData.FranchiseRosterData,ImmediateUpdateFranchisePlayerGamesRemainingComplete);
 	}
 
 
