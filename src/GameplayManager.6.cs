@@ -402,7 +402,12 @@ public partial class GameplayManager : MonoBehaviour
 			if( draftPick != null )
 			{
 				AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Add( draftPick );
-				AppManager.Instance.StorageManager.SaveDraftPicksOwned( RewardsSaveComplete );
+				AppManager.Instance.StorageManager.SaveDraftPicksOwned( bSaved =>
+				{
+					if( !bSaved )
+						AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Remove( draftPick );
+					RewardsSaveComplete( bSaved );
+				} );
 			}
 			else
 			{
@@ -418,7 +423,12 @@ public partial class GameplayManager : MonoBehaviour
 			if( mysteryBox != null )
 			{
 				AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Add( mysteryBox );
-				AppManager.Instance.StorageManager.SaveMysteryBoxesOwned( RewardsSaveComplete );
+				AppManager.Instance.StorageManager.SaveMysteryBoxesOwned( bSaved =>
+				{
+					if( !bSaved )
+						AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Remove( mysteryBox );
+					RewardsSaveComplete( bSaved );
+				} );
 			}
 			else
 			{
@@ -459,7 +469,12 @@ public partial class GameplayManager : MonoBehaviour
 			if( consumable != null )
 			{
 				AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Add( consumable );
-				AppManager.Instance.StorageManager.SaveConsumablesOwned( RewardsSaveComplete );
+				AppManager.Instance.StorageManager.SaveConsumablesOwned( bSaved =>
+				{
+					if( !bSaved )
+						AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Remove( consumable );
+					RewardsSaveComplete( bSaved );
+				} );
 			}
 			else
 			{
@@ -570,7 +585,13 @@ public partial class GameplayManager : MonoBehaviour
 				for( Int32 i = 1; i <= iRewardQuantityToSaveForType; i++ )
 					AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Add( draftPick );
 				
-				AppManager.Instance.StorageManager.SaveDraftPicksOwned( UserProgressionRewardSaveComplete );
+				AppManager.Instance.StorageManager.SaveDraftPicksOwned( bSaved =>
+				{
+					if( !bSaved )
+						for( Int32 j = 1; j <= iRewardQuantityToSaveForType; j++ )
+							AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Items.Remove( draftPick );
+					UserProgressionRewardSaveComplete( bSaved );
+				} );
 			}
 			else
 			{
@@ -588,7 +609,13 @@ public partial class GameplayManager : MonoBehaviour
 				for( Int32 i = 1; i <= iRewardQuantityToSaveForType; i++ )
 					AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Add( mysteryBox );
 				
-				AppManager.Instance.StorageManager.SaveMysteryBoxesOwned( UserProgressionRewardSaveComplete );
+				AppManager.Instance.StorageManager.SaveMysteryBoxesOwned( bSaved =>
+				{
+					if( !bSaved )
+						for( Int32 j = 1; j <= iRewardQuantityToSaveForType; j++ )
+							AppManager.Instance.StorageManager.UserData.MysteryBoxesOwned.Items.Remove( mysteryBox );
+					UserProgressionRewardSaveComplete( bSaved );
+				} );
 			}
 			else
 			{
@@ -631,7 +658,13 @@ public partial class GameplayManager : MonoBehaviour
 				for( Int32 i = 1; i <= iRewardQuantityToSaveForType; i++ )
 					AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Add( consumable );
 				
-				AppManager.Instance.StorageManager.SaveConsumablesOwned( UserProgressionRewardSaveComplete );
+				AppManager.Instance.StorageManager.SaveConsumablesOwned( bSaved =>
+				{
+					if( !bSaved )
+						for( Int32 j = 1; j <= iRewardQuantityToSaveForType; j++ )
+							AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Items.Remove( consumable );
+					UserProgressionRewardSaveComplete( bSaved );
+				} );
 			}
 			else
 			{
