@@ -12,9 +12,9 @@ public partial class GameplayManager : MonoBehaviour
 
     // Runs-scored calls take priority over double-play and hit-type calls. HomeRunWeak is excluded
     // here so it reaches the home run branch below. Four runs never match a count here, so a grand
-    // slam falls through to the switch only when the hit is HomeRunWeak; a regular HomeRun with 4
-    // runs plays nothing.
-    if (iRunsThatScored > 0 && hitResult != BaseballSim.EHitResult.None && hitResult != BaseballSim.EHitResult.HomeRunWeak)
+    // slam must fall through to the switch.
+    // A regular HomeRun with 4 runs is also excluded so the grand slam call below plays.
+    if (iRunsThatScored > 0 && hitResult != BaseballSim.EHitResult.None && hitResult != BaseballSim.EHitResult.HomeRunWeak && !(hitResult == BaseballSim.EHitResult.HomeRun && iRunsThatScored == 4))
     {
       // Only counts of 1 to 3 have a clip; any other positive count plays no announcer line from
       // this branch.
@@ -41,8 +41,8 @@ public partial class GameplayManager : MonoBehaviour
       {
       case BaseballSim.EHitResult.HomeRun:
       case BaseballSim.EHitResult.HomeRunWeak:
-        // Reached only for HomeRunWeak, or HomeRun with zero runs, because any other scoring play
-        // was handled above.
+        // Reached only for HomeRunWeak, or HomeRun with zero or four runs, because any other
+        // scoring play was handled above.
         if (iRunsThatScored == 4)
         {
           soundManager.PlayAnnouncerGrandSlam(vPlayAssignedPoint);
@@ -110,8 +110,8 @@ public partial class GameplayManager : MonoBehaviour
     bool bSlowRampToNewVolumeLevel = false;
 
     // Scoring plays that also made two or more outs skip the cheer and fall to the boo branch
-    // below. HomeRunWeak skips this so it gets the big-cheer case in the switch.
-    if (iRunsThatScored > 0 && iOutsOnPlay < 2 && hitResult != BaseballSim.EHitResult.None && hitResult != BaseballSim.EHitResult.HomeRunWeak)
+    // below. HomeRunWeak, and a HomeRun with 4 runs, skip this so they get the big-cheer case in the switch.
+    if (iRunsThatScored > 0 && iOutsOnPlay < 2 && hitResult != BaseballSim.EHitResult.None && hitResult != BaseballSim.EHitResult.HomeRunWeak && !(hitResult == BaseballSim.EHitResult.HomeRun && iRunsThatScored == 4))
     {
       if (iRunsThatScored == 1)
       {
