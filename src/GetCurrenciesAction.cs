@@ -18,6 +18,7 @@ public class GetCurrenciesAction : GameAction {
 
         if(Telbeto.Instance.loginType == LoginType.NONE) {
             Terminate();
+            return;
         }
 
         Telbeto.Instance.GetCurrencies(GetCurrenciesCallback);
