@@ -119,10 +119,10 @@ public class GetLeaderboardEntriesAction : BaseLeaderboardAction {
                 }
 
                 maxRange = leaderboardData.me.rank + 7;
-                // The upper bound is capped at totalEntries - 1, so a board with 5 entries ends at
-                // rank 4.
-                if(maxRange > leaderboardData.totalEntries - 1) {
-                    maxRange = leaderboardData.totalEntries - 1;
+                // The upper bound is capped at totalEntries, so a board with 5 entries ends at
+                // rank 5.
+                if(maxRange > leaderboardData.totalEntries) {
+                    maxRange = leaderboardData.totalEntries;
                 }
 
             }
@@ -132,8 +132,8 @@ public class GetLeaderboardEntriesAction : BaseLeaderboardAction {
                 minRange = 3;
 
                 maxRange = minRange + 7;
-                if(maxRange > leaderboardData.totalEntries - 1) {
-                    maxRange = leaderboardData.totalEntries - 1;
+                if(maxRange > leaderboardData.totalEntries) {
+                    maxRange = leaderboardData.totalEntries;
                 }
             }
 
