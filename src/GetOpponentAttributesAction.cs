@@ -56,10 +56,13 @@ public class GetOpponentAttributesAction : GameAction {
                 Terminate();
                 return;
             }
-            // With the default opponent no server request is made, and the callback is not
-            // invoked.
+            // With the default opponent no server request is made, and the callback reports
+            // success.
             SetDefaultOpponent();
             Finish();
+            if(_callback != null) {
+                _callback(true);
+            }
             return;
         }
             
