@@ -34,7 +34,7 @@ public class GetOpponentsForPrimeEventAction : GameAction {
     }
     
     private void OnGetMatchesByScoreRange(GetMatchesByScoreRangeMessage message) {
-        // On a failed status neither the callback nor Finish is called.
+        // On a failed status the list is made only of default rosters.
         if(message.response.status == Status.SUCCESS) {
             if(message.response.entries.Count > 0) {
                 
@@ -59,6 +59,12 @@ public class GetOpponentsForPrimeEventAction : GameAction {
                 Finish();
             }
         }
+        else {
+            List<UserDataForTournament> userData = new List<UserDataForTournament>();
+            SetRemainingDefaultOpponents(userData);
+            _callback(userData);
+            Finish();
+        }
         
         
         
@@ -71,8 +77,12 @@ public class GetOpponentsForPrimeEventAction : GameAction {
         if(message.response.status == Status.SUCCESS) {
             foreach(PlayerAndAttributes pAndA in message.response.playerAndAttributesList){
 
-                // Find returns null for any attribute that is absent, and the .value read on the
-                // next line then throws.
+                if(new[] { ETelbeToPlayerAttributeKey.Roster, ETelbeToPlayerAttributeKey.UpgradesOwned, ETelbeToPlayerAttributeKey.ActiveUniformID, ETelbeToPlayerAttributeKey.GameplanData, ETelbeToPlayerAttributeKey.UserProgressionData }.Any(k => !pAndA.attributes.Exists(a => a.name == k.ToString()))) {
+                    continue;
+                }
+
+                // Find returns null for any attribute that is absent; players missing any are
+                // skipped above.
                 PlayerAttribute rosterData = pAndA.attributes.Find(a => a.name == ETelbeToPlayerAttributeKey.Roster.ToString());
                 RosterData rdata = Serializable<RosterData>.FromXML(rosterData.value.ToString());
                 
