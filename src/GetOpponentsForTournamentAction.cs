@@ -48,7 +48,7 @@ public class GetOpponentsForTournamentAction : GameAction
 
   private void OnGetMatchesByScoreRange(GetMatchesByScoreRangeMessage message)
   {
-    // On a failed status neither the callback nor Finish runs, so the caller gets no answer.
+    // On a failed status the caller still gets a full list of stock opponents.
     if (message.response.status == Status.SUCCESS)
     {
       if (message.response.entries.Count > 0)
@@ -76,6 +76,13 @@ public class GetOpponentsForTournamentAction : GameAction
         Finish();
       }
     }
+    else
+    {
+      List<UserDataForTournament> opponents = new List<UserDataForTournament>();
+      SetRemainingDefaultOpponents(opponents);
+      _callback(opponents);
+      Finish();
+    }
   }
 
   private void OnGetAttributesForPlayers(GetAttributesForPlayersMessage message)
@@ -86,8 +93,16 @@ public class GetOpponentsForTournamentAction : GameAction
 			List<PlayerAndAttributes> players = message.response.playerAndAttributesList;
 			foreach (PlayerAndAttributes opponent in players)
 			{
-				// Find returns null for a missing attribute, and the .value access on the next
-				// line then throws, so every opponent must carry all five attributes.
+				// Find returns null for a missing attribute, so opponents lacking any of the five
+				// attributes are skipped and replaced by stock teams.
+				if (!opponent.attributes.Exists(a => a.name == ETelbeToPlayerAttributeKey.Roster.ToString())
+				    || !opponent.attributes.Exists(a => a.name == ETelbeToPlayerAttributeKey.UpgradesOwned.ToString())
+				    || !opponent.attributes.Exists(a => a.name == ETelbeToPlayerAttributeKey.ActiveUniformID.ToString())
+				    || !opponent.attributes.Exists(a => a.name == ETelbeToPlayerAttributeKey.GameplanData.ToString())
+				    || !opponent.attributes.Exists(a => a.name == ETelbeToPlayerAttributeKey.UserProgressionData.ToString()))
+				{
+					continue;
+				}
 				PlayerAttribute rosterAttribute = opponent.attributes.Find(a => a.name == ETelbeToPlayerAttributeKey.Roster.ToString());
 				RosterData roster = Serializable<RosterData>.FromXML(rosterAttribute.value.ToString());
 				
