@@ -44,7 +44,7 @@ public class HardCurrencyPacks : Serializable<HardCurrencyPacks>
 		}
 		set
 		{
-			this.SaleStartDate = DateTime.Parse( value );
+			this.SaleStartDate = DateTime.Parse( value, System.Globalization.CultureInfo.InvariantCulture );
 		}
 	}
 
@@ -71,7 +71,7 @@ public class HardCurrencyPacks : Serializable<HardCurrencyPacks>
 		}
 		set
 		{
-			this.SaleEndDate = DateTime.Parse( value );
+			this.SaleEndDate = DateTime.Parse( value, System.Globalization.CultureInfo.InvariantCulture );
 		}
 	}
 
