@@ -24,9 +24,13 @@ public class InviteOpponentToGameAction : GameAction
 		
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
-			// Terminate has no return after it, so the invite is still attempted when login is
-			// off.
+			// When login is off the action ends and the caller is told the invite was not sent.
 			Terminate();
+			if (_callback != null)
+			{
+				_callback(false);
+			}
+			return;
 		}		
 
     var opponentId = _pars.GameData.OpponentID(AppManager.Instance.StorageManager.UserData.ID);
