@@ -20,10 +20,11 @@ public class LoadActiveGameAction : GameAction
 
     Debug.Log("Loading game from a group...");
 
-		// Terminate has no return after it, so the group request is still sent when login is off.
+		// Terminate ends the action when login is off, so no group request is sent.
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
 			Terminate();
+			return;
 		}
 
 		List<string> attributes = new List<string>();
