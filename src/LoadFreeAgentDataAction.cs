@@ -19,6 +19,7 @@ public class LoadFreeAgentDataAction : GameAction
 		
 		if (Telbeto.Instance.loginType == LoginType.NONE) {
 			Terminate();
+			return;
 		}
 
 		System.Collections.Generic.List<string> attributes = new System.Collections.Generic.List<string>() { 
