@@ -28,6 +28,7 @@ public class LoadGameDataAction : GameAction
 		
 		if (Telbeto.Instance.loginType == LoginType.NONE) {
 			Terminate();
+			return;
 		}
 
 		List<string> attributes = new List<string> ();
