@@ -27,6 +27,7 @@ public class LoadUserDataAction : GameAction
 			if (_callback != null) {
 				_callback(false);
 			}
+			return;
 		}
 
 		Telbeto.Instance.GetAllAttributes (
