@@ -214,8 +214,18 @@ public class LocalStorageManager: BaseStorageManager
 
         int listCnt = userIndices.Count;
         // Random.Range(0, n) with ints returns 0..n-1. When no other user shares the division
-        // rank, listCnt is 0, the call returns 0, and indexing userIndices[0] throws on the next
-        // line.
+        // rank, listCnt is 0 and the callback gets an error instead of a game.
+        if (listCnt == 0)
+        {
+            if (callback != null)
+            {
+                StartGameParams errorParams = new StartGameParams();
+                errorParams.Error = true;
+                errorParams.ErrorDescription = "Cannot find an opponent with the same division rank";
+                callback(errorParams);
+            }
+            return;
+        }
         int randomIndicesIndex = UnityEngine.Random.Range(0, listCnt);
 		
 		UserData opponent = this.UserDataList.Users[userIndices[randomIndicesIndex]];
