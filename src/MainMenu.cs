@@ -2463,6 +2463,7 @@ public class MainMenu : ShellMenu
 
             // loop through these in order of last updated time
             // it already exists so update it, it doesn't exist so create it
+            List<string> previousGameItemIDs = new List<string>(currentGameItemIDs);
             currentGameItemIDs.Clear();
 
             // Each Add call places its row at nextListPosition, and the caller advances it by the
@@ -2913,7 +2914,7 @@ public class MainMenu : ShellMenu
                 // get top 10 most recently updated
                 List<GameMetaData> processThese = null;
                 // At most the ten most recently updated history games are shown. For example, with
-                // 14 history games, the 4 oldest get no row and are detached on the next refresh.
+                // 14 history games, the 4 oldest get no row, and any earlier rows for them are detached.
                 if (historyGames.Count() > 10)
                 {
                     processThese = historyGames.OrderByDescending(g => g.LastUpdatedTime).ToList().GetRange(0, 10);
@@ -3008,6 +3009,15 @@ public class MainMenu : ShellMenu
                     RemoveLoginStreakTimerItem();
                 }
             }
+
+            // Rows for games that are still in the list but were not shown in this pass are detached.
+            foreach (string previousID in previousGameItemIDs)
+            {
+                if (!currentGameItemIDs.Contains(previousID))
+                {
+                    DetachGameItem(previousID);
+                }
+            }
         }
 
         if (helpItem != null)
@@ -3019,6 +3029,30 @@ public class MainMenu : ShellMenu
     }
 
 
+
+    private void DetachGameItem(string itemID)
+    {
+        int iCurPosition = 0;
+        if (!table.Find(itemID, ref iCurPosition))
+        {
+            return;
+        }
+
+        GameObject itemInstance = table.RemoveItemKeepInstance(itemID);
+        if (itemInstance != null)
+        {
+            GameInProgressItem itemScript = itemInstance.GetComponent<GameInProgressItem>();
+            if (itemScript != null)
+            {
+                gameInProgressItemsPool.Enqueue(itemScript);
+                itemInstance.SetActive(false);
+            }
+            else
+            {
+                Destroy(itemInstance);
+            }
+        }
+    }
 
     public override void OnExit()
     {
