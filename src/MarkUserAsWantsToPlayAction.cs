@@ -27,6 +27,7 @@ public class MarkUserAsWantsToPlayAction : GameAction
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
 			Terminate();
+			return;
 		}
 
 		// Opting in publishes the user's computed random-match score.
