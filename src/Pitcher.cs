@@ -30,6 +30,7 @@ public class Pitcher : Player
 	public System.Action onThrowBall;
 
 	float throwTimer;
+	int pickoffBaseIndex = 1;
 
 	private int IdleAnimIdLeft = Animator.StringToHash("Base.WindupIdle");
 	private int IdleAnimIdRight = Animator.StringToHash("Base.StretchIdle");
@@ -107,11 +108,10 @@ public class Pitcher : Player
 
 				if (deliveryType == EDeliveryType.Pickoff)
 				{
-					// Fires once, when the timer crosses zero. For a pickoff the ball goes to
-					// FielderBasePositions[1], raised 4 units, at speed 0.25 * 300 = 75. The
-					// baseIndex given to DoPickoffThrow only sets the facing, so every pickoff
-					// throw lands at that one spot.
-					ThrowBallToPositionNow(FieldingManager.FielderBasePositions[1] + (Vector3.up * 4f), 0.25f * 300.0f);
+					// Fires once, when the timer crosses zero. For a pickoff the ball goes to the
+					// FielderBasePositions entry of the base given to the pickoff call, raised 4
+					// units, at speed 0.25 * 300 = 75.
+					ThrowBallToPositionNow(FieldingManager.FielderBasePositions[pickoffBaseIndex] + (Vector3.up * 4f), 0.25f * 300.0f);
 				}
 
 				// Clamping to zero keeps the throw from firing twice. Only a new positive
@@ -162,6 +162,7 @@ public class Pitcher : Player
 	{
 		PlayAnimation("Base.PickoffThrow");
 		SetFacing(FieldingManager.BasePositions[baseIndex], PICKOFF_THROW_TIME);
+		pickoffBaseIndex = baseIndex;
 		throwTimer = PICKOFF_THROW_TIME;
 		deliveryType = EDeliveryType.Pickoff;
 	}
@@ -170,6 +171,7 @@ public class Pitcher : Player
 	{
 		PlayAnimation("Base.BalkThrow");
 		SetFacing(FieldingManager.BasePositions[baseIndex], 1);
+		pickoffBaseIndex = baseIndex;
 		throwTimer = BALK_THROW_TIME;
 		deliveryType = EDeliveryType.Pickoff;
 	}
