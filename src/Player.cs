@@ -289,11 +289,11 @@ public class Player : MonoBehaviour
                     if (num7 >= 0f)
                     {
                         float num8;
-                        // This is the x of the point on the ball's line nearest the fielder.
-                        // Dividing by the x velocity turns it into seconds, so a ball moving only
-                        // along z has no finite time here.
-                        num8 = num6 * num4 / (num5 * num5);
-                        result = (num8 - x) / a.x;
+                        // This is the time at which the ball reaches the point on its line nearest
+                        // the fielder, measured along its full flat velocity. A ball that is not
+                        // moving counts as reached now only when it is within 4 ft.
+                        num8 = (num5 > 0.001f) ? -(x * num3 + z * num4) / (num5 * num5) : ((x * x + z * z <= 16f) ? 0f : float.PositiveInfinity);
+                        result = num8;
                         // A contact time slightly in the past (down to -0.2 s) counts as now.
                         // Anything earlier means the ball has gone by and is treated as never
                         // reaching the fielder.
@@ -2685,6 +2685,7 @@ public class Player : MonoBehaviour
         this.SetFacing(Player.FacingState.FaceRunDirection, 0.2f);
         this.TrackBall();
         this.wantsToCatch = true;
+        this.catchingStarted = false;
     }
 
     public void CatchPickoffAtFirst(Ball ball)
