@@ -76,7 +76,7 @@ public class PlayerItem : MonoBehaviour
 			{
 				SlotLabel.localizedText.Id = RosterData.GetRosterPositionAbbreviation(position);
 			} else {
-				SlotLabel.localizedText.Id = Zenmetor.Localization.Strings.GetString("FA");
+				SlotLabel.localizedText.Id = "FA";
 			}
 		}
 		
@@ -205,11 +205,15 @@ public class PlayerItem : MonoBehaviour
 		{
 			ERosterPositionType rosterPosition = AppManager.Instance.StorageManager.UserData.RosterData.GetPosition(playerID);
 			
-			// PlayerPlacedRoot is only ever deactivated here, never re-activated, so a reused card
-			// stays hidden after showing one inactive player.
+			// PlayerPlacedRoot is shown for rostered players and hidden for inactive ones.
 			if (rosterPosition != ERosterPositionType.Inactive)
 			{
 				PlayerPlacedLabel.text = string.Format(Zenmetor.Localization.Strings.GetString("{0}"), RosterData.GetRosterPositionAbbreviation(rosterPosition));
+				
+				if (PlayerPlacedRoot != null)
+				{
+					PlayerPlacedRoot.SetActive(true);
+				}
 			} else {
 				PlayerPlacedLabel.text = string.Empty;
 				
@@ -337,8 +341,8 @@ public class PlayerItem : MonoBehaviour
 	{
 		if (starRatingInstance != null)
 		{
-			// Hides the created instance, and nothing shown re-activates it.
-			starRatingInstance.SetActive(false);
+			// Keeps the created instance visible.
+			starRatingInstance.SetActive(true);
 		}
 		
 		if (StarRatingItem == null && StarRatingPrefab != null)
