@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 [Serializable]
@@ -38,15 +39,15 @@ public class PrimeEventConfig : Serializable<PrimeEventConfig>
         get
         {
             // The written text keeps only minutes, so seconds from a parsed date are lost on save.
-            return EventStartDate.ToString("MM/dd/yyyy HH:mm");
+            return EventStartDate.ToString("MM/dd/yyyy HH:mm", CultureInfo.InvariantCulture);
         }
         set
         {
             try
             {
-                // DateTime.Parse follows the current culture. On failure the date keeps its
+                // DateTime.Parse uses the invariant culture. On failure the date keeps its
                 // previous value and the event is flagged invalid.
-                EventStartDate = DateTime.Parse(value);
+                EventStartDate = DateTime.Parse(value, CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
@@ -63,13 +64,13 @@ public class PrimeEventConfig : Serializable<PrimeEventConfig>
     {
         get
         {
-            return EventEndDate.ToString("MM/dd/yyyy HH:mm");
+            return EventEndDate.ToString("MM/dd/yyyy HH:mm", CultureInfo.InvariantCulture);
         }
         set
         {
             try
             {
-                EventEndDate = DateTime.Parse(value);
+                EventEndDate = DateTime.Parse(value, CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
