@@ -71,9 +71,9 @@ public class PrimeEventItem : MonoBehaviour
 			
 			PrimeEventConfig config = primeEvents.GetByID(primeEvent.PrimeEventID);
 
-			if (NameLabel != null)
+			if (NameLabel != null && config != null)
 			{
-				// The config is not checked for null, so the event ID must be in PrimeEventsList.
+				// The config is null when the event ID is not in PrimeEventsList.
 				NameLabel.text = config.Name;
 			}
 			if (RankLabel != null)
