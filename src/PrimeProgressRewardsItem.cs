@@ -428,7 +428,7 @@ public class PrimeProgressRewardsItem : MonoBehaviour
 			PrimeEventThreshold threshold = primeEventConfig.PointThresholdsAndRewards.GetThresholdForIndex(i);
 			// Notch i sits at the right edge of its slice, so the last notch lands on the bar's
 			// right end; 4 notches on 400 go at 100, 200, 300, 400.
-			Vector3 pos = ProgressBarLeft.position + Vector3.right * (ProgressBarWidth * (i+1)) / notchCount;
+			Vector3 pos = ProgressBarLeft.parent.TransformPoint(ProgressBarLeft.localPosition + Vector3.right * (ProgressBarWidth * (i+1)) / notchCount);
 			AddNotch(pos, (i+1).ToString(), threshold.Points.ToString());
 		}
 	}
@@ -440,7 +440,7 @@ public class PrimeProgressRewardsItem : MonoBehaviour
 		for (int i = 0; i < notchCount; ++i)
 		{
 			TieredSpenderTier threshold = utseConfig.GetTierByIndex(i);
-			Vector3 pos = ProgressBarLeft.position + Vector3.right * (ProgressBarWidth * (i+1)) / notchCount;
+			Vector3 pos = ProgressBarLeft.parent.TransformPoint(ProgressBarLeft.localPosition + Vector3.right * (ProgressBarWidth * (i+1)) / notchCount);
 			AddNotch(pos, (i+1).ToString(), threshold.GoldNeededForReward.ToString());
 		}
 	}
