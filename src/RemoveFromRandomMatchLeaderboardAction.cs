@@ -27,9 +27,10 @@ public class RemoveFromRandomMatchLeaderboardAction : GameAction
 
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
-			// Terminate does not return here, so the matchmaking request is still sent after a
-			// logged-out start.
+			// Terminate does not return here, so return explicitly to skip the matchmaking
+			// request after a logged-out start.
 			Terminate();
+			return;
 		}
 		
 		MatchmakingScore opponent = new MatchmakingScore();
