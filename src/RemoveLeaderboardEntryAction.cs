@@ -11,6 +11,7 @@ public class RemoveLeaderboardEntryAction : GameAction
 {
 	private ELeaderboardType _leaderboard;
 	private Action<bool> _callback;
+	private int _removedCount;
 
 	public RemoveLeaderboardEntryAction(ELeaderboardType leaderboard, Action<bool> callback)
 		: base()
@@ -36,7 +37,7 @@ public class RemoveLeaderboardEntryAction : GameAction
 
 			// Todaly Leaderboard
 
-			string hitsDailyLeaderboardName = ELeaderboardType.Hits.ToString() + "_GLOBAL_" + Telbeto.Instance.GetUtcTime().Value.ToString("M/d/yyyy");
+			string hitsDailyLeaderboardName = ELeaderboardType.Hits.ToString() + "_GLOBAL_" + Telbeto.Instance.GetUtcTime().Value.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
 			Telbeto.Instance.RemoveLeaderboardEntry(hitsDailyLeaderboardName, AppManager.Instance.StorageManager.UserData.ID, OnRemovedLeaderboardEntry, 0f);
 
 			// All-Time Leaderboards
@@ -55,7 +56,7 @@ public class RemoveLeaderboardEntryAction : GameAction
 
 			// Todaly Leaderboard
 
-			string runsDailyLeaderboardName = ELeaderboardType.Runs.ToString() + "_GLOBAL_" + Telbeto.Instance.GetUtcTime().Value.ToString("M/d/yyyy");
+			string runsDailyLeaderboardName = ELeaderboardType.Runs.ToString() + "_GLOBAL_" + Telbeto.Instance.GetUtcTime().Value.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
 			Telbeto.Instance.RemoveLeaderboardEntry(runsDailyLeaderboardName, AppManager.Instance.StorageManager.UserData.ID, OnRemovedLeaderboardEntry, 0f);
 
 			// All-Time Leaderboards
@@ -73,7 +74,7 @@ public class RemoveLeaderboardEntryAction : GameAction
 		case ELeaderboardType.Wins:
 			// Todaly Leaderboard
 
-			string winsDailyLeaderboardName = ELeaderboardType.Wins.ToString() + "_GLOBAL_" + Telbeto.Instance.GetUtcTime().Value.ToString("M/d/yyyy");
+			string winsDailyLeaderboardName = ELeaderboardType.Wins.ToString() + "_GLOBAL_" + Telbeto.Instance.GetUtcTime().Value.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
 			Telbeto.Instance.RemoveLeaderboardEntry(winsDailyLeaderboardName, AppManager.Instance.StorageManager.UserData.ID, OnRemovedLeaderboardEntry, 0f);
 
 			// Weekly Leaderboard
@@ -107,12 +108,12 @@ public class RemoveLeaderboardEntryAction : GameAction
 			dateOfThisWeek = dateOfThisWeek.AddDays(-1);
 		}
 
-		return dateOfThisWeek.ToString("M/d/yyyy");
+		return dateOfThisWeek.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
-	/// Each removal request calls this handler. For Hits, for example, Finish and the callback
-	/// therefore run once per board, three times in all. The response status is not checked, so the
+	/// Each removal request calls this handler. Finish and the callback run once, after all three
+	/// boards have responded. The response status is not checked, so the
 	/// callback always receives true.
 	/// </summary>
 	private void OnRemovedLeaderboardEntry(RemoveLeaderboardEntryMessage message)
@@ -120,6 +121,12 @@ public class RemoveLeaderboardEntryAction : GameAction
 		bool success = true;
 
 		Debug.Log("Removed entry from leaderboard: " + message.response.leaderboardName);
+
+		_removedCount++;
+		if (_removedCount < 3)
+		{
+			return;
+		}
 		
 		success = true;
 		
