@@ -808,7 +808,14 @@ public class RosterData : Serializable<RosterData>
             //bench this player
             strIDDemotedPlayer = GetID(rosterPosNew);
             //place the player onto the roster
-            SwapWithInactive(strID, rosterPosNew);
+            if (!SwapWithInactive(strID, rosterPosNew))
+            {
+                if (!bPlayerSwappedOntoRoster)
+                {
+                    rosterPosPlaced = ERosterPositionType.Inactive;
+                }
+                break;
+            }
             //re-evaluate the WORSE guy to see where HE should go
             strID = strIDDemotedPlayer;
             rosterPosOld = rosterPosNew;
