@@ -21,9 +21,10 @@ public class SaveActiveUniformAction : GameAction
 		
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
-			// Terminate does not return here, so the save is still sent when the user is logged
-			// out.
+			// Terminate does not return here, so return explicitly to skip the save when the user
+			// is logged out.
 			Terminate();
+			return;
 		}
 		
 		List<PlayerAttribute> attributes = new List<PlayerAttribute>();
