@@ -21,8 +21,9 @@ public class SaveDraftPicksOwnedAction : GameAction
 
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
-			// Terminate does not return here, so the save still runs when the user is logged out.
+			// Terminate does not return here, so stop explicitly when the user is logged out.
 			Terminate();
+			return;
 		}
 
 		List<PlayerAttribute> attributes = new List<PlayerAttribute>();
