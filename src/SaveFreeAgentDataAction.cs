@@ -21,8 +21,9 @@ public class SaveFreeAgentDataAction : GameAction
 		
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
-			// Terminate does not return here, so the save request is still sent.
+			// Terminate does not return here, so return explicitly.
 			Terminate();
+			return;
 		}
 		
 		List<PlayerAttribute> attributes = new List<PlayerAttribute>();
