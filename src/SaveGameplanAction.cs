@@ -21,8 +21,9 @@ public class SaveGameplanAction : GameAction
 		
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
-			// Terminate does not return here, so the save is still sent.
+			// Terminate does not return here, so leave explicitly.
 			Terminate();
+			return;
 		}
 		
 		List<PlayerAttribute> attributes = new List<PlayerAttribute>();
