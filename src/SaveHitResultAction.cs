@@ -32,9 +32,10 @@ public class SaveHitResultAction : GameAction
 		
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
-			// Terminate does not return here, so the hit result is still sent when the user is
-			// logged out.
+			// Terminate does not return here, so return explicitly and send nothing when the user
+			// is logged out.
 			Terminate();
+			return;
 		}
 		
 		List<GroupAttribute> attributes = new List<GroupAttribute>();
