@@ -21,8 +21,9 @@ public class SaveInactivePlayersAction : GameAction
 
 		if (Telbeto.Instance.loginType == LoginType.NONE)
 		{
-			// Terminate does not return here, so the save request is still sent.
+			// Terminate does not return here, so leave explicitly.
 			Terminate();
+			return;
 		}
 
 		List<PlayerAttribute> attributes = new List<PlayerAttribute>();
