@@ -3953,7 +3953,8 @@ public class ShellManager : MonoBehaviour {
 		}
 		else
 		{
-			UseOneEnergyUnitToStartGame(StartPrimeEventGameOnEnergyUnitDeducted);
+			NetworkPopupsManager.Instance.HideNetworkProgress();
+			ShowNotEnoughEnergyDialog();
 		}
 	}
 	

@@ -247,6 +247,31 @@ public class CompeteTests
 		Game.SetCurrencies(soft, hard);
 	}
 
+	/// <summary>F3: a prime event game whose start comes back once the energy is gone shows the no-energy dialog and spends nothing.</summary>
+	[Fact]
+	public void PrimeEventGameStartedWithNoEnergyLeftShowsTheEnergyDialog()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserEnergyData energy = Game.User.EnergyData;
+		int level = energy.EnergyLevel;
+		DateTime time = energy.EnergyTime;
+		GameData game = Game.NewGame(MatchType.PrimeEventSimulation, "prime-rival");
+		try
+		{
+			energy.UseEnergy(energy.GetCurrentEnergy());
+			int dialogs = Game.Shown<DialogNotEnoughEnergy>();
+			shell.OnStartPrimeEventGame(game);
+			Assert.Equal(dialogs + 1, Game.Shown<DialogNotEnoughEnergy>());
+			Assert.Equal(0, energy.GetCurrentEnergy());
+		}
+		finally
+		{
+			energy.EnergyLevel = level;
+			energy.EnergyTime = time;
+			Game.Leave(game);
+		}
+	}
+
 	/// <summary>
 	/// F4: the hits and runs of the user's half-inning go to the leaderboards and show on the daily leaders screen;
 	/// the user's first place on yesterday's hits board earns its reward, collected once from the prior standings;
