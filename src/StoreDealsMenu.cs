@@ -400,10 +400,11 @@ public class StoreDealsMenu : ShellMenu
 		}
 		NetworkPopupsManager.Instance.ShowNetworkProgress();
 		// The pick is removed from the owned list. A null result means nothing was removed, and
-		// the method returns while the network progress indicator is still showing.
+		// the method hides the network progress indicator and returns.
 		DraftPick popDraftPick = AppManager.Instance.StorageManager.UserData.DraftPicksOwned.Pop( dp.ID );
 		if(popDraftPick == null)
 		{
+			NetworkPopupsManager.Instance.HideNetworkProgress();
 			return;
 		}
 		PlayerData playerData = AppManager.Instance.StoreManager.GetPlayerFromDraftPick(popDraftPick, draftPickExclusionList);
