@@ -59,9 +59,9 @@ public class SwipeDownHelpItem : MonoBehaviour
 					}
 				}
 			}
-			else
+			else if(ShellManager.Instance.helpItemVisibilityList.Count > 0)
 			{
-				// An empty help item list always hides the hint.
+				// An empty help item list hides the hint only while help visibility is recorded.
 				SwipeDownRoot.SetActive(false);
 			}
 		}
