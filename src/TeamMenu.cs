@@ -117,7 +117,7 @@ public class TeamMenu : ShellMenu
 			originalItem.SwapInAnimationController.Dismiss();
 		}
 		
-		GameObject tempObj2 = (GameObject)Instantiate(rosterItemPrefab);
+		GameObject tempObj2 = newObj != null ? (GameObject)Instantiate(rosterItemPrefab) : null;
 		if (tempObj2 != null)
 		{
 			tempObj2.transform.position = newObj.transform.position;
