@@ -53,7 +53,7 @@ public class TeamSwapDialog : UIDialog
         SetRosterItemForSwap(playerId);
 
         // The title is added before the players so it sits first in the table.
-        AddRosterTitle(Strings.GetString("Tap Player Below To Swap"));
+        AddRosterTitle("Tap Player Below To Swap");
         List<string> idOfPlayersEligeblesToSwap;
         // Only an inactive player passes its own ID along with the position.
         if(playerRosterPosition == ERosterPositionType.Inactive)
