@@ -18,6 +18,7 @@ public class TelbeToLoginAction : GameAction
 	    if (Telbeto.Instance.loginType == LoginType.NONE)
 	    {
 	        Terminate();
+	        return;
 	    }
 
 	    Telbeto.Instance.Login(OnTelbetoLogin);
