@@ -1996,9 +1996,12 @@ public class TelbetoStorageManager : BaseStorageManager
 
   private void NicknameFailureCallback(bool success)
   {
-    if (SavedNicknameMatchCallback != null)
+    if (!success)
     {
-      SavedNicknameMatchCallback(nicknameMatchStartParams);
+      if (SavedNicknameMatchCallback != null)
+      {
+        SavedNicknameMatchCallback(nicknameMatchStartParams);
+      }
     }
   }
 
@@ -2127,8 +2130,9 @@ public class TelbetoStorageManager : BaseStorageManager
     ActionSequence seq = new ActionSequence();
     GameAction action = new ApplyCurrencyDeltaAction(type, delta, null);
 
-    // When suppressed, a failed delta shows no dialog, and the saved callback is not called
-    // either.
+    // When suppressed, a failed delta shows no dialog. The saved callback receives false either
+    // way.
+    action.OnTerminate += OnApplyCurrencyDeltaTerminate;
     if (!suppressCannotAffordDialog)
     {
       if (type == ECurrencyType.HARD)
@@ -2163,6 +2167,17 @@ public class TelbetoStorageManager : BaseStorageManager
     seq.Start();
   }
   private Action<bool> SavedApplyCurrencyDeltaCallback = null;
+
+  private void OnApplyCurrencyDeltaTerminate(GameAction action)
+  {
+    NetworkPopupsManager.Instance.HideNetworkProgress();
+    if (SavedApplyCurrencyDeltaCallback != null)
+    {
+      Action<bool> savedCallback = SavedApplyCurrencyDeltaCallback;
+      SavedApplyCurrencyDeltaCallback = null;
+      savedCallback(false);
+    }
+  }
 
   private bool ApplyCurrencyDeltaCallback()
   {

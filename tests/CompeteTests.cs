@@ -524,6 +524,20 @@ public class CompeteTests
 		Game.SetCurrencies(soft, hard);
 	}
 
+	/// <summary>F2 rules: an entry fee the user cannot pay answers the entry as failed and charges nothing.</summary>
+	[Fact]
+	public void BracketTournamentEntryTheUserCannotPayIsRefused()
+	{
+		Game.OpenMenu();
+		BracketTournament cup = Game.SM.Configuration.BracketTournaments.GetByID("T_ROOKIE_CUP");
+		long soft = Game.User.SoftCurrency, hard = Game.User.HardCurrency;
+		Game.SetCurrencies(cup.EntryFeeAmount - 1, hard);
+		Assert.False(Game.Answer<bool>(done => Game.SM.StartSinglePlayerTournament(cup, done)));
+		Assert.Equal(cup.EntryFeeAmount - 1, Game.User.SoftCurrency);
+		Game.Close<DialogNotEnoughCurrency>();
+		Game.SetCurrencies(soft, hard);
+	}
+
 	/// <summary>
 	/// F3 rules: a loss ends the win streak, a win after the streak expired starts it again at one, the event leaderboard
 	/// holds the score last sent; once the event's end date passes it finishes, and the final place's reward is paid; an
