@@ -82,6 +82,10 @@ public class TextureUtility{
         height = (int)(height * scale);
         
         RenderTexture renderTexture = RenderTexture.GetTemporary(width, height, 0);
+        RenderTexture previousActive = RenderTexture.active;
+        RenderTexture.active = renderTexture;
+        GL.Clear(true, true, Color.clear);
+        RenderTexture.active = previousActive;
         
         // Blits run in array order onto one target, so each later texture is drawn over the
         // earlier ones and the first array entry ends up at the bottom.

@@ -73,6 +73,11 @@ namespace UnityEngine
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
 	}
 
+	public static class GL
+	{
+		public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
+	}
+
 	public static class Gizmos
 	{
 		public static Color color { get; set; }
