@@ -421,7 +421,7 @@ public class TrajectoryManager
         }
         // Samples the ball just before and after the swing time and converts both samples into bat
         // space.
-        Vector3 setPoint = CalculateTrajectoryPosition(trajectory, duration, batTime - deltaTime);
+        Vector3 setPoint = CalculateTrajectoryPosition(trajectory, duration, Mathf.Max(0f, batTime - deltaTime));
         Vector3 setPoint2 = CalculateTrajectoryPosition(trajectory, duration, batTime + deltaTime);
         Vector3 v = bat.MultiplyPoint(setPoint);
         Vector3 v2 = bat.MultiplyPoint(setPoint2);
