@@ -9,7 +9,7 @@ public class UIDialog : MonoBehaviour
 
 	private void Awake()
 	{
-		// Registered on the back-key stack when created; only OnDismissFinished removes it.
+		// Registered on the back-key stack when created; removed when the dialog closes.
 		BackKeyManager.Instance.AddToStack (this.gameObject);
 		if (controller == null) 
 		{
@@ -46,6 +46,7 @@ public class UIDialog : MonoBehaviour
 		}
 		else
 		{
+			BackKeyManager.Instance.RemoveFromStack (this.gameObject);
 			if (OnClose != null)
 			{
 				OnClose();
@@ -58,6 +59,7 @@ public class UIDialog : MonoBehaviour
 	/// </summary>
 	public void CloseImmediate()
 	{
+		BackKeyManager.Instance.RemoveFromStack (this.gameObject);
 		if (OnClose != null)
 		{
 			OnClose();
