@@ -19,6 +19,11 @@ public class UpdateUserTieredSpenderEventAction : GameAction
         if ( zenmetor.Telbeto.Telbeto.Instance.loginType == zenmetor.Telbeto.LoginType.NONE )
         {
             Terminate();
+
+            if ( _callback != null )
+            {
+                _callback( false );
+            }
             return;
         }
 
