@@ -26,6 +26,10 @@ public class UserPrimeEventData : Serializable<UserPrimeEventData>
 		{
 			eventData = AppManager.Instance.StorageManager.Configuration.PrimeEventsList.GetNextActive();	//	Get next upcoming event.
 		}
+		if( eventData == null )
+		{
+			return timeLeft;
+		}
 		
 		switch( State )
 		{
