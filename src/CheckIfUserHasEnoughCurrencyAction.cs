@@ -31,6 +31,7 @@ public class CheckIfUserHasEnoughCurrencyAction : GameAction
         {
             // Fail the change because we are not logged in
             Terminate();
+            return;
         }
         Telbeto.Instance.GetCurrencies(GetCurrenciesCallback);
     }
