@@ -29,6 +29,7 @@ public class CheckIfUserHasEnoughMoneyAction : GameAction
         {
             // Fail the change because we are not logged in
             Terminate();
+            return;
         }
         Telbeto.Instance.GetCurrencies(GetCurrenciesCallback);
     }
