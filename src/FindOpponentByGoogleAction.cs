@@ -26,6 +26,7 @@ public class FindOpponentByGoogleAction : GameAction
         if (Telbeto.Instance.loginType == LoginType.NONE)
         {
             Terminate();
+            return;
         }
 
         List<string> googleIds = new List<string>();
