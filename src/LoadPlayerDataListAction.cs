@@ -19,6 +19,7 @@ public class LoadPlayerDataListAction : GameAction
 		
 		if (Telbeto.Instance.loginType == LoginType.NONE) {
 			Terminate();
+			return;
 		}
 
 		string path = string.Format("Assets/Configs/XML/PlayerDataList.xml");
