@@ -174,7 +174,7 @@ public class LeadersScreen : ShellMenu
 						title += "OVERALL ";
 						break;
 				}
-				title += leaderboardType.ToString().ToUpper();
+				title += leaderboardType.ToString().ToUpperInvariant();
 				StandingsTitleLabel.text = Strings.GetString(title);
 			}
 			
