@@ -172,7 +172,7 @@ public class ConsumablesMenu : ShellMenu
 		int maxItems = consumables.Items.Count;
 
 		// The header is added even when no consumable in the category has packs.
-		AddHeader(Strings.GetString(category.ToUpper()));
+		AddHeader(Strings.GetString(category.ToUpperInvariant()));
 
 		ItemSale sale = AppManager.Instance.StorageManager.Configuration.ItemSales.GetActiveForRightNow();
 		bool needSaleTopBracket = false;
