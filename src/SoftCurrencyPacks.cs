@@ -21,7 +21,7 @@ public class SoftCurrencyPacks : Serializable<SoftCurrencyPacks>
         }
         set
         {
-            SaleStartDate = DateTime.Parse(value);
+            SaleStartDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -37,7 +37,7 @@ public class SoftCurrencyPacks : Serializable<SoftCurrencyPacks>
         }
         set
         {
-            SaleEndDate = DateTime.Parse(value);
+            SaleEndDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
