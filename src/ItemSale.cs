@@ -46,11 +46,11 @@ public class ItemSale : Serializable<ItemSale>
     {
         get
         {
-            return SaleStartDate.ToString("MM/dd/yyyy HH:mm");
+            return SaleStartDate.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
         }
         set
         {
-            SaleStartDate = DateTime.Parse(value);
+            SaleStartDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -62,11 +62,11 @@ public class ItemSale : Serializable<ItemSale>
     {
         get
         {
-            return SaleEndDate.ToString("MM/dd/yyyy HH:mm");
+            return SaleEndDate.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
         }
         set
         {
-            SaleEndDate = DateTime.Parse(value);
+            SaleEndDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
