@@ -47,7 +47,7 @@ public class SpecialtyPack
         }
         set
         {
-            StartDate = DateTime.Parse(value);
+            StartDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -63,7 +63,7 @@ public class SpecialtyPack
         }
         set
         {
-            EndDate = DateTime.Parse(value);
+            EndDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
