@@ -33,11 +33,11 @@ public class TieredSpenderEvent
     {
         get
         {
-            return EventStartDate.ToString("MM/dd/yyyy HH:mm");
+            return EventStartDate.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
         }
         set
         {
-            EventStartDate = DateTime.Parse(value);
+            EventStartDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -49,11 +49,11 @@ public class TieredSpenderEvent
     {
         get
         {
-            return EventEndDate.ToString("MM/dd/yyyy HH:mm");
+            return EventEndDate.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
         }
         set
         {
-            EventEndDate = DateTime.Parse(value);
+            EventEndDate = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
