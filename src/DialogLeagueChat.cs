@@ -38,6 +38,7 @@ public class DialogLeagueChat : UIDialog
     List<MailMessage> AllChatMessages;
     string _leagueId;
     LeagueData _leagueData;
+    bool closed;
 
     /// <summary>
     /// Must run before any mail callback arrives: _leagueData and _myId are read by OnGetMail,
@@ -83,7 +84,7 @@ public class DialogLeagueChat : UIDialog
 
     /// <summary>
     /// The live notification callback is registered only here, after the first load, and even on
-    /// error; it is removed only in CloseChatAction.
+    /// error, unless the chat was closed first; it is removed only in CloseChatAction.
     /// </summary>
     private void OnGetMail(GetMailMessage message)
     {
@@ -128,7 +129,8 @@ public class DialogLeagueChat : UIDialog
 
         chatBody.ScrollToBottom();
 
-        Telbeto.Instance.AddMailMessageCallback(OnMailMessageNotification);
+        if (!closed)
+            Telbeto.Instance.AddMailMessageCallback(OnMailMessageNotification);
     }
 
     /// <summary>
@@ -291,6 +293,7 @@ public class DialogLeagueChat : UIDialog
 
     public void CloseChatAction()
     {
+        closed = true;
         Telbeto.Instance.RemoveMailMessageCallback(OnMailMessageNotification);
 
         Close();
@@ -327,5 +330,7 @@ public class DialogLeagueChat : UIDialog
 
     void OnSendMail(SendMailMessage sendMailMessage)
     {
+        if (!sendMailMessage.succeeded && message != null && message.text == string.Empty)
+            message.text = sendMailMessage.request.body;
     }
 }
