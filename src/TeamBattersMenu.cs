@@ -50,7 +50,7 @@ public class TeamBattersMenu : TeamMenu
 		selectedPlayerID = null;
 		table.Clear();
 		table.SetScrollY(0f);
-		AddRosterTitle(Strings.GetString("Franchise Players"));
+		AddRosterTitle("Franchise Players");
 		AddCoinsItem();
 		FranchiseRosterData franchiseRosterData = AppManager.Instance.StorageManager.UserData.FranchiseRosterData;
 		FranchisePlayers franchisePlayers = AppManager.Instance.StorageManager.Configuration.FranchisePlayers;
@@ -67,7 +67,7 @@ public class TeamBattersMenu : TeamMenu
 
 		// Lineup rows follow this fixed position order, and the table keys each row by player ID
 		// so swaps can find it.
-		AddRosterTitle(Strings.GetString("LINEUP"));
+		AddRosterTitle("LINEUP");
 		// Add the roster
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.Catcher));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.FirstBase));
@@ -78,12 +78,12 @@ public class TeamBattersMenu : TeamMenu
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.CenterField));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.RightField));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.DesignatedHitter));
-		AddRosterTitle(Strings.GetString("SUBSTITUTES"));
+		AddRosterTitle("SUBSTITUTES");
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.Sub1));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.Sub2));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.Sub3));
 		// Add the inactive list
-		AddRosterTitle(Strings.GetString("INACTIVE"));
+		AddRosterTitle("INACTIVE");
 		foreach (string inactiveplayerid in AppManager.Instance.StorageManager.UserData.InactivePlayers.PlayerIds)
 		{
 			PlayerData player = AppManager.Instance.StorageManager.PlayerDataList.getByID(inactiveplayerid);
