@@ -27,21 +27,21 @@ public class TeamPitchersMenu : TeamMenu
 		selectedPlayerID = null;
 		table.Clear();
 		table.SetScrollY(0f);
-		AddRosterTitle(Strings.GetString("STARTERS"));
+		AddRosterTitle("STARTERS");
 		// Add the roster
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.SP1));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.SP2));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.SP3));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.SP4));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.SP5));
-		AddRosterTitle(Strings.GetString("RELIEVERS"));
+		AddRosterTitle("RELIEVERS");
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.LongRelief));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.RP1));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.RP2));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.SetupMan));
 		AddNewRosterItem(rosterData.GetID(ERosterPositionType.Closer));
 		// Add the inactive list
-		AddRosterTitle(Strings.GetString("INACTIVE"));
+		AddRosterTitle("INACTIVE");
 		foreach (string inactiveplayerid in AppManager.Instance.StorageManager.UserData.InactivePlayers.PlayerIds)
 		{
 			PlayerData player = AppManager.Instance.StorageManager.PlayerDataList.getByID(inactiveplayerid);
