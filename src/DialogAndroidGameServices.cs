@@ -17,15 +17,15 @@ public class DialogAndroidGameServices : UIDialog
 		// serves both.
 		if (ASocial_Wrapper.Instance.AndroidGameServices.IsPgsSupported)
 		{
-			dialogTitleLabel.localizedText.Id = Strings.GetString("Google Play Games");
+			dialogTitleLabel.localizedText.Id = "Google Play Games";
 		}
 		else
 		{
-			dialogTitleLabel.localizedText.Id = Strings.GetString("GameCircle Games");
+			dialogTitleLabel.localizedText.Id = "GameCircle Games";
 		}
 		
-		achievementsLabel.localizedText.Id = Strings.GetString("Achievements");
-		leaderboardsLabel.localizedText.Id =  Strings.GetString("Leaderboards");
+		achievementsLabel.localizedText.Id = "Achievements";
+		leaderboardsLabel.localizedText.Id =  "Leaderboards";
 	}
 	
 	void CancelAction()
