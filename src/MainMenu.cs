@@ -187,7 +187,7 @@ public class MainMenu : ShellMenu
                 foreach (PrimeEventConfig primeEventConfigItem in primeEventsToScheduleFor)
                 {
                     //begin notification
-                    DateTime primeEventStartDate = DateTime.Parse(primeEventConfigItem.EventStartDateProxy);
+                    DateTime primeEventStartDate = DateTime.Parse(primeEventConfigItem.EventStartDateProxy, System.Globalization.CultureInfo.InvariantCulture);
 
                     AppManager.Instance.StorageManager.Configuration.LocalNotificationConfig.LocalNotificationScheduler.ScheduleLocalNotification(
                         LocalNotificationCreationData.LocalNotificationType.PrimeEventStart,
@@ -195,7 +195,7 @@ public class MainMenu : ShellMenu
                         primeEventConfigItem);
 
                     //ending notification
-                    DateTime primeEventEndDate = DateTime.Parse(primeEventConfigItem.EventEndDateProxy);
+                    DateTime primeEventEndDate = DateTime.Parse(primeEventConfigItem.EventEndDateProxy, System.Globalization.CultureInfo.InvariantCulture);
                     // The end reminder fires two hours before the event closes. For example, an
                     // end of 18:00 schedules it for 16:00. It is skipped once that moment has
                     // passed.
@@ -240,7 +240,7 @@ public class MainMenu : ShellMenu
             {
                 if (itemSaleConfigItem != null)
                 {
-                    DateTime dtSaleStartDate = DateTime.Parse(itemSaleConfigItem.SaleStartDateProxy);
+                    DateTime dtSaleStartDate = DateTime.Parse(itemSaleConfigItem.SaleStartDateProxy, System.Globalization.CultureInfo.InvariantCulture);
 
                     AppManager.Instance.StorageManager.Configuration.LocalNotificationConfig.LocalNotificationScheduler.ScheduleLocalNotification(
                         LocalNotificationCreationData.LocalNotificationType.ItemSaleStart,
@@ -248,7 +248,7 @@ public class MainMenu : ShellMenu
                         itemSaleConfigItem);
 
                     //ending notification
-                    DateTime dtEventEndDate = DateTime.Parse(itemSaleConfigItem.SaleEndDateProxy);
+                    DateTime dtEventEndDate = DateTime.Parse(itemSaleConfigItem.SaleEndDateProxy, System.Globalization.CultureInfo.InvariantCulture);
                     DateTime ending_notification_time = dtEventEndDate.Subtract(new TimeSpan(2, 0, 0));
                     if (ending_notification_time.CompareTo(DateTime.UtcNow) > 0)
                     {
@@ -291,7 +291,7 @@ public class MainMenu : ShellMenu
                     if (tsEventConfigItem.PersonalEvent == false && tsEventConfigItem.AndroidPersonalEvent == false) // only send out local notifications for non-personal timed events
                     {
                         //begin notification
-                        DateTime tsEventStartDate = DateTime.Parse(tsEventConfigItem.EventStartDateProxy);
+                        DateTime tsEventStartDate = DateTime.Parse(tsEventConfigItem.EventStartDateProxy, System.Globalization.CultureInfo.InvariantCulture);
 
                         AppManager.Instance.StorageManager.Configuration.LocalNotificationConfig.LocalNotificationScheduler.ScheduleLocalNotification(
                             LocalNotificationCreationData.LocalNotificationType.TieredSpenderStart,
@@ -299,7 +299,7 @@ public class MainMenu : ShellMenu
                             tsEventConfigItem);
 
                         //ending notification
-                        DateTime tsEventEndDate = DateTime.Parse(tsEventConfigItem.EventEndDateProxy);
+                        DateTime tsEventEndDate = DateTime.Parse(tsEventConfigItem.EventEndDateProxy, System.Globalization.CultureInfo.InvariantCulture);
                         DateTime ending_notification_time = tsEventEndDate.Subtract(new TimeSpan(2, 0, 0));
                         if (ending_notification_time.CompareTo(DateTime.UtcNow) > 0)
                         {
