@@ -920,10 +920,10 @@ public partial class BaseballSim : MonoBehaviour
 
         // Game state is updated before the inning log, so the log entry reflects the finished
         // play.
-        bool bInningEnd = UpdateGameStatusAtEndOfPlay(playerDataBatter);
+        bool bRunsScored = UpdateGameStatusAtEndOfPlay(playerDataBatter);
         UpdateInningLogLastFewPlaysEntry(playerDataBatter);
 
-        return bInningEnd;
+        return bRunsScored;
     }
 
     public bool SimulateBuntForBatterAndPitcher(PlayerData playerDataBatter, PlayerData playerDataPitcher)
@@ -932,20 +932,20 @@ public partial class BaseballSim : MonoBehaviour
 
         DetermineBuntResult(playerDataPitcher, playerDataBatter, false);
 
-        bool bInningEnd = UpdateGameStatusAtEndOfPlay(playerDataBatter);
+        bool bRunsScored = UpdateGameStatusAtEndOfPlay(playerDataBatter);
         UpdateInningLogLastFewPlaysEntry(playerDataBatter);
 
-        return bInningEnd;
+        return bRunsScored;
     }
 
     public bool SimulateSteal(PlayerData playerDataBatter)
     {
         DetermineIfRunnerStealsSafely();
-        bool bInningEnd = UpdateGameStatusAtEndOfPlay(playerDataBatter);
+        bool bRunsScored = UpdateGameStatusAtEndOfPlay(playerDataBatter);
         UpdateInningLogLastFewPlaysEntry(playerDataBatter);
 
-        // Always returns false, so a simulated steal never reports the inning as over, even though
-        // the computed bInningEnd is available.
+        // Always returns false, so a simulated steal never reports runs scored, even though the
+        // computed bRunsScored is available.
         return false;
     }
 
@@ -967,10 +967,10 @@ public partial class BaseballSim : MonoBehaviour
 
         DetermineIfRunnerMakesExtraBaseSafely(playerDataRunner.SpeedRating, playerDataRunner.ID, null);
 
-        bool bInningEnd = UpdateGameStatusAtEndOfPlay(playerDataBatter);
+        bool bRunsScored = UpdateGameStatusAtEndOfPlay(playerDataBatter);
         UpdateInningLogLastFewPlaysEntry(playerDataBatter);
 
-        return bInningEnd;
+        return bRunsScored;
     }
 
     public bool WasMostRecentContactHitWell()
