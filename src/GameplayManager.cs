@@ -848,14 +848,14 @@ public partial class GameplayManager : MonoBehaviour
                         // occupied base, and 0 ends the chain. For example, with runners on 3rd
                         // and 1st, 3 scores, then 1 is checked, then 0.
                         if (baseballSim.ShouldWeShowARunScoresMessageForBaserunner(iLeadRunnerToCheckIfScored)) {
-                            string fMsg;
+                            string strMsg;
                             string playerLastNameThatScored;
                             // Names come from the scoreboard's base occupants, so those must still
                             // reflect the runners' positions before the play when this runs.
                             if (iLeadRunnerToCheckIfScored == 3) {
                                 playerLastNameThatScored = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.Scoreboard.PlayerOnThird).Lastname;
                                 //use string to resources
-                                fMsg = string.Format(Strings.GetString("{0} scores from 3rd!"), playerLastNameThatScored);
+                                strMsg = string.Format(Strings.GetString("{0} scores from 3rd!"), playerLastNameThatScored);
 
                                 //show next MOST RESPONSIBLE PLAYER
                                 if (AppManager.Instance.ActiveGame.ManOnBase(2)) {
@@ -871,7 +871,7 @@ public partial class GameplayManager : MonoBehaviour
                             else if (iLeadRunnerToCheckIfScored == 2) {
                                 playerLastNameThatScored = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.Scoreboard.PlayerOnSecond).Lastname;
                                 //use string to resources
-                                fMsg = string.Format(Strings.GetString("{0} scores from 2nd!"), playerLastNameThatScored);
+                                strMsg = string.Format(Strings.GetString("{0} scores from 2nd!"), playerLastNameThatScored);
 
                                 //show next MOST RESPONSIBLE PLAYER
                                 if (AppManager.Instance.ActiveGame.ManOnBase(1)) {
@@ -884,11 +884,11 @@ public partial class GameplayManager : MonoBehaviour
                             else {
                                 playerLastNameThatScored = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.Scoreboard.PlayerOnFirst).Lastname;
                                 //use string to resources							
-                                fMsg = string.Format(Strings.GetString("{0} scores from 1st!"), playerLastNameThatScored);
+                                strMsg = string.Format(Strings.GetString("{0} scores from 1st!"), playerLastNameThatScored);
 
                                 iLeadRunnerToCheckIfScored = 0;
                             }
-                            HUDController.Instance.ShowSmallText(fMsg, false);
+                            HUDController.Instance.ShowSmallText(strMsg, false);
                         }
                     }
                     break;
