@@ -39,8 +39,8 @@ public partial class BaseballSim : MonoBehaviour
 
         // Default distance window is the chosen fielder's distance from home, plus or minus 7. A
         // fielder 150 from home gives a ball landing between 143 and 157.
-        float mod = afDistanceFromHomeToFielders[fielderNum] - 7f;
-        float mod2 = afDistanceFromHomeToFielders[fielderNum] + 7f;
+        float fMinDistance = afDistanceFromHomeToFielders[fielderNum] - 7f;
+        float fMaxDistance = afDistanceFromHomeToFielders[fielderNum] + 7f;
         // The angle is only aimed at a fielder when the original hit was roughly fair (-5 to 95).
         // Foul-side lines keep their angle.
         if (launchParams.fHitAngle > -5 && launchParams.fHitAngle < 95)
@@ -54,8 +54,8 @@ public partial class BaseballSim : MonoBehaviour
             {
                 f_low = afAngleFromHomeToFielders[fielderNum];
                 f_high = afAngleFromHomeToFielders[fielderNum];
-                mod = afDistanceFromHomeToFielders[fielderNum] - 2f;
-                mod2 = afDistanceFromHomeToFielders[fielderNum] + 2f;
+                fMinDistance = afDistanceFromHomeToFielders[fielderNum] - 2f;
+                fMaxDistance = afDistanceFromHomeToFielders[fielderNum] + 2f;
             }
             else
             {
@@ -73,12 +73,12 @@ public partial class BaseballSim : MonoBehaviour
         // this file depends on this convention.
         Vector3 v3_baseball_dir = Quaternion.Euler(0, -launchParams.fHitAngle, 0) * Vector3.right;
 
-        if (afDistanceFromHomeToFielders[fielderNum] < mod)
-            mod = afDistanceFromHomeToFielders[fielderNum];
-        if (afDistanceFromHomeToFielders[fielderNum] > mod2)
-            mod2 = afDistanceFromHomeToFielders[fielderNum];
+        if (afDistanceFromHomeToFielders[fielderNum] < fMinDistance)
+            fMinDistance = afDistanceFromHomeToFielders[fielderNum];
+        if (afDistanceFromHomeToFielders[fielderNum] > fMaxDistance)
+            fMaxDistance = afDistanceFromHomeToFielders[fielderNum];
 
-        launchParams.fDistance = UnityEngine.Random.Range(mod, mod2);
+        launchParams.fDistance = UnityEngine.Random.Range(fMinDistance, fMaxDistance);
 
         Vector3 v3_ball_should_go_here = new Vector3(v3_baseball_dir.x * launchParams.fDistance, launchParams.fHeight, v3_baseball_dir.z * launchParams.fDistance);
         float fTimeNeededForFielder_here = GetRoughMinimumTimeNeededForFielderToGetToSpot(fielderNum, v3_ball_should_go_here, false);
@@ -107,8 +107,8 @@ public partial class BaseballSim : MonoBehaviour
         // wall 400 away, the maximum is 391 and the range is 376 to 391. The height is zeroed
         // first so that wall height does not inflate the distance.
         float fMaxDistance = wallPosAndHeight.magnitude * 0.9775f;
-        float mod = fMaxDistance - 15f;
-        launchParams.fDistance = UnityEngine.Random.Range(mod, fMaxDistance);
+        float fMinDistance = fMaxDistance - 15f;
+        launchParams.fDistance = UnityEngine.Random.Range(fMinDistance, fMaxDistance);
 
         if (bBallPulled)
             launchParams.fTime = launchParams.fDistance / UnityEngine.Random.Range(95f, 130f);
