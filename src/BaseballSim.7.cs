@@ -64,8 +64,7 @@ public partial class BaseballSim : MonoBehaviour
                 f_high = afAngleFromHomeToFielders[fielderNum] + 4f;
             }
 
-            float f_go = UnityEngine.Random.Range(f_low, f_high);
-            launchParams.fHitAngle = f_go;
+            launchParams.fHitAngle = UnityEngine.Random.Range(f_low, f_high);
         }
 
         // Turns the hit angle into a ground-plane direction. An angle of 0 points along +x, and
@@ -360,8 +359,7 @@ public partial class BaseballSim : MonoBehaviour
         {
             float f_low = afAngleFromHomeToFielders[fielderNum] - 1f;
             float f_high = afAngleFromHomeToFielders[fielderNum] + 1f;
-            float f_go = UnityEngine.Random.Range(f_low, f_high);
-            launchParams.fHitAngle = f_go;
+            launchParams.fHitAngle = UnityEngine.Random.Range(f_low, f_high);
         }
 
         FieldingManager.SetFielderForGroundBall(fielderNum);
