@@ -716,8 +716,8 @@ public partial class BaseballSim : MonoBehaviour
 	/// </summary>
 	public string GetIDForChangePitcher(bool first)
 	{
-		string id = null;
-		string id2 = null;
+		string idFirst = null;
+		string idLast = null;
 		TeamData teamData;
 		int pitching_time;
 		if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Middle)
@@ -736,28 +736,28 @@ public partial class BaseballSim : MonoBehaviour
 		{
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.LongRelief, teamData))
 			{
-				id = teamData.RosterData.LongRelief;
+				idFirst = teamData.RosterData.LongRelief;
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.RP1, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.RP1;
+					idFirst = teamData.RosterData.RP1;
 				}
 				else
 				{
-					id2 = teamData.RosterData.RP1;
+					idLast = teamData.RosterData.RP1;
 				}
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.RP2, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.RP2;
+					idFirst = teamData.RosterData.RP2;
 				}
 				else
 				{
-					id2 = teamData.RosterData.RP2;
+					idLast = teamData.RosterData.RP2;
 				}
 			}
 		}
@@ -765,28 +765,28 @@ public partial class BaseballSim : MonoBehaviour
 		{
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.RP1, teamData))
 			{
-				id = teamData.RosterData.RP1;
+				idFirst = teamData.RosterData.RP1;
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.RP2, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.RP2;
+					idFirst = teamData.RosterData.RP2;
 				}
 				else
 				{
-					id2 = teamData.RosterData.RP2;
+					idLast = teamData.RosterData.RP2;
 				}
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.LongRelief, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.LongRelief;
+					idFirst = teamData.RosterData.LongRelief;
 				}
 				else
 				{
-					id2 = teamData.RosterData.LongRelief;
+					idLast = teamData.RosterData.LongRelief;
 				}
 			}
 		}
@@ -794,39 +794,39 @@ public partial class BaseballSim : MonoBehaviour
 		{
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.SetupMan, teamData))
 			{
-				id = teamData.RosterData.SetupMan;
+				idFirst = teamData.RosterData.SetupMan;
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.RP1, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.RP1;
+					idFirst = teamData.RosterData.RP1;
 				}
 				else
 				{
-					id2 = teamData.RosterData.RP1;
+					idLast = teamData.RosterData.RP1;
 				}
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.RP2, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.RP2;
+					idFirst = teamData.RosterData.RP2;
 				}
 				else
 				{
-					id2 = teamData.RosterData.RP2;
+					idLast = teamData.RosterData.RP2;
 				}
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.LongRelief, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.LongRelief;
+					idFirst = teamData.RosterData.LongRelief;
 				}
 				else
 				{
-					id2 = teamData.RosterData.LongRelief;
+					idLast = teamData.RosterData.LongRelief;
 				}
 			}
 		}
@@ -834,58 +834,58 @@ public partial class BaseballSim : MonoBehaviour
 		{
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.Closer, teamData))
 			{
-				id = teamData.RosterData.Closer;
+				idFirst = teamData.RosterData.Closer;
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.SetupMan, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.SetupMan;
+					idFirst = teamData.RosterData.SetupMan;
 				}
 				else
 				{
-					id2 = teamData.RosterData.SetupMan;
+					idLast = teamData.RosterData.SetupMan;
 				}
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.RP1, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.RP1;
+					idFirst = teamData.RosterData.RP1;
 				}
 				else
 				{
-					id2 = teamData.RosterData.RP1;
+					idLast = teamData.RosterData.RP1;
 				}
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.RP2, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.RP2;
+					idFirst = teamData.RosterData.RP2;
 				}
 				else
 				{
-					id2 = teamData.RosterData.RP2;
+					idLast = teamData.RosterData.RP2;
 				}
 			}
 			if (!HasPitcherBeenUsedByTeam(teamData.RosterData.LongRelief, teamData))
 			{
-				if (id == null)
+				if (idFirst == null)
 				{
-					id = teamData.RosterData.LongRelief;
+					idFirst = teamData.RosterData.LongRelief;
 				}
 				else
 				{
-					id2 = teamData.RosterData.LongRelief;
+					idLast = teamData.RosterData.LongRelief;
 				}
 			}
 		}
 		if (first)
 		{
-			return id;
+			return idFirst;
 		}
-		return id2;
+		return idLast;
 	}
 	
 	/// <summary>
