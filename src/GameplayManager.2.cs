@@ -131,7 +131,7 @@ public partial class GameplayManager : MonoBehaviour {
 						baseballSim.DetermineTutorialHitResult(AppManager.Instance.ActiveGame.TutorialStep);
 					else
 					{	
-						baseballSim.DetermineHitResult(fieldingManager.Pitcher.Data, fieldingManager.Batter.Data, hitAngle,AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed,AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed>STATE_SHOW_END_OF_GAME);
+						baseballSim.DetermineHitResult(fieldingManager.Pitcher.Data, fieldingManager.Batter.Data, hitAngle,AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed,AppManager.Instance.StorageManager.UserData.UserStatData.InningsPlayed>45);
 						StoreGameHitResult();
 					}
 				}

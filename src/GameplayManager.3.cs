@@ -179,7 +179,7 @@ public partial class GameplayManager : MonoBehaviour {
                     isPickoff = true;
                     baseballSim.hitResult = BaseballSim.EHitResult.SafeOnPickoff;
                 }
-                else if (baseballSim.IsThisAPossibleBalkSituation() && UnityEngine.Random.Range(0.0f, 1.0f) < GAMEPLAY_PITCH_SPEED_OFFSET_FOR_ARM_RATING) {
+                else if (baseballSim.IsThisAPossibleBalkSituation() && UnityEngine.Random.Range(0.0f, 1.0f) < 0.02f) {
                     isPickoff = true;
                     baseballSim.hitResult = BaseballSim.EHitResult.BalkOnPickoff;
                 }
@@ -365,7 +365,7 @@ public partial class GameplayManager : MonoBehaviour {
             didRandomTapHomePlate = false;
 			// Roughly a small fraction of intros add a random home-plate tap.
 			// didRandomTapHomePlate then shortens the next pre-pitch delay by one second.
-			if (UnityEngine.Random.Range(0, STATE_SHOW_END_OF_INNING) <= 3) {
+			if (UnityEngine.Random.Range(0, 20) <= 3) {
 				fieldingManager.MakeBatterTapHome();
 				didRandomTapHomePlate = true;
 			}
@@ -514,7 +514,7 @@ public partial class GameplayManager : MonoBehaviour {
             Reset();
 
             didRandomTapHomePlate = false;
-            if (UnityEngine.Random.Range(0, STATE_SHOW_END_OF_INNING) <= 3) {
+            if (UnityEngine.Random.Range(0, 20) <= 3) {
                 fieldingManager.MakeBatterTapHome();
                 didRandomTapHomePlate = true;
             }
@@ -1900,7 +1900,7 @@ public partial class GameplayManager : MonoBehaviour {
 							if (AppManager.Instance.ActiveGame.Scoreboard.Strikes == 2 && AppManager.Instance.ActiveGame.Scoreboard.Balls < 3) {
 								if (batterySwingLocationVertical == EVerticalTarget.Medium || (batterySwingLocationVertical != EVerticalTarget.Low && batterySwingLocationVertical != EVerticalTarget.High)) {
 									fearFactor_Surprise = true;
-									fearVolume = soundManager.CrowdCurrentVolume() * PRACTICE_SWING_DURATION;
+									fearVolume = soundManager.CrowdCurrentVolume() * 1.0f;
 									soundManager.PlayAudioSource (AudioCrowdSurprise, .2f, fearVolume);
 								}
 							}
@@ -1934,7 +1934,7 @@ public partial class GameplayManager : MonoBehaviour {
 								else { // 3
 									fearFactor_Cheer = true;
 									if (AppManager.Instance.ActiveGame.Scoreboard.Strikes == 0 || AppManager.Instance.ActiveGame.Scoreboard.Strikes == 2) {
-										fearVolume = crowdCurrentVolume * PRACTICE_SWING_DURATION;
+										fearVolume = crowdCurrentVolume * 1.0f;
 									}
 									else {
 										fearVolume = crowdCurrentVolume * 0.8f;

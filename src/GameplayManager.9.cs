@@ -11,9 +11,7 @@ public partial class GameplayManager : MonoBehaviour
 	// Each state has one number. SetState does a state's entry work and Update its per-frame
 	// work, and the two switches often call one state by different names: those names share a
 	// number here. Numbers the other pieces write as literals (SetState(0), (6), (7), (8), (50),
-	// case 32, AllowPause) are kept. STATE_SHOW_END_OF_INNING is also read as the 1-in-20 chance
-	// of a home-plate tap in a batter intro, STATE_END_GAME as the 45 innings played after which
-	// DetermineHitResult gives the good-contact bonus.
+	// case 32, AllowPause) are kept.
 
 	// The at-bat: pre-pitch, windup, pitch in flight, then a call or a ball in play.
 	const int STATE_PREPARING_GAME = 0;
