@@ -26,20 +26,18 @@ public partial class BaseballSim : MonoBehaviour
         // this branch.
         if (atBatExpectedStyle == EAtBatExpectedStyle.Strikeout)
         {
-            // Good contact is split by one roll into four bands: below
-            // BUNT_WORKS_CHANCE_OFFSET_PER_GOOD_RATING_POINT, below 0.5, below
-            // PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS, and the rest. The bands only stay in that
-            // order if those two constants sit below and above 0.5 respectively.
+            // Good contact is split by one roll into four bands: below 0.06, below 0.5, below
+            // 0.8, and the rest.
             if (contactType == EContactType.GoodContact) {
                 fRand = UnityEngine.Random.Range(0.0F, 1.0F);
 
-                if (fRand < BUNT_WORKS_CHANCE_OFFSET_PER_GOOD_RATING_POINT) {
+                if (fRand < 0.06f) {
                     hitResult = EHitResult.Lineout;
                 }
                 else if (fRand < 0.5f) {
                     hitResult = EHitResult.FlyOutRunnerOnThirdTags;
                 }
-                else if (fRand < PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS) {
+                else if (fRand < 0.8f) {
                     hitResult = EHitResult.GroundOutPossibleFieldersChoice;
                 }
                 else {
@@ -77,9 +75,9 @@ public partial class BaseballSim : MonoBehaviour
             {
                 if (bBallPulled) {
                     // Pulled and non-pulled good contact scale the base chance by different
-                    // factors; the non-pulled factor is a fixed 1.2. For example, a base chance of
+                    // factors, 0.8 and 1.2. For example, a base chance of
                     // 0.30 becomes 0.36 when the ball is not pulled.
-                    fHitChanceAfterBallContactDetermined = fCurrentHitChanceIfContact * PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS;
+                    fHitChanceAfterBallContactDetermined = fCurrentHitChanceIfContact * 0.8f;
                 }
                 else {
                     fHitChanceAfterBallContactDetermined = fCurrentHitChanceIfContact * 1.2f;
@@ -122,11 +120,10 @@ public partial class BaseballSim : MonoBehaviour
 
             // The power rating is remapped onto a steeper scale: 9 goes to 13, 8 to 11, 7 to 9, 6
             // to 7, 3 to 2, 2 to 0, and anything below 2 to -2. A value of 4 or 5 passes through
-            // unchanged. The first test compares against MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS
-            // rather than a literal, and that value maps to 15.
+            // unchanged, and 10 goes to 15.
             int iBatterSlugModified = batterData.PowerRating;
             
-            if (iBatterSlugModified == MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS) {
+            if (iBatterSlugModified == 10) {
                 iBatterSlugModified = 15;
             }
             else if (iBatterSlugModified == 9) {
@@ -331,11 +328,11 @@ public partial class BaseballSim : MonoBehaviour
                     // On a full count with two outs, runners are going on the pitch, so the double
                     // always scores them. The same happens on a low roll of the shared second
                     // roll, which is reused for the next split.
-                    if (((AppManager.Instance.ActiveGame.Scoreboard.Balls == 3) && (AppManager.Instance.ActiveGame.Scoreboard.Strikes == 2) && (AppManager.Instance.ActiveGame.Scoreboard.Outs == 2)) || (fRandHitCompoundPurpose < BUNT_GOES_FOUL_MEDIAN_CHANCE))
+                    if (((AppManager.Instance.ActiveGame.Scoreboard.Balls == 3) && (AppManager.Instance.ActiveGame.Scoreboard.Strikes == 2) && (AppManager.Instance.ActiveGame.Scoreboard.Outs == 2)) || (fRandHitCompoundPurpose < 0.3f))
                     {
                         hitResult = EHitResult.DoubleRunnersScore;
                     }
-                    else if ((fRandHitCompoundPurpose < PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS) || (AppManager.Instance.ActiveGame.Scoreboard.Outs == 2))
+                    else if ((fRandHitCompoundPurpose < 0.8f) || (AppManager.Instance.ActiveGame.Scoreboard.Outs == 2))
                     {
                         hitResult = EHitResult.Double;
                     }
@@ -355,13 +352,11 @@ public partial class BaseballSim : MonoBehaviour
                     }
                     else if (bBallPulled)
                     {
-                        // The bands here are 0.5 and PCT_EXPECTED_HRS_ON_PULLED_BALLS, so that
-                        // constant needs to be above 0.5 for the plain-single band to exist.
                         if (fRandHitCompoundPurpose < 0.5f)
                         {
                             hitResult = EHitResult.SingleRunnersTwoBases;
                         }
-                        else if ((fRandHitCompoundPurpose < PCT_EXPECTED_HRS_ON_PULLED_BALLS) || AppManager.Instance.ActiveGame.Scoreboard.Outs == 2)
+                        else if ((fRandHitCompoundPurpose < 0.9f) || AppManager.Instance.ActiveGame.Scoreboard.Outs == 2)
                         {
                             hitResult = EHitResult.Single;
                         }
@@ -390,9 +385,9 @@ public partial class BaseballSim : MonoBehaviour
                         else
                         {
                             // The infield-single path needs both the eligibility check and a
-                            // further roll against PULL_BALL_PCT_OF_GOOD_CONTACT_HITS. Otherwise
+                            // further roll under 0.4. Otherwise
                             // the ball-in-the-hole check is tried next.
-                            if (IsCurrentHitAngleAndBatterEligibleForAnInfieldHit(pitcherData, batterData, fHitAngle) && UnityEngine.Random.Range(0.0F, 1.0F) < PULL_BALL_PCT_OF_GOOD_CONTACT_HITS)
+                            if (IsCurrentHitAngleAndBatterEligibleForAnInfieldHit(pitcherData, batterData, fHitAngle) && UnityEngine.Random.Range(0.0F, 1.0F) < 0.4f)
                             {
                                 hitResult = EHitResult.InfieldSingle;
                             }
@@ -411,7 +406,7 @@ public partial class BaseballSim : MonoBehaviour
                     // infield hits. If neither eligibility check passes, the ball stays a single.
                     if (hitResult == EHitResult.Single && !AppManager.Instance.ActiveGame.ManOnBase(1) && !AppManager.Instance.ActiveGame.ManOnBase(2) && !AppManager.Instance.ActiveGame.ManOnBase(3) && UnityEngine.Random.Range(0.0F, 1.0F) < 0.25f)
                     {
-                        if (IsCurrentHitAngleAndBatterEligibleForAnInfieldHitInHole(batterData, fHitAngle) && UnityEngine.Random.Range(0.0F, 1.0F) < PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS)
+                        if (IsCurrentHitAngleAndBatterEligibleForAnInfieldHitInHole(batterData, fHitAngle) && UnityEngine.Random.Range(0.0F, 1.0F) < 0.6f)
                         {
                             hitResult = EHitResult.InfieldSingleInHole;
                         }
@@ -458,9 +453,9 @@ public partial class BaseballSim : MonoBehaviour
                         {
                             hitResult = EHitResult.SingleRunnersOneBase;
 
-                            // The roll's upper bound is a constant rather than 1, so the chance of
-                            // a plain single here depends on how that constant compares to 0.5.
-                            if (UnityEngine.Random.Range(0.0F, BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT) < 0.5f) {
+                            // The roll's upper bound is 0.1 rather than 1, so it always falls
+                            // below 0.5 and the hit here is always a plain single.
+                            if (UnityEngine.Random.Range(0.0F, 0.1f) < 0.5f) {
                                 hitResult = EHitResult.Single;
                             }
                         }
@@ -568,7 +563,7 @@ public partial class BaseballSim : MonoBehaviour
                                 // With fewer than two outs and the infield not drawn in, runners
                                 // on base push the roll upward, away from double-play grounders
                                 // and toward runners advancing. A runner on first adds 0.08, while
-                                // runners on second or third only add the constant.
+                                // runners on second or third add 0.3.
                                 if ((AppManager.Instance.ActiveGame.Scoreboard.Outs < 2) && (!fieldingManager.defenseTypeInfield.Equals(FieldingManager.DefenseType.InfieldIn)))
                                 {
                                     //Sacrifice New Runners advance if 2nd/3rd filled
@@ -576,11 +571,11 @@ public partial class BaseballSim : MonoBehaviour
                                         fRand += 0.08f;
                                     }
                                     else if (AppManager.Instance.ActiveGame.ManOnBase(2) || AppManager.Instance.ActiveGame.ManOnBase(3)) {
-                                        fRand += BUNT_GOES_FOUL_MEDIAN_CHANCE;
+                                        fRand += 0.3f;
                                     }
                                 }
 
-                                if (fRand < BUNT_GOES_FOUL_MEDIAN_CHANCE) {
+                                if (fRand < 0.3f) {
                                     hitResult = EHitResult.GroundOutPossibleDP;
                                 }
                                 else if (fRand < 0.55f) {
@@ -678,7 +673,7 @@ public partial class BaseballSim : MonoBehaviour
                                 {
                                     hitResult = EHitResult.GroundOutPossibleDP;
                                 }
-                                else if (fRandMid < PCT_EXPECTED_HRS_ON_PULLED_BALLS)
+                                else if (fRandMid < 0.9f)
                                 {
                                     hitResult = EHitResult.GroundOutPossibleFieldersChoice;
                                 }
@@ -706,7 +701,7 @@ public partial class BaseballSim : MonoBehaviour
                                 }
                                 else if (AppManager.Instance.ActiveGame.ManOnBase(2) || AppManager.Instance.ActiveGame.ManOnBase(3))
                                 {
-                                    if (fRandMid < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT)
+                                    if (fRandMid < 0.1f)
                                     {
                                         hitResult = EHitResult.GroundOutPossibleDP;
                                     }
@@ -725,7 +720,7 @@ public partial class BaseballSim : MonoBehaviour
                                     {
                                         hitResult = EHitResult.GroundOutPossibleDP;
                                     }
-                                    else if (fRandMid < PCT_EXPECTED_HRS_ON_PULLED_BALLS)
+                                    else if (fRandMid < 0.9f)
                                     {
                                         hitResult = EHitResult.GroundOutPossibleFieldersChoice;
                                     }
@@ -737,7 +732,7 @@ public partial class BaseballSim : MonoBehaviour
                             }
                             else if (bBallHitToRightSide)
                             {
-                                if (fRandMid < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT)
+                                if (fRandMid < 0.1f)
                                 {
                                     hitResult = EHitResult.GroundOutPossibleDP;
                                 }
@@ -752,11 +747,11 @@ public partial class BaseballSim : MonoBehaviour
                             }
                             else
                             {
-                                if (fRandMid < PULL_BALL_PCT_OF_GOOD_CONTACT_HITS)
+                                if (fRandMid < 0.4f)
                                 {
                                     hitResult = EHitResult.GroundOutPossibleDP;
                                 }
-                                else if (fRandMid < BUNT_WORKS_MEDIAN_CHANCE)
+                                else if (fRandMid < 0.7f)
                                 {
                                     hitResult = EHitResult.GroundOutPossibleFieldersChoice;
                                 }
@@ -798,9 +793,7 @@ public partial class BaseballSim : MonoBehaviour
                         {
                             if (bBallPulled)
                             {
-                                // The first cut point is the steal-coach upgrade constant. The
-                                // later ones must rise above it to keep these bands ordered.
-                                if (fRandMid < INCREASED_STEAL_CHANCE_PER_BASERUNNING_COACH_UPGRADE_POINT)
+                                if (fRandMid < 0.03f)
                                 {
                                     hitResult = EHitResult.LineoutPossibleExtraOuts;
                                 }
@@ -812,7 +805,7 @@ public partial class BaseballSim : MonoBehaviour
                                 {
                                     hitResult = EHitResult.FlyOutAllRunnersTag;
                                 }
-                                else if (fRandMid < BUNT_WORKS_MEDIAN_CHANCE)
+                                else if (fRandMid < 0.7f)
                                 {
                                     hitResult = EHitResult.FlyOutRunnerOnThirdTags;
                                 }
@@ -1048,10 +1041,10 @@ public partial class BaseballSim : MonoBehaviour
                 if (fRandMid < 0.2f) {
                     hitResult = EHitResult.FlyOutRunnersHold;
                 }
-                else if (fRandMid < PULL_BALL_PCT_OF_GOOD_CONTACT_HITS) {
+                else if (fRandMid < 0.4f) {
                     hitResult = EHitResult.Lineout;
                 }
-                else if (fRandMid < PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS) {
+                else if (fRandMid < 0.6f) {
                     hitResult = EHitResult.Popout;
                 }
                 else if (AppManager.Instance.ActiveGame.ManOnBase(3)) {
