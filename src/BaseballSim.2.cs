@@ -92,18 +92,18 @@ public partial class BaseballSim : MonoBehaviour
                 // uses the beginning multiplier, 4 to 8 uses the intermediate one, and from 9 on
                 // there is no scaling. Any other base state is never scaled.
                 if (!AppManager.Instance.ActiveGame.ManOnBase(1) && !AppManager.Instance.ActiveGame.ManOnBase(2) && !AppManager.Instance.ActiveGame.ManOnBase(3)) {
-                    if (iUserInningsPlayed < 4) {
+                    if (iUserInningsPlayed < BEGINNING_USER_INNINGS_THRESHOLD) {
                         fHitChanceAfterBallContactDetermined *= BEGINNING_USER_CHANCE_OF_HIT_MULTIPLIER_BASES_EMPTY;
                     }
-                    else if (iUserInningsPlayed < 9) {
+                    else if (iUserInningsPlayed < INTERMEDIATE_USER_INNNINGS_THRESHOLD) {
                         fHitChanceAfterBallContactDetermined *= INTERMEDIATE_USER_CHANCE_OF_HIT_MULTIPLIER_BASES_EMPTY;
                     }
                 }
                 else if (AppManager.Instance.ActiveGame.ManOnBase(1) && !AppManager.Instance.ActiveGame.ManOnBase(2) && !AppManager.Instance.ActiveGame.ManOnBase(3)) {
-                    if (iUserInningsPlayed < 4) {
+                    if (iUserInningsPlayed < BEGINNING_USER_INNINGS_THRESHOLD) {
                         fHitChanceAfterBallContactDetermined *= BEGINNING_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST;
                     }
-                    else if (iUserInningsPlayed < 9) {
+                    else if (iUserInningsPlayed < INTERMEDIATE_USER_INNNINGS_THRESHOLD) {
                         fHitChanceAfterBallContactDetermined *= INTERMEDIATE_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST;
                     }
                 }
@@ -112,7 +112,7 @@ public partial class BaseballSim : MonoBehaviour
                 // Weak contact halves the hit chance; for example, 0.30 becomes 0.15. It is
                 // counted as weak contact here, and if it still falls for a hit it is counted
                 // again as a weak-contact hit further down.
-                fHitChanceAfterBallContactDetermined = fCurrentHitChanceIfContact * 0.5f;
+                fHitChanceAfterBallContactDetermined = fCurrentHitChanceIfContact * WEAK_CONTACT_HIT_CHANCE_MODIFIER;
                 AppManager.Instance.ActiveGame.Scoreboard.WeakContacts++;
             }
 
@@ -228,16 +228,16 @@ public partial class BaseballSim : MonoBehaviour
                 // These three shares are slices of a single hit roll, taken in order: home run,
                 // then triple, then double. A single is whatever is left, so if they sum past 1,
                 // the later slices shrink or vanish.
-                float fChanceOfHomeRun = HOME_RUN_PER_HIT_PCT_MEDIAN + (fBatterHomerChanceModifierModifier * 0.02f);
-                float fChanceOfTriple = 0.015f + (fBatterTriplerChanceModifierModifier * TRIPLE_PER_HIT_PCT_POWER_RATING_POINT_OFFSET);
-                float fChanceOfDouble = DOUBLE_PER_HIT_PCT_MEDIAN + (fBatterDoublerChanceModifierModifier * 0.01f);
+                float fChanceOfHomeRun = HOME_RUN_PER_HIT_PCT_MEDIAN + (fBatterHomerChanceModifierModifier * HOME_RUN_PER_HIT_PCT_POWER_RATING_POINT_OFFSET);
+                float fChanceOfTriple = TRIPLE_PER_HIT_PCT_MEDIAN + (fBatterTriplerChanceModifierModifier * TRIPLE_PER_HIT_PCT_POWER_RATING_POINT_OFFSET);
+                float fChanceOfDouble = DOUBLE_PER_HIT_PCT_MEDIAN + (fBatterDoublerChanceModifierModifier * DOUBLE_PER_HIT_PCT_POWER_RATING_POINT_OFFSET);
                 
                 // Each trainer upgrade level adds a flat 0.003 to the home-run share, plus a
                 // per-level amount to the double share.
                 int iTrainerLevelATM = teamDataCurrentBatter.UpgradesOwned.GetUpgradeLevel(EUpgradeCategory.Trainer);
             
                 if (iTrainerLevelATM > 0) {
-                    fChanceOfHomeRun = fChanceOfHomeRun + (iTrainerLevelATM * 0.003f);
+                    fChanceOfHomeRun = fChanceOfHomeRun + (iTrainerLevelATM * POWER_HOME_RUN_HIT_TRAINER_UPGRADE_INCREASE);
                     fChanceOfDouble = fChanceOfDouble + (iTrainerLevelATM * POWER_DOUBLE_HIT_TRAINER_UPGRADE_INCREASE);
                 }
             
