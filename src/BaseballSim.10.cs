@@ -342,7 +342,7 @@ public partial class BaseballSim : MonoBehaviour
 		}
 		
 		int iOldPlayerOrderWithLineupChange = -1;
-		for (int i = 0; i < ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD; i++)
+		for (int i = 0; i < 12; i++)
 		{
 			if (teamData.BoxScoreOrderBatters[i] == oldDude.ID)
 			{
@@ -355,9 +355,8 @@ public partial class BaseballSim : MonoBehaviour
 		
 		if (iOldPlayerOrderWithLineupChange > -1)
 		{
-			// The array is assumed to hold at least ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD
-			// entries.
-			for (int i = ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD - 1; i > iOldPlayerOrderWithLineupChange; i--)
+			// The array is assumed to hold at least 12 entries.
+			for (int i = 11; i > iOldPlayerOrderWithLineupChange; i--)
 			{
 				teamData.BoxScoreOrderBatters[i] = teamData.BoxScoreOrderBatters[i-1];
 			}
@@ -420,7 +419,7 @@ public partial class BaseballSim : MonoBehaviour
 		}
 
 		int iOldPlayerOrderWithLineupChange = -1;
-		for (int i = 0; i < ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD; i++)
+		for (int i = 0; i < 12; i++)
 		{
 			if (teamData.BoxScoreOrderBatters[i] == playerData.ID)
 			{
@@ -431,7 +430,7 @@ public partial class BaseballSim : MonoBehaviour
 		
 		if (iOldPlayerOrderWithLineupChange > -1)
 		{
-			for (int i = ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD - 1; i > iOldPlayerOrderWithLineupChange; i--)
+			for (int i = 11; i > iOldPlayerOrderWithLineupChange; i--)
 			{
 				teamData.BoxScoreOrderBatters[i] = teamData.BoxScoreOrderBatters[i-1];
 			}
@@ -886,7 +885,7 @@ public partial class BaseballSim : MonoBehaviour
 								// Tie game or 1 run within tying: try to squeeze the runner home
 								if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
 								{
-									fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * BUNT_GOES_FOUL_MEDIAN_CHANCE;
+									fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.3f;
 								}
 								else
 								{
@@ -899,7 +898,7 @@ public partial class BaseballSim : MonoBehaviour
 								{
 									if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
 									{
-										fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * BUNT_GOES_FOUL_MEDIAN_CHANCE;
+										fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.3f;
 									}
 									else
 									{
@@ -910,7 +909,7 @@ public partial class BaseballSim : MonoBehaviour
 								{
 									if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
 									{
-										fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * BUNT_GOES_FOUL_MEDIAN_CHANCE;
+										fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.3f;
 									}
 									else
 									{
@@ -1002,7 +1001,7 @@ public partial class BaseballSim : MonoBehaviour
 		// Use Speed Rating to get a Base Expected Value for Chance of Stealing
 		if (iTypeBase == 2)
 		{
-			fProbabilitySafeSteal = PCT_EXPECTED_HRS_ON_PULLED_BALLS - (0.080f * (9 - iSpeedRatingRunner));
+			fProbabilitySafeSteal = 0.9f - (0.080f * (9 - iSpeedRatingRunner));
 		}
 		else
 		{
@@ -1080,11 +1079,11 @@ public partial class BaseballSim : MonoBehaviour
 		{
 			// Faster runners who are safe are less likely to get a close play. Runners who are out
 			// get a close play with the same per-point chance that grows with speed.
-			fWhereResultsInHittingTwoTerms = 1 - BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT * iSpeedRatingRunner;
+			fWhereResultsInHittingTwoTerms = 1 - 0.1f * iSpeedRatingRunner;
 		}
 		else
 		{
-			fWhereResultsInHittingTwoTerms = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT * iSpeedRatingRunner;
+			fWhereResultsInHittingTwoTerms = 0.1f * iSpeedRatingRunner;
 		}
 		
 		if (fRand < fWhereResultsInHittingTwoTerms)
@@ -1135,11 +1134,11 @@ public partial class BaseballSim : MonoBehaviour
 		
 		if (hitResult == BaseballSim.EHitResult.SafeGoingForExtraBase)
 		{
-			fWhereResultsInHittingTwoTerms = 1 - (BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT * iSpeedRatingRunner);
+			fWhereResultsInHittingTwoTerms = 1 - (0.1f * iSpeedRatingRunner);
 		}
 		else
 		{
-			fWhereResultsInHittingTwoTerms = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT * iSpeedRatingRunner;
+			fWhereResultsInHittingTwoTerms = 0.1f * iSpeedRatingRunner;
 		}
 		
 		if (fRand < fWhereResultsInHittingTwoTerms)

@@ -362,7 +362,7 @@ public partial class BaseballSim : MonoBehaviour
 					{
 						// Without the frequency that permits it, the no-out threshold is set to a
 						// value the score bonus is not expected to exceed.
-						iDefenseWalkThreshold = INNINGS_PLAYED_CONST_FOR_SIMULATION;
+						iDefenseWalkThreshold = 200;
 					}// all values are realistically unattainable
 				}
 				else if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
@@ -494,7 +494,7 @@ public partial class BaseballSim : MonoBehaviour
                         if (iPitcherControlRating < 5)
                         {
                             fPitcherLuckyOrUnluckyOffsetValue = fPitcherLuckyOrUnluckyOffsetValue
-                                + ((5 - iPitcherControlRating) * STRIKEOUT_CHANCE_INCREASE_PER_CATCHER_PITCH_CALLING);
+                                + ((5 - iPitcherControlRating) * 0.008f);
                         }
                         else if (iPitcherControlRating > 5)
                         {
@@ -1146,7 +1146,7 @@ public partial class BaseballSim : MonoBehaviour
 					}
 					else
 					{
-						fOffsetToUpgradeLevelForProbability = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+						fOffsetToUpgradeLevelForProbability = .1f;
 					}
 					float fRand = UnityEngine.Random.Range(0f, 1f);
 					if (fOffsetToUpgradeLevelForProbability < fRand)
@@ -1170,14 +1170,14 @@ public partial class BaseballSim : MonoBehaviour
 									// Pitch calling uses gap/4, so a gap of 2 gives 0.5 before the
 									// floor is applied.
 									fOffsetToUpgradeLevelForProbability = (iLevelDifferential / 4f);
-									if (iUpgradeLevelOtherTeam == 0 && fOffsetToUpgradeLevelForProbability < PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS)
+									if (iUpgradeLevelOtherTeam == 0 && fOffsetToUpgradeLevelForProbability < .6f)
 						{
-							fOffsetToUpgradeLevelForProbability = PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS;
+							fOffsetToUpgradeLevelForProbability = .6f;
 						}
 					}
 					else
 					{
-						fOffsetToUpgradeLevelForProbability = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+						fOffsetToUpgradeLevelForProbability = .1f;
 					}
 					float fRand = UnityEngine.Random.Range(0f, 1f);
 					if (fOffsetToUpgradeLevelForProbability < fRand)
@@ -1222,7 +1222,7 @@ public partial class BaseballSim : MonoBehaviour
 					}
 					else
 					{
-						fOffsetToUpgradeLevelForProbability = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+						fOffsetToUpgradeLevelForProbability = .1f;
 					}
 					float fRand = UnityEngine.Random.Range(0f, 1f);
 					if (fOffsetToUpgradeLevelForProbability < fRand)
@@ -1256,7 +1256,7 @@ public partial class BaseballSim : MonoBehaviour
 					}
 					else
 					{
-						fOffsetToUpgradeLevelForProbability = BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+						fOffsetToUpgradeLevelForProbability = .1f;
 					}
 					float fRand = UnityEngine.Random.Range(0f, 1f);
 					if (fOffsetToUpgradeLevelForProbability < fRand)

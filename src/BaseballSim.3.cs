@@ -111,8 +111,8 @@ public partial class BaseballSim : MonoBehaviour
 
     public int GetBuntRatingFromPowerAndSpeed(int iPowerRating, int iSpeedRating)
     {
-        // Higher power lowers the bunt rating, because power is subtracted from this constant.
-        int iRating0_10 = MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS - iPowerRating;
+        // Higher power lowers the bunt rating, because power is subtracted from 10.
+        int iRating0_10 = 10 - iPowerRating;
         int iNumberOfSkillPoints = iSpeedRating;
         // Rounds half up: rating 4 and speed 7 give (4 + 7 + 1) / 2 = 6; speed is then used
         // instead if it is higher.
@@ -121,7 +121,7 @@ public partial class BaseballSim : MonoBehaviour
         {
             iAverageOfThreeSkills = iNumberOfSkillPoints;
         }
-        // The result is never below 1, even when power exceeds the constant and speed is zero or
+        // The result is never below 1, even when power exceeds 10 and speed is zero or
         // negative.
         if (iAverageOfThreeSkills < 1)
         {

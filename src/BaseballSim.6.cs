@@ -17,7 +17,7 @@ public partial class BaseballSim : MonoBehaviour
 			// line.
 			if (launchParams.fHitAngle > 20f && launchParams.fHitAngle < 70f)
 			{
-				if (Random.Range(0f, 1f) < PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS)
+				if (Random.Range(0f, 1f) < 0.6f)
 				{
 					float fAngleOffset = 0f;
 					// This swings the angle 25 degrees further from 45, toward the nearer foul
@@ -66,7 +66,7 @@ public partial class BaseballSim : MonoBehaviour
 				}
 			}
 			float fMaxExtraHeightAbove40Pct = 8f;
-			float fMultiplierPerStaffUpgradePoint = INCREASED_EXTRA_BASE_CHANCE_PER_BASERUNNING_COACH_UPGRADE_POINT;
+			float fMultiplierPerStaffUpgradePoint = 0.035f;
 			// Power ratings of 6 and below keep the defaults. Only 7, 8, 9 and above raise both
 			// the height cap and the extra-distance range.
 			if (iBatterPowerRating == 7)
@@ -556,7 +556,7 @@ public partial class BaseballSim : MonoBehaviour
 		}
 		// The grounder path is taken on a random roll, with the infield in, or when the ball goes
 		// to the empty side of a shift.
-		if (fOutfieldHitType < BaseballSim.PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS || fieldingManager.defenseTypeInfield == FieldingManager.DefenseType.InfieldIn || bBallIsShiftAdjusted)
+		if (fOutfieldHitType < 0.6f || fieldingManager.defenseTypeInfield == FieldingManager.DefenseType.InfieldIn || bBallIsShiftAdjusted)
 		{
 			float fMinPower = 0f;
 			if (this.bBallPulled)
@@ -855,7 +855,7 @@ public partial class BaseballSim : MonoBehaviour
 		float fMaxPopupDist = 140f;
 		// With this chance the ball becomes a short 10 to 30 pop-up, and camera rotation is turned
 		// off for it.
-		if (Random.Range(0f, 1f) < BaseballSim.BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT)
+		if (Random.Range(0f, 1f) < 0.1f)
 		{
 			// There are different probabilities of foul / fair depending on where you hit the ball... (see BallInHandGUI for more on this)
 			// However, we don't want our bunt requests to all end up as hopping foul pop ups, so we want more of them to end up as hopping pop ups (exxfoul balls).

@@ -134,8 +134,8 @@ public partial class BaseballSim : MonoBehaviour
             {
                 launchParams.fTime = fTimeNeededForFielder_here;
                 if (launchParams.fHitAngle > 87f || launchParams.fHitAngle < 3f) {
-                    if (UnityEngine.Random.Range(0f, 1f) < PCT_EXPECTED_HRS_ON_PULLED_BALLS) {
-                        launchParams.fTime += UnityEngine.Random.Range(BUNT_GOES_FOUL_MEDIAN_CHANCE, 0.75f);
+                    if (UnityEngine.Random.Range(0f, 1f) < 0.9f) {
+                        launchParams.fTime += UnityEngine.Random.Range(0.3f, 0.75f);
                     }
                 }
             }
@@ -194,8 +194,8 @@ public partial class BaseballSim : MonoBehaviour
             {
                 launchParams.fTime = fTimeNeededForFielder_here;
                 if (launchParams.fHitAngle > 87f || launchParams.fHitAngle < 3f) {
-                    if (UnityEngine.Random.Range(0f, 1f) < PCT_EXPECTED_HRS_ON_PULLED_BALLS) {
-                        launchParams.fTime += UnityEngine.Random.Range(BUNT_GOES_FOUL_MEDIAN_CHANCE, 0.75f);
+                    if (UnityEngine.Random.Range(0f, 1f) < 0.9f) {
+                        launchParams.fTime += UnityEngine.Random.Range(0.3f, 0.75f);
                     }
                 }
             }
@@ -229,7 +229,7 @@ public partial class BaseballSim : MonoBehaviour
         {
             // they don't change anything
         }
-        else if (UnityEngine.Random.Range(0f, 1f) < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT)
+        else if (UnityEngine.Random.Range(0f, 1f) < 0.1f)
         {
             Vector3 wallPosAndHeight = fieldingManager.GetWallPosAndHeight(launchParams.fHitAngle);
             wallPosAndHeight.y = 0f;
@@ -258,8 +258,8 @@ public partial class BaseballSim : MonoBehaviour
             {
                 launchParams.fTime = fTimeNeededForFielder_here;
                 if (launchParams.fHitAngle > 87f || launchParams.fHitAngle < 3f) {
-                    if (UnityEngine.Random.Range(0f, 1f) < PCT_EXPECTED_HRS_ON_PULLED_BALLS) {
-                        launchParams.fTime += UnityEngine.Random.Range(BUNT_GOES_FOUL_MEDIAN_CHANCE, 0.75f);
+                    if (UnityEngine.Random.Range(0f, 1f) < 0.9f) {
+                        launchParams.fTime += UnityEngine.Random.Range(0.3f, 0.75f);
                     }
                 }
             }
@@ -323,7 +323,7 @@ public partial class BaseballSim : MonoBehaviour
         float rand = UnityEngine.Random.Range(0f, 1f);
         // Fielder's-choice speed is chosen before the fielder. With a runner on first and fewer
         // than two outs, the result is always a fielder's choice.
-        bool bHitIntoFieldersChoice = (bBallPulled && rand < BUNT_GOES_FOUL_MEDIAN_CHANCE) || rand < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+        bool bHitIntoFieldersChoice = (bBallPulled && rand < 0.3f) || rand < 0.1f;
         if (AppManager.Instance.ActiveGame.ManOnBase(1) && AppManager.Instance.ActiveGame.Scoreboard.Outs < 2)
             bHitIntoFieldersChoice = true;
 
@@ -455,7 +455,7 @@ public partial class BaseballSim : MonoBehaviour
 
             // Long grounders are slow (35 to 70) only when a random check fails, first base is not
             // a double-play setup, and the angle is 42 or lower.
-            if (UnityEngine.Random.Range(0f, 1f) > BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT
+            if (UnityEngine.Random.Range(0f, 1f) > 0.1f
                 || (AppManager.Instance.ActiveGame.ManOnBase(1) && AppManager.Instance.ActiveGame.Scoreboard.Outs < 2)
                 || launchParams.fHitAngle > 42f
             )
@@ -717,8 +717,8 @@ public partial class BaseballSim : MonoBehaviour
             float fTimeBallWillBeHere = v3_ball_should_go_here.magnitude / fDistToTimeModifier;
             // When the fielder's lead is small, the fielder's time is padded. A near-tie is then
             // treated as late.
-            if ((fTimeNeededForFielder_here - fTimeBallWillBeHere) < BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT)
-                fTimeNeededForFielder_here += BUNT_GOES_FOUL_OFFSET_PER_BAD_RATING_POINT;
+            if ((fTimeNeededForFielder_here - fTimeBallWillBeHere) < 0.1f)
+                fTimeNeededForFielder_here += 0.1f;
 
             if (fTimeNeededForFielder_here > fTimeBallWillBeHere)
             {

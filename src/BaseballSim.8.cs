@@ -85,7 +85,7 @@ public partial class BaseballSim : MonoBehaviour {
 		// Any result without its own case, including None, gets a random distance of 10 to 200.
 		default:
             launchParams.fDistance = Random.Range(10f, 200f);
-            launchParams.fTime = BaseballSim.INTERMEDIATE_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST + Random.Range(1f, 3f);
+            launchParams.fTime = 1.5f + Random.Range(1f, 3f);
             break;
 		case EHitResult.HomeRun: case EHitResult.HomeRunWeak:
             DetermineHitBallPhysics_HomeRun (launchParams);
@@ -347,16 +347,16 @@ public partial class BaseballSim : MonoBehaviour {
                 if (bDoubleOut) {
                     fChanceToGo = 1f; // always go if double out
                 }else {
-                    fChanceToGo = BaseballSim.PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS;
+                    fChanceToGo = 0.8f;
                 }
             }else if (iSpeedRating > 3 && bDoubleOut) {
-                fChanceToGo = BaseballSim.PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS;
+                fChanceToGo = 0.8f;
             }else if (iSpeedRating > 3) {
-                fChanceToGo = BaseballSim.PUSHED_BALL_PCT_OF_GOOD_CONTACT_HITS;
+                fChanceToGo = 0.6f;
             }else if(bDoubleOut){
                 // A runner on third rated 3 or lower with fewer than two outs keeps a chance of 0
                 // and never goes.
-                fChanceToGo = BaseballSim.BUNT_GOES_FOUL_MEDIAN_CHANCE;
+                fChanceToGo = 0.3f;
             }
         }else {// otherwise the runner is on second
             // The runner on second is used whenever third is empty. This assumes second is
@@ -364,7 +364,7 @@ public partial class BaseballSim : MonoBehaviour {
             pdPlayerWithExtraBaseChance = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.Scoreboard.PlayerOnSecond);
             iSpeedRating = pdPlayerWithExtraBaseChance.SpeedRating;
             if (iSpeedRating > 6 && !bDoubleOut) {
-                fChanceToGo = BaseballSim.PCT_EXPECTED_DOUBLES_ON_PULLED_BALLS;
+                fChanceToGo = 0.8f;
             }else if (iSpeedRating > 3 && !bDoubleOut) {
                 fChanceToGo = 0.35f;
             }

@@ -332,7 +332,7 @@ public partial class BaseballSim : MonoBehaviour
 		if (bLateInnings && offset > 0)
 		{
 			offset *= 8;
-			offset /= MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS;
+			offset /= 10;
 		}
 		
 		return offset;
@@ -413,11 +413,11 @@ public partial class BaseballSim : MonoBehaviour
 			{
 				fatigue = EPitcherFatigue.Drained;
 			}
-			else if (teamData.CurrentPitcherInningsPitched >= 9 && teamData.CurrentPitcherInningsPitched <= MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS)
+			else if (teamData.CurrentPitcherInningsPitched >= 9 && teamData.CurrentPitcherInningsPitched <= 10)
 			{
 				fatigue = EPitcherFatigue.Exhausted;
 			}
-			else if (teamData.CurrentPitcherInningsPitched > MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS)
+			else if (teamData.CurrentPitcherInningsPitched > 10)
 			{
 				fatigue = EPitcherFatigue.Dying;
 			}
@@ -605,7 +605,7 @@ public partial class BaseballSim : MonoBehaviour
 	{
 		int iModifiedInitialStuffRating = iOriginalStuffRating;
 
-		int[] iArrayOfHomeTeamOffsetRanks = new int[] {-1, 1, 2, 3, 4, 5, 7, 8, 9, MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS, 11, ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD};
+		int[] iArrayOfHomeTeamOffsetRanks = new int[] {-1, 1, 2, 3, 4, 5, 7, 8, 9, 10, 11, 12};
 		int[] iArrayOfHomeTeamOffsetAmount = new int[] {1, 2, 3, 3, 4, 5, 6, 7, 8, 9, 9, 9};
 		
 		int visitingTeamDivisionRank;

@@ -653,18 +653,18 @@ public partial class BaseballSim : MonoBehaviour
     private int GetSpreadOutHittingRatingFromOriginalHittingRating(int iHitting)
     {
         int iHittingPitcherDiff = iHitting;
-        if (iHitting >= BaseballSim.MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS)
+        if (iHitting >= 10)
         {
             // 10 starts at 14, 11 at 15, etc.
-            iHittingPitcherDiff = 14 + (iHitting - BaseballSim.MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS);
+            iHittingPitcherDiff = 14 + (iHitting - 10);
         }
         else if (iHitting == 9)
         {
-            iHittingPitcherDiff = BaseballSim.ADVANCED_BEGINNING_USER_INNINGS_THRESHOLD;
+            iHittingPitcherDiff = 12;
         }
         else if (iHitting == 8)
         {
-            iHittingPitcherDiff = BaseballSim.MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS;
+            iHittingPitcherDiff = 10;
         }
         else if (iHitting == 7)
         {
@@ -695,9 +695,9 @@ public partial class BaseballSim : MonoBehaviour
     private int GetSpreadOutStuffRatingFromOriginalStuffRating(int iStuff)
     {
         int iStuffPitchingDiff = iStuff;
-        if (iStuff >= BaseballSim.MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS)
+        if (iStuff >= 10)
         {
-            iStuffPitchingDiff = 11 + (iStuff - MIN_INNINGS_PLAYED_BEFORE_RATING_HINTS);
+            iStuffPitchingDiff = 11 + (iStuff - 10);
         }
         else if (iStuff < 4)
         {
@@ -735,11 +735,11 @@ public partial class BaseballSim : MonoBehaviour
 		float fVariationPerSpeedPoint;
 		if (pitchData.pitchStyle == EPitchStyle.Fastball)
 		{
-			fVariationPerSpeedPoint = BEGINNING_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST;
+			fVariationPerSpeedPoint = 1.75f;
 		}
 		else if (pitchData.pitchStyle == EPitchStyle.FastMovement)
 		{
-			fVariationPerSpeedPoint = INTERMEDIATE_USER_CHANCE_OF_HIT_MULTIPLIER_ONLY_MAN_ON_FIRST;
+			fVariationPerSpeedPoint = 1.5f;
 		}
 		else if (pitchData.pitchStyle == EPitchStyle.SlowMovement)
 		{
