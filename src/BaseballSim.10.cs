@@ -1016,9 +1016,9 @@ public partial class BaseballSim : MonoBehaviour
 		// Each catcher-arm level removes a tenth of the current chance, capped at 0.04 per level.
 		// From 0.25 with 2 levels, that removes 0.05.
 		float fCorrectedToHomeIncrease = fProbabilitySafeSteal / 10; 
-		if (0.04f < fCorrectedToHomeIncrease)
+		if (DECREASED_STEAL_CHANCE_PER_CATCHER_THROWING_UPGRADE_POINT < fCorrectedToHomeIncrease)
 		{
-			fCorrectedToHomeIncrease = 0.04f;
+			fCorrectedToHomeIncrease = DECREASED_STEAL_CHANCE_PER_CATCHER_THROWING_UPGRADE_POINT;
 		}
 
 		float fTotalReduction = fCorrectedToHomeIncrease * iIDUpgrade;

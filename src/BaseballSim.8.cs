@@ -436,8 +436,8 @@ public partial class BaseballSim : MonoBehaviour {
         // The arm penalty is computed from the chance after the distance bands. At 0.59 it would
         // be 0.059 per level, which the cap cuts to 0.05, so three arm levels take off 0.15.
         float fChanceIncreasePerUpgradeLevel = fSafeChance / 10f; // every extra arms decreases runners chances to run by 1/10 of his chance if he was extremely fast
-        if (fChanceIncreasePerUpgradeLevel > .05f) { // just caping what was the default for the slowest of runners max benefit. So no more than 5% more likely to be out from an outfield arm upgrade
-            fChanceIncreasePerUpgradeLevel = 0.05f;
+        if (fChanceIncreasePerUpgradeLevel > BaseballSim.DECREASED_EXTRA_BASE_CHANCE_PER_OUTFIELD_THROWING_UPGRADE_POINT) { // just caping what was the default for the slowest of runners max benefit. So no more than 5% more likely to be out from an outfield arm upgrade
+            fChanceIncreasePerUpgradeLevel = BaseballSim.DECREASED_EXTRA_BASE_CHANCE_PER_OUTFIELD_THROWING_UPGRADE_POINT;
         }
         fSafeChance -= fChanceIncreasePerUpgradeLevel * iFieldersArmUpgradeLevel;
 

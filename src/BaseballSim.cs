@@ -268,7 +268,7 @@ public partial class BaseballSim : MonoBehaviour
 		// Each point of iPitcherWalkMod below 5 adds 1% to the walk chance, and each point above 5
 		// takes 1% off. For example, control 7 with hitting 6 gives 7 - 2 = 5, so walkPct stays at
 		// .078. Control 2 with hitting 1 gives 1 + 3 = 4, so walkPct is .088.
-		float fWalkPctMod = ((5 - iPitcherWalkMod) * .01f);
+		float fWalkPctMod = ((5 - iPitcherWalkMod) * WALK_PERCENTAGE_CONTROL_RATING_POINT_OFFSET);
 
 		walkPct += fWalkPctMod;
 
@@ -368,7 +368,7 @@ public partial class BaseballSim : MonoBehaviour
 
 		// Each arm point above 5 adds 4% to the share of outs that become strikeouts. For example,
 		// arm 7 gives .27 + .08 = .35.
-		float fStrikeoutPctMod = ((iPitcherStrikeoutMod - 5) * .04f);
+		float fStrikeoutPctMod = ((iPitcherStrikeoutMod - 5) * STRIKEOUT_PERCENTAGE_PER_OUR_SPEED_RATING_POINT_OFFSET);
 
         // +0.8% strikeout chance for each pitch calling level in fielding
         TeamData defenseTeam;
