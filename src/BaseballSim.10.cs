@@ -874,7 +874,7 @@ public partial class BaseballSim : MonoBehaviour
 
 						if (iHittingRatingBatter < 6 && iBuntRatingBatter > 2 && iBuntRatingBatter > iHittingRatingBatter)
 						{
-							float fProbabilityBuntGoesFoulAndBadThingsHappen = 0;
+							float fProbabilityBunt = 0;
 							// The probability grows with how much the bunt rating exceeds the
 							// hitting rating. At 0.15 per point, a gap of 3 gives 0.45, and gaps
 							// of 7 or more always bunt.
@@ -885,11 +885,11 @@ public partial class BaseballSim : MonoBehaviour
 								// Tie game or 1 run within tying: try to squeeze the runner home
 								if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
 								{
-									fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.3f;
+									fProbabilityBunt = iBuntRatingBufferSpace * 0.3f;
 								}
 								else
 								{
-									fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.15f;
+									fProbabilityBunt = iBuntRatingBufferSpace * 0.15f;
 								}
 							}
 							else if (AppManager.Instance.ActiveGame.ManOnBase(3))
@@ -898,28 +898,28 @@ public partial class BaseballSim : MonoBehaviour
 								{
 									if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
 									{
-										fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.3f;
+										fProbabilityBunt = iBuntRatingBufferSpace * 0.3f;
 									}
 									else
 									{
-										fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.15f;
+										fProbabilityBunt = iBuntRatingBufferSpace * 0.15f;
 									}
 								}
 								else if (iHittingRatingBatter < 4 || iBuntRatingBufferSpace > 2)
 								{
 									if (AppManager.Instance.ActiveGame.Scoreboard.Outs == 1)
 									{
-										fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.3f;
+										fProbabilityBunt = iBuntRatingBufferSpace * 0.3f;
 									}
 									else
 									{
-										fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.15f;
+										fProbabilityBunt = iBuntRatingBufferSpace * 0.15f;
 									}
 								}
 							}
 							else if (AppManager.Instance.ActiveGame.ManOnBase(3) == false && AppManager.Instance.ActiveGame.ManOnBase(2) && AppManager.Instance.ActiveGame.Scoreboard.Outs == 0)
 							{
-								fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.15f;
+								fProbabilityBunt = iBuntRatingBufferSpace * 0.15f;
 							}
 							else if (iCurrentBatterScoreDiff == 0 || iCurrentBatterScoreDiff == -1)
 							{
@@ -928,7 +928,7 @@ public partial class BaseballSim : MonoBehaviour
 								    && AppManager.Instance.ActiveGame.Scoreboard.Outs == 0
 								    && iBuntRatingBufferSpace > 2)
 								{
-									fProbabilityBuntGoesFoulAndBadThingsHappen = iBuntRatingBufferSpace * 0.15f;
+									fProbabilityBunt = iBuntRatingBufferSpace * 0.15f;
 								}
 							}
 
@@ -937,7 +937,7 @@ public partial class BaseballSim : MonoBehaviour
 							
 							float fCurrRand = UnityEngine.Random.Range(0f, 1f);
 							
-							if (fCurrRand < fProbabilityBuntGoesFoulAndBadThingsHappen)
+							if (fCurrRand < fProbabilityBunt)
 							{
 								bDidUserChooseToBunt = true;
 							}
