@@ -36,7 +36,7 @@ public partial class BaseballSim : MonoBehaviour
 		}
 		// The wall lookup must use the final angle, so it comes after any push adjustment above.
 		Vector3 v3WallPos = this.fieldingManager.GetWallPosAndHeight(launchParams.fHitAngle);
-		float fExtraTimeMultiplier = 0f;
+		float fExtraDistanceMultiplier = 0f;
 		if (launchParams.hitResultToUse == BaseballSim.EHitResult.HomeRunWeak)
 		{
 			launchParams.fHeight = v3WallPos.y + 2f;
@@ -66,28 +66,28 @@ public partial class BaseballSim : MonoBehaviour
 				}
 			}
 			float fMaxExtraHeightAbove40Pct = 8f;
-			float fMultiplierPerStaffUpgradePoint = 0.035f;
+			float fMaxExtraDistanceMultiplier = 0.035f;
 			// Power ratings of 6 and below keep the defaults. Only 7, 8, 9 and above raise both
 			// the height cap and the extra-distance range.
 			if (iBatterPowerRating == 7)
 			{
 				fMaxExtraHeightAbove40Pct = 14f;
-				fMultiplierPerStaffUpgradePoint = 0.08f;
+				fMaxExtraDistanceMultiplier = 0.08f;
 			}
 			else if (iBatterPowerRating == 8)
 			{
 				fMaxExtraHeightAbove40Pct = 20f;
-				fMultiplierPerStaffUpgradePoint = 0.13f;
+				fMaxExtraDistanceMultiplier = 0.13f;
 			}
 			else if (iBatterPowerRating == 9)
 			{
 				fMaxExtraHeightAbove40Pct = 26f;
-				fMultiplierPerStaffUpgradePoint = 0.20f;
+				fMaxExtraDistanceMultiplier = 0.20f;
 			}
 			else if (iBatterPowerRating > 9)
 			{
 				fMaxExtraHeightAbove40Pct = 30f;
-				fMultiplierPerStaffUpgradePoint = 0.25f;
+				fMaxExtraDistanceMultiplier = 0.25f;
 			}
 			if (launchParams.fHitAngle > 35f && launchParams.fHitAngle < 55f)
 			{
@@ -98,7 +98,7 @@ public partial class BaseballSim : MonoBehaviour
 			// Clearance ranges from 2 up to the power-based cap. A rating of 9 hit between 35 and
 			// 55 degrees gets a cap of 13 (26 halved).
 			launchParams.fHeight = v3WallPos.y + (Random.Range(2f, fMaxExtraHeightAbove40Pct));
-			fExtraTimeMultiplier = Random.Range(0f, fMultiplierPerStaffUpgradePoint);
+			fExtraDistanceMultiplier = Random.Range(0f, fMaxExtraDistanceMultiplier);
 		}
 		else
 		{
@@ -142,9 +142,9 @@ public partial class BaseballSim : MonoBehaviour
 		// below is ground distance only.
 		v3WallPos.y = 0f;
 		// Horizontal distance runs just past the wall. 1.02 puts the landing spot beyond it, and
-		// fExtraTimeMultiplier (zero unless a pulled, non-weak home run) pushes it further.
+		// fExtraDistanceMultiplier (zero unless a pulled, non-weak home run) pushes it further.
 		// Example: wall 400 away with multiplier 0.1 gives 448.
-		launchParams.fDistance = v3WallPos.magnitude * (1.02f + fExtraTimeMultiplier);
+		launchParams.fDistance = v3WallPos.magnitude * (1.02f + fExtraDistanceMultiplier);
 		launchParams.fTime = launchParams.fDistance / fSpeed;
 		
 		int iFielder = FindNearestLegalFielderForHitAngle(launchParams.fHitAngle, false, false, true);
