@@ -1056,9 +1056,9 @@ public partial class BaseballSim : MonoBehaviour
 
 	public float GetDeltaTimeForStealingThrowToArriveVsRunner()
 	{
-		float fWhereResultsInHittingTwoTerms;
-		float fHittingLowRangeCalc;
-		float fHittingHighRangeCalc;
+		float fClosePlayChance;
+		float fDeltaTimeMin;
+		float fDeltaTimeMax;
 		float fRand;
 		PlayerData playerDataRunner;
 		if  (AppManager.Instance.ActiveGame.ManOnBase(1) && AppManager.Instance.ActiveGame.ManOnBase(2) == false)
@@ -1079,25 +1079,25 @@ public partial class BaseballSim : MonoBehaviour
 		{
 			// Faster runners who are safe are less likely to get a close play. Runners who are out
 			// get a close play with the same per-point chance that grows with speed.
-			fWhereResultsInHittingTwoTerms = 1 - 0.1f * iSpeedRatingRunner;
+			fClosePlayChance = 1 - 0.1f * iSpeedRatingRunner;
 		}
 		else
 		{
-			fWhereResultsInHittingTwoTerms = 0.1f * iSpeedRatingRunner;
+			fClosePlayChance = 0.1f * iSpeedRatingRunner;
 		}
 		
-		if (fRand < fWhereResultsInHittingTwoTerms)
+		if (fRand < fClosePlayChance)
 		{
-			fHittingLowRangeCalc = MIN_TIME_DELTA_CLOSE_PLAY_AT_BASE;
-			fHittingHighRangeCalc = MAX_TIME_DELTA_CLOSE_PLAY_AT_BASE;
+			fDeltaTimeMin = MIN_TIME_DELTA_CLOSE_PLAY_AT_BASE;
+			fDeltaTimeMax = MAX_TIME_DELTA_CLOSE_PLAY_AT_BASE;
 		}
 		else
 		{
-			fHittingLowRangeCalc = MIN_TIME_DELTA_NOT_CLOSE_PLAY_AT_BASE;
-			fHittingHighRangeCalc = MAX_TIME_DELTA_NOT_CLOSE_PLAY_AT_BASE;
+			fDeltaTimeMin = MIN_TIME_DELTA_NOT_CLOSE_PLAY_AT_BASE;
+			fDeltaTimeMax = MAX_TIME_DELTA_NOT_CLOSE_PLAY_AT_BASE;
 		}
 		
-		float fPrecalculatedDeltaTimeUntilCatch = UnityEngine.Random.Range(fHittingLowRangeCalc, fHittingHighRangeCalc);
+		float fPrecalculatedDeltaTimeUntilCatch = UnityEngine.Random.Range(fDeltaTimeMin, fDeltaTimeMax);
 		
 		// A negative delta means the throw arrives before the runner. Pickoff outs are flipped
 		// here too.
@@ -1111,9 +1111,9 @@ public partial class BaseballSim : MonoBehaviour
 
 	public float GetDeltaTimeForExtraBaseThrowToArriveVsRunner()
 	{
-		float fWhereResultsInHittingTwoTerms;
-		float fHittingLowRangeCalc;
-		float fHittingHighRangeCalc;
+		float fClosePlayChance;
+		float fDeltaTimeMin;
+		float fDeltaTimeMax;
 		float fRand;
 		PlayerData playerDataRunner;
 		// The runner on third takes precedence, and second is used otherwise. This must match the
@@ -1134,25 +1134,25 @@ public partial class BaseballSim : MonoBehaviour
 		
 		if (hitResult == BaseballSim.EHitResult.SafeGoingForExtraBase)
 		{
-			fWhereResultsInHittingTwoTerms = 1 - (0.1f * iSpeedRatingRunner);
+			fClosePlayChance = 1 - (0.1f * iSpeedRatingRunner);
 		}
 		else
 		{
-			fWhereResultsInHittingTwoTerms = 0.1f * iSpeedRatingRunner;
+			fClosePlayChance = 0.1f * iSpeedRatingRunner;
 		}
 		
-		if (fRand < fWhereResultsInHittingTwoTerms)
+		if (fRand < fClosePlayChance)
 		{
-			fHittingLowRangeCalc = MIN_TIME_DELTA_CLOSE_PLAY_AT_BASE;
-			fHittingHighRangeCalc = MAX_TIME_DELTA_CLOSE_PLAY_AT_BASE;
+			fDeltaTimeMin = MIN_TIME_DELTA_CLOSE_PLAY_AT_BASE;
+			fDeltaTimeMax = MAX_TIME_DELTA_CLOSE_PLAY_AT_BASE;
 		}
 		else
 		{
-			fHittingLowRangeCalc = MIN_TIME_DELTA_NOT_CLOSE_PLAY_AT_BASE;
-			fHittingHighRangeCalc = MAX_TIME_DELTA_NOT_CLOSE_PLAY_AT_BASE;
+			fDeltaTimeMin = MIN_TIME_DELTA_NOT_CLOSE_PLAY_AT_BASE;
+			fDeltaTimeMax = MAX_TIME_DELTA_NOT_CLOSE_PLAY_AT_BASE;
 		}
 		
-		float fPrecalculatedDeltaTimeUntilCatch = UnityEngine.Random.Range(fHittingLowRangeCalc, fHittingHighRangeCalc);
+		float fPrecalculatedDeltaTimeUntilCatch = UnityEngine.Random.Range(fDeltaTimeMin, fDeltaTimeMax);
 		
 		if (hitResult == BaseballSim.EHitResult.OutGoingForExtraBase)
 		{
