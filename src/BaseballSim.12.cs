@@ -905,17 +905,17 @@ public partial class BaseballSim : MonoBehaviour
                 bBallHitToRightSide = false;
             }
 
-            bool bBallLODecay = true;
+            bool bGiveGoodContactBonus = true;
 
-            // The decay flag is cleared when the batting team belongs to the local user.
+            // The good-contact bonus is withheld when the batting team belongs to the local user.
             if ((AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top && AppManager.Instance.ActiveGame.VisitingTeam.UserID == AppManager.Instance.StorageManager.UserData.ID)
                     || (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Bottom && AppManager.Instance.ActiveGame.HomeTeam.UserID == AppManager.Instance.StorageManager.UserData.ID))
             {
-                bBallLODecay = false;
+                bGiveGoodContactBonus = false;
             }
 
 
-				DetermineHitResult(playerDataPitcher, playerDataBatter, fRand, INNINGS_PLAYED_CONST_FOR_SIMULATION, bBallLODecay);      
+				DetermineHitResult(playerDataPitcher, playerDataBatter, fRand, INNINGS_PLAYED_CONST_FOR_SIMULATION, bGiveGoodContactBonus);      
         }
 
         // Game state is updated before the inning log, so the log entry reflects the finished
