@@ -529,7 +529,7 @@ public partial class GameplayManager : MonoBehaviour {
             int bestTeamABattingRating;
             int bestTeamAPowerRating;
             int bestTeamASpeedForHitter;
-            int seamTeamAPlayerNum;
+            int runnerSpeedRating;
             int spdTeamBuntRating;
             bool spdTeamBuntFree;
             string strSpdTeamManOnBaseDesc;
@@ -553,12 +553,12 @@ public partial class GameplayManager : MonoBehaviour {
                 // The runner is shown as a first initial plus last name. Firstname[0] needs a
                 // non-empty first name.
                 strRunnerNameForChoice = string.Format(Strings.GetString("{0}. {1}"), spdTeamManOnBase.Firstname[0], spdTeamManOnBase.Lastname);
-                seamTeamAPlayerNum = spdTeamManOnBase.SpeedRating;
+                runnerSpeedRating = spdTeamManOnBase.SpeedRating;
             }
             else {
                 bRunnerChoiceAvailable = false;
                 strRunnerNameForChoice = string.Empty;
-                seamTeamAPlayerNum = 0;
+                runnerSpeedRating = 0;
                 strSpdTeamManOnBaseDesc = AppManager.Instance.ActiveGame.MenOnBaseStringID();
             }
             // The bunt rating is only computed when bunting is offered. It is derived from the
@@ -613,7 +613,7 @@ public partial class GameplayManager : MonoBehaviour {
             }
             // The slot is shown plus one (1-based). Each strategy button is enabled by its
             // matching ShouldUserGetChoice check, which is evaluated again here.
-            HUDController.Instance.ShowChooseStrategyDialog(bestTeamAHitter, strInningAbPlayerNameAndUniform, nextNormalBatterSlot + 1, bestTeamABattingRating, bestTeamAPowerRating, bestTeamASpeedForHitter, spdTeamBuntFree, spdTeamBuntRating, strSpdTeamManOnBaseDesc, bRunnerChoiceAvailable, strRunnerNameForChoice, seamTeamAPlayerNum, bHitterIsFranchisePlayer, fieldingTeamBoostID,
+            HUDController.Instance.ShowChooseStrategyDialog(bestTeamAHitter, strInningAbPlayerNameAndUniform, nextNormalBatterSlot + 1, bestTeamABattingRating, bestTeamAPowerRating, bestTeamASpeedForHitter, spdTeamBuntFree, spdTeamBuntRating, strSpdTeamManOnBaseDesc, bRunnerChoiceAvailable, strRunnerNameForChoice, runnerSpeedRating, bHitterIsFranchisePlayer, fieldingTeamBoostID,
                                                           Strings.GetString("HitAway"),
                                                           HitAwayAction,
                                                           Strings.GetString("Steal"),
