@@ -27,7 +27,7 @@ public partial class GameplayManager : MonoBehaviour {
         // These two locals are shared by several cases, so each case that reads them must assign
         // them first.
         string inningString;
-        TeamData batterTeam;
+        TeamData team;
         switch (state) {
 		case STATE_PREPARING_GAME:
 			// The swing flags below must be cleared before each pitch. The post-pitch strike text
@@ -267,18 +267,17 @@ public partial class GameplayManager : MonoBehaviour {
             }
 			break;
         case STATE_CHOOSE_ATHLETE_AS_PITCHER:
-            // In the top half the home team is fielding, so its pitcher is the one shown. The
-            // variable name batterTeam here holds the fielding side.
+            // In the top half the home team is fielding, so its pitcher is the one shown.
             if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top)
             {
-                batterTeam = AppManager.Instance.ActiveGame.HomeTeam;
+                team = AppManager.Instance.ActiveGame.HomeTeam;
             }
             else
             {
-                batterTeam = AppManager.Instance.ActiveGame.VisitingTeam;
+                team = AppManager.Instance.ActiveGame.VisitingTeam;
             }
-            PlayerData pitcher = AppManager.Instance.StorageManager.PlayerDataList.getByID(batterTeam.Pitcher);
-            HUDController.Instance.ShowPitcherInfoDialogCentered(pitcher, batterTeam, DismissPitcherPopup);
+            PlayerData pitcher = AppManager.Instance.StorageManager.PlayerDataList.getByID(team.Pitcher);
+            HUDController.Instance.ShowPitcherInfoDialogCentered(pitcher, team, DismissPitcherPopup);
 			break;
 		case STATE_DECIDE_RUNNER_EXTRA_BASE:
             // Every dialog string starts empty. The three hit types below fill in only the strings
@@ -369,7 +368,7 @@ public partial class GameplayManager : MonoBehaviour {
 				fieldingManager.MakeBatterTapHome();
 				didRandomTapHomePlate = true;
 			}
-            TeamData batterTeam2;
+            TeamData batterTeam;
             string fieldingTeamBoostID = null;
             int nextNormalBatterIndex = -1;
             DictionaryOfStats userDataForStat;
@@ -379,7 +378,7 @@ public partial class GameplayManager : MonoBehaviour {
             if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top)
             {
                 nextNormalBatterIndex = AppManager.Instance.ActiveGame.VisitingTeam.NextBatterSlot;
-                batterTeam2 = AppManager.Instance.ActiveGame.VisitingTeam;
+                batterTeam = AppManager.Instance.ActiveGame.VisitingTeam;
                 userDataForStat = AppManager.Instance.ActiveGame.VisitingTeam.PlayerStats;
                 if (AppManager.Instance.ActiveGame.VisitingTeam.FranchisePlayersInGame != null) {
                     franchisePlayersInGame = AppManager.Instance.ActiveGame.VisitingTeam.FranchisePlayersInGame;
@@ -391,7 +390,7 @@ public partial class GameplayManager : MonoBehaviour {
             else
             {
                 nextNormalBatterIndex = AppManager.Instance.ActiveGame.HomeTeam.NextBatterSlot;
-                batterTeam2 = AppManager.Instance.ActiveGame.HomeTeam;
+                batterTeam = AppManager.Instance.ActiveGame.HomeTeam;
                 userDataForStat = AppManager.Instance.ActiveGame.HomeTeam.PlayerStats;
                 if (AppManager.Instance.ActiveGame.HomeTeam.FranchisePlayersInGame != null) {
                     franchisePlayersInGame = AppManager.Instance.ActiveGame.HomeTeam.FranchisePlayersInGame;
@@ -408,7 +407,7 @@ public partial class GameplayManager : MonoBehaviour {
             ERosterPositionType batterPosition = ERosterPositionType.Catcher;
             for (; batterPosition <= ERosterPositionType.LeftField; batterPosition++)
             {
-                if (batterTeam2.RosterData.GetID(batterPosition) == batter.ID)
+                if (batterTeam.RosterData.GetID(batterPosition) == batter.ID)
                 {
                     break;
                 }
@@ -860,22 +859,22 @@ public partial class GameplayManager : MonoBehaviour {
             if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Middle)
             {
                 atBatPlayer = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.Pitcher);
-                batterTeam = AppManager.Instance.ActiveGame.VisitingTeam;
+                team = AppManager.Instance.ActiveGame.VisitingTeam;
             }
             else
             {
                 atBatPlayer = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.Pitcher);
-                batterTeam = AppManager.Instance.ActiveGame.HomeTeam;
+                team = AppManager.Instance.ActiveGame.HomeTeam;
             }
             string fatigueMsg;
             string fatigueString;
             // Fatigue takes priority over struggling. If the pitcher is neither, the message says
             // he is still strong.
-            if (baseballSim.IsPitcherOnTeamFatiguing(batterTeam)) {
+            if (baseballSim.IsPitcherOnTeamFatiguing(team)) {
                 fatigueString = Strings.GetString("{0}: {1}");
-                fatigueMsg = string.Format(fatigueString, atBatPlayer.Lastname, baseballSim.GetPitcherFatigueLevelString(batterTeam));
+                fatigueMsg = string.Format(fatigueString, atBatPlayer.Lastname, baseballSim.GetPitcherFatigueLevelString(team));
             }
-            else if (baseballSim.IsPitcherOnTeamStruggling(batterTeam)) {
+            else if (baseballSim.IsPitcherOnTeamStruggling(team)) {
                 fatigueString = Strings.GetString("{0} is struggling");
                 fatigueMsg = string.Format(fatigueString, atBatPlayer.Lastname);
             }
@@ -891,18 +890,18 @@ public partial class GameplayManager : MonoBehaviour {
                 // The energy bar button uses the bar directly when one is owned. Otherwise it
                 // opens the purchase flow.
                 if (AppManager.Instance.StorageManager.UserData.ConsumablesOwned.HowManyOwned(CONSUMABLE_CATEGORY_ENERGY_BAR) > 0) {
-                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, batterTeam, fatigueMsg, true, ChangePitcherAction, ChangePitcherUseEnergyBar, ChangePitcherKeepGoing);
+                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, team, fatigueMsg, true, ChangePitcherAction, ChangePitcherUseEnergyBar, ChangePitcherKeepGoing);
                 }
                 else {
-                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, batterTeam, fatigueMsg, false, ChangePitcherAction, TransitionToDoYouWantToBuyAnEnergyBar, ChangePitcherKeepGoing);
+                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, team, fatigueMsg, false, ChangePitcherAction, TransitionToDoYouWantToBuyAnEnergyBar, ChangePitcherKeepGoing);
                 }
             }
             else {
                 if (AppManager.Instance.StorageManager.UserData.ConsumablesOwned.HowManyOwned(CONSUMABLE_CATEGORY_ENERGY_BAR) > 0) {
-                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, batterTeam, fatigueMsg, true, null, ChangePitcherUseEnergyBar, ChangePitcherKeepGoing);
+                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, team, fatigueMsg, true, null, ChangePitcherUseEnergyBar, ChangePitcherKeepGoing);
                 }
                 else {
-                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, batterTeam, fatigueMsg, false, null, TransitionToDoYouWantToBuyAnEnergyBar, ChangePitcherKeepGoing);
+                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, team, fatigueMsg, false, null, TransitionToDoYouWantToBuyAnEnergyBar, ChangePitcherKeepGoing);
                 }
             }
             break;
@@ -922,12 +921,12 @@ public partial class GameplayManager : MonoBehaviour {
             if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Middle)
             {
                 layerAtBatPlayer = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.Pitcher);
-                batterTeam = AppManager.Instance.ActiveGame.VisitingTeam;
+                team = AppManager.Instance.ActiveGame.VisitingTeam;
             }
             else
             {
                 layerAtBatPlayer = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.Pitcher);
-                batterTeam = AppManager.Instance.ActiveGame.HomeTeam;
+                team = AppManager.Instance.ActiveGame.HomeTeam;
             }
             PlayerData layerPlayerOne = null;
             string layerSubstitutionAutoOne = baseballSim.GetIDForChangePitcher(true);
@@ -944,18 +943,18 @@ public partial class GameplayManager : MonoBehaviour {
             // This is the short form of the fatigue text, placed after the pitcher's name in the
             // selection popup. When the pitcher is neither fatigued nor struggling, the fatigue
             // level string is still shown.
-            if (baseballSim.IsPitcherOnTeamFatiguing(batterTeam)) {
+            if (baseballSim.IsPitcherOnTeamFatiguing(team)) {
                 fatugueString = Strings.GetString("is {0}");
-                fatigueMsg2 = string.Format(fatugueString, baseballSim.GetPitcherFatigueLevelString(batterTeam));
+                fatigueMsg2 = string.Format(fatugueString, baseballSim.GetPitcherFatigueLevelString(team));
             }
-            else if (baseballSim.IsPitcherOnTeamStruggling(batterTeam)) {
+            else if (baseballSim.IsPitcherOnTeamStruggling(team)) {
                 fatigueMsg2 = Strings.GetString("is struggling");
             }
             else {
                 fatugueString = Strings.GetString("is {0}");
-                fatigueMsg2 = string.Format(fatugueString, baseballSim.GetPitcherFatigueLevelString(batterTeam));
+                fatigueMsg2 = string.Format(fatugueString, baseballSim.GetPitcherFatigueLevelString(team));
             }
-		    HUDController.Instance.ShowChangePitcherSelectionPopup(layerAtBatPlayer, batterTeam, fatigueMsg2, layerPlayerOne, layerPlayerTwo, ChangePitcherSelectionChoice1, ChangePitcherSelectionChoice2, ChangePitcherSelectionKeepGoing);
+		    HUDController.Instance.ShowChangePitcherSelectionPopup(layerAtBatPlayer, team, fatigueMsg2, layerPlayerOne, layerPlayerTwo, ChangePitcherSelectionChoice1, ChangePitcherSelectionChoice2, ChangePitcherSelectionKeepGoing);
 			break;
 		case STATE_SHOW_PINCH_HITTER_SELECTION:
             // The two candidates are stored in fields so the selection callbacks can read them
@@ -965,29 +964,29 @@ public partial class GameplayManager : MonoBehaviour {
             string pinchHitterBoostID = null;
             if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top)
             {
-                batterTeam = AppManager.Instance.ActiveGame.VisitingTeam;
+                team = AppManager.Instance.ActiveGame.VisitingTeam;
             }
             else
             {
-                batterTeam = AppManager.Instance.ActiveGame.HomeTeam;
+                team = AppManager.Instance.ActiveGame.HomeTeam;
             }
             // The current batter is found by the batting team's next lineup slot.
-            PlayerData activeBatter = AppManager.Instance.StorageManager.PlayerDataList.getByID(batterTeam.BattingOrder[batterTeam.NextBatterSlot]);
-            if (!string.IsNullOrEmpty(batterTeam.BattingBoostID)) {
-                pinchHitterBoostID = batterTeam.BattingBoostID;
+            PlayerData activeBatter = AppManager.Instance.StorageManager.PlayerDataList.getByID(team.BattingOrder[team.NextBatterSlot]);
+            if (!string.IsNullOrEmpty(team.BattingBoostID)) {
+                pinchHitterBoostID = team.BattingBoostID;
             }
 		    // Each bench slot is kept only if the sim allows it as a pinch hitter. Null means the
 		    // slot is not eligible.
-		    string substitutionOne = batterTeam.RosterData.Sub1;
-            if (baseballSim.IsSubPossiblyAPinchHitterForCurrentBatter(substitutionOne, batterTeam) == false) {
+		    string substitutionOne = team.RosterData.Sub1;
+            if (baseballSim.IsSubPossiblyAPinchHitterForCurrentBatter(substitutionOne, team) == false) {
                 substitutionOne = null;
             }
-            string substitutionTwo = batterTeam.RosterData.Sub2;
-            if (baseballSim.IsSubPossiblyAPinchHitterForCurrentBatter(substitutionTwo, batterTeam) == false) {
+            string substitutionTwo = team.RosterData.Sub2;
+            if (baseballSim.IsSubPossiblyAPinchHitterForCurrentBatter(substitutionTwo, team) == false) {
                 substitutionTwo = null;
             }
-            string substitutionThree = batterTeam.RosterData.Sub3;
-            if (baseballSim.IsSubPossiblyAPinchHitterForCurrentBatter(substitutionThree, batterTeam) == false) {
+            string substitutionThree = team.RosterData.Sub3;
+            if (baseballSim.IsSubPossiblyAPinchHitterForCurrentBatter(substitutionThree, team) == false) {
                 substitutionThree = null;
             }
             // The first eligible sub fills candidate one and is cleared. The next one still set
@@ -1022,14 +1021,14 @@ public partial class GameplayManager : MonoBehaviour {
             pinchHitterBoostID = null;
             if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Top)
             {
-                batterTeam = AppManager.Instance.ActiveGame.VisitingTeam;
+                team = AppManager.Instance.ActiveGame.VisitingTeam;
             }
             else
             {
-                batterTeam = AppManager.Instance.ActiveGame.HomeTeam;
+                team = AppManager.Instance.ActiveGame.HomeTeam;
             }
-            if (!string.IsNullOrEmpty(batterTeam.BattingBoostID)) {
-                pinchHitterBoostID = batterTeam.BattingBoostID;
+            if (!string.IsNullOrEmpty(team.BattingBoostID)) {
+                pinchHitterBoostID = team.BattingBoostID;
             }
             PlayerData runnerPlayerData;
             if (AppManager.Instance.ActiveGame.ManOnBase(1)) {
@@ -1041,16 +1040,16 @@ public partial class GameplayManager : MonoBehaviour {
             // Subs are judged against the current runner's speed rating, so only runners who would
             // help are offered.
             int runnerSpeed = runnerPlayerData.SpeedRating;
-            substitutionOne = batterTeam.RosterData.Sub1;
-            if (baseballSim.IsSubPossiblyAPinchRunnerForCurrentRunner(substitutionOne, batterTeam, runnerSpeed) == false) {
+            substitutionOne = team.RosterData.Sub1;
+            if (baseballSim.IsSubPossiblyAPinchRunnerForCurrentRunner(substitutionOne, team, runnerSpeed) == false) {
                 substitutionOne = null;
             }
-            substitutionTwo = batterTeam.RosterData.Sub2;
-            if (baseballSim.IsSubPossiblyAPinchRunnerForCurrentRunner(substitutionTwo, batterTeam, runnerSpeed) == false) {
+            substitutionTwo = team.RosterData.Sub2;
+            if (baseballSim.IsSubPossiblyAPinchRunnerForCurrentRunner(substitutionTwo, team, runnerSpeed) == false) {
                 substitutionTwo = null;
             }
-            substitutionThree = batterTeam.RosterData.Sub3;
-            if (baseballSim.IsSubPossiblyAPinchRunnerForCurrentRunner(substitutionThree, batterTeam, runnerSpeed) == false) {
+            substitutionThree = team.RosterData.Sub3;
+            if (baseballSim.IsSubPossiblyAPinchRunnerForCurrentRunner(substitutionThree, team, runnerSpeed) == false) {
                 substitutionThree = null;
             }
             if (substitutionOne != null) {
