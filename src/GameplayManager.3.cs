@@ -853,17 +853,17 @@ public partial class GameplayManager : MonoBehaviour {
 			HUDController.Instance.ShowTextPopup(Strings.GetString("\n2 Strikes\n\nBatter is no longer bunting"), this.DismissTakingOffBuntConfirmationPopup);
 			break;
 		case STATE_SHOW_CHANGE_PITCHER_CHOICE:
-            PlayerData atBatPlayer;
+            PlayerData currentPitcher;
             // The pitcher shown is chosen the same way as for the new-pitcher popup: at the middle
             // of an inning it is the visitors' pitcher.
             if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Middle)
             {
-                atBatPlayer = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.Pitcher);
+                currentPitcher = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.Pitcher);
                 team = AppManager.Instance.ActiveGame.VisitingTeam;
             }
             else
             {
-                atBatPlayer = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.Pitcher);
+                currentPitcher = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.Pitcher);
                 team = AppManager.Instance.ActiveGame.HomeTeam;
             }
             string fatigueMsg;
@@ -872,15 +872,15 @@ public partial class GameplayManager : MonoBehaviour {
             // he is still strong.
             if (baseballSim.IsPitcherOnTeamFatiguing(team)) {
                 fatigueString = Strings.GetString("{0}: {1}");
-                fatigueMsg = string.Format(fatigueString, atBatPlayer.Lastname, baseballSim.GetPitcherFatigueLevelString(team));
+                fatigueMsg = string.Format(fatigueString, currentPitcher.Lastname, baseballSim.GetPitcherFatigueLevelString(team));
             }
             else if (baseballSim.IsPitcherOnTeamStruggling(team)) {
                 fatigueString = Strings.GetString("{0} is struggling");
-                fatigueMsg = string.Format(fatigueString, atBatPlayer.Lastname);
+                fatigueMsg = string.Format(fatigueString, currentPitcher.Lastname);
             }
             else {
                 fatigueString = Strings.GetString("{0} is still strong");
-                fatigueMsg = string.Format(fatigueString, atBatPlayer.Lastname);
+                fatigueMsg = string.Format(fatigueString, currentPitcher.Lastname);
             }
             // The change option appears only when at least one relief pitcher ID is available. A
             // null action hides that choice in the popup.
@@ -890,18 +890,18 @@ public partial class GameplayManager : MonoBehaviour {
                 // The energy bar button uses the bar directly when one is owned. Otherwise it
                 // opens the purchase flow.
                 if (AppManager.Instance.StorageManager.UserData.ConsumablesOwned.HowManyOwned(CONSUMABLE_CATEGORY_ENERGY_BAR) > 0) {
-                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, team, fatigueMsg, true, ChangePitcherAction, ChangePitcherUseEnergyBar, ChangePitcherKeepGoing);
+                    HUDController.Instance.ShowChangePitcherPopup(currentPitcher, team, fatigueMsg, true, ChangePitcherAction, ChangePitcherUseEnergyBar, ChangePitcherKeepGoing);
                 }
                 else {
-                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, team, fatigueMsg, false, ChangePitcherAction, TransitionToDoYouWantToBuyAnEnergyBar, ChangePitcherKeepGoing);
+                    HUDController.Instance.ShowChangePitcherPopup(currentPitcher, team, fatigueMsg, false, ChangePitcherAction, TransitionToDoYouWantToBuyAnEnergyBar, ChangePitcherKeepGoing);
                 }
             }
             else {
                 if (AppManager.Instance.StorageManager.UserData.ConsumablesOwned.HowManyOwned(CONSUMABLE_CATEGORY_ENERGY_BAR) > 0) {
-                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, team, fatigueMsg, true, null, ChangePitcherUseEnergyBar, ChangePitcherKeepGoing);
+                    HUDController.Instance.ShowChangePitcherPopup(currentPitcher, team, fatigueMsg, true, null, ChangePitcherUseEnergyBar, ChangePitcherKeepGoing);
                 }
                 else {
-                    HUDController.Instance.ShowChangePitcherPopup(atBatPlayer, team, fatigueMsg, false, null, TransitionToDoYouWantToBuyAnEnergyBar, ChangePitcherKeepGoing);
+                    HUDController.Instance.ShowChangePitcherPopup(currentPitcher, team, fatigueMsg, false, null, TransitionToDoYouWantToBuyAnEnergyBar, ChangePitcherKeepGoing);
                 }
             }
             break;
@@ -917,15 +917,15 @@ public partial class GameplayManager : MonoBehaviour {
 		    HUDController.Instance.ShowDoYouWantToBuyInGameFlowPopup(pitcherChangeBarReason, buySingleConsumableCost, pitcherChangeBarItsHard, true, false, ChangePitcherPurchaseAndUseEnergyBar, TransitionToShowPitcherStatus);
 			break;
 		case STATE_SHOW_CHANGE_PITCHER_CHOICE_SELECTION:
-            PlayerData layerAtBatPlayer;
+            PlayerData layerCurrentPitcher;
             if (AppManager.Instance.ActiveGame.Scoreboard.InningHalf == EInningHalf.Middle)
             {
-                layerAtBatPlayer = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.Pitcher);
+                layerCurrentPitcher = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.VisitingTeam.Pitcher);
                 team = AppManager.Instance.ActiveGame.VisitingTeam;
             }
             else
             {
-                layerAtBatPlayer = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.Pitcher);
+                layerCurrentPitcher = AppManager.Instance.StorageManager.PlayerDataList.getByID(AppManager.Instance.ActiveGame.HomeTeam.Pitcher);
                 team = AppManager.Instance.ActiveGame.HomeTeam;
             }
             PlayerData layerPlayerOne = null;
@@ -954,7 +954,7 @@ public partial class GameplayManager : MonoBehaviour {
                 fatugueString = Strings.GetString("is {0}");
                 fatigueMsg2 = string.Format(fatugueString, baseballSim.GetPitcherFatigueLevelString(team));
             }
-		    HUDController.Instance.ShowChangePitcherSelectionPopup(layerAtBatPlayer, team, fatigueMsg2, layerPlayerOne, layerPlayerTwo, ChangePitcherSelectionChoice1, ChangePitcherSelectionChoice2, ChangePitcherSelectionKeepGoing);
+		    HUDController.Instance.ShowChangePitcherSelectionPopup(layerCurrentPitcher, team, fatigueMsg2, layerPlayerOne, layerPlayerTwo, ChangePitcherSelectionChoice1, ChangePitcherSelectionChoice2, ChangePitcherSelectionKeepGoing);
 			break;
 		case STATE_SHOW_PINCH_HITTER_SELECTION:
             // The two candidates are stored in fields so the selection callbacks can read them
