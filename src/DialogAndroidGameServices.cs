@@ -1,6 +1,5 @@
 using UnityEngine;
 using Diagnostics = System.Diagnostics;
-using Zenmetor.Localization;
 
 /// <summary>
 /// Dialog for the platform game services, with buttons for achievements and leaderboards.
