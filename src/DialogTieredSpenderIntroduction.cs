@@ -327,13 +327,13 @@ public class DialogTieredSpenderIntroduction : UIDialog
         PrimeRankedRewardItem rri = rewardRoot.GetComponent<PrimeRankedRewardItem>();
         if (rri != null && rewardData != null)
         {
-            int tempint = rewardData.Length - 1;
-            bool bSected = false;
+            int lastIndex = rewardData.Length - 1;
+            bool bSwapFirstTwo = false;
             // With more than two rewards, the first two are swapped before display, so slot 0
             // shows rewardData[1].
             if (rewardData.Length > 2)
             {
-                bSected = true;
+                bSwapFirstTwo = true;
             }
             
             for (int idx = 0; idx < rri.RewardItems.Length; idx++)
@@ -341,10 +341,10 @@ public class DialogTieredSpenderIntroduction : UIDialog
                 RewardItem ri = rri.RewardItems[idx];
                 // Slots beyond the reward count are hidden; rewards beyond the slot count are not
                 // shown.
-                if (idx <= tempint)
+                if (idx <= lastIndex)
                 {
                     RewardData ri2 = rewardData[idx];
-                    if (bSected == true)
+                    if (bSwapFirstTwo == true)
                     {
                         if (idx == 0)
                         {
