@@ -458,9 +458,9 @@ public class LeagueItem : MonoBehaviour {
 		int leagueWithdrawTimeSec = AppManager.Instance.StorageManager.Configuration.LeagueConfigs.WithdrawTimeSec;
 		// Whole units of the withdraw window, each counted separately. For 5400 seconds: days 0,
 		// hours 1, minutes 90, which gives "90 Minutes".
-		int days = (int)(leagueWithdrawTimeSec/(24*3600));
-		int hours = (int)(leagueWithdrawTimeSec/(3600));
-		int minutes = (int)(leagueWithdrawTimeSec/(60));
+		int days = leagueWithdrawTimeSec/(24*3600);
+		int hours = leagueWithdrawTimeSec/3600;
+		int minutes = leagueWithdrawTimeSec/60;
 		if (days > 1) {
 			defaultString = string.Format(Strings.GetString("{0} Days"), days);
 		} else if (days == 1) {
