@@ -14,6 +14,6 @@ public static class DateUtils
         {
             date = date.ToUniversalTime();
         }
-        return (long)(date.Ticks - Epoch.Ticks) / TimeSpan.TicksPerSecond;
+        return (date.Ticks - Epoch.Ticks) / TimeSpan.TicksPerSecond;
     }
 }
