@@ -47,7 +47,7 @@ public class InviteOpponentToGameAction : GameAction
 			return;
 		}
 
-    Telbeto.Instance.SendJoinGroupInvite(_pars.GameData.ID, "Game", opponentId, (long)0, string.Empty,
+    Telbeto.Instance.SendJoinGroupInvite(_pars.GameData.ID, "Game", opponentId, 0, string.Empty,
         new SendJoinGroupInviteMessage.OnResponse(SendJoinGroupInviteCallback), 20f);
 	}
 
