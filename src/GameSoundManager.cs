@@ -678,7 +678,7 @@ public class GameSoundManager {
 				float fBackgroundCrowdDelta;
                 const float SLOW_CROWD_RAMP_UP_SPEED_PER_SECOND = 0.125f;
                 const float FAST_CROWD_RAMP_UP_SPEED_PER_SECOND = 1f;
-                if (fFastRampUpBackgroundCrowdVolume) { 
+                if (bFastRampUpBackgroundCrowdVolume) { 
                     fBackgroundCrowdDelta = fDeltaTime * FAST_CROWD_RAMP_UP_SPEED_PER_SECOND;
                 } else {
                     fBackgroundCrowdDelta = fDeltaTime * SLOW_CROWD_RAMP_UP_SPEED_PER_SECOND;
@@ -928,7 +928,7 @@ public class GameSoundManager {
     const float FAST_CROWD_RAMP_UP_SPEED_PER_SECOND = 1f;
 	bool bGradualChangeToBackgroundCrowdVolume = false;
 	float fDesiredBackgroundCrowdVolume = 0.0f;
-	bool fFastRampUpBackgroundCrowdVolume = false;
+	bool bFastRampUpBackgroundCrowdVolume = false;
 
 	class DelayedSoundEffect {
 		public ISoundEffect sound;
@@ -1539,7 +1539,7 @@ public class GameSoundManager {
 		if (fVolume != GameplayManager.Instance.AudioBackgroundCrowd.volume) {
 			bGradualChangeToBackgroundCrowdVolume = true;
 			fDesiredBackgroundCrowdVolume = fVolume;
-			fFastRampUpBackgroundCrowdVolume = bFastRampUp;
+			bFastRampUpBackgroundCrowdVolume = bFastRampUp;
 		}
 	}
 
