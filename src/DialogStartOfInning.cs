@@ -456,8 +456,8 @@ public class DialogStartOfInning : MonoBehaviour
 		
 		// Whether resigning is a penalised forfeit is decided before the confirmation is shown, so
 		// that dialog can present the matching message.
-		bool fForfeit = AppManager.Instance.GameManager.WouldCurrentUserGetPenaltyIfHeResignedActiveGame();
+		bool penalize = AppManager.Instance.GameManager.WouldCurrentUserGetPenaltyIfHeResignedActiveGame();
 		
-		HUDController.Instance.ShowResignGameConfirmation(null, null, fForfeit);
+		HUDController.Instance.ShowResignGameConfirmation(null, null, penalize);
 	}
 }
