@@ -156,9 +156,9 @@ public class DialogStartNewGame : UIDialog
 			if (RandomDescription != null)
 			{
 				string tmp = Zenmetor.Localization.Strings.GetString("Finish other Random Opponent games in progress");
-				// The value 20 only appears if the localized string contains a {0} placeholder. A
+				// The limit only appears if the localized string contains a {0} placeholder. A
 				// stray brace in a translation would make string.Format throw.
-				RandomDescription.text = string.Format(tmp, 20);
+				RandomDescription.text = string.Format(tmp, UserData.MAX_SIMULTANEOUS_ACTIVE_RANDOM_OPPONENT_GAMES);
 				RandomDescription.color = Color.red;
 			}
 			if (RandomStartLabel != null)
