@@ -550,7 +550,7 @@ public class GameManager
 
 			// OBA grows 0.016 per hitting point around a rating of 5. A rating of 5 gives 0.255,
 			// and a rating of 10 gives 0.255 + 5 × 0.016 = 0.335.
-			fPlayerOBA = 0.255f + ((float)(iHitRatings [i] - 5) * 0.016f);
+			fPlayerOBA = BaseballSim.BATTING_AVERAGE_MEDIAN + ((float)(iHitRatings [i] - 5) * BaseballSim.BATTING_AVERAGE_HITTING_RATING_POINT_OFFSET);
 
 			// Platoon splits apply only under the VsLeftAndVsRight gameplan. Right-handed batters
 			// gain more against lefties (+0.02) than left-handed batters gain against righties
@@ -558,15 +558,15 @@ public class GameManager
 			if (teamData.Gameplan.BattingOrder == Gameplan.EBattingOrder.VsLeftAndVsRight) {
 				if (player.Handedness == EHandedness.Right) {
 					if (opposingPitcher.Handedness == EHandedness.Left) {
-						fPlayerOBA += 0.02f;
+						fPlayerOBA += BaseballSim.BATTING_AVERAGE_HANDEDNESS_ADVANTAGE_RIGHT_HANDED_HITTER;
 					} else {
-						fPlayerOBA -= 0.01f;
+						fPlayerOBA += BaseballSim.BATTING_AVERAGE_HANDEDNESS_DISADVANTAGE_RIGHT_HANDED_HITTER;
 					}
 				} else if (player.Handedness == EHandedness.Left) {
 					if (opposingPitcher.Handedness == EHandedness.Right) {
-						fPlayerOBA += 0.01f;
+						fPlayerOBA += BaseballSim.BATTING_AVERAGE_HANDEDNESS_ADVANTAGE_LEFT_HANDED_HITTER;
 					} else {
-						fPlayerOBA -= 0.02f;
+						fPlayerOBA += BaseballSim.BATTING_AVERAGE_HANDEDNESS_DISADVANTAGE_LEFT_HANDED_HITTER;
 					}
 				}
 			}
@@ -574,7 +574,7 @@ public class GameManager
 
 			// This is the stored on-base figure. fPowerOBA below is built from fPlayerOBA without
 			// the 0.078 added.
-			fOBA [i] = fPlayerOBA + 0.078f;
+			fOBA [i] = fPlayerOBA + BaseballSim.WALK_PERCENTAGE_MEDIAN;
 
 			fPlayerPower = ((float)(iPowerRatings [i] - 5));
 
