@@ -57,7 +57,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void D1_AHardCurrencyPurchaseIsCheckedProvisionedChargedOnTheServerAndCountedForTheTieredSpender()
+	public void AHardCurrencyPurchaseIsCheckedProvisionedChargedOnTheServerAndCountedForTheTieredSpender()
 	{
 		Game.OpenMenu();
 		DraftPick pick = Config.GetDraftPick("FirstRoundDraftPick");
@@ -78,7 +78,7 @@ public class StoreTests
 	[Theory]
 	[InlineData("NumberOneDraftPick")]
 	[InlineData("BlueEliteDraftPick")]
-	public void D1_APurchaseTheUserCannotAffordIsRefusedAndChangesNothing(string id)
+	public void APurchaseTheUserCannotAffordIsRefusedAndChangesNothing(string id)
 	{
 		Game.OpenMenu();
 		DraftPick pick = Config.GetDraftPick(id) ?? Config.EliteDraftPicks.FindByID(id);
@@ -108,7 +108,7 @@ public class StoreTests
 	/// the charge: the flow ends there, and the progress popup it showed goes away.
 	/// </summary>
 	[Fact]
-	public void D1_AChargeTheServerRefusesEndsTheFlowAndTakesDownTheProgressPopup()
+	public void AChargeTheServerRefusesEndsTheFlowAndTakesDownTheProgressPopup()
 	{
 		Game.OpenMenu();
 		DraftPick pick = Config.GetDraftPick("FirstRoundDraftPick");
@@ -132,7 +132,7 @@ public class StoreTests
 
 	/// <summary>The store's buy-and-open: the pick is bought, opened at once, and its player joins the team.</summary>
 	[Fact]
-	public void D2_ADraftPickBoughtFromTheStoreIsOpenedAndItsPlayerJoinsTheTeam()
+	public void ADraftPickBoughtFromTheStoreIsOpenedAndItsPlayerJoinsTheTeam()
 	{
 		ShellManager shell = Game.OpenMenu();
 		DraftPick pick = Config.GetDraftPick("SecondRoundDraftPick");
@@ -161,7 +161,7 @@ public class StoreTests
 	/// players along an exclusion list, and a fresh draw once every candidate is excluded.
 	/// </summary>
 	[Fact]
-	public void D2_TheDraftLotteryFollowsTheStarChancesAndTheFirstTimeSpenderRules()
+	public void TheDraftLotteryFollowsTheStarChancesAndTheFirstTimeSpenderRules()
 	{
 		Game.Boot();
 		StoreManager store = AppManager.Instance.StoreManager;
@@ -208,7 +208,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void D2_AnElitePickIsPaidWithRingsOnly()
+	public void AnElitePickIsPaidWithRingsOnly()
 	{
 		Game.OpenMenu();
 		DraftPick pick = Config.EliteDraftPicks.FindByID("GreenEliteDraftPick");
@@ -227,7 +227,7 @@ public class StoreTests
 
 	/// <summary>The elite row of a pick the rings owned cover opens it with the trade button, which spends them for a player.</summary>
 	[Fact]
-	public void D2_AnElitePickRowTheRingsCoverOffersTheTrade()
+	public void AnElitePickRowTheRingsCoverOffersTheTrade()
 	{
 		ShellManager shell = Game.OpenMenu();
 		DraftPick pick = Config.EliteDraftPicks.FindByID("BlueEliteDraftPick");
@@ -251,7 +251,7 @@ public class StoreTests
 
 	/// <summary>The store row buys a multi-draft and opens every pick in it: five new players, the picks spent.</summary>
 	[Fact]
-	public void D2_AMultiDraftIsBoughtAndEveryPickInItOpened()
+	public void AMultiDraftIsBoughtAndEveryPickInItOpened()
 	{
 		Game.OpenMenu();
 		MultiDraft multi = Config.MultiDrafts.Items.First(m => m.ID == "MultiDraftLateRound5");
@@ -275,7 +275,7 @@ public class StoreTests
 
 	/// <summary>Each pack slot gives its player, else its replacement, else its draft pick, for the pack's price.</summary>
 	[Fact]
-	public void D3_APlayerPackGivesEachSlotsPlayerOrItsReplacementOrItsDraftPick()
+	public void APlayerPackGivesEachSlotsPlayerOrItsReplacementOrItsDraftPick()
 	{
 		ShellManager shell = Game.OpenMenu();
 		DialogPlayerPacks.CurrentItemIndex = 0;
@@ -307,7 +307,7 @@ public class StoreTests
 
 	/// <summary>A box is bought, then after a reboot (the owned box read back from the server) opened from its store row: the drawn reward is awarded and the box spent.</summary>
 	[Fact]
-	public void D4_AMysteryBoxIsBoughtThenOpenedAndItsRewardAwarded()
+	public void AMysteryBoxIsBoughtThenOpenedAndItsRewardAwarded()
 	{
 		Game.OpenMenu();
 		MysteryBox box = Config.GetMysteryBox("SilverBox");
@@ -343,7 +343,7 @@ public class StoreTests
 	[Theory]
 	[InlineData(0, "Nonspender")]
 	[InlineData(1, "Spender")]
-	public void D4_MysteryBoxRewardsFollowTheWeightsOfTheUsersSpenderTable(long monetized, string table)
+	public void MysteryBoxRewardsFollowTheWeightsOfTheUsersSpenderTable(long monetized, string table)
 	{
 		Game.Boot();
 		MysteryBox box = Config.GetMysteryBox("1000");
@@ -370,7 +370,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void D5_AConsumablePackIsBoughtAndItsItemsUsedUntilNoneAreLeft()
+	public void AConsumablePackIsBoughtAndItsItemsUsedUntilNoneAreLeft()
 	{
 		Game.OpenMenu();
 		ConsumablePack pack = Config.ConsumablePacks.Items.First(p => p.Category == "Ice Wrap" && p.Quantity == 5);
@@ -391,7 +391,7 @@ public class StoreTests
 
 	/// <summary>The in-flow price of a pack (bought while playing) is charged in its own currency instead of the list price.</summary>
 	[Fact]
-	public void D5_TheInFlowAlternatePriceIsChargedInItsOwnCurrency()
+	public void TheInFlowAlternatePriceIsChargedInItsOwnCurrency()
 	{
 		Game.OpenMenu();
 		ConsumablePack pack = Config.ConsumablePacks.Items.First(p => p.Category == "Bonus Game" && p.Quantity == 1);
@@ -409,7 +409,7 @@ public class StoreTests
 	/// it is refused and changes nothing.
 	/// </summary>
 	[Fact]
-	public void D6_HardCurrencyIsConvertedToSoftOnlyWhenTheUserHasIt()
+	public void HardCurrencyIsConvertedToSoftOnlyWhenTheUserHasIt()
 	{
 		ShellManager shell = Game.OpenMenu();
 		HardToSoftConversionPack pack = Config.HardToSoftConversionPacks.Items[1];
@@ -432,7 +432,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void D6_AnEnergyRefillFillsTheEnergyForItsHardCurrencyPrice()
+	public void AnEnergyRefillFillsTheEnergyForItsHardCurrencyPrice()
 	{
 		Game.OpenMenu();
 		MiscGameConfig misc = Config.MiscGameConfig;
@@ -447,7 +447,7 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void D6_ShortOfHardCurrencyForARefillTheDialogOpensTheHardCurrencyStore()
+	public void ShortOfHardCurrencyForARefillTheDialogOpensTheHardCurrencyStore()
 	{
 		Game.OpenMenu();
 		int price = Config.MiscGameConfig.EnergyRefillPrice;
@@ -466,7 +466,7 @@ public class StoreTests
 	/// leaving a full bar starts the clock; using more than there is fails.
 	/// </summary>
 	[Fact]
-	public void D6_EnergyRefillsOnePerPeriodUpToTheMaximum()
+	public void EnergyRefillsOnePerPeriodUpToTheMaximum()
 	{
 		Game.Boot();
 		UserEnergyData energy = User.EnergyData;
@@ -505,7 +505,7 @@ public class StoreTests
 	/// or paid with a receipt the server refuses, grants nothing.
 	/// </summary>
 	[Fact]
-	public void D7_ARealMoneyPackIsGrantedOnlyWhenPaidAndTheReceiptIsAccepted()
+	public void ARealMoneyPackIsGrantedOnlyWhenPaidAndTheReceiptIsAccepted()
 	{
 		ShellManager shell = Game.OpenMenu();
 		CurrencyPack pack = Config.HardCurrencyPacks.Items[1];
@@ -538,7 +538,7 @@ public class StoreTests
 
 	/// <summary>Sale currency packs and sale prices apply only between the sale's start and end.</summary>
 	[Fact]
-	public void D8_SalePacksAndSalePricesApplyOnlyWhileTheSaleRuns()
+	public void SalePacksAndSalePricesApplyOnlyWhileTheSaleRuns()
 	{
 		Game.Boot();
 		DateTime now = SM.CurrentDateTime();
@@ -582,7 +582,7 @@ public class StoreTests
 	/// whole upsell area.
 	/// </summary>
 	[Fact]
-	public void D8_TheMainMenuUpsellOffersTheDivisionPackOrAQualifyingValueGoldPack()
+	public void TheMainMenuUpsellOffersTheDivisionPackOrAQualifyingValueGoldPack()
 	{
 		MainMenu menu = (MainMenu)Game.OpenMenu().mainMenu;
 		UserStatData stats = User.UserStatData;
