@@ -23,7 +23,6 @@ public class RewardsTests
 		return ShellManager.Instance.statsAchievementsMenu.GetComponentsInChildren<AchievementItem>().Single(row => row.name.text == nameID);
 	}
 
-	// H1
 	[Fact]
 	public void AchievementsRiseAtTheEndOfAnInningAndACollectPaysTheNextTier()
 	{
@@ -113,7 +112,6 @@ public class RewardsTests
 		}
 	}
 
-	// H2
 	[Fact]
 	public void DailyChallengesArePickedOnePerSlotCountedAndCollectedOnce()
 	{
@@ -228,7 +226,6 @@ public class RewardsTests
 		Assert.Equal(hits, Game.Saved<UserDailyChallengeData>(ETelbeToPlayerAttributeKey.UserDailyChallengeData).Items[0].Count);
 	}
 
-	// H3
 	[Theory]
 	[InlineData(0, "250 Cash")]
 	[InlineData(2, "1 Late Round Draft Pick")]
@@ -278,7 +275,6 @@ public class RewardsTests
 		Assert.Equal(restarted, misc.LoginBonusStartTime != start);
 	}
 
-	// H4
 	[Fact]
 	public void TheWelcomeCodeDialogShowsTheCodeTheServerGaveTheUser()
 	{
@@ -336,7 +332,6 @@ public class RewardsTests
 		Assert.Equal(packID, pack == null ? 0 : pack.ID);
 	}
 
-	// H5
 	[Fact]
 	public void AwardedRewardsReachTheUsersInventoryAndTheServer()
 	{
@@ -393,7 +388,6 @@ public class RewardsTests
 		Assert.Equal(acquired + 1, Game.Shown<DialogPlayerAcquired>());
 	}
 
-	// H6
 	[Fact]
 	public void AVideoRewardPaysAtMostTwentyGoldAndNotWhileAnItemVideoPlays()
 	{
@@ -480,7 +474,6 @@ public class RewardsTests
 		Assert.True(Game.Saved<UserStatData>(ETelbeToPlayerAttributeKey.UserStatData).HasReceivedAppInviteReceiverReward);
 	}
 
-	// H7
 	[Fact]
 	public void TheVersionOneDotThreeWhatsNewDialogGivesAShippedMysteryBox()
 	{
