@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using zenmetor.Telbeto;
 
-/// <summary>A: the email account, social connect, pause, resume and reboot, and the periodic refresh.</summary>
+/// <summary>The email account, social connect, pause, resume and reboot, and the periodic refresh.</summary>
 public class AccountTests
 {
 	static BaseStorageManager SM { get { return Game.SM; } }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>B3: the live at-bat: the pitch's path, the swing meeting it, contact, hit result and the ball launched.</summary>
+/// <summary>The live at-bat: the pitch's path, the swing meeting it, contact, hit result and the ball launched.</summary>
 public class AtBatTests
 {
 	// GameplayManager's states the test waits for (its constants are private).

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using zenmetor.Telbeto;
 
-/// <summary>A1: the Boot scene logs a new player in and saves the new user's data on the server.</summary>
+/// <summary>The Boot scene logs a new player in and saves the new user's data on the server.</summary>
 public class BootTests
 {
 	[Fact]

@@ -6,10 +6,10 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>E1 the stats screens, F1-F6 the competitions: leagues, bracket tournaments, prime events, leaderboards, progression and playoffs, tiered-spender events.</summary>
+/// <summary>The stats screens and the competitions: leagues, bracket tournaments, prime events, leaderboards, progression and playoffs, tiered-spender events.</summary>
 public class CompeteTests
 {
-	/// <summary>E1: a finished game's team and player stats are added to the user's and shown formatted on the stats screens.</summary>
+	/// <summary>A finished game's team and player stats are added to the user's and shown formatted on the stats screens.</summary>
 	[Fact]
 	public void StatsScreensShowTheFinishedGamesNumbers()
 	{
@@ -90,7 +90,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F1: the user joins a league from its list (soft fee paid), three other players fill it, he plays his home games
+	/// The user joins a league from its list (soft fee paid), three other players fill it, he plays his home games
 	/// (each result saved to the league), the others post theirs, and he collects the first place reward.
 	/// </summary>
 	[Fact]
@@ -153,7 +153,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F2: the user joins a bracket tournament from its menu (entry fee paid, one opponent a round), wins every round's
+	/// The user joins a bracket tournament from its menu (entry fee paid, one opponent a round), wins every round's
 	/// game, and collects the tournament's rewards.
 	/// </summary>
 	[Fact]
@@ -198,7 +198,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F3: in a running prime event the user starts a game from the event's item (one energy spent, opponents fetched),
+	/// In a running prime event the user starts a game from the event's item (one energy spent, opponents fetched),
 	/// wins it (streak score), sends the score to the event leaderboard and reads his rank back, then collects the
 	/// first point-threshold reward once his score reaches it.
 	/// </summary>
@@ -247,7 +247,7 @@ public class CompeteTests
 		Game.SetCurrencies(soft, hard);
 	}
 
-	/// <summary>F3: a prime event game whose start comes back once the energy is gone shows the no-energy dialog and spends nothing.</summary>
+	/// <summary>A prime event game whose start comes back once the energy is gone shows the no-energy dialog and spends nothing.</summary>
 	[Fact]
 	public void PrimeEventGameStartedWithNoEnergyLeftShowsTheEnergyDialog()
 	{
@@ -273,7 +273,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F4: the hits and runs of the user's half-inning go to the leaderboards and show on the daily leaders screen;
+	/// The hits and runs of the user's half-inning go to the leaderboards and show on the daily leaders screen;
 	/// the user's first place on yesterday's hits board earns its reward, collected once from the prior standings;
 	/// the All-Time tab opens the overall boards.
 	/// </summary>
@@ -311,7 +311,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F5: enough division wins put the user in the playoffs; the main menu then offers the playoff game against the
+	/// Enough division wins put the user in the playoffs; the main menu then offers the playoff game against the
 	/// division's playoff roster, and winning the playoffs promotes him a division, saved with his progression.
 	/// </summary>
 	[Fact]
@@ -363,7 +363,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F6: hard currency spent during the running fan-rewards event counts toward its tiers (saved with the user), the
+	/// Hard currency spent during the running fan-rewards event counts toward its tiers (saved with the user), the
 	/// tier reached unlocks, and collecting pays the unlocked tiers' rewards one at a time.
 	/// </summary>
 	[Fact]
@@ -400,7 +400,7 @@ public class CompeteTests
 		Game.SetCurrencies(soft, hard);
 	}
 
-	/// <summary>E1 rules: the stat formats' zero and edge cases, and the milestone and games-back steps.</summary>
+	/// <summary>Stats rules: the stat formats' zero and edge cases, and the milestone and games-back steps.</summary>
 	[Fact]
 	public void StatFormatsKeepTheirEdgeRules()
 	{
@@ -429,7 +429,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F1 rules: standings by games over .500 then run differential (a level score goes to the home team), games back,
+	/// League rules: standings by games over .500 then run differential (a level score goes to the home team), games back,
 	/// the tiebreak notice, rewards by place, status from the home games played and the expiry, and when a member may withdraw.
 	/// </summary>
 	[Fact]
@@ -473,7 +473,7 @@ public class CompeteTests
 		Assert.True(league.IsWithdrawAllowed());
 	}
 
-	/// <summary>F1 leave: withdrawing from a league still filling up (from the leagues in progress) leaves it on the server and refunds the fee, once.</summary>
+	/// <summary>Withdrawing from a league still filling up (from the leagues in progress) leaves it on the server and refunds the fee, once.</summary>
 	[Fact]
 	public void LeagueWithdrawnWhileFillingRefundsTheFee()
 	{
@@ -495,7 +495,7 @@ public class CompeteTests
 		Game.SetCurrencies(soft, hard);
 	}
 
-	/// <summary>F2 rules: a loss ends the bracket at that round, and an ended bracket without a won final has no reward to collect.</summary>
+	/// <summary>Tournament rules: a loss ends the bracket at that round, and an ended bracket without a won final has no reward to collect.</summary>
 	[Fact]
 	public void BracketTournamentEndsAtTheFirstLossWithoutReward()
 	{
@@ -524,7 +524,7 @@ public class CompeteTests
 		Game.SetCurrencies(soft, hard);
 	}
 
-	/// <summary>F2 rules: an entry fee the user cannot pay answers the entry as failed and charges nothing.</summary>
+	/// <summary>Tournament rules: an entry fee the user cannot pay answers the entry as failed and charges nothing.</summary>
 	[Fact]
 	public void BracketTournamentEntryTheUserCannotPayIsRefused()
 	{
@@ -539,7 +539,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F3 rules: a loss ends the win streak, a win after the streak expired starts it again at one, the event leaderboard
+	/// Prime event rules: a loss ends the win streak, a win after the streak expired starts it again at one, the event leaderboard
 	/// holds the score last sent; once the event's end date passes it finishes, and the final place's reward is paid; an
 	/// event not begun yet is in spring training, and starts on its start date.
 	/// </summary>
@@ -603,7 +603,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F5 rules: losing the playoffs drops the user back with his division wins recounted from the playoff record; a
+	/// Progression rules: losing the playoffs drops the user back with his division wins recounted from the playoff record; a
 	/// resignation against an equal division costs a division win; a win against a lower division counts nothing; a
 	/// playoff win in the top division is a championship, not a promotion.
 	/// </summary>
@@ -652,7 +652,7 @@ public class CompeteTests
 	}
 
 	/// <summary>
-	/// F6 rules: one spend (its sign ignored) that crosses two tiers unlocks the higher; once the last tier is collected,
+	/// Fan-reward rules: one spend (its sign ignored) that crosses two tiers unlocks the higher; once the last tier is collected,
 	/// the gold spent beyond it carries over into a fresh round of tiers.
 	/// </summary>
 	[Fact]
@@ -687,7 +687,7 @@ public class CompeteTests
 		}
 	}
 
-	/// <summary>F4 rules: a won game adds a win to the boards; a user flagged as a cheater adds nothing, and nor does the opponent's half-inning.</summary>
+	/// <summary>Leaderboard rules: a won game adds a win to the boards; a user flagged as a cheater adds nothing, and nor does the opponent's half-inning.</summary>
 	[Fact]
 	public void LeaderboardsTakeNothingFromFlaggedUsersOrTheOpponentsInnings()
 	{

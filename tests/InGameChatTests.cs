@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using zenmetor.Telbeto;
 
-/// <summary>B12: chat with the opponent during a game, carried by the server's mail tagged with the game's id.</summary>
+/// <summary>Chat with the opponent during a game, carried by the server's mail tagged with the game's id.</summary>
 public class InGameChatTests
 {
 	[Fact]

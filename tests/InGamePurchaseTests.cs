@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-/// <summary>B11: what the user buys during a game, paid from his currencies and refused when they fall short.</summary>
+/// <summary>What the user buys during a game, paid from his currencies and refused when they fall short.</summary>
 public class InGamePurchaseTests
 {
 	const string ICE_WRAP = "Ice Wrap", ENERGY_BAR = "Energy Bar";

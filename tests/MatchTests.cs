@@ -6,7 +6,7 @@ using Xunit;
 using zenmetor.Telbeto;
 
 /// <summary>
-/// B1, B2, B9, B10: a game is created with both teams set up and loads back from the server as saved; the
+/// A game is created with both teams set up and loads back from the server as saved; the
 /// tutorial game starts; a game is resigned, expired, nudged and rematched.
 /// </summary>
 public class MatchTests

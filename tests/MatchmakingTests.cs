@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Xunit;
 using zenmetor.Telbeto;
 
-/// <summary>G: matchmaking: random opponent, simulated opponent, by nickname or email, social friend, invites.</summary>
+/// <summary>Matchmaking: random opponent, simulated opponent, by nickname or email, social friend, invites.</summary>
 public class MatchmakingTests
 {
 	static BaseStorageManager SM { get { return Game.SM; } }

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using zenmetor.Telbeto;
 
-/// <summary>H: achievements, daily challenges, login streak, welcome code, rewards, free stuff, start-up dialogs.</summary>
+/// <summary>Achievements, daily challenges, login streak, welcome code, rewards, free stuff, start-up dialogs.</summary>
 public class RewardsTests
 {
 	static BaseStorageManager SM { get { return Game.SM; } }

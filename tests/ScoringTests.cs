@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>B6: plays change the score, bases and pitcher decisions; innings turn over; the game ends by the rules; turns pass.</summary>
+/// <summary>Plays change the score, bases and pitcher decisions; innings turn over; the game ends by the rules; turns pass.</summary>
 public class ScoringTests
 {
 	/// <summary>A game in progress against a built-in team as the active game (the user visits), and the game's simulator.</summary>

@@ -7,7 +7,7 @@ using Zenmetor.Localization;
 using zenmetor.Telbeto;
 using LocalNotificationType = LocalNotificationCreationData.LocalNotificationType;
 
-/// <summary>I: settings, nickname, about, badge and pushes, local notifications, rating, debug panel, deep links, fonts.</summary>
+/// <summary>Settings, nickname, about, badge and pushes, local notifications, rating, debug panel, deep links, fonts.</summary>
 public class SettingsTests
 {
 	[Fact]

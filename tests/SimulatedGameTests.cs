@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>B5: simulated half-innings and whole games, through GameplayManager's simulation states.</summary>
+/// <summary>Simulated half-innings and whole games, through GameplayManager's simulation states.</summary>
 public class SimulatedGameTests
 {
 	[Fact]

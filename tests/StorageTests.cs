@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J: user and game data through the server, compression, status fetch, player photos.</summary>
+/// <summary>User and game data through the server, compression, status fetch, player photos.</summary>
 public class StorageTests
 {
 	[Fact]

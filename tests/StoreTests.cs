@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using zenmetor.Telbeto;
 
-/// <summary>D1–D8: the store's purchases through the storage manager, the server stand-in and the store screens.</summary>
+/// <summary>The store's purchases through the storage manager, the server stand-in and the store screens.</summary>
 public class StoreTests
 {
 	static BaseStorageManager SM { get { return Game.SM; } }

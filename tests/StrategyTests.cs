@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-/// <summary>B4: the strategy choices offered to the batting side and what choosing them does.</summary>
+/// <summary>The strategy choices offered to the batting side and what choosing them does.</summary>
 public class StrategyTests
 {
 	static string Fastest(IEnumerable<string> ids)

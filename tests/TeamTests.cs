@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>C1–C8, team management: the team and store screens' own calls, then the rules they rest on.</summary>
+/// <summary>Team management: the team and store screens' own calls, then the rules they rest on.</summary>
 public class TeamTests
 {
 	static PlayerData Unowned(Func<PlayerData, bool> match)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>B7, B8: a turn is saved for the opponent; a finished game is counted for the user, rewarded and saved.</summary>
+/// <summary>A turn is saved for the opponent; a finished game is counted for the user, rewarded and saved.</summary>
 public class TurnAndEndOfGameTests
 {
 	[Fact]
