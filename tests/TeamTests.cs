@@ -159,7 +159,7 @@ public class TeamTests
 	[InlineData("free agent")]
 	public void APurchaseTheUserCannotAffordIsRefusedAndChangesNothing(string what)
 	{
-		ShellManager shell = Game.OpenMenu();
+		Game.OpenMenu();
 		UserData user = Game.User;
 		EUpgradeCategory category = Enum.GetValues(typeof(EUpgradeCategory)).Cast<EUpgradeCategory>().OrderBy(user.UpgradesOwned.GetUpgradeLevel).First();
 		Uniform uniform = Game.SM.Configuration.Uniforms.ToList().First(u => u.Type == "Premium" && !user.UniformsOwned.Items.Contains(u.ID));
