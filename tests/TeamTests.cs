@@ -178,7 +178,7 @@ public class TeamTests
 			: what == "uniform" ? cb => Game.SM.BuyUniform(uniform, cb)
 			: what == "franchise slot" ? cb => Game.SM.PurchaseFranchiseSlot(cb)
 			: what == "franchise player" ? cb => Game.SM.PurchaseFranchisePlayer(false, franchisePlayer, cb)
-			: (Action<Action<bool>>)(cb => Game.SM.PurchasePlayerPack(new List<PlayerData> { agent }, null, null, 0, price, cb));
+			: cb => Game.SM.PurchasePlayerPack(new List<PlayerData> { agent }, null, null, 0, price, cb);
 		Assert.False(Game.Answer<bool>(purchase));
 		Game.RunFrames(3);
 		Assert.Equal(owned, user.UpgradesOwned.ToXML() + user.UniformsOwned.ToXML() + user.FranchiseRosterData.ToXML() + user.RosterData.ToXML() + user.InactivePlayers.ToXML());
