@@ -234,66 +234,66 @@ public class Player : MonoBehaviour
             {
                 if (!this.HasBall())
                 {
-                    Vector3 a;
-                    a = this.ballToCatch.CurrentVelocity();
+                    Vector3 v3BallVelocity;
+                    v3BallVelocity = this.ballToCatch.CurrentVelocity();
                     if (this.ballTrackingType == BallTrackingType.High)
                     {
                         // For fly balls the fielder's own running velocity is subtracted, so the
                         // time is measured against a moving fielder rather than a standing one.
-                        a -= this.currentDirection * this.currentSpeed;
+                        v3BallVelocity -= this.currentDirection * this.currentSpeed;
                     }
-                    Vector3 a2;
-                    a2 = this.ballToCatch.CurrentPosition() - this.cachedTransform.position;
-                    a2.y = 0f;
-                    Vector3 normalized;
-                    normalized = a2.normalized;
+                    Vector3 v3Delta;
+                    v3Delta = this.ballToCatch.CurrentPosition() - this.cachedTransform.position;
+                    v3Delta.y = 0f;
+                    Vector3 v3BallDir;
+                    v3BallDir = v3Delta.normalized;
                     // The ball is moved closer by the reach of the hands for each catch style: 2
                     // ft low, 1 ft medium, 3 ft stretch, 1 ft high. This matches the HANDS_OFFSET
                     // constants.
                     if (this.ballTrackingType == BallTrackingType.Ground)
                     {
-                        a2 -= normalized * 2f;
+                        v3Delta -= v3BallDir * 2f;
                     }
                     if (this.ballTrackingType == BallTrackingType.Medium)
                     {
-                        a2 -= normalized * 1f;
+                        v3Delta -= v3BallDir * 1f;
                     }
                     if (this.ballTrackingType == BallTrackingType.StretchMedium)
                     {
-                        a2 -= normalized * 3f;
+                        v3Delta -= v3BallDir * 3f;
                     }
                     if (this.ballTrackingType == BallTrackingType.High)
                     {
-                        a2 -= normalized * 1f;
+                        v3Delta -= v3BallDir * 1f;
                     }
                     float x;
-                    x = a2.x;
+                    x = v3Delta.x;
                     float z;
-                    z = a2.z;
-                    float num;
-                    num = a2.x + a.x;
-                    float num2;
-                    num2 = a2.z + a.z;
-                    float num3;
-                    num3 = num - x;
-                    float num4;
-                    num4 = num2 - z;
-                    float num5;
-                    num5 = Mathf.Sqrt(num3 * num3 + num4 * num4);
-                    float num6;
-                    num6 = x * num2 - num * z;
-                    float num7;
+                    z = v3Delta.z;
+                    float xAfterOneSecond;
+                    xAfterOneSecond = v3Delta.x + v3BallVelocity.x;
+                    float zAfterOneSecond;
+                    zAfterOneSecond = v3Delta.z + v3BallVelocity.z;
+                    float velocityX;
+                    velocityX = xAfterOneSecond - x;
+                    float velocityZ;
+                    velocityZ = zAfterOneSecond - z;
+                    float flatSpeed;
+                    flatSpeed = Mathf.Sqrt(velocityX * velocityX + velocityZ * velocityZ);
+                    float cross;
+                    cross = x * zAfterOneSecond - xAfterOneSecond * z;
+                    float discriminant;
                     // Real roots exist only when the ball's flat path passes within 4 ft of the
                     // fielder (16 is 4 squared). Otherwise the result stays infinite.
-                    num7 = 16f * num5 * num5 - num6 * num6;
-                    if (num7 >= 0f)
+                    discriminant = 16f * flatSpeed * flatSpeed - cross * cross;
+                    if (discriminant >= 0f)
                     {
-                        float num8;
+                        float contactTime;
                         // This is the time at which the ball reaches the point on its line nearest
                         // the fielder, measured along its full flat velocity. A ball that is not
                         // moving counts as reached now only when it is within 4 ft.
-                        num8 = (num5 > 0.001f) ? -(x * num3 + z * num4) / (num5 * num5) : ((x * x + z * z <= 16f) ? 0f : float.PositiveInfinity);
-                        result = num8;
+                        contactTime = (flatSpeed > 0.001f) ? -(x * velocityX + z * velocityZ) / (flatSpeed * flatSpeed) : ((x * x + z * z <= 16f) ? 0f : float.PositiveInfinity);
+                        result = contactTime;
                         // A contact time slightly in the past (down to -0.2 s) counts as now.
                         // Anything earlier means the ball has gone by and is treated as never
                         // reaching the fielder.
