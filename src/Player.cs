@@ -252,19 +252,19 @@ public class Player : MonoBehaviour
                     // constants.
                     if (this.ballTrackingType == BallTrackingType.Ground)
                     {
-                        v3Delta -= v3BallDir * 2f;
+                        v3Delta -= v3BallDir * HANDS_OFFSET_LOW_CATCH;
                     }
                     if (this.ballTrackingType == BallTrackingType.Medium)
                     {
-                        v3Delta -= v3BallDir * 1f;
+                        v3Delta -= v3BallDir * HANDS_OFFSET_MED_CATCH;
                     }
                     if (this.ballTrackingType == BallTrackingType.StretchMedium)
                     {
-                        v3Delta -= v3BallDir * 3f;
+                        v3Delta -= v3BallDir * HANDS_OFFSET_STRETCH_CATCH;
                     }
                     if (this.ballTrackingType == BallTrackingType.High)
                     {
-                        v3Delta -= v3BallDir * 1f;
+                        v3Delta -= v3BallDir * HANDS_OFFSET_HIGH_CATCH;
                     }
                     float x;
                     x = v3Delta.x;
@@ -441,15 +441,15 @@ public class Player : MonoBehaviour
                 v3Delta = this.ballToCatch.GetPosAfterTime(this.timeTillOkToCatch) - this.cachedTransform.position;
                 if (this.ballTrackingType == BallTrackingType.Ground)
                 {
-                    v3Delta -= this.currentDirection * 2f;
+                    v3Delta -= this.currentDirection * HANDS_OFFSET_LOW_CATCH;
                 }
                 else if (this.ballTrackingType == BallTrackingType.Medium)
                 {
-                    v3Delta -= this.currentDirection * 1f;
+                    v3Delta -= this.currentDirection * HANDS_OFFSET_MED_CATCH;
                 }
                 else if (this.ballTrackingType == BallTrackingType.StretchMedium)
                 {
-                    v3Delta -= this.currentDirection * 3f;
+                    v3Delta -= this.currentDirection * HANDS_OFFSET_STRETCH_CATCH;
                 }
                 else if (this.ballTrackingType == BallTrackingType.High)
                 {
@@ -1911,14 +1911,14 @@ public class Player : MonoBehaviour
             // For grounders the goal moves 2 ft back toward the fielder's side of the ball, so the
             // low glove meets the ball in front of the feet. StretchMedium takes the default 1 ft
             // offset.
-            original += v3TargetPlayerDir * 2f;
+            original += v3TargetPlayerDir * HANDS_OFFSET_LOW_CATCH;
             break;
         case Player.BallTrackingType.Medium:
-            original += num * v3BallMovingDir * 1f;
+            original += num * v3BallMovingDir * HANDS_OFFSET_MED_CATCH;
             break;
         case Player.BallTrackingType.High:
         default:
-            original += num * v3BallMovingDir * 1f;
+            original += num * v3BallMovingDir * HANDS_OFFSET_HIGH_CATCH;
             break;
         }
         return original;
