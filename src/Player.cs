@@ -387,13 +387,13 @@ public class Player : MonoBehaviour
                     // Fly balls raise hands within 20 ft or 0.7 s of contact. The raise also needs
                     // the 10 ft point of the drop within 20 ft, under 0.7 s, or the ball already
                     // below 14 ft.
-                    if (v3Delta.sqrMagnitude < 400f || timeToBall < 0.7f)
+                    if (v3Delta.sqrMagnitude < 400f || timeToBall < RAISE_HANDS_TIME_TO_GOAL_HIGH)
                     {
                         Vector3 point;
                         point = this.ballToCatch.CurrentLandingPoint(10f);
                         point -= this.cachedTransform.position;
                         point.y = 0f;
-                        if (point.sqrMagnitude < 400f || timeToBall < 0.7f || this.ballToCatch.CurrentPosition().y < 14f)
+                        if (point.sqrMagnitude < 400f || timeToBall < RAISE_HANDS_TIME_TO_GOAL_HIGH || this.ballToCatch.CurrentPosition().y < 14f)
                         {
                             return true;
                         }
@@ -466,7 +466,7 @@ public class Player : MonoBehaviour
                     // Hands come down on a fly ball beyond 25 ft and more than a second away. For
                     // medium and stretch this happens within 15 ft with more than 0.36 s to go.
                     // For grounders it happens beyond 6 ft with more than 0.36 s to go.
-                    if (v3Delta.sqrMagnitude > 625f && num > 1f)
+                    if (v3Delta.sqrMagnitude > 625f && num > LOWER_HANDS_TIME_TO_GOAL_HIGH)
                     {
                         return true;
                     }
@@ -1025,7 +1025,7 @@ public class Player : MonoBehaviour
                     // Catch setup starts one second before contact (TIME_CATCH_SETUP). The
                     // countdown is taken one frame short because this frame's decrement has
                     // already run.
-                    if (num3 <= 1f)
+                    if (num3 <= TIME_CATCH_SETUP)
                     {
                         this.catchingStarted = true;
                         this.timeTillOkToCatch = num3 - Time.deltaTime;
@@ -1603,7 +1603,7 @@ public class Player : MonoBehaviour
         this.StopTrackingBall();
         // The catch counts as finished 0.1 s later (CATCH_FINISH_TIME). IsCatchingFinished waits
         // for this.
-        this.timeCatchingFinishes = Time.time + 0.1f;
+        this.timeCatchingFinishes = Time.time + CATCH_FINISH_TIME;
         this.forcedBallTrackingType = Player.BallTrackingType.None;
     }
 
@@ -1630,9 +1630,9 @@ public class Player : MonoBehaviour
         num = this.ballToCatch.GetMaxElevation();
         // Fly balls are planned to where they drop to 7 ft (TYPICAL_CATCH_HEIGHT), or to ground
         // level when speed is capped.
-        if (num > 7f)
+        if (num > TYPICAL_CATCH_HEIGHT)
         {
-            num = 7f;
+            num = TYPICAL_CATCH_HEIGHT;
         }
         if (bCapTopSpeed)
         {
@@ -1718,9 +1718,9 @@ public class Player : MonoBehaviour
     {
         float num;
         num = this.ballToCatch.GetMaxElevation();
-        if (num > 7f)
+        if (num > TYPICAL_CATCH_HEIGHT)
         {
-            num = 7f;
+            num = TYPICAL_CATCH_HEIGHT;
         }
         Vector3 v3LandingPoint;
         v3LandingPoint = this.ballToCatch.CurrentLandingPoint(num);
@@ -2102,9 +2102,9 @@ public class Player : MonoBehaviour
         maxElevation = this.ballToCatch.GetMaxElevation();
         float height;
         height = maxElevation;
-        if (maxElevation > 7f)
+        if (maxElevation > TYPICAL_CATCH_HEIGHT)
         {
-            height = 7f;
+            height = TYPICAL_CATCH_HEIGHT;
         }
         Vector3 v3LandingPoint;
         v3LandingPoint = this.ballToCatch.CurrentLandingPoint(height);
@@ -2300,9 +2300,9 @@ public class Player : MonoBehaviour
         maxElevation = this.ballToCatch.GetMaxElevation();
         float height;
         height = maxElevation;
-        if (maxElevation > 7f)
+        if (maxElevation > TYPICAL_CATCH_HEIGHT)
         {
-            height = 7f;
+            height = TYPICAL_CATCH_HEIGHT;
         }
         Vector3 v3TargetPos;
         v3TargetPos = this.ballToCatch.CurrentLandingPoint(height);
@@ -3117,9 +3117,9 @@ public class Player : MonoBehaviour
                 this.timeTillOkToCatch = this.TimeToBallContact();
                 // A low catch always allows at least 0.3 s (LOW_CATCH_TIME) for the glove to get
                 // down.
-                if (this.timeTillOkToCatch < 0.3f)
+                if (this.timeTillOkToCatch < LOW_CATCH_TIME)
                 {
-                    this.timeTillOkToCatch = 0.3f;
+                    this.timeTillOkToCatch = LOW_CATCH_TIME;
                 }
                 break;
             }
