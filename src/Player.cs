@@ -401,19 +401,19 @@ public class Player : MonoBehaviour
                     break;
                 case Player.BallTrackingType.Medium:
                     // Medium, stretch and ground catches raise hands in the last 0.36 s.
-                    if (timeToBall < 0.3600000143051148f)
+                    if (timeToBall < 0.36f)
                     {
                         return true;
                     }
                     break;
                 case Player.BallTrackingType.StretchMedium:
-                    if (timeToBall < 0.3600000143051148f)
+                    if (timeToBall < 0.36f)
                     {
                         return true;
                     }
                     break;
                 case Player.BallTrackingType.Ground:
-                    if (timeToBall < 0.3600000143051148f)
+                    if (timeToBall < 0.36f)
                     {
                         return true;
                     }
@@ -472,19 +472,19 @@ public class Player : MonoBehaviour
                     }
                     break;
                 case Player.BallTrackingType.Medium:
-                    if (v3Delta.sqrMagnitude < 225f && num > 0.3600000143051148f)
+                    if (v3Delta.sqrMagnitude < 225f && num > 0.36f)
                     {
                         return true;
                     }
                     break;
                 case Player.BallTrackingType.StretchMedium:
-                    if (v3Delta.sqrMagnitude < 225f && num > 0.3600000143051148f)
+                    if (v3Delta.sqrMagnitude < 225f && num > 0.36f)
                     {
                         return true;
                     }
                     break;
                 case Player.BallTrackingType.Ground:
-                    if (v3Delta.sqrMagnitude > 36f && num > 0.3600000143051148f)
+                    if (v3Delta.sqrMagnitude > 36f && num > 0.36f)
                     {
                         return true;
                     }
