@@ -803,7 +803,7 @@ public class Player : MonoBehaviour
         else
         {
             float num;
-            num = 0.0174532924f * Vector3.Angle(this.currentFacing, this.goalFacing);
+            num = Mathf.Deg2Rad * Vector3.Angle(this.currentFacing, this.goalFacing);
             this.facingTransitionSpeed = num / transitionTime;
             // Facing never turns slower than π rad/s. A 90 degree turn in 0.2 s runs at about 7.9
             // rad/s, while 30 degrees in 0.5 s is raised from 1.05 to π.
@@ -834,7 +834,7 @@ public class Player : MonoBehaviour
             {
                 float a;
                 a = Vector3.Angle(this.currentFacing, this.goalFacing);
-                this.facingTransitionSpeed = 0.0174532924f * a / transitionTime;
+                this.facingTransitionSpeed = Mathf.Deg2Rad * a / transitionTime;
                 if (this.facingTransitionSpeed < Player.ANGULAR_SPEED_MAX)
                 {
                     this.facingTransitionSpeed = Player.ANGULAR_SPEED_MAX;
