@@ -1468,13 +1468,13 @@ public class Player : MonoBehaviour
             // Throw animation starts on the frame the timer crosses 0.4 s (THROW_FIELDING_TIME or
             // TOSS_FIELDING_TIME), so it leads the release by that much. A 1.0 s delay starts it
             // 0.6 s in.
-            if (!this.useToss && this.throwDelayTimer >= 0.4f && this.throwDelayTimer - Time.deltaTime < 0.4f)
+            if (!this.useToss && this.throwDelayTimer >= THROW_FIELDING_TIME && this.throwDelayTimer - Time.deltaTime < THROW_FIELDING_TIME)
             {
                 this.PlayAnimation("Base.FieldingThrow");
                 this.ModelInfo.Animator.CrossFade("Hands.Idle", 0.1f);
                 this.SetFacing(FieldingManager.FielderBasePositions[this.iBaseToThrowTo], 0.4f);
             }
-            else if (this.useToss && this.throwDelayTimer >= 0.4f && this.throwDelayTimer - Time.deltaTime < 0.4f)
+            else if (this.useToss && this.throwDelayTimer >= TOSS_FIELDING_TIME && this.throwDelayTimer - Time.deltaTime < TOSS_FIELDING_TIME)
             {
                 this.PlayAnimation("Base.TossThrow");
                 this.ModelInfo.Animator.CrossFade("Hands.Idle", 0.1f);
@@ -1494,7 +1494,7 @@ public class Player : MonoBehaviour
             }
             break;
         case Player.PlayerState.AboutToThrowBallOnBounceToBase:
-            if (this.throwDelayTimer >= 0.4f && this.throwDelayTimer - Time.deltaTime < 0.4f)
+            if (this.throwDelayTimer >= THROW_FIELDING_TIME && this.throwDelayTimer - Time.deltaTime < THROW_FIELDING_TIME)
             {
                 this.PlayAnimation("Base.FieldingThrow");
                 this.ModelInfo.Animator.CrossFade("Hands.Idle", 0.1f);
@@ -2613,11 +2613,11 @@ public class Player : MonoBehaviour
             Vector3 position;
             position = this.BallCarryingPoint.transform.position;
             float maxSpeed;
-            maxSpeed = 75f;
+            maxSpeed = THROW_BALL_SPEED_SLOW;
             // Throws over 50 ft (2500 is 50 squared) go at 140 ft/s and shorter ones at 75.
             if ((position - pos).sqrMagnitude > 2500f)
             {
-                maxSpeed = 140f;
+                maxSpeed = THROW_BALL_SPEED_FAST;
             }
             List<Vector3> targetPoints;
             targetPoints = new List<Vector3>();
@@ -2741,11 +2741,11 @@ public class Player : MonoBehaviour
             this.useToss = true;
             // A delay under 0.4 s would never cross the 0.4 s mark in Update, so the animation and
             // turn start here instead. The warning is skipped for the fielder at index 1.
-            if (fThrowDelay < 0.4f)
+            if (fThrowDelay < TOSS_FIELDING_TIME)
             {
                 if (this.iFieldingIndex != 1)
                 {
-                    Debug.LogError("ThrowBallToBaseAfterDelay: fThrowDelay(" + fThrowDelay + ") is less than TOSS_FIELDING_TIME(" + 0.4f + ")!");
+                    Debug.LogError("ThrowBallToBaseAfterDelay: fThrowDelay(" + fThrowDelay + ") is less than TOSS_FIELDING_TIME(" + TOSS_FIELDING_TIME + ")!");
                 }
                 this.SetFacing(FieldingManager.FielderBasePositions[iBase], 0.4f);
                 this.PlayAnimation("Base.TossThrow");
@@ -2755,11 +2755,11 @@ public class Player : MonoBehaviour
         else
         {
             this.useToss = false;
-            if (fThrowDelay < 0.4f)
+            if (fThrowDelay < THROW_FIELDING_TIME)
             {
                 if (this.iFieldingIndex != 1)
                 {
-                    Debug.LogError("ThrowBallToBaseAfterDelay: fThrowDelay(" + fThrowDelay + ") is less than THROW_FIELDING_TIME(" + 0.4f + ")!");
+                    Debug.LogError("ThrowBallToBaseAfterDelay: fThrowDelay(" + fThrowDelay + ") is less than THROW_FIELDING_TIME(" + THROW_FIELDING_TIME + ")!");
                 }
                 this.SetFacing(FieldingManager.FielderBasePositions[iBase], 0.4f);
                 this.PlayAnimation("Base.FieldingThrow");
@@ -2778,9 +2778,9 @@ public class Player : MonoBehaviour
         if ((this.cachedTransform.position - FieldingManager.BasePositions[iBase]).sqrMagnitude < 1600f)
         {
             this.useToss = true;
-            if (fThrowDelay < 0.4f)
+            if (fThrowDelay < TOSS_FIELDING_TIME)
             {
-                Debug.LogError("ThrowBallOnBounceToBaseAfterDelay: fThrowDelay(" + fThrowDelay + ") is less than TOSS_FIELDING_TIME(" + 0.4f + ")!");
+                Debug.LogError("ThrowBallOnBounceToBaseAfterDelay: fThrowDelay(" + fThrowDelay + ") is less than TOSS_FIELDING_TIME(" + TOSS_FIELDING_TIME + ")!");
                 this.PlayAnimation("Base.TossThrow");
                 this.ModelInfo.Animator.CrossFade("Hands.Idle", 0.1f);
             }
@@ -2788,9 +2788,9 @@ public class Player : MonoBehaviour
         else
         {
             this.useToss = false;
-            if (fThrowDelay < 0.4f)
+            if (fThrowDelay < THROW_FIELDING_TIME)
             {
-                Debug.LogError("ThrowBallOnBounceToBaseAfterDelay: fThrowDelay(" + fThrowDelay + ") is less than THROW_FIELDING_TIME(" + 0.4f + ")!");
+                Debug.LogError("ThrowBallOnBounceToBaseAfterDelay: fThrowDelay(" + fThrowDelay + ") is less than THROW_FIELDING_TIME(" + THROW_FIELDING_TIME + ")!");
                 this.PlayAnimation("Base.FieldingThrow");
                 this.ModelInfo.Animator.CrossFade("Hands.Idle", 0.1f);
             }
@@ -2832,16 +2832,16 @@ public class Player : MonoBehaviour
             Vector3 v3BallLanding;
             v3BallLanding = FieldingManager.FielderBasePositions[baseIndex];
             // Good throws are aimed to arrive at 4 ft (THROW_TO_BASE_OR_FIELDER_CATCH_HEIGHT).
-            v3BallLanding.y = 4f;
+            v3BallLanding.y = THROW_TO_BASE_OR_FIELDER_CATCH_HEIGHT;
             float num;
             num = Random.Range(0f, 1f);
             // Bad throws happen 7% of the time or when forced. Slow (75) throws sail high to 6.5
             // ft. Otherwise 80% go low at 1 ft and the rest high.
-            if (num < 0.07f || forceBadThrow)
+            if (num < BAD_THROW_CHANCE_ON_NON_ERROR_THROW_TO_BASE || forceBadThrow)
             {
-                if (speed == 75f)
+                if (speed == THROW_BALL_SPEED_SLOW)
                 {
-                    v3BallLanding.y = 6.5f;
+                    v3BallLanding.y = HIGH_THROW_Y_CATCH_HEIGHT;
                 }
                 else if (Random.Range(0f, 1f) < 0.8f)
                 {
@@ -2849,7 +2849,7 @@ public class Player : MonoBehaviour
                 }
                 else
                 {
-                    v3BallLanding.y = 6.5f;
+                    v3BallLanding.y = HIGH_THROW_Y_CATCH_HEIGHT;
                 }
             }
             this.ThrowBallToPositionNow(v3BallLanding, speed);
