@@ -2267,7 +2267,7 @@ public class Player : MonoBehaviour
     public void ChaseAndRetrieveBallAfterErrorDelay(Ball ball)
     {
         this.state = Player.PlayerState.ChaseBallAfterDelay;
-        this.chasingDelay = 0.9f;
+        this.chasingDelay = ERROR_RECOVERY_DELAY;
         this.ballToCatch = ball;
         this.SetFacing(Player.FacingState.FaceRunDirection, 0.2f);
         this.StopTrackingBall();
@@ -2943,17 +2943,17 @@ public class Player : MonoBehaviour
         }
         // The target is 2 ft (ERROR_BALL_DISTANCE) from the ball. It rolls there at 10 ft/s, or 14
         // when it should roll especially far.
-        vector.x *= 2f;
-        vector.z *= 2f;
+        vector.x *= ERROR_BALL_DISTANCE;
+        vector.z *= ERROR_BALL_DISTANCE;
         vector += this.ballToCatch.CurrentPosition();
         float num2;
         if (bRollEspeciallyFar)
         {
-            num2 = 14f;
+            num2 = ERROR_BALL_SPEED_FAR;
         }
         else
         {
-            num2 = 10f;
+            num2 = ERROR_BALL_SPEED_NORMAL;
         }
         List<Vector3> targetPoints;
         targetPoints = new List<Vector3>();
