@@ -1662,12 +1662,12 @@ public class Player : MonoBehaviour
             a2.y = 0f;
             float magnitude;
             magnitude = a2.magnitude;
-            if (magnitude < num2 + 2.5f)
+            if (magnitude < num2 + CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP)
             {
-                if (magnitude > 2.5f)
+                if (magnitude > CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP)
                 {
                     float num3;
-                    num3 = magnitude - 2.5f;
+                    num3 = magnitude - CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP;
                     float num4;
                     num4 = num3 / magnitude;
                     a2 *= num4;
@@ -2464,11 +2464,11 @@ public class Player : MonoBehaviour
         float num2;
         if (bPrimaryOutfielder)
         {
-            num2 = 2.5f;
+            num2 = CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP;
         }
         else
         {
-            num2 = 40f;
+            num2 = FAR_DISTANCE_FROM_WALL_WHERE_SECONDARY_PLAYER_SHOULD_STOP;
         }
         if (num > num2)
         {
@@ -2522,7 +2522,7 @@ public class Player : MonoBehaviour
         float num;
         num = a.magnitude;
         float num2;
-        num2 = 2.5f;
+        num2 = CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP;
         if (num > num2)
         {
             float num3;
