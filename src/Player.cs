@@ -661,7 +661,7 @@ public class Player : MonoBehaviour
             this.goalSpeed = speed;
             this.currentAccel = accel;
             // Every new run resets deceleration to the standard 30 ft/s².
-            this.currentDecel = 30f;
+            this.currentDecel = FRICTION_FEET_PER_SECOND_TO_A_STOP;
             this.goalDirection = (goal - this.cachedTransform.position).normalized;
             this.shouldDecelToGoal = shouldDecelToGoal;
             this.shouldStopAtGoal = shouldStopAtGoal;
@@ -775,13 +775,13 @@ public class Player : MonoBehaviour
             this.currentSpeed = 0f;
             this.currentRunningTaskFinished = true;
         }
-        this.StopRunning(30f);
+        this.StopRunning(FRICTION_FEET_PER_SECOND_TO_A_STOP);
     }
 
     protected void StopRunningGradual()
     {
         // A gradual stop brakes at 10 ft/s² but counts the task as finished right away.
-        this.StopRunning(10f);
+        this.StopRunning(FRICTION_FEET_PER_SECOND_TO_A_STOP_GRADUAL);
         this.currentRunningTaskFinished = true;
     }
     
