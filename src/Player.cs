@@ -455,8 +455,8 @@ public class Player : MonoBehaviour
                 {
                     v3Delta = this.ballToCatch.CurrentPosition() - this.cachedTransform.position;
                 }
-                float num;
-                num = this.TimeToBallContact();
+                float timeToBall;
+                timeToBall = this.TimeToBallContact();
                 v3Delta.y = 0f;
                 Player.BallTrackingType type;
                 type = this.ballTrackingType;
@@ -466,25 +466,25 @@ public class Player : MonoBehaviour
                     // Hands come down on a fly ball beyond 25 ft and more than a second away. For
                     // medium and stretch this happens within 15 ft with more than 0.36 s to go.
                     // For grounders it happens beyond 6 ft with more than 0.36 s to go.
-                    if (v3Delta.sqrMagnitude > 625f && num > LOWER_HANDS_TIME_TO_GOAL_HIGH)
+                    if (v3Delta.sqrMagnitude > 625f && timeToBall > LOWER_HANDS_TIME_TO_GOAL_HIGH)
                     {
                         return true;
                     }
                     break;
                 case Player.BallTrackingType.Medium:
-                    if (v3Delta.sqrMagnitude < 225f && num > 0.36f)
+                    if (v3Delta.sqrMagnitude < 225f && timeToBall > 0.36f)
                     {
                         return true;
                     }
                     break;
                 case Player.BallTrackingType.StretchMedium:
-                    if (v3Delta.sqrMagnitude < 225f && num > 0.36f)
+                    if (v3Delta.sqrMagnitude < 225f && timeToBall > 0.36f)
                     {
                         return true;
                     }
                     break;
                 case Player.BallTrackingType.Ground:
-                    if (v3Delta.sqrMagnitude > 36f && num > 0.36f)
+                    if (v3Delta.sqrMagnitude > 36f && timeToBall > 0.36f)
                     {
                         return true;
                     }
@@ -528,14 +528,14 @@ public class Player : MonoBehaviour
 
     public virtual void SetBodyType(EBodyType type)
     {
-        int num;
-        num = (int)type;
+        int bodyTypeIndex;
+        bodyTypeIndex = (int)type;
         // Body types past the end of the list fall back to the last one.
-        if (num >= this.BodyTypeModels.Count)
+        if (bodyTypeIndex >= this.BodyTypeModels.Count)
         {
-            num = this.BodyTypeModels.Count - 1;
+            bodyTypeIndex = this.BodyTypeModels.Count - 1;
         }
-        if (this.currentBodyTypeIndex != num)
+        if (this.currentBodyTypeIndex != bodyTypeIndex)
         {
             if (this.ModelInfo != null)
             {
@@ -544,9 +544,9 @@ public class Player : MonoBehaviour
                 this.PlayAnimation("Base.Idle");
                 this.ModelInfo.gameObject.SetActive(false);
             }
-            this.ModelInfo = this.BodyTypeModels[num];
+            this.ModelInfo = this.BodyTypeModels[bodyTypeIndex];
             this.ModelInfo.gameObject.SetActive(true);
-            this.currentBodyTypeIndex = num;
+            this.currentBodyTypeIndex = bodyTypeIndex;
             this.PlayAnimation("Base.Idle");
             // Hat, glove and ball carry point move onto the new model's attach points.
             this.UpdateAccessories();
@@ -647,11 +647,11 @@ public class Player : MonoBehaviour
 
     public void RunTo(Vector3 goal, float speed, float accel, float delaySec, bool shouldDecelToGoal = false, bool shouldStopAtGoal = false)
     {
-        Vector3 a;
-        a = goal - this.cachedTransform.position;
+        Vector3 v3Delta;
+        v3Delta = goal - this.cachedTransform.position;
         // A goal within about 0.03 ft is reached by snapping to it. The existing running task,
         // speed and flags are left unchanged.
-        if (a.sqrMagnitude < 0.001f)
+        if (v3Delta.sqrMagnitude < 0.001f)
         {
             this.cachedTransform.position = goal;
         }
@@ -717,18 +717,18 @@ public class Player : MonoBehaviour
             this.currentDirection = Vector3.RotateTowards(this.currentDirection, this.goalDirection, maxRadiansDelta, 0f);
             this.currentDirection.Normalize();
         }
-        float num;
-        num = this.currentSpeed * deltaTime;
+        float stepDistance;
+        stepDistance = this.currentSpeed * deltaTime;
         Vector3 position;
         position = this.cachedTransform.position;
         position.y = 0f;
         if (this.shouldDecelToGoal)
         {
-            float num2;
+            float stoppingDistance;
             // Stopping distance with a small margin: v(v - 2) / (2 · decel). At 35 ft/s and decel
             // 30 this is 35 · 33 / 60 ≈ 19.3 ft, so braking starts that far from the goal.
-            num2 = this.currentSpeed * (this.currentSpeed - 2f) / this.currentDecel / 2f;
-            if ((position - this.goalPos).sqrMagnitude <= num2 * num2)
+            stoppingDistance = this.currentSpeed * (this.currentSpeed - 2f) / this.currentDecel / 2f;
+            if ((position - this.goalPos).sqrMagnitude <= stoppingDistance * stoppingDistance)
             {
                 this.StopRunning(this.currentDecel);
             }
@@ -737,20 +737,20 @@ public class Player : MonoBehaviour
         // Arrival means being within two frames of travel of the goal. At 35 ft/s with a 0.02 s
         // step that is 1.4 ft. Without the decel or stop flag the task is only marked finished and
         // the fielder keeps moving.
-        if ((position - this.goalPos).sqrMagnitude <= num * num * 4f)
+        if ((position - this.goalPos).sqrMagnitude <= stepDistance * stepDistance * 4f)
         {
             if (this.shouldDecelToGoal || this.shouldStopAtGoal)
             {
                 this.cachedTransform.position = this.goalPos;
                 this.StopRunning(true);
-                num = 0f;
+                stepDistance = 0f;
             }
             this.currentRunningTaskFinished = true;
         }
-        if (num != 0f)
+        if (stepDistance != 0f)
         {
             Vector3 position2;
-            position2 = this.cachedTransform.position + this.currentDirection * num;
+            position2 = this.cachedTransform.position + this.currentDirection * stepDistance;
             this.cachedTransform.position = position2;
         }
         // The heading is re-aimed at the goal every step so drift and turn limits do not leave the
@@ -802,9 +802,9 @@ public class Player : MonoBehaviour
         }
         else
         {
-            float num;
-            num = Mathf.Deg2Rad * Vector3.Angle(this.currentFacing, this.goalFacing);
-            this.facingTransitionSpeed = num / transitionTime;
+            float angleRadians;
+            angleRadians = Mathf.Deg2Rad * Vector3.Angle(this.currentFacing, this.goalFacing);
+            this.facingTransitionSpeed = angleRadians / transitionTime;
             // Facing never turns slower than π rad/s. A 90 degree turn in 0.2 s runs at about 7.9
             // rad/s, while 30 degrees in 0.5 s is raised from 1.05 to π.
             if (this.facingTransitionSpeed < Player.ANGULAR_SPEED_MAX)
@@ -832,9 +832,9 @@ public class Player : MonoBehaviour
             }
             else
             {
-                float a;
-                a = Vector3.Angle(this.currentFacing, this.goalFacing);
-                this.facingTransitionSpeed = Mathf.Deg2Rad * a / transitionTime;
+                float angleDegrees;
+                angleDegrees = Vector3.Angle(this.currentFacing, this.goalFacing);
+                this.facingTransitionSpeed = Mathf.Deg2Rad * angleDegrees / transitionTime;
                 if (this.facingTransitionSpeed < Player.ANGULAR_SPEED_MAX)
                 {
                     this.facingTransitionSpeed = Player.ANGULAR_SPEED_MAX;
@@ -936,25 +936,25 @@ public class Player : MonoBehaviour
                 return;
             }
             v3TargetPos.Normalize();
-            float a;
+            float headTurn;
             // Head turn is the angle to the ball over 90 degrees, capped at 1. The sign comes from
             // the cross product: positive when the ball is to the right of the goal facing.
-            a = Vector3.Angle(this.goalFacing, v3TargetPos) / 90f;
-            if (a > 1f)
+            headTurn = Vector3.Angle(this.goalFacing, v3TargetPos) / 90f;
+            if (headTurn > 1f)
             {
-                a = 1f;
+                headTurn = 1f;
             }
-            float num;
-            num = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross(this.goalFacing, v3TargetPos)));
+            float headSide;
+            headSide = Mathf.Sign(Vector3.Dot(Vector3.up, Vector3.Cross(this.goalFacing, v3TargetPos)));
             // With hands up for a catch, the head looks straight ahead and the head layer is
             // switched off.
             if (this.wantsToCatch && this.handsRaised)
             {
-                a = 0f;
-                num = 1f;
+                headTurn = 0f;
+                headSide = 1f;
             }
-            this.headAngle = a * num;
-            this.ModelInfo.Animator.SetLayerWeight(2, a);
+            this.headAngle = headTurn * headSide;
+            this.ModelInfo.Animator.SetLayerWeight(2, headTurn);
             // Start animations play only when the angle crosses the 0.05 dead zone. Staying on one
             // side does not restart the clip every frame.
             if (this.headAngle > 0.05f)
@@ -982,16 +982,16 @@ public class Player : MonoBehaviour
                     Vector3 v3Delta;
                     v3Delta = this.ballToCatch.CurrentPosition() - this.cachedTransform.position;
                     v3Delta.y = 0f;
-                    float num2;
-                    num2 = this.TimeToBallContact();
+                    float timeToContact;
+                    timeToContact = this.TimeToBallContact();
                     Player.BallTrackingType trackingType;
-                    trackingType = this.DetermineCurrentBallTrackingType(num2);
+                    trackingType = this.DetermineCurrentBallTrackingType(timeToContact);
                     // While hands are down the catch style is re-evaluated every frame. Once they
                     // are up it stays fixed until they come down.
                     if (!this.handsRaised)
                     {
                         this.ballTrackingType = trackingType;
-                        if (this.WantToRaiseHands(num2))
+                        if (this.WantToRaiseHands(timeToContact))
                         {
                             this.RaiseHands();
                             // Grounders and medium balls are taken standing, so the fielder brakes
@@ -1019,16 +1019,16 @@ public class Player : MonoBehaviour
             {
                 if (!this.catchingStarted)
                 {
-                    float num3;
-                    num3 = this.TimeToBallContact();
-                    this.ballTrackingType = this.DetermineCurrentBallTrackingType(num3);
+                    float timeToContact;
+                    timeToContact = this.TimeToBallContact();
+                    this.ballTrackingType = this.DetermineCurrentBallTrackingType(timeToContact);
                     // Catch setup starts one second before contact (TIME_CATCH_SETUP). The
                     // countdown is taken one frame short because this frame's decrement has
                     // already run.
-                    if (num3 <= TIME_CATCH_SETUP)
+                    if (timeToContact <= TIME_CATCH_SETUP)
                     {
                         this.catchingStarted = true;
-                        this.timeTillOkToCatch = num3 - Time.deltaTime;
+                        this.timeTillOkToCatch = timeToContact - Time.deltaTime;
                         // The ball's flat position at setup is remembered so the fielder can later
                         // square up to where it was seen, not to where it has moved.
                         this.catchFacing = this.ballToCatch.CurrentPosition();
@@ -1037,13 +1037,13 @@ public class Player : MonoBehaviour
                 }
                 else if (!this.handsRaised)
                 {
-                    float num4;
-                    num4 = this.TimeToBallContact();
+                    float timeToContact;
+                    timeToContact = this.TimeToBallContact();
                     // The countdown is only ever shortened. A ball that arrives sooner than first
                     // predicted is never missed by waiting.
-                    if (num4 < this.timeTillOkToCatch)
+                    if (timeToContact < this.timeTillOkToCatch)
                     {
-                        this.timeTillOkToCatch = num4;
+                        this.timeTillOkToCatch = timeToContact;
                     }
                     // Within 0.5 s of contact the catch style is frozen, so the chosen animation
                     // does not flip at the last moment.
