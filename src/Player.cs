@@ -1626,52 +1626,52 @@ public class Player : MonoBehaviour
     private void InitCatchBallRunning(bool bCapTopSpeed)
     {
         this.forcedBallTrackingType = Player.BallTrackingType.High;
-        float num;
-        num = this.ballToCatch.GetMaxElevation();
+        float height;
+        height = this.ballToCatch.GetMaxElevation();
         // Fly balls are planned to where they drop to 7 ft (TYPICAL_CATCH_HEIGHT), or to ground
         // level when speed is capped.
-        if (num > TYPICAL_CATCH_HEIGHT)
+        if (height > TYPICAL_CATCH_HEIGHT)
         {
-            num = TYPICAL_CATCH_HEIGHT;
+            height = TYPICAL_CATCH_HEIGHT;
         }
         if (bCapTopSpeed)
         {
-            num = 0f;
+            height = 0f;
         }
         Vector3 v3LandingPoint;
-        v3LandingPoint = this.ballToCatch.CurrentLandingPoint(num);
+        v3LandingPoint = this.ballToCatch.CurrentLandingPoint(height);
         v3LandingPoint.y = 0f;
         // The target moves 1 ft farther from the field origin so the fielder ends up slightly
         // behind the ball.
         v3LandingPoint += v3LandingPoint.normalized * 1f;
-        Vector3 a;
-        a = v3LandingPoint - this.cachedTransform.position;
-        a.y = 0f;
-        float num2;
-        num2 = a.magnitude;
+        Vector3 v3ToLanding;
+        v3ToLanding = v3LandingPoint - this.cachedTransform.position;
+        v3ToLanding.y = 0f;
+        float distance;
+        distance = v3ToLanding.magnitude;
         // For a landing point with negative x or z, a wall closer than the target plus 2.5 ft
         // makes the fielder stop 2.5 ft short of the wall along the path. A wall already within
         // 2.5 ft keeps the fielder in place.
         if (v3LandingPoint.x < 0f || v3LandingPoint.z < 0f)
         {
             Vector3 wallPosFromPlayerPosition;
-            wallPosFromPlayerPosition = FieldingManager.GetWallPosFromPlayerPosition(this.cachedTransform.position, a);
+            wallPosFromPlayerPosition = FieldingManager.GetWallPosFromPlayerPosition(this.cachedTransform.position, v3ToLanding);
             wallPosFromPlayerPosition.y = this.cachedTransform.position.y;
-            Vector3 a2;
-            a2 = wallPosFromPlayerPosition - this.cachedTransform.position;
-            a2.y = 0f;
-            float magnitude;
-            magnitude = a2.magnitude;
-            if (magnitude < num2 + CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP)
+            Vector3 v3ToWall;
+            v3ToWall = wallPosFromPlayerPosition - this.cachedTransform.position;
+            v3ToWall.y = 0f;
+            float wallDistance;
+            wallDistance = v3ToWall.magnitude;
+            if (wallDistance < distance + CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP)
             {
-                if (magnitude > CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP)
+                if (wallDistance > CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP)
                 {
-                    float num3;
-                    num3 = magnitude - CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP;
-                    float num4;
-                    num4 = num3 / magnitude;
-                    a2 *= num4;
-                    v3LandingPoint = this.cachedTransform.position + a2;
+                    float stopDistance;
+                    stopDistance = wallDistance - CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP;
+                    float scale;
+                    scale = stopDistance / wallDistance;
+                    v3ToWall *= scale;
+                    v3LandingPoint = this.cachedTransform.position + v3ToWall;
                 }
                 else
                 {
@@ -1679,20 +1679,20 @@ public class Player : MonoBehaviour
                 }
             }
         }
-        float num5;
-        num5 = this.ballToCatch.GetRemainingTimeToLanding();
+        float timeAvailable;
+        timeAvailable = this.ballToCatch.GetRemainingTimeToLanding();
         // Speed is set so the fielder arrives a second before landing, with a floor of 0.1 s. For
         // example, 60 ft with 3 s to landing gives 30 ft/s, and the minimum is 5 ft/s.
-        num5 -= 1f;
-        if (num5 < 0.1f)
+        timeAvailable -= 1f;
+        if (timeAvailable < 0.1f)
         {
-            num5 = 0.1f;
+            timeAvailable = 0.1f;
         }
-        float num6;
-        num6 = num2 / num5;
-        if (num6 < 5f)
+        float speed;
+        speed = distance / timeAvailable;
+        if (speed < 5f)
         {
-            num6 = 5f;
+            speed = 5f;
         }
         float accel;
         accel = 35f;
@@ -1700,40 +1700,40 @@ public class Player : MonoBehaviour
         // speed, drop to a third so the approach looks half-hearted.
         if (bCapTopSpeed)
         {
-            if (num6 > 12f)
+            if (speed > 12f)
             {
-                num6 = 12f;
+                speed = 12f;
             }
             else
             {
-                num6 *= 0.33f;
+                speed *= 0.33f;
                 this.currentSpeed *= 0.33f;
             }
             accel = 12f;
         }
-        this.RunTo(v3LandingPoint, num6, accel, 0f, true, false);
+        this.RunTo(v3LandingPoint, speed, accel, 0f, true, false);
     }
 
     private void InitMoveALittleTowardCatchingBallRunning()
     {
-        float num;
-        num = this.ballToCatch.GetMaxElevation();
-        if (num > TYPICAL_CATCH_HEIGHT)
+        float height;
+        height = this.ballToCatch.GetMaxElevation();
+        if (height > TYPICAL_CATCH_HEIGHT)
         {
-            num = TYPICAL_CATCH_HEIGHT;
+            height = TYPICAL_CATCH_HEIGHT;
         }
         Vector3 v3LandingPoint;
-        v3LandingPoint = this.ballToCatch.CurrentLandingPoint(num);
+        v3LandingPoint = this.ballToCatch.CurrentLandingPoint(height);
         // The target is halfway between the fielder and the landing point, kept at non-negative x
         // and z. The speed never exceeds 12 ft/s.
         v3LandingPoint += this.cachedTransform.position;
         v3LandingPoint *= 0.5f;
         v3LandingPoint.y = 0f;
-        Vector3 a;
-        a = v3LandingPoint - this.cachedTransform.position;
-        a.y = 0f;
-        float num2;
-        num2 = a.magnitude;
+        Vector3 v3ToLanding;
+        v3ToLanding = v3LandingPoint - this.cachedTransform.position;
+        v3ToLanding.y = 0f;
+        float distance;
+        distance = v3ToLanding.magnitude;
         if (v3LandingPoint.x < 0f)
         {
             v3LandingPoint.x = 0f;
@@ -1742,27 +1742,27 @@ public class Player : MonoBehaviour
         {
             v3LandingPoint.z = 0f;
         }
-        float num3;
-        num3 = this.ballToCatch.GetRemainingTimeToLanding();
-        num3 -= 1f;
-        if (num3 < 0.1f)
+        float timeAvailable;
+        timeAvailable = this.ballToCatch.GetRemainingTimeToLanding();
+        timeAvailable -= 1f;
+        if (timeAvailable < 0.1f)
         {
-            num3 = 0.1f;
+            timeAvailable = 0.1f;
         }
-        float num4;
-        num4 = num2 / num3;
-        if (num4 < 5f)
+        float speed;
+        speed = distance / timeAvailable;
+        if (speed < 5f)
         {
-            num4 = 5f;
+            speed = 5f;
         }
         float accel;
         accel = 35f;
-        if (num4 > 12f)
+        if (speed > 12f)
         {
-            num4 = 12f;
+            speed = 12f;
         }
         accel = 12f;
-        this.RunTo(v3LandingPoint, num4, accel, 0f, true, false);
+        this.RunTo(v3LandingPoint, speed, accel, 0f, true, false);
     }
 
     private void UpdateCatchBallRunning(float deltaTime, bool bCapTopSpeed)
@@ -1800,45 +1800,45 @@ public class Player : MonoBehaviour
         Vector3 v3BallVelocity;
         v3BallVelocity = this.ballToCatch.CurrentVelocity();
         v3BallVelocity.y = 0f;
-        float num;
+        float timeToIntercept;
         // Time is the ball's flat travel to the intercept over its flat speed. The goal is then
         // re-read from the real trajectory at that time, so slowing is included.
-        num = (ballStartPosition - ballEndPosition).magnitude / v3BallVelocity.magnitude;
-        ballEndPosition = this.ballToCatch.GetPosAfterTime(num);
+        timeToIntercept = (ballStartPosition - ballEndPosition).magnitude / v3BallVelocity.magnitude;
+        ballEndPosition = this.ballToCatch.GetPosAfterTime(timeToIntercept);
         ballEndPosition.y = 0f;
         ballEndPosition = this.OffsetGoalByHandsPositionForPickingUp(ballEndPosition);
         Vector3 delta;
         delta = ballEndPosition - this.cachedTransform.position;
         delta.y = 0f;
-        float num2;
-        num2 = delta.magnitude;
-        float num3;
+        float distance;
+        distance = delta.magnitude;
+        float timeAvailable;
         // The fielder aims to get there a second early (floored at 0.1 s) and never plans slower
         // than 5 ft/s.
-        num3 = num - 1f;
-        if (num3 < 0.1f)
+        timeAvailable = timeToIntercept - 1f;
+        if (timeAvailable < 0.1f)
         {
-            num3 = 0.1f;
+            timeAvailable = 0.1f;
         }
-        float num4;
-        num4 = num2 / num3;
-        if (num4 < 5f)
+        float speed;
+        speed = distance / timeAvailable;
+        if (speed < 5f)
         {
-            num4 = 5f;
+            speed = 5f;
         }
         // When feigning, the fielder runs at no more than 35 ft/s with gentle acceleration and
         // does not stop at the point, so the chase only looks real.
-        if (bOverrideToInfielderFeigningDirection && num4 > 35f)
+        if (bOverrideToInfielderFeigningDirection && speed > 35f)
         {
-            num4 = 35f;
+            speed = 35f;
         }
         if (!bOverrideToInfielderFeigningDirection)
         {
-            this.RunTo(ballEndPosition, num4, 35f, 0f, false, true);
+            this.RunTo(ballEndPosition, speed, 35f, 0f, false, true);
         }
         else
         {
-            this.RunTo(ballEndPosition, num4, 12f, 0f, false, false);
+            this.RunTo(ballEndPosition, speed, 12f, 0f, false, false);
         }
     }
     
@@ -1895,15 +1895,15 @@ public class Player : MonoBehaviour
         v3TargetPlayerDir = this.cachedTransform.position - this.ballToCatch.CurrentPosition();
         v3TargetPlayerDir.y = 0f;
         v3TargetPlayerDir.Normalize();
-        float a;
+        float angleToPlayer;
         // When the player is behind the ball (more than 120 degrees from its travel direction),
         // the medium and high offset is applied against the ball's motion instead of with it.
-        a = Vector3.Angle(v3BallMovingDir, v3TargetPlayerDir);
-        float num;
-        num = 1f;
-        if (a > 120f)
+        angleToPlayer = Vector3.Angle(v3BallMovingDir, v3TargetPlayerDir);
+        float offsetSign;
+        offsetSign = 1f;
+        if (angleToPlayer > 120f)
         {
-            num = -1f;
+            offsetSign = -1f;
         }
         switch (this.ballTrackingType)
         {
@@ -1914,11 +1914,11 @@ public class Player : MonoBehaviour
             original += v3TargetPlayerDir * HANDS_OFFSET_LOW_CATCH;
             break;
         case Player.BallTrackingType.Medium:
-            original += num * v3BallMovingDir * HANDS_OFFSET_MED_CATCH;
+            original += offsetSign * v3BallMovingDir * HANDS_OFFSET_MED_CATCH;
             break;
         case Player.BallTrackingType.High:
         default:
-            original += num * v3BallMovingDir * HANDS_OFFSET_HIGH_CATCH;
+            original += offsetSign * v3BallMovingDir * HANDS_OFFSET_HIGH_CATCH;
             break;
         }
         return original;
@@ -1928,18 +1928,18 @@ public class Player : MonoBehaviour
     {
         Vector3 ballEndPosition;
         ballEndPosition = TrajectoryManager.Calculate2DIntersectionPoint(this.ballToCatch.CurrentPosition(), this.ballToCatch.CurrentVelocity(), this.transform.position, FieldingManager.v3FielderDirectionForHardGrounder);
-        float num;
-        num = (this.ballToCatch.CurrentPosition() - ballEndPosition).magnitude / this.ballToCatch.CurrentVelocity().magnitude;
-        ballEndPosition = this.ballToCatch.GetPosAfterTime(num);
+        float timeToIntercept;
+        timeToIntercept = (this.ballToCatch.CurrentPosition() - ballEndPosition).magnitude / this.ballToCatch.CurrentVelocity().magnitude;
+        ballEndPosition = this.ballToCatch.GetPosAfterTime(timeToIntercept);
         ballEndPosition.y = 0f;
         bool flag;
         flag = false;
         ballEndPosition = this.OffsetGoalByHandsPositionForPickingUp(ballEndPosition);
-        Vector3 a;
-        a = ballEndPosition - this.cachedTransform.position;
-        a.y = 0f;
-        float num2;
-        num2 = a.magnitude;
+        Vector3 v3ToGoal;
+        v3ToGoal = ballEndPosition - this.cachedTransform.position;
+        v3ToGoal.y = 0f;
+        float distance;
+        distance = v3ToGoal.magnitude;
         if (!force)
         {
             if (this.handsRaised)
@@ -1955,68 +1955,68 @@ public class Player : MonoBehaviour
             Vector3 v3Delta;
             v3Delta = this.ballToCatch.CurrentPosition() - ballEndPosition;
             v3Delta.y = 0f;
-            float sqrMagnitude;
-            sqrMagnitude = v3Delta.sqrMagnitude;
+            float newGoalSqrDistance;
+            newGoalSqrDistance = v3Delta.sqrMagnitude;
             v3Delta = this.ballToCatch.CurrentPosition() - this.goalPos;
             v3Delta.y = 0f;
-            float sqrMagnitude2;
-            sqrMagnitude2 = v3Delta.sqrMagnitude;
+            float currentGoalSqrDistance;
+            currentGoalSqrDistance = v3Delta.sqrMagnitude;
             // If the new intercept is farther from the ball than the current goal, the current
             // goal is kept. This stops the target from sliding away as the ball moves.
-            if (sqrMagnitude > sqrMagnitude2)
+            if (newGoalSqrDistance > currentGoalSqrDistance)
             {
                 return;
             }
         }
-        float num3;
+        float timeAvailable;
         // Required speed leaves half a second to set up at the intercept. With no time left the
         // fielder simply runs at 35.
-        num3 = num + -0.5f;
-        float num4;
-        if (num3 > 0f)
+        timeAvailable = timeToIntercept + -0.5f;
+        float speed;
+        if (timeAvailable > 0f)
         {
-            num4 = num2 / num3;
+            speed = distance / timeAvailable;
         }
         else
         {
-            num4 = 35f;
+            speed = 35f;
         }
-        if (num4 > 35f)
+        if (speed > 35f)
         {
-            num4 = 35f;
+            speed = 35f;
         }
         // When the fielder would arrive with speed to spare, the intercept is moved earlier in 10%
         // steps of the ball's travel time, up to 8 times. It stops when the needed speed would
         // reach 28 ft/s or the time runs out. With 2 s this tries 1.8 s, 1.6 s and so on.
-        if (num4 < 28f && !flag)
+        if (speed < 28f && !flag)
         {
             Vector3 v3AltEndPos;
             v3AltEndPos = ballEndPosition;
             for (int i = 0; i < 8; i++)
             {
-                num3 = num - num * 0.1f * (i + 1f);
-                v3AltEndPos = this.ballToCatch.GetPosAfterTime(num3);
+                timeAvailable = timeToIntercept - timeToIntercept * 0.1f * (i + 1f);
+                v3AltEndPos = this.ballToCatch.GetPosAfterTime(timeAvailable);
                 v3AltEndPos.y = 0f;
                 v3AltEndPos = this.OffsetGoalByHandsPositionForPickingUp(v3AltEndPos);
-                a = v3AltEndPos - this.cachedTransform.position;
-                a.y = 0f;
-                num2 = a.magnitude;
-                num3 -= 0.5f;
-                if (num3 <= 0f)
+                v3ToGoal = v3AltEndPos - this.cachedTransform.position;
+                v3ToGoal.y = 0f;
+                distance = v3ToGoal.magnitude;
+                timeAvailable -= 0.5f;
+                if (timeAvailable <= 0f)
                 {
                     break;
                 }
-                float num5;
-                num5 = num2 / num3;
-                if (num5 >= 28f)
+                float altSpeed;
+                altSpeed = distance / timeAvailable;
+                if (altSpeed >= 28f)
                 {
                     break;
                 }
                 ballEndPosition = v3AltEndPos;
-                num4 = num5;
-                if (num4 > 35f)
+                speed = altSpeed;
+                if (speed > 35f)
                 {
-                    num4 = 35f;
+                    speed = 35f;
                 }
             }
         }
@@ -2024,13 +2024,13 @@ public class Player : MonoBehaviour
         accel = 35f;
         if (bCapTopSpeed)
         {
-            if (num4 > 12f)
+            if (speed > 12f)
             {
-                num4 = 12f;
+                speed = 12f;
             }
             accel = 12f;
         }
-        this.RunTo(ballEndPosition, num4, accel, 0f, false, true);
+        this.RunTo(ballEndPosition, speed, accel, 0f, false, true);
     }
     
     /// <summary>
@@ -2038,11 +2038,11 @@ public class Player : MonoBehaviour
     /// </summary>
     private Vector3 CalculateBallFieldingPosition(Ball ball, Vector3 fielderPos, float fielderSpeed)
     {
-        Vector3 vector;
-        vector = ball.CurrentPosition();
-        vector.y = 0f;
+        Vector3 v3BallPos;
+        v3BallPos = ball.CurrentPosition();
+        v3BallPos.y = 0f;
         Vector3 result;
-        result = (vector + fielderPos) / 2f;
+        result = (v3BallPos + fielderPos) / 2f;
         result.y = 0f;
         Vector3 v3BallVelocity;
         v3BallVelocity = ball.CurrentVelocity();
@@ -2051,12 +2051,12 @@ public class Player : MonoBehaviour
         i = 0;
         while (i < 10)
         {
-            float num;
+            float runTime;
             // Fixed-point search run ten times. Each pass takes the fielder's run time to the
             // current guess, then predicts the rolling ball at that time with a slowing term (p +
             // v·t − 0.15·v·t²), starting from the midpoint.
-            num = (fielderPos - result).magnitude / fielderSpeed;
-            result = vector + v3BallVelocity * num - v3BallVelocity * 0.15f * num * num;
+            runTime = (fielderPos - result).magnitude / fielderSpeed;
+            result = v3BallPos + v3BallVelocity * runTime - v3BallVelocity * 0.15f * runTime * runTime;
             result.y = 0f;
             i++;
         }
@@ -2109,33 +2109,33 @@ public class Player : MonoBehaviour
         Vector3 v3LandingPoint;
         v3LandingPoint = this.ballToCatch.CurrentLandingPoint(height);
         v3LandingPoint.y = 0f;
-        Vector3 a;
-        a = v3LandingPoint - this.transform.position;
-        a.y = 0f;
-        float num;
-        num = a.magnitude;
+        Vector3 v3ToLanding;
+        v3ToLanding = v3LandingPoint - this.transform.position;
+        v3ToLanding.y = 0f;
+        float distance;
+        distance = v3ToLanding.magnitude;
         // A backup within 50 ft of the landing point gets a target speed of zero and stays put.
         // Farther away he paces to the landing time, at no more than 17 ft/s.
-        if (num < 50f)
+        if (distance < 50f)
         {
-            num = 0f;
+            distance = 0f;
         }
-        float num2;
+        float speed;
         float remainingTimeToLanding;
         remainingTimeToLanding = this.ballToCatch.GetRemainingTimeToLanding();
         if (remainingTimeToLanding > 0f)
         {
-            num2 = num / remainingTimeToLanding;
+            speed = distance / remainingTimeToLanding;
         }
         else
         {
-            num2 = 0f;
+            speed = 0f;
         }
-        if (num2 > 17f)
+        if (speed > 17f)
         {
-            num2 = 17f;
+            speed = 17f;
         }
-        this.RunTo(v3LandingPoint, num2, 13.5f, 0f, true, false);
+        this.RunTo(v3LandingPoint, speed, 13.5f, 0f, true, false);
     }
     
     public bool IsAbleToReach(Vector3 pos, float time)
