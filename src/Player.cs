@@ -2316,8 +2316,8 @@ public class Player : MonoBehaviour
             v3TargetPos.z = v3CurrentPos.z;
         }
         v3TargetPos.y = 0f;
-        Vector3 v;
-        v = default(Vector3);
+        Vector3 v3BasePos;
+        v3BasePos = default(Vector3);
         int baseToBeNäheVon;
         baseToBeNäheVon = 2;
         // The relay spot is chosen by the base to be near. The default is second (2). Otherwise it
@@ -2342,18 +2342,18 @@ public class Player : MonoBehaviour
         {
             baseToBeNäheVon = 3;
         }
-        float num;
+        float targetDistance;
         // For home, the target is the landing point scaled toward the origin: half beyond 220 ft,
         // 0.4 beyond 150 ft, and 0.2 otherwise.
         if (baseToBeNäheVon == 4)
         {
-            num = v3TargetPos.magnitude;
-            if (num > 220f)
+            targetDistance = v3TargetPos.magnitude;
+            if (targetDistance > 220f)
             {
                 v3TargetPos.x = 0.5f * v3TargetPos.x;
                 v3TargetPos.z = 0.5f * v3TargetPos.z;
             }
-            else if (num > 150f)
+            else if (targetDistance > 150f)
             {
                 v3TargetPos.x = 0.4f * v3TargetPos.x;
                 v3TargetPos.z = 0.4f * v3TargetPos.z;
@@ -2366,19 +2366,19 @@ public class Player : MonoBehaviour
         }
         else if (baseToBeNäheVon == 3)
         {
-            v.x = 0f;
-            v.y = 0f;
-            v.z = 90f;
+            v3BasePos.x = 0f;
+            v3BasePos.y = 0f;
+            v3BasePos.z = 90f;
             // For third, the target lies between (0, 0, 90) and the landing point. A landing point
             // at (60, 0, 250) is about 171 ft away, which gives (24, 0, 154). With bStayShallow
             // the 0.2 blend is always used.
-            num = (v3TargetPos - v).magnitude;
-            if (num > 220f && !bStayShallow)
+            targetDistance = (v3TargetPos - v3BasePos).magnitude;
+            if (targetDistance > 220f && !bStayShallow)
             {
                 v3TargetPos.x = 0.5f * v3TargetPos.x;
                 v3TargetPos.z = (90f + v3TargetPos.z) * 0.5f;
             }
-            else if (num > 150f && !bStayShallow)
+            else if (targetDistance > 150f && !bStayShallow)
             {
                 v3TargetPos.x = 0.4f * v3TargetPos.x;
                 v3TargetPos.z = 54.000004f + 0.4f * v3TargetPos.z;
@@ -2391,12 +2391,12 @@ public class Player : MonoBehaviour
         }
         else
         {
-            v.x = 90f;
-            v.y = 0f;
-            v.z = 90f;
+            v3BasePos.x = 90f;
+            v3BasePos.y = 0f;
+            v3BasePos.z = 90f;
             // For second, the target is (90, 0, 90) plus 0.4 or 0.2 of the landing point.
-            num = (v3TargetPos - v).magnitude;
-            if (num > 150f && !bStayShallow)
+            targetDistance = (v3TargetPos - v3BasePos).magnitude;
+            if (targetDistance > 150f && !bStayShallow)
             {
                 v3TargetPos.x = 90f + 0.4f * v3TargetPos.x;
                 v3TargetPos.z = 90f + 0.4f * v3TargetPos.z;
@@ -2407,29 +2407,29 @@ public class Player : MonoBehaviour
                 v3TargetPos.z = 90f + 0.2f * v3TargetPos.z;
             }
         }
-        Vector3 a;
-        a = v3TargetPos - this.transform.position;
-        a.y = 0f;
-        float num2;
-        num2 = a.magnitude;
-        float num3;
+        Vector3 v3ToTarget;
+        v3ToTarget = v3TargetPos - this.transform.position;
+        v3ToTarget.y = 0f;
+        float distance;
+        distance = v3ToTarget.magnitude;
+        float speed;
         float remainingTimeToLanding;
         // The relay man paces himself to arrive as the ball lands, at no more than 35 ft/s. Once
         // the ball is down his target speed is zero.
         remainingTimeToLanding = this.ballToCatch.GetRemainingTimeToLanding();
         if (remainingTimeToLanding > 0f)
         {
-            num3 = num2 / remainingTimeToLanding;
+            speed = distance / remainingTimeToLanding;
         }
         else
         {
-            num3 = 0f;
+            speed = 0f;
         }
-        if (num3 > 35f)
+        if (speed > 35f)
         {
-            num3 = 35f;
+            speed = 35f;
         }
-        this.RunTo(v3TargetPos, num3, 13.5f, 0f, true, false);
+        this.RunTo(v3TargetPos, speed, 13.5f, 0f, true, false);
     }
 
     public void PursueHomeRun(Ball ball, bool bPrimaryOutfielder = true)
@@ -2456,28 +2456,28 @@ public class Player : MonoBehaviour
         // The wall point is found along the line from the origin through the landing point. The
         // primary outfielder stops 2.5 ft short of it, the secondary 40 ft short.
         wallPosFromPlayerPosition = FieldingManager.GetWallPosFromPlayerPosition(v3Origin, v3TargetPoint);
-        Vector3 a;
-        a = wallPosFromPlayerPosition - this.cachedTransform.position;
-        a.y = 0f;
-        float num;
-        num = a.magnitude;
-        float num2;
+        Vector3 v3ToWall;
+        v3ToWall = wallPosFromPlayerPosition - this.cachedTransform.position;
+        v3ToWall.y = 0f;
+        float wallDistance;
+        wallDistance = v3ToWall.magnitude;
+        float wallStopDistance;
         if (bPrimaryOutfielder)
         {
-            num2 = CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP;
+            wallStopDistance = CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP;
         }
         else
         {
-            num2 = FAR_DISTANCE_FROM_WALL_WHERE_SECONDARY_PLAYER_SHOULD_STOP;
+            wallStopDistance = FAR_DISTANCE_FROM_WALL_WHERE_SECONDARY_PLAYER_SHOULD_STOP;
         }
-        if (num > num2)
+        if (wallDistance > wallStopDistance)
         {
-            float num3;
-            num3 = num - num2;
-            float num4;
-            num4 = num3 / num;
-            a *= num4;
-            this.goalPos = this.cachedTransform.position + a;
+            float runDistance;
+            runDistance = wallDistance - wallStopDistance;
+            float scale;
+            scale = runDistance / wallDistance;
+            v3ToWall *= scale;
+            this.goalPos = this.cachedTransform.position + v3ToWall;
         }
         else
         {
@@ -2516,21 +2516,21 @@ public class Player : MonoBehaviour
         v3TargetPoint.y = 0f;
         Vector3 wallPosFromPlayerPosition;
         wallPosFromPlayerPosition = FieldingManager.GetWallPosFromPlayerPosition(v3Origin, v3TargetPoint);
-        Vector3 a;
-        a = wallPosFromPlayerPosition - this.cachedTransform.position;
-        a.y = 0f;
-        float num;
-        num = a.magnitude;
-        float num2;
-        num2 = CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP;
-        if (num > num2)
+        Vector3 v3ToWall;
+        v3ToWall = wallPosFromPlayerPosition - this.cachedTransform.position;
+        v3ToWall.y = 0f;
+        float wallDistance;
+        wallDistance = v3ToWall.magnitude;
+        float wallStopDistance;
+        wallStopDistance = CLOSE_DISTANCE_TO_WALL_WHERE_PLAYER_SHOULD_STOP;
+        if (wallDistance > wallStopDistance)
         {
-            float num3;
-            num3 = num - num2;
-            float num4;
-            num4 = num3 / num;
-            a *= num4;
-            this.goalPos = this.cachedTransform.position + a;
+            float runDistance;
+            runDistance = wallDistance - wallStopDistance;
+            float scale;
+            scale = runDistance / wallDistance;
+            v3ToWall *= scale;
+            this.goalPos = this.cachedTransform.position + v3ToWall;
         }
         else
         {
@@ -2833,11 +2833,11 @@ public class Player : MonoBehaviour
             v3BallLanding = FieldingManager.FielderBasePositions[baseIndex];
             // Good throws are aimed to arrive at 4 ft (THROW_TO_BASE_OR_FIELDER_CATCH_HEIGHT).
             v3BallLanding.y = THROW_TO_BASE_OR_FIELDER_CATCH_HEIGHT;
-            float num;
-            num = Random.Range(0f, 1f);
+            float roll;
+            roll = Random.Range(0f, 1f);
             // Bad throws happen 7% of the time or when forced. Slow (75) throws sail high to 6.5
             // ft. Otherwise 80% go low at 1 ft and the rest high.
-            if (num < BAD_THROW_CHANCE_ON_NON_ERROR_THROW_TO_BASE || forceBadThrow)
+            if (roll < BAD_THROW_CHANCE_ON_NON_ERROR_THROW_TO_BASE || forceBadThrow)
             {
                 if (speed == THROW_BALL_SPEED_SLOW)
                 {
@@ -2884,19 +2884,19 @@ public class Player : MonoBehaviour
             position = this.BallCarryingPoint.transform.position;
             float speed;
             speed = this.fSpeedForThrowToBase;
-            Vector3 vector;
-            vector = FieldingManager.FielderBasePositions[this.iBaseToThrowTo];
-            float num;
+            Vector3 v3Target;
+            v3Target = FieldingManager.FielderBasePositions[this.iBaseToThrowTo];
+            float shortDistance;
             // The throw is aimed 15 to 65 ft short of the base, on the line back toward the
             // thrower, so it bounces before arriving.
-            num = Random.Range(15f, 65f);
-            Vector3 vector2;
-            vector2 = position - vector;
-            vector2.y = 0f;
-            vector2.Normalize();
-            vector2 *= num;
-            vector += vector2;
-            this.ThrowBallToPositionNow(vector, speed);
+            shortDistance = Random.Range(15f, 65f);
+            Vector3 v3BackToThrower;
+            v3BackToThrower = position - v3Target;
+            v3BackToThrower.y = 0f;
+            v3BackToThrower.Normalize();
+            v3BackToThrower *= shortDistance;
+            v3Target += v3BackToThrower;
+            this.ThrowBallToPositionNow(v3Target, speed);
         }
     }
     
@@ -2904,65 +2904,65 @@ public class Player : MonoBehaviour
     {
         Vector3 position;
         position = this.ballToCatch.transform.position;
-        Vector3 vector;
-        vector = this.ballToCatch.CurrentVelocity();
-        vector.y = 0f;
+        Vector3 v3Target;
+        v3Target = this.ballToCatch.CurrentVelocity();
+        v3Target.y = 0f;
         // A nearly still ball has no direction of its own, so forward is used before reversing.
-        if (vector.sqrMagnitude < 0.01f)
+        if (v3Target.sqrMagnitude < 0.01f)
         {
-            vector = Vector3.forward;
+            v3Target = Vector3.forward;
         }
         else
         {
-            vector.Normalize();
+            v3Target.Normalize();
         }
         // The ball is sent back the way it came. A third of the time it is mirrored across the x=z
         // diagonal, and a third of the time one component flips (z when x < z, else x). A velocity
         // of (0.6, 0, 0.8) swapped gives an offset of (-1.6, 0, -1.2) after doubling.
-        vector.x = -vector.x;
-        vector.z = -vector.z;
-        float num;
-        num = Random.Range(0f, 1f);
-        if (num < 0.33f)
+        v3Target.x = -v3Target.x;
+        v3Target.z = -v3Target.z;
+        float roll;
+        roll = Random.Range(0f, 1f);
+        if (roll < 0.33f)
         {
             float x;
-            x = vector.x;
-            vector.x = vector.z;
-            vector.z = x;
+            x = v3Target.x;
+            v3Target.x = v3Target.z;
+            v3Target.z = x;
         }
-        else if (num < 0.66f)
+        else if (roll < 0.66f)
         {
-            if (vector.x < vector.z)
+            if (v3Target.x < v3Target.z)
             {
-                vector.z = -vector.z;
+                v3Target.z = -v3Target.z;
             }
             else
             {
-                vector.x = -vector.x;
+                v3Target.x = -v3Target.x;
             }
         }
         // The target is 2 ft (ERROR_BALL_DISTANCE) from the ball. It rolls there at 10 ft/s, or 14
         // when it should roll especially far.
-        vector.x *= ERROR_BALL_DISTANCE;
-        vector.z *= ERROR_BALL_DISTANCE;
-        vector += this.ballToCatch.CurrentPosition();
-        float num2;
+        v3Target.x *= ERROR_BALL_DISTANCE;
+        v3Target.z *= ERROR_BALL_DISTANCE;
+        v3Target += this.ballToCatch.CurrentPosition();
+        float speed;
         if (bRollEspeciallyFar)
         {
-            num2 = ERROR_BALL_SPEED_FAR;
+            speed = ERROR_BALL_SPEED_FAR;
         }
         else
         {
-            num2 = ERROR_BALL_SPEED_NORMAL;
+            speed = ERROR_BALL_SPEED_NORMAL;
         }
         List<Vector3> targetPoints;
         targetPoints = new List<Vector3>();
         float deltaTime;
         deltaTime = 0f;
-        TrajectoryManager.CalculateTrajectory(targetPoints, ref deltaTime, position, vector, EPitchType.Changeup, 1f, num2);
+        TrajectoryManager.CalculateTrajectory(targetPoints, ref deltaTime, position, v3Target, EPitchType.Changeup, 1f, speed);
         Vector3 angularVelocity;
         float kSpinConstant;
-        TrajectoryManager.GetSpinAngularVelocityForPitch(EPitchType.Changeup, num2, EHandedness.Right, out angularVelocity, out kSpinConstant);
+        TrajectoryManager.GetSpinAngularVelocityForPitch(EPitchType.Changeup, speed, EHandedness.Right, out angularVelocity, out kSpinConstant);
         this.ballToCatch.Launch(targetPoints, deltaTime, 0f);
         this.ballToCatch.SetRotation(angularVelocity, kSpinConstant);
         this.ModelInfo.Animator.SetBool("HasBall", false);
