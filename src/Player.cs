@@ -2318,8 +2318,8 @@ public class Player : MonoBehaviour
         v3TargetPos.y = 0f;
         Vector3 v3BasePos;
         v3BasePos = default(Vector3);
-        int baseToBeNäheVon;
-        baseToBeNäheVon = 2;
+        int baseToBeNear;
+        baseToBeNear = 2;
         // The relay spot is chosen by the base to be near. The default is second (2). Otherwise it
         // is two bases ahead of the lead runner, or one base ahead when that flag is off. 4 means
         // home.
@@ -2327,25 +2327,25 @@ public class Player : MonoBehaviour
         {
             if (AppManager.Instance.ActiveGame.ManOnBase(2))
             {
-                baseToBeNäheVon = 4;
+                baseToBeNear = 4;
             }
             else if (AppManager.Instance.ActiveGame.ManOnBase(1))
             {
-                baseToBeNäheVon = 3;
+                baseToBeNear = 3;
             }
         }
         else if (AppManager.Instance.ActiveGame.ManOnBase(3))
         {
-            baseToBeNäheVon = 4;
+            baseToBeNear = 4;
         }
         else if (AppManager.Instance.ActiveGame.ManOnBase(2))
         {
-            baseToBeNäheVon = 3;
+            baseToBeNear = 3;
         }
         float targetDistance;
         // For home, the target is the landing point scaled toward the origin: half beyond 220 ft,
         // 0.4 beyond 150 ft, and 0.2 otherwise.
-        if (baseToBeNäheVon == 4)
+        if (baseToBeNear == 4)
         {
             targetDistance = v3TargetPos.magnitude;
             if (targetDistance > 220f)
@@ -2364,7 +2364,7 @@ public class Player : MonoBehaviour
                 v3TargetPos.z = 0.2f * v3TargetPos.z;
             }
         }
-        else if (baseToBeNäheVon == 3)
+        else if (baseToBeNear == 3)
         {
             v3BasePos.x = 0f;
             v3BasePos.y = 0f;
