@@ -2065,22 +2065,22 @@ public class Player : MonoBehaviour
 
     public void UpdateChaseBallRunning(float deltaTime, bool bCapTopSpeed, bool force = false)
     {
+        float speed;
+        speed = 35f;
         float accel;
         accel = 35f;
-        float num;
-        num = 35f;
         if (bCapTopSpeed)
         {
-            if (accel > 12f)
+            if (speed > 12f)
             {
-                accel = 12f;
+                speed = 12f;
             }
-            num = 12f;
+            accel = 12f;
         }
         Vector3 v3FieldPos;
-        // The accel value (35, or 12 when capped) serves as both the fielder speed used for
+        // The speed value (35, or 12 when capped) serves as both the fielder speed used for
         // prediction and the goal speed passed to RunTo.
-        v3FieldPos = this.CalculateBallFieldingPosition(this.ballToCatch, this.cachedTransform.position, accel);
+        v3FieldPos = this.CalculateBallFieldingPosition(this.ballToCatch, this.cachedTransform.position, speed);
         v3FieldPos = this.OffsetGoalByHandsPositionForPickingUp(v3FieldPos);
         if (!force)
         {
@@ -2093,7 +2093,7 @@ public class Player : MonoBehaviour
                 return;
             }
         }
-        this.RunTo(v3FieldPos, accel, num, 0f, false, true);
+        this.RunTo(v3FieldPos, speed, accel, 0f, false, true);
     }
     
     public void UpdateBackupCatchingBallRunning(float deltaTime)
@@ -2800,21 +2800,21 @@ public class Player : MonoBehaviour
     public void RunToBenchAfterDelay(float fDelay, bool bFast)
     {
         this.state = Player.PlayerState.DelayThenRunToBench;
+        float speed;
         float accel;
-        float num;
         if (bFast)
         {
-            accel = 35f;
-            num = 13.5f;
+            speed = 35f;
+            accel = 13.5f;
         }
         else
         {
-            accel = 17f;
-            num = 12f;
+            speed = 17f;
+            accel = 12f;
         }
         // The fast run goes at 35 ft/s with 13.5 acceleration, and the slow one at 17 with 12,
         // after the delay.
-        this.RunTo(FieldingManager.v3FieldingTeamBenchLocation, accel, num, fDelay, false, false);
+        this.RunTo(FieldingManager.v3FieldingTeamBenchLocation, speed, accel, fDelay, false, false);
         this.SetFacing(Player.FacingState.FaceRunDirection, 0.2f);
     }
 
