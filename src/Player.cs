@@ -379,9 +379,7 @@ public class Player : MonoBehaviour
                 Vector3 v3Delta;
                 v3Delta = this.ballToCatch.CurrentPosition() - this.cachedTransform.position;
                 v3Delta.y = 0f;
-                Player.BallTrackingType type;
-                type = this.ballTrackingType;
-                switch (type)
+                switch (this.ballTrackingType)
                 {
                 case Player.BallTrackingType.High:
                     // Fly balls raise hands within 20 ft or 0.7 s of contact. The raise also needs
@@ -458,9 +456,7 @@ public class Player : MonoBehaviour
                 float timeToBall;
                 timeToBall = this.TimeToBallContact();
                 v3Delta.y = 0f;
-                Player.BallTrackingType type;
-                type = this.ballTrackingType;
-                switch (type)
+                switch (this.ballTrackingType)
                 {
                 case Player.BallTrackingType.High:
                     // Hands come down on a fly ball beyond 25 ft and more than a second away. For
@@ -582,12 +578,10 @@ public class Player : MonoBehaviour
     {
         SkinnedMeshRenderer[] componentsInChildren;
         componentsInChildren = base.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
-        SkinnedMeshRenderer[] array;
-        array = componentsInChildren;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < componentsInChildren.Length; i++)
         {
             SkinnedMeshRenderer skinnedMeshRenderer;
-            skinnedMeshRenderer = array[i];
+            skinnedMeshRenderer = componentsInChildren[i];
             // sharedMaterials changes the shared material, so every renderer using it gets the
             // texture.
             skinnedMeshRenderer.sharedMaterials[0].SetTexture("_MainTex", texture);
@@ -749,9 +743,7 @@ public class Player : MonoBehaviour
         }
         if (stepDistance != 0f)
         {
-            Vector3 position2;
-            position2 = this.cachedTransform.position + this.currentDirection * stepDistance;
-            this.cachedTransform.position = position2;
+            this.cachedTransform.position = this.cachedTransform.position + this.currentDirection * stepDistance;
         }
         // The heading is re-aimed at the goal every step so drift and turn limits do not leave the
         // fielder off course.
@@ -3095,9 +3087,7 @@ public class Player : MonoBehaviour
         if (!this.handsRaised)
         {
             this.handsRaised = true;
-            Player.BallTrackingType type;
-            type = this.ballTrackingType;
-            switch (type)
+            switch (this.ballTrackingType)
             {
             // A fly ball's catch is gated by distance, not time, so its countdown is zero.
             case Player.BallTrackingType.High:
@@ -3136,9 +3126,7 @@ public class Player : MonoBehaviour
             {
                 this.ModelInfo.Animator.CrossFade("Hands.Idle", 0.2f);
             }
-            Player.BallTrackingType type;
-            type = this.ballTrackingType;
-            switch (type)
+            switch (this.ballTrackingType)
             {
             case Player.BallTrackingType.High:
                 this.ModelInfo.Animator.CrossFade("Hands.HighCatchStart", 0.4f);
@@ -3164,9 +3152,7 @@ public class Player : MonoBehaviour
     {
         if (this.handsRaised)
         {
-            Player.BallTrackingType type;
-            type = this.ballTrackingType;
-            switch (type)
+            switch (this.ballTrackingType)
             {
             case Player.BallTrackingType.High:
                 this.ModelInfo.Animator.CrossFade("Hands.Idle", 0.2f);
@@ -3189,9 +3175,7 @@ public class Player : MonoBehaviour
     {
         if (this.handsRaised)
         {
-            Player.BallTrackingType type;
-            type = this.ballTrackingType;
-            if (type == Player.BallTrackingType.High)
+            if (this.ballTrackingType == Player.BallTrackingType.High)
             {
                 // Only fly catches play a catch-end. In tag pose the hands go straight to idle so
                 // the tag stance is kept.
