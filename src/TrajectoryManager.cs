@@ -423,24 +423,24 @@ public class TrajectoryManager
         // space.
         Vector3 setPoint = CalculateTrajectoryPosition(trajectory, duration, Mathf.Max(0f, batTime - deltaTime));
         Vector3 setPoint2 = CalculateTrajectoryPosition(trajectory, duration, batTime + deltaTime);
-        Vector3 v = bat.MultiplyPoint(setPoint);
-        Vector3 v2 = bat.MultiplyPoint(setPoint2);
-        if (v.x < 0f && v2.x < 0f)
+        Vector3 batPoint = bat.MultiplyPoint(setPoint);
+        Vector3 batPoint2 = bat.MultiplyPoint(setPoint2);
+        if (batPoint.x < 0f && batPoint2.x < 0f)
         {
             return false;
         }
         // A hit needs the later sample to be on or past the bat plane z = 0. The crossing fraction
         // is then checked against the bat's 0..7 span along x.
-        if (v2.z <= 0f)
+        if (batPoint2.z <= 0f)
         {
-            float num = Mathf.InverseLerp(v.z, v2.z, 0f);
-            Vector2 zero = Vector2.zero;
-            zero.x = Mathf.Lerp(v.x, v2.x, num);
-            zero.y = Mathf.Lerp(v.y, v2.y, num);
-            if (zero.x > 0f && zero.x < 7f)
+            float fraction = Mathf.InverseLerp(batPoint.z, batPoint2.z, 0f);
+            Vector2 batCrossing = Vector2.zero;
+            batCrossing.x = Mathf.Lerp(batPoint.x, batPoint2.x, fraction);
+            batCrossing.y = Mathf.Lerp(batPoint.y, batPoint2.y, fraction);
+            if (batCrossing.x > 0f && batCrossing.x < 7f)
             {
-                worldCollisionPoint = Vector3.Lerp(setPoint, setPoint2, num);
-                collisionTime = Mathf.Lerp(batTime - deltaTime, batTime + deltaTime, num);
+                worldCollisionPoint = Vector3.Lerp(setPoint, setPoint2, fraction);
+                collisionTime = Mathf.Lerp(batTime - deltaTime, batTime + deltaTime, fraction);
                 return true;
             }
         }
@@ -455,36 +455,36 @@ public class TrajectoryManager
             return trajectory[trajectory.Count - 1];
         }
         // Assumes the points are evenly spaced in time across duration, and time must not be
-        // negative. With duration 0.5, 30 points and time 0.25, num is 14.5, the midpoint of
+        // negative. With duration 0.5, 30 points and time 0.25, index is 14.5, the midpoint of
         // points 14 and 15.
-        float num = time / duration * (float)(trajectory.Count - 1);
-        int num2 = Mathf.FloorToInt(num);
-        float t = num - (float)num2;
-        return Vector3.Lerp(trajectory[num2], trajectory[num2 + 1], t);
+        float index = time / duration * (float)(trajectory.Count - 1);
+        int lowerIndex = Mathf.FloorToInt(index);
+        float t = index - (float)lowerIndex;
+        return Vector3.Lerp(trajectory[lowerIndex], trajectory[lowerIndex + 1], t);
     }
 
     public static Vector3 CalculateLandingPoint(Vector3 pos, Vector3 vel)
     {
-        Vector3 zero = Vector3.zero;
-        float num = vel.y * vel.y + 2f * Physics.gravity.y * pos.y;
-        // Sign and Abs keep the square root defined when num is negative, so no NaN results. Only
+        Vector3 landingPoint = Vector3.zero;
+        float discriminant = vel.y * vel.y + 2f * Physics.gravity.y * pos.y;
+        // Sign and Abs keep the square root defined when discriminant is negative, so no NaN results. Only
         // x and z are set; y stays 0.
-        float num2 = (vel.y + Mathf.Sign(num) * Mathf.Sqrt(Mathf.Abs(num))) / Physics.gravity.y;
-        zero.x = pos.x + vel.x * num2;
-        zero.z = pos.z + vel.z * num2;
-        return zero;
+        float timeToLand = (vel.y + Mathf.Sign(discriminant) * Mathf.Sqrt(Mathf.Abs(discriminant))) / Physics.gravity.y;
+        landingPoint.x = pos.x + vel.x * timeToLand;
+        landingPoint.z = pos.z + vel.z * timeToLand;
+        return landingPoint;
     }
 
     public static Vector3 CalculateLandingPoint(Vector3 pos, Vector3 vel, float groundLevel)
     {
-        Vector3 zero = Vector3.zero;
+        Vector3 landingPoint = Vector3.zero;
         // Height is measured relative to groundLevel, but the returned y is still 0 rather than
         // groundLevel.
-        float num = vel.y * vel.y + 2f * Physics.gravity.y * (pos.y - groundLevel);
-        float num2 = (vel.y + Mathf.Sign(num) * Mathf.Sqrt(Mathf.Abs(num))) / Physics.gravity.y;
-        zero.x = pos.x + vel.x * num2;
-        zero.z = pos.z + vel.z * num2;
-        return zero;
+        float discriminant = vel.y * vel.y + 2f * Physics.gravity.y * (pos.y - groundLevel);
+        float timeToLand = (vel.y + Mathf.Sign(discriminant) * Mathf.Sqrt(Mathf.Abs(discriminant))) / Physics.gravity.y;
+        landingPoint.x = pos.x + vel.x * timeToLand;
+        landingPoint.z = pos.z + vel.z * timeToLand;
+        return landingPoint;
     }
 
     public static Vector3 Calculate2DIntersectionPoint(Vector3 v3BallPosition, Vector3 v3BallVelocity, Vector3 v3PlayerPosition, Vector3 v3PlayerVelocity)
