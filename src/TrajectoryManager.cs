@@ -332,13 +332,13 @@ public class TrajectoryManager
         // is scaled by the multiplier; the vertical break is not.
         for (int i = 0, outOf = offsets.Length - 1; i < offsets.Length; ++i)
         {
-            xAnimationCurve.AddKey((float)i / (float)outOf, offsets[i].x * xMultiplier);
-            yAnimationCurve.AddKey((float)i / (float)outOf, offsets[i].y);
+            xAnimationCurve.AddKey((float)i / outOf, offsets[i].x * xMultiplier);
+            yAnimationCurve.AddKey((float)i / outOf, offsets[i].y);
         }
         // Points are evaluated on the same 0..1 scale by index, assuming they are evenly spaced.
         for (int i = 0, outOf = points.Count - 1; i < points.Count; ++i)
         {
-            float length = (float)i / (float)outOf;
+            float length = (float)i / outOf;
             points[i] += normal * xAnimationCurve.Evaluate(length);
             points[i] += Vector3.up * yAnimationCurve.Evaluate(length);
         }
@@ -355,7 +355,7 @@ public class TrajectoryManager
         for (int i = 0; i < points.Length; i++)
         {
             // Get an interpolated vector
-            float ratio = (float)i / (float)(points.Length - 1f);    // 0.0 - 1.0
+            float ratio = (float)i / (points.Length - 1f);    // 0.0 - 1.0
 
             float index = ratio * (offsets.Length - 1);             // 0 - 4
             int lowerIndex = Mathf.FloorToInt(index);               // 0, 1, 2, 3, 4
@@ -457,9 +457,9 @@ public class TrajectoryManager
         // Assumes the points are evenly spaced in time across duration, and time must not be
         // negative. With duration 0.5, 30 points and time 0.25, index is 14.5, the midpoint of
         // points 14 and 15.
-        float index = time / duration * (float)(trajectory.Count - 1);
+        float index = time / duration * (trajectory.Count - 1);
         int lowerIndex = Mathf.FloorToInt(index);
-        float t = index - (float)lowerIndex;
+        float t = index - lowerIndex;
         return Vector3.Lerp(trajectory[lowerIndex], trajectory[lowerIndex + 1], t);
     }
 
