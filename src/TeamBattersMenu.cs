@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 
-using Zenmetor.Localization;
-
 /// <summary>
 /// Lists owned franchise players, then the nine lineup slots, three substitutes and the inactive
 /// batters.

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Zenmetor.Localization;
-
 public class TeamPitchersMenu : TeamMenu
 {
 	public override void Init ()

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Zenmetor.Localization;
 using UnityEngine;
 
 /// <summary>
