@@ -30,11 +30,11 @@ public class SetDivisionRankForBonusGameMatchmakingAction : GameAction
 
         if (Strings.Locale.Equals("ja"))
         {
-            myUserScore.score += 600;
+            myUserScore.score += UserData.JAPAN_MATCH_SCORE_OFFSET;
         }
         else if (Strings.Locale.Equals("ko"))
         {
-            myUserScore.score += 500;
+            myUserScore.score += UserData.KOREA_MATCH_SCORE_OFFSET;
         }
 
         List<MatchmakingScore> scoreList = new List<MatchmakingScore>();
