@@ -1603,7 +1603,7 @@ public class ShellManager : MonoBehaviour {
 		{
 			AppManager.Instance.GameSoundManager.PlayUIClick();
 		}
-		leadersScreen.headerIndex = 3;
+		leadersScreen.headerIndex = (int)MainHeader.TabIndex.Daily;
 		SetActiveMenu(leadersScreen, true);
 		SectionName = Strings.GetString( "Compete" );
 		ScreenName = Strings.GetString( "Daily" );
@@ -1615,7 +1615,7 @@ public class ShellManager : MonoBehaviour {
 		{
 			AppManager.Instance.GameSoundManager.PlayUIClick();
 		}
-		leadersScreen.headerIndex = 4;
+		leadersScreen.headerIndex = (int)MainHeader.TabIndex.Weekly;
 		SetActiveMenu(leadersScreen, true);
 		SectionName = Strings.GetString( "Compete" );
 		ScreenName = Strings.GetString( "Weekly" );
@@ -1627,7 +1627,7 @@ public class ShellManager : MonoBehaviour {
 		{
 			AppManager.Instance.GameSoundManager.PlayUIClick();
 		}
-		leadersScreen.headerIndex = 5;
+		leadersScreen.headerIndex = (int)MainHeader.TabIndex.AllTime;
 		SetActiveMenu(leadersScreen, true);
 		SectionName = Strings.GetString( "Compete" );
 		ScreenName = Strings.GetString( "AllTime" );
