@@ -1700,7 +1700,7 @@ public class MainMenu : ShellMenu
         // iLaunchMod. For example, 12 launches gives 12 / 5 = 2, then 2 + 1 = 3, and 3 % 4 = 3, so
         // only iResult 3 passes for a player below rank 3. Each offer tier therefore shows for
         // five launches in a row and then rotates away.
-        if ((((int)ShellManager.numberOfLaunches / 5) + 1) % iLaunchMod == iResult)
+        if (((ShellManager.numberOfLaunches / 5) + 1) % iLaunchMod == iResult)
         {
             return true;
         }
