@@ -921,7 +921,7 @@ public class UserData
 
 	public int GetEffectiveProgressionDivisionForCompetitions ()
 	{
-		// According to #33343, to improve the stability of the random PP rolls, and possibly progression bump ups, we are going to find the highest division AI team that we don't already beat 90% of the time, and use that as the basis for PP ranges on the play off game.
+		// To improve the stability of the random PP rolls, and possibly progression bump ups, we are going to find the highest division AI team that we don't already beat 90% of the time, and use that as the basis for PP ranges on the play off game.
 		// That means if the team is on average 85% stronger than us (i.e. we win 90%), they will get 3.5 PP instead of 4.5.
 		// We will also theoretically bump them up to a higher division (presumably slightly easier to win) if we've already hit the max PP or close to it.
 		float fUserRosterStrength = BaseballSim.GetTeamStrengthForGivenTeam (AppManager.Instance.StorageManager.UserData.RosterData, AppManager.Instance.StorageManager.UserData.UpgradesOwned);
