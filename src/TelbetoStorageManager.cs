@@ -131,9 +131,8 @@ public class TelbetoStorageManager : BaseStorageManager
 
   private bool IsNewUser()
   {
-    bool val = true;
     // A user counts as new until TelbetoInitialized is true.
-    if (UserData.TelbetoInitialized == val) {
+    if (UserData.TelbetoInitialized == true) {
       return false;	
     }
     else {
