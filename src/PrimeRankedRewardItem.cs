@@ -180,12 +180,11 @@ public class PrimeRankedRewardItem : UnityEngine.MonoBehaviour
 			// Slots past the last reward are hidden; a null reward array leaves every slot as it
 			// was.
 			int lastRewardIndex = rewards.Length - 1;
-			bool isNumCardRewards2 = false;
-			// Despite its name, the flag is true for three or more rewards, and then the first two
-			// rewards swap slots.
+			bool hasMoreThanTwoRewards = false;
+			// With three or more rewards, the first two rewards swap slots.
 			if (rewards.Length > 2)
 			{
-				isNumCardRewards2 = true;
+				hasMoreThanTwoRewards = true;
 			}
 
 			for (int i = 0; i < RewardItems.Length; ++i )
@@ -206,7 +205,7 @@ public class PrimeRankedRewardItem : UnityEngine.MonoBehaviour
 					}
 
 					var reward = rewards[i];
-					if (isNumCardRewards2)
+					if (hasMoreThanTwoRewards)
 					{
 						if (i == 0)
 						{
