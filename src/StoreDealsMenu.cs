@@ -202,7 +202,7 @@ public class StoreDealsMenu : ShellMenu
 			// Holds up to three packs of the "Bonus Game" category, taken in configuration order.
 			// Unused slots stay null, and later code, including the sort and
 			// AreAnyOfThesePacksCurrentlyOnSale, tolerates that.
-			ConsumablePack[] tempPacks = new ConsumablePack[3];
+			ConsumablePack[] tempPacks = new ConsumablePack[ConsumablesMenu.MAX_PACKS_PER_CATEGORY];
 			int packIndex = 0;
 			foreach(ConsumablePack pack in AppManager.Instance.StorageManager.Configuration.ConsumablePacks.Items)
 			{
@@ -210,7 +210,7 @@ public class StoreDealsMenu : ShellMenu
 				{
 					tempPacks[packIndex] = pack;
 					packIndex++;
-					if(packIndex >= 3)
+					if(packIndex >= ConsumablesMenu.MAX_PACKS_PER_CATEGORY)
 					{
 						break;
 					}
@@ -597,9 +597,9 @@ public class StoreDealsMenu : ShellMenu
 			//bubble sort order
 			bool swap = false;
 
-			for(int j = 0; j < 2; j++)
+			for(int j = 0; j < ConsumablesMenu.MAX_PACKS_PER_CATEGORY - 1; j++)
 			{
-				for(int i = j + 1; i < 3; i++)
+				for(int i = j + 1; i < ConsumablesMenu.MAX_PACKS_PER_CATEGORY; i++)
 				{
 					swap = false;
 					if(aPacks[j] == null)
@@ -627,7 +627,7 @@ public class StoreDealsMenu : ShellMenu
 				table.AddItem(specificItem, null);
 				// Always passes a count of 3, even when fewer packs were found. The trailing slots
 				// may then be null.
-				consumableItem.Set(aPacks, 3, cType, OnConsumableItemClick);
+				consumableItem.Set(aPacks, ConsumablesMenu.MAX_PACKS_PER_CATEGORY, cType, OnConsumableItemClick);
 			}
 
 			SetForwardEventsTarget(specificItem, table.gameObject);
