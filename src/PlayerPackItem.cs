@@ -16,7 +16,7 @@ public class PlayerPackItem : MonoBehaviour
 
 	public void Set(PlayerPack playerPack)
     {
-        Configuration config = (Configuration)AppManager.Instance.StorageManager.Configuration;
+        Configuration config = AppManager.Instance.StorageManager.Configuration;
 		UserData userData = AppManager.Instance.StorageManager.UserData;
      
 		// Only as many slots as both arrays allow are filled; extra slots keep their previous
