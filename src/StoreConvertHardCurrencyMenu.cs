@@ -29,12 +29,12 @@ public class StoreConvertHardCurrencyMenu : ShellMenu
         // just one single column with all the fun stuff!
         table.AddColumn();
 		
-		HardToSoftConversionPacks hcps = (HardToSoftConversionPacks)AppManager.Instance.StorageManager.Configuration.HardToSoftConversionPacks;
+		HardToSoftConversionPacks hcps = AppManager.Instance.StorageManager.Configuration.HardToSoftConversionPacks;
 		// Sort indices start at 1 and run to Items.Length; a gap in the indices gives null and
 		// that slot is skipped, so the pack is not shown.
 		for (int index = 1, length = hcps.Items.Length; index <= length; index++)
 		{
-			HardToSoftConversionPack hcp = (HardToSoftConversionPack)hcps.GetBySortIndex(index);
+			HardToSoftConversionPack hcp = hcps.GetBySortIndex(index);
 			if (hcp != null)
 			{
 				AddConvertHardCurrencyItem(hcp);  
