@@ -63,7 +63,7 @@ public class StartPlayoffItem : MonoBehaviour
 		{
 			OpponentTeam.text = Zenmetor.Localization.Strings.GetString( "Start Playoff Game" );
 		}
-		if( (OpponentInitial != (UILabel)null) )
+		if( (OpponentInitial != null) )
 		{		
 			if( userToFaceData.Name != null )
 			{
@@ -90,7 +90,7 @@ public class StartPlayoffItem : MonoBehaviour
 			HelmetTop.color = uniformPrimaryDarkColor;
 		}
 		
-		if( (OpponentInitial != (UILabel)null) )
+		if( (OpponentInitial != null) )
 		{
 			// The initial uses the light uniform colour so it stands out against the helmet parts,
 			// which use the dark one.
