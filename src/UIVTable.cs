@@ -204,7 +204,7 @@ public class UIVTable : MonoBehaviour
 		int index = 0;
 		if(Find(itemId, ref index))
 		{
-			return (items[index].entryTransform as Transform).gameObject;
+			return items[index].entryTransform.gameObject;
 		}
 
 		return null;
@@ -255,7 +255,7 @@ public class UIVTable : MonoBehaviour
 	{
 		if(index >= 0 && index < items.Count)
 		{
-			return (items[index].entryTransform as Transform).gameObject;
+			return items[index].entryTransform.gameObject;
 		}
 
 		return null;
@@ -309,7 +309,7 @@ public class UIVTable : MonoBehaviour
 		TableItem item = items[index];
 
 		// Remove the GameObject
-		GameObject.Destroy((item.entryTransform as Transform).gameObject);
+		GameObject.Destroy(item.entryTransform.gameObject);
 
 		// Remove from items
 		items.RemoveAt(index);
@@ -336,7 +336,7 @@ public class UIVTable : MonoBehaviour
 			TableItem item = items[index];
 			
 			// Get the GameObject.
-			GameObject instance = (item.entryTransform as Transform).gameObject;			
+			GameObject instance = item.entryTransform.gameObject;			
 			// The instance is detached from the pivot so it stops scrolling with the table. The
 			// caller now owns it.
 			instance.transform.parent = null;
@@ -670,7 +670,7 @@ temp.y = pivot.transform.localPosition.y + speedY * speedCoeff;
 			if(item.entryTransform != null)
 			{
 				// Clear neither repositions the list nor raises SelectionChangeEvent.
-				GameObject.Destroy((item.entryTransform as Transform).gameObject);
+				GameObject.Destroy(item.entryTransform.gameObject);
 			}
 		}
 
