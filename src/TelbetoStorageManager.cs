@@ -980,7 +980,7 @@ public class TelbetoStorageManager : BaseStorageManager
 
     ActionSequence seq = new ActionSequence();
     seq.Add(new FindRandomOpponentAction(simGameStartParams, null));
-    seq.Add(new GetOpponentAttributesAction(simGameStartParams, (Action<bool>)null));
+    seq.Add(new GetOpponentAttributesAction(simGameStartParams, null));
     seq.Add(new CreateGameFromAttributesAction(simGameStartParams, null));
     seq.Add(new ActionTrigger(SimGameReadyCallback));
     seq.Start();
@@ -1986,7 +1986,7 @@ public class TelbetoStorageManager : BaseStorageManager
     // A failed nickname lookup calls the saved callback with the params as partly filled at that
     // point.
     seq.Add(new FindOpponentByNicknameAction(nickname, nicknameMatchStartParams, NicknameFailureCallback));
-    seq.Add(new GetOpponentAttributesAction(nicknameMatchStartParams, (Action<bool>)null));
+    seq.Add(new GetOpponentAttributesAction(nicknameMatchStartParams, null));
     seq.Add(new CreateGameFromAttributesAction(nicknameMatchStartParams, null));
     seq.Add(new InviteOpponentToGameAction(nicknameMatchStartParams, null));
     seq.Add(new ActionTrigger(NicknameMatchCallback));
@@ -2037,7 +2037,7 @@ public class TelbetoStorageManager : BaseStorageManager
     // The sequence terminate handler reports failure with Error set to true. The success path sets
     // Error to false. Each clears the saved callback, so the caller hears only once.
     seq.OnTerminate += LeagueGameMatchFailureCallback;
-    seq.Add(new GetOpponentAttributesAction(leagueGameStartParams, (Action<bool>)null));
+    seq.Add(new GetOpponentAttributesAction(leagueGameStartParams, null));
     seq.Add(new CreateGameFromAttributesAction(leagueGameStartParams, null));
     seq.Add(new ActionTrigger(LeagueGameMatchCallback));
     seq.Start();
@@ -2079,7 +2079,7 @@ public class TelbetoStorageManager : BaseStorageManager
 
     ActionSequence seq = new ActionSequence();
     matchParams.OpponentID = opponentId;
-    seq.Add(new GetOpponentAttributesAction(matchParams, (Action<bool>)null));
+    seq.Add(new GetOpponentAttributesAction(matchParams, null));
     seq.Add(new CreateGameFromAttributesAction(matchParams, null));
     seq.Add(new InviteOpponentToGameAction(matchParams, null));
     // The opponent ID is passed to the trigger as a parameter, so it reaches the callback even if
@@ -2099,7 +2099,7 @@ public class TelbetoStorageManager : BaseStorageManager
     matchParams.UserFacebookName = myName;
     ActionSequence seq = new ActionSequence();
     matchParams.OpponentID = opponentId;
-    seq.Add(new GetOpponentAttributesAction(matchParams, (Action<bool>)null));
+    seq.Add(new GetOpponentAttributesAction(matchParams, null));
     seq.Add(new CreateGameFromAttributesAction(matchParams, null));
     seq.Add(new InviteOpponentToGameAction(matchParams, null));
     seq.Add(new ActionTriggerWithParam(RematchCallback, opponentId));
@@ -2325,7 +2325,7 @@ public class TelbetoStorageManager : BaseStorageManager
 
     ActionSequence seq = new ActionSequence();
     seq.Add(new FindOpponentByEmailAction(email, emailMatchStartParams, EmailFailureCallback));
-    seq.Add(new GetOpponentAttributesAction(emailMatchStartParams, (Action<bool>)null));
+    seq.Add(new GetOpponentAttributesAction(emailMatchStartParams, null));
     seq.Add(new CreateGameFromAttributesAction(emailMatchStartParams, null));
     seq.Add(new InviteOpponentToGameAction(emailMatchStartParams, null));
     seq.Add(new ActionTrigger(EmailMatchCallback));
@@ -2367,7 +2367,7 @@ public class TelbetoStorageManager : BaseStorageManager
 
     ActionSequence seq = new ActionSequence();
     seq.Add(new FindOpponentByFacebookAction(facebookId, matchParams, FacebookFailureCallback));
-    seq.Add(new GetOpponentAttributesAction(matchParams, (Action<bool>)null));
+    seq.Add(new GetOpponentAttributesAction(matchParams, null));
     seq.Add(new CreateGameFromAttributesAction(matchParams, null));
     seq.Add(new InviteOpponentToGameAction(matchParams, null));
     seq.Add(new ActionTriggerWithParam(FacebookMatchCallback, matchParams));
@@ -2382,7 +2382,7 @@ public class TelbetoStorageManager : BaseStorageManager
     ActionSequence seq = new ActionSequence();
     
     seq.Add(new FindOpponentByGoogleAction(googleID, matchParams, GoogleFailureCallback));
-    seq.Add(new GetOpponentAttributesAction(matchParams, (Action<bool>)null));
+    seq.Add(new GetOpponentAttributesAction(matchParams, null));
     seq.Add(new CreateGameFromAttributesAction(matchParams, null));
     seq.Add(new InviteOpponentToGameAction(matchParams, null));
     seq.Add(new ActionTriggerWithParam(GoogleMatchCallback, matchParams));
