@@ -13,6 +13,7 @@ public class AchievementCollectAllItem : MonoBehaviour {
 
     private int _softRewardCollectedAmount;
     private int _hardRewardCollectedAmount;
+    private string _achievementsBeforeCollect;
 
     /// <summary>
     /// The totals are reset here and nowhere else; CollectAction hides the button, so it is not
@@ -45,6 +46,7 @@ public class AchievementCollectAllItem : MonoBehaviour {
 
         if (achievements != null){
             var userStoredAchievements = AppManager.Instance.StorageManager.UserData.UserAchievementData;
+            _achievementsBeforeCollect = userStoredAchievements.ToXML();
             foreach (var item in achievements){
                 var levelUnlocked = userStoredAchievements.GetLevelUnlocked(item.ID);
                 var levelCollected = userStoredAchievements.GetLevelCollected(item.ID);
@@ -114,8 +116,8 @@ public class AchievementCollectAllItem : MonoBehaviour {
 
     }
     /// <summary>
-    /// On failure the same delta is retried at once, with no limit and no delay. Analytics are
-    /// reported only on success.
+    /// On failure nothing was granted, so the levels go back to what they were before the collect.
+    /// Analytics are reported only on success.
     /// </summary>
     public void OnApplyHardCurrencyDelta(bool success){
         if (success){
@@ -129,22 +131,32 @@ public class AchievementCollectAllItem : MonoBehaviour {
             }
         }
         else{
-            AppManager.Instance.StorageManager.ApplyCurrencyDelta(ECurrencyType.HARD, _hardRewardCollectedAmount, OnApplyHardCurrencyDelta);
+            RestoreLevelsBeforeCollect();
         }
     }
 
     /// <summary>
-    /// The soft step ends the chain. It retries the same way on failure and opens the summary once
-    /// it succeeds.
+    /// The soft step ends the chain and opens the summary once it succeeds. On failure after a hard
+    /// grant the levels stay collected and only the hard reward is shown; otherwise they go back.
     /// </summary>
     public void OnApplySoftCurrencyDelta(bool success){
         if (success){
             GameAnalytics.ReportAchievementRewardCollectedCurrencyEarned(_softRewardCollectedAmount, false, "Multiple", string.Empty);
             DisplayRewardsCollected();
         }
-        else{
-            AppManager.Instance.StorageManager.ApplyCurrencyDelta(ECurrencyType.SOFT, _softRewardCollectedAmount, OnApplySoftCurrencyDelta);
+        else if (_hardRewardCollectedAmount > 0){
+            _softRewardCollectedAmount = 0;
+            DisplayRewardsCollected();
         }
+        else{
+            RestoreLevelsBeforeCollect();
+        }
+    }
+
+    void RestoreLevelsBeforeCollect(){
+        AppManager.Instance.StorageManager.UserData.UserAchievementData = Serializable<UserAchievementData>.FromXML(_achievementsBeforeCollect);
+        AppManager.Instance.StorageManager.SaveUserAchievementData();
+        ShellManager.Instance.RefreshStatsAchievementsMenu();
     }
 
     /// <summary>

@@ -367,7 +367,7 @@ public class AchievementItem : MonoBehaviour
    }
    /// <summary>
    /// Callback after the currency change; the stored amounts tell which currency was granted, and
-   /// the level is read after collection, so it names the tier just collected.
+   /// the level is read after collection, so it names the tier just collected (or undone on failure).
    /// </summary>
    public void OnApplyCurrencyDelta(bool success)
    {
@@ -395,6 +395,14 @@ public class AchievementItem : MonoBehaviour
 
       UserAchievementData userAchievement = AppManager.Instance.StorageManager.UserData.UserAchievementData;
       EUserAchievementLevel levelCollected = userAchievement.GetLevelCollected(_ach.ID);
+      if (!success)
+      {
+         // No currency was granted, so the tier just collected goes back to uncollected.
+         userAchievement.SetLevelCollected(_ach.ID, levelCollected - 1);
+         AppManager.Instance.StorageManager.SaveUserAchievementData(null);
+         UpdateItem();
+         return;
+      }
       // Tier number for the dialog: Bronze 1, Silver 2, Gold 3.
       int iNotificationLevel = 1;
 

@@ -113,6 +113,41 @@ public class RewardsTests
 	}
 
 	[Fact]
+	public void AchievementCollectsTheServerDoesNotPayLeaveTheTierToCollect()
+	{
+		ShellManager shell = Game.OpenMenu();
+		UserData user = Game.User;
+		UserAchievementData kept = user.UserAchievementData;
+		try
+		{
+			user.UserAchievementData = new UserAchievementData();
+			user.UserAchievementData.SetLevelUnlocked(3, EUserAchievementLevel.Silver);
+			shell.StatsAchievementsPressed();
+			shell.RefreshStatsAchievementsMenu();
+			Game.RunFrames(1);
+			long soft = user.SoftCurrency;
+			int shown = Game.Shown<DialogAchievementRewardCollected>() + Game.Shown<DialogRewardGeneric>();
+			Telbeto.Instance.Logout(null);
+			Game.RunFrames(1);
+
+			AchievementRow("Hits in a Game").CollectAction();
+			Game.RunFrames(2);
+			Assert.Equal(EUserAchievementLevel.None, user.UserAchievementData.GetLevelCollected(3));
+			shell.statsAchievementsMenu.GetComponentsInChildren<AchievementCollectAllItem>().Single().CollectAction();
+			Game.RunFrames(2);
+			Assert.Equal(EUserAchievementLevel.None, user.UserAchievementData.GetLevelCollected(3));
+			Assert.Equal(soft, user.SoftCurrency);
+			Assert.Equal(shown, Game.Shown<DialogAchievementRewardCollected>() + Game.Shown<DialogRewardGeneric>());
+		}
+		finally
+		{
+			Telbeto.Instance.Login(ok => { });
+			Game.RunFrames(1);
+			user.UserAchievementData = kept;
+		}
+	}
+
+	[Fact]
 	public void DailyChallengesArePickedOnePerSlotCountedAndCollectedOnce()
 	{
 		ShellManager shell = Game.OpenMenu();
