@@ -119,7 +119,10 @@ public class DialogOpenDraftPick : UIDialog
 		}
 		
 		// init first three players from packs
-		InitFirstPlayers();
+		if (!InitFirstPlayers())
+		{
+			return;
+		}
 
 		if (openRightAway)
 		{
@@ -540,7 +543,7 @@ public class DialogOpenDraftPick : UIDialog
 		}
 	}
 
-	void InitFirstPlayers()
+	bool InitFirstPlayers()
 	{		
 		// Scrolls the list back to the top so a rerun starts from the first row.
 		PlayersListRoot.transform.localPosition = UnityEngine.Vector3.zero;
@@ -553,7 +556,7 @@ public class DialogOpenDraftPick : UIDialog
 		{
 			ShellManager.Instance.ShowNoPlayersAvailablePopup();
 			Close();
-			return;
+			return false;
 		}
 
 		AddToExclusionList(playerRegular.ID);
@@ -576,6 +579,7 @@ public class DialogOpenDraftPick : UIDialog
 			AddPlayerEntry(initialPlayers[randomIndex], n, n * DefaultItemSpacing);
 			initialPlayers.RemoveAt(randomIndex);
 		}
+		return true;
 	}
 	
 	void InitRestPlayers()
@@ -786,7 +790,7 @@ public class DialogOpenDraftPick : UIDialog
 		{
 			bool done = true;
 			
-			for(int i=0; i<rollTweenGroups.Length; i++)
+			for(int i=0; i<rollTweens.Length; i++)
 			{
 				if(rollTweens[i].tweenGroup == currentTweenGroup)
 				{
@@ -951,7 +955,7 @@ public class DialogOpenDraftPick : UIDialog
 	/// </summary>
 	public void StopSpin()
 	{
-		for(int w=0; w<rollTweenGroups.Length; w++)
+		for(int w=0; w<rollTweens.Length; w++)
 		{
 			rollTweens[w].enabled = false;
 		}

@@ -238,14 +238,52 @@ public class StoreTests
 		shell.EliteDraftPicksPressed();
 		EliteDraftPickItem row = shell.eliteDraftPicksMenu.GetComponentsInChildren<EliteDraftPickItem>().Last(r => r.name.text == pick.Name);
 
-		Game.Tap(row.ClickAction);
-		DialogOpenDraftPick dialog = Game.Dialog<DialogOpenDraftPick>();
-		Assert.False(dialog.BuyConsumableButtonController.Dismissed());
-		dialog.SendMessage("DraftPressed");
-		Game.RunFrames(20);
+		// The roll is a looping tween of group 1, listed after one of group 0: the result waits for it, and Stop ends it.
+		DialogOpenDraftPick prefab = shell.draftPickDialogPrefab.GetComponent<DialogOpenDraftPick>();
+		prefab.rollTweenGroups = new[] { 1 };
+		UITweener still = new GameObject("Still").AddComponent<TweenPosition>(), roll = new GameObject("Roll").AddComponent<TweenPosition>();
+		roll.tweenGroup = 1;
+		roll.style = UITweener.Style.Loop;
+		still.transform.parent = prefab.PlayersListRoot;
+		roll.transform.parent = prefab.PlayersListRoot;
+		try
+		{
+			Game.Tap(row.ClickAction);
+			DialogOpenDraftPick dialog = Game.Dialog<DialogOpenDraftPick>();
+			Assert.False(dialog.BuyConsumableButtonController.Dismissed());
+			int acquired = Game.Shown<DialogPlayerAcquired>();
+			dialog.SendMessage("DraftPressed");
+			Game.RunFrames(20);
 
-		Assert.Equal(rings - 3, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.BLUE_RING));
-		Assert.Single(Owned().Except(before));
+			Assert.Equal(rings - 3, Game.Saved<ConsumablesOwned>(ETelbeToPlayerAttributeKey.ConsumablesOwned).HowManyOwned(ConsumableType.BLUE_RING));
+			Assert.Single(Owned().Except(before));
+			Assert.Equal(acquired, Game.Shown<DialogPlayerAcquired>());
+			dialog.StopSpin();
+			Assert.All(dialog.PlayersListRoot.GetComponentsInChildren<UITweener>(true), tween => Assert.False(tween.enabled));
+			Assert.Equal(acquired + 1, Game.Shown<DialogPlayerAcquired>());
+			Game.Close<DialogOpenDraftPick>();
+		}
+		finally
+		{
+			prefab.rollTweenGroups = new int[0];
+			UnityEngine.Object.Destroy(still.gameObject);
+			UnityEngine.Object.Destroy(roll.gameObject);
+		}
+	}
+
+	/// <summary>A pick opened at once that no player can fill says none is left and goes no further.</summary>
+	[Fact]
+	public void APickOpenedAtOnceWithNoPlayerLeftOnlySaysSo()
+	{
+		ShellManager shell = Game.OpenMenu();
+		int noneLeft = Game.Shown<DialogOk>();
+		long soft = User.SoftCurrency, hard = User.HardCurrency;
+		DraftPick noPosition = DraftPick.FromXML(Config.DraftPicks.Items.First().ToXML());
+		noPosition.LegalDraftPositions = 0;
+		shell.ShowDraftPickPopup(noPosition, true);
+		Game.RunFrames(5);
+		Assert.Equal(noneLeft + 1, Game.Shown<DialogOk>());
+		Assert.Equal((soft, hard), (User.SoftCurrency, User.HardCurrency));
 		Game.Close<DialogOpenDraftPick>();
 	}
 
