@@ -42,8 +42,16 @@ public class ApplyConsumableDeltaAction : GameAction
 			if( absoluteDelta < 0 ) 
 			{
 				absoluteDelta = -1 * absoluteDelta;
-			}		
-			AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Use (_type, absoluteDelta);
+				AppManager.Instance.StorageManager.UserData.ConsumablesOwned.Use (_type, absoluteDelta);
+			}
+			else
+			{
+				Consumable consumable = AppManager.Instance.StorageManager.Configuration.Consumables.FindByType( _type );
+				for( int i = 0; i < absoluteDelta; i++ )
+				{
+					userData.ConsumablesOwned.Items.Add( consumable );
+				}
+			}
 			Debug.Log ( "Successfully applied consumable delta." );
 			success = true;
 			Finish();

@@ -262,6 +262,9 @@ public class StoreTests
 			Assert.All(dialog.PlayersListRoot.GetComponentsInChildren<UITweener>(true), tween => Assert.False(tween.enabled));
 			Assert.Equal(acquired + 1, Game.Shown<DialogPlayerAcquired>());
 			Game.Close<DialogOpenDraftPick>();
+			// A positive consumable delta gives rings.
+			Assert.True(Answer(cb => SM.ApplyConsumableDelta(ConsumableType.BLUE_RING, 2, cb)));
+			Assert.Equal(rings - 1, User.ConsumablesOwned.HowManyOwned(ConsumableType.BLUE_RING));
 		}
 		finally
 		{
