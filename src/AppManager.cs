@@ -64,6 +64,7 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
     private bool IAPProcessing = false;
     static IIAP _iap = null;
     private int HCReceivedOffline = 0;
+    private int SCReceivedOffline = 0;
     public UIFont RegularFont;
     public UIFont BoldFont;
     private IndexInfo configsBundleInfo = null;
@@ -169,6 +170,11 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
         {
             StorageManager.ApplyCurrencyDelta(ECurrencyType.HARD, HCReceivedOffline, AwardSaved, false);
             HCReceivedOffline = 0;
+        }
+        else if (ShellManager.Instance != null && StorageManager.State == StorageManagerState.Ready && SCReceivedOffline > 0)
+        {
+            StorageManager.ApplyCurrencyDelta(ECurrencyType.SOFT, SCReceivedOffline, AwardSaved, false);
+            SCReceivedOffline = 0;
         }
         if (CustomAndroidUtils.Instance != null)
             CustomAndroidUtils.Instance.HandleUpdates();
@@ -536,6 +542,11 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
         if (ANM_Wrapper.Instance != null)
         {
             ANM_Wrapper.Instance.Enable = pauseStatus;
+            if (pauseStatus)
+            {
+                // In the background, only as the user's setting allows.
+                UpdateNotificationStatus();
+            }
         }
         if (pauseStatus == false)
         {
@@ -896,6 +907,10 @@ public class AppManager : MonoBehaviour, ICoroutineStarter
         if (Instance.StorageManager.State == StorageManagerState.Ready)
         {
             StorageManager.ApplyCurrencyDelta(type, amount, AwardSaved, false);
+        }
+        else if (type == ECurrencyType.SOFT)
+        {
+            SCReceivedOffline += amount;
         }
         else
         {

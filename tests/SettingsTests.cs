@@ -30,6 +30,10 @@ public class SettingsTests
 			bool notify = (notifications == 1) == (press == 2);
 			Assert.Equal(notify, ANM_Wrapper.Instance.Enable);
 			Assert.Equal(notify ? "Turn Off Notifications" : "Turn On Notifications", menu.notificationButtonLable.text);
+			// Going to the background keeps the setting.
+			AppManager.Instance.gameObject.SendMessage("OnApplicationPause", true, SendMessageOptions.RequireReceiver);
+			Assert.Equal(notify, ANM_Wrapper.Instance.Enable);
+			AppManager.Instance.gameObject.SendMessage("OnApplicationPause", false, SendMessageOptions.RequireReceiver);
 		}
 	}
 
