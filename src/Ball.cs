@@ -187,7 +187,7 @@ public class Ball : MonoBehaviour {
 			float alpha= currentTime/duration * (positions.Count-1);
 			int k= Mathf.FloorToInt(alpha);
 			
-			return (positions[k+1]-positions[k]) * positions.Count / duration;
+			return (positions[k+1]-positions[k]) * (positions.Count-1) / duration;
 		}
 		else
 			return Vector3.zero;
@@ -203,7 +203,7 @@ public class Ball : MonoBehaviour {
 			launchTime= Time.time - time;
 		} else {
 			// Switch to Unity Physics
-			Vector3 velocity= (positions[positions.Count-1]-positions[positions.Count-2]) * positions.Count / duration;
+			Vector3 velocity= (positions[positions.Count-1]-positions[positions.Count-2]) * (positions.Count-1) / duration;
 			EnableBallPhysics(true);
 			cachedRigidbody.velocity= velocity;
 			state= State.FlyingFree;
@@ -250,9 +250,9 @@ public class Ball : MonoBehaviour {
 			int k= Mathf.FloorToInt(alpha);
 			float tau= alpha-k;	
 			currentPosition= Vector3.Lerp(positions[k], positions[k+1], tau);
-			// The velocity scales the segment step by Count/duration. For example, a 1 m step with
-			// 11 points over 2 s gives 5.5 m/s.
-			currentVelocity= (positions[k+1]-positions[k]) * positions.Count / duration;
+			// The velocity scales the segment step by (Count-1)/duration. For example, a 1 m step with
+			// 11 points over 2 s gives 5 m/s.
+			currentVelocity= (positions[k+1]-positions[k]) * (positions.Count-1) / duration;
 
 			// Update
 			cachedRigidbody.MovePosition(currentPosition);
@@ -513,7 +513,7 @@ public class Ball : MonoBehaviour {
 		// (assume the ball will not bounce yet - should be improved later)
 		if (positions[positions.Count - 1].y > groundLevel)
 		{
-			Vector3 velocity= (positions[positions.Count-1]-positions[positions.Count-2]) * positions.Count / duration;
+			Vector3 velocity= (positions[positions.Count-1]-positions[positions.Count-2]) * (positions.Count-1) / duration;
 			
 			return TrajectoryManager.CalculateLandingPoint(positions[positions.Count-1], velocity, groundLevel);
 		} 
@@ -532,7 +532,7 @@ public class Ball : MonoBehaviour {
 		}
 		
 		// Default to the last position - not sure if this case can ever happen
-		Vector3 result = (positions[positions.Count - 1] - positions[positions.Count - 2]) * positions.Count / duration;
+		Vector3 result = (positions[positions.Count - 1] - positions[positions.Count - 2]) * (positions.Count - 1) / duration;
 		return TrajectoryManager.CalculateLandingPoint(positions[positions.Count - 1], result, groundLevel);
 	}
 	
@@ -567,7 +567,7 @@ public class Ball : MonoBehaviour {
 				// segment's velocity under gravity. The ground is not clamped on this branch,
 				// unlike the free flight branch below.
 				time = currentTime + time - duration;
-				Vector3 velocity = (positions[positions.Count - 1] - positions[positions.Count - 2]) * positions.Count / duration;
+				Vector3 velocity = (positions[positions.Count - 1] - positions[positions.Count - 2]) * (positions.Count - 1) / duration;
 				result = positions[positions.Count - 1] + velocity * time;
 				result.y += CalculateGravityYOffset(time);
 			}

@@ -57,6 +57,9 @@ public class AtBatTests
 		Vector3 start = ball.Trajectory.First(), flight = ball.Trajectory.Last() - start;
 		Assert.True(start.magnitude < 5f);
 		Assert.InRange((float)(System.Math.Atan2(flight.z, flight.x) * 180 / System.Math.PI), sim.fFinalHitAngleUsed - 0.5f, sim.fFinalHitAngleUsed + 0.5f);
+		// It moves at the path's pace: the flight's ground distance over its duration.
+		Vector3 ground = new Vector3(flight.x, 0f, flight.z);
+		Assert.InRange(Vector3.Dot(ball.CurrentVelocity(), ground.normalized) * ball.Duration / ground.magnitude, 0.99f, 1.01f);
 		Assert.Equal(0, game.Scoreboard.Strikes);
 	}
 
