@@ -8,16 +8,16 @@ namespace DotZLib
 	public interface IZlibNative
 	{
 		/// <summary>
-		/// Buffer arguments are passed as int addresses, so the data must stay pinned for the
-		/// length of each call.
+		/// Buffer arguments are passed as addresses, so the data must stay pinned for the length of
+		/// each call.
 		/// </summary>
 		uint Native_zlibCompileFlags();
 		IntPtr Native_zlibVersion();
 
 		IntPtr Native_gzopen(string name, string mode);
 		int Native_gzclose(IntPtr gzFile);
-		int Native_gzwrite(IntPtr gzFile, int data, int length);
-		int Native_gzread(IntPtr gzFile, int data, int length);
+		int Native_gzwrite(IntPtr gzFile, IntPtr data, int length);
+		int Native_gzread(IntPtr gzFile, IntPtr data, int length);
 		int Native_gzgetc(IntPtr gzFile);
 		int Native_gzputc(IntPtr gzFile, int c);
 
@@ -36,7 +36,7 @@ namespace DotZLib
 		int Native_deflateReset(ref ZStream sz);
 		int Native_deflateEnd(ref ZStream sz);
 
-		uint Native_crc32(uint crc, int data, uint length);
-		uint Native_adler32(uint adler, int data, uint length);
+		uint Native_crc32(uint crc, IntPtr data, uint length);
+		uint Native_adler32(uint adler, IntPtr data, uint length);
 	}
 }

@@ -10,9 +10,6 @@ namespace DotZLib
 	{
 		const string Lib = "libz.so.1";
 
-		// IZlibNative passes buffers as int addresses; they are widened as unsigned 32-bit addresses.
-		static IntPtr Address(int data) { return new IntPtr((long)(uint)data); }
-
 		[DllImport(Lib)] static extern nuint zlibCompileFlags();
 		[DllImport(Lib)] static extern IntPtr zlibVersion();
 		[DllImport(Lib)] static extern IntPtr gzopen(string name, string mode);
@@ -38,8 +35,8 @@ namespace DotZLib
 
 		public IntPtr Native_gzopen(string name, string mode) { return gzopen(name, mode); }
 		public int Native_gzclose(IntPtr gzFile) { return gzclose(gzFile); }
-		public int Native_gzwrite(IntPtr gzFile, int data, int length) { return gzwrite(gzFile, Address(data), (uint)length); }
-		public int Native_gzread(IntPtr gzFile, int data, int length) { return gzread(gzFile, Address(data), (uint)length); }
+		public int Native_gzwrite(IntPtr gzFile, IntPtr data, int length) { return gzwrite(gzFile, data, (uint)length); }
+		public int Native_gzread(IntPtr gzFile, IntPtr data, int length) { return gzread(gzFile, data, (uint)length); }
 		public int Native_gzgetc(IntPtr gzFile) { return gzgetc(gzFile); }
 		public int Native_gzputc(IntPtr gzFile, int c) { return gzputc(gzFile, c); }
 
@@ -54,7 +51,7 @@ namespace DotZLib
 		public int Native_deflateReset(ref ZStream sz) { return deflateReset(ref sz); }
 		public int Native_deflateEnd(ref ZStream sz) { return deflateEnd(ref sz); }
 
-		public uint Native_crc32(uint crc, int data, uint length) { return (uint)crc32(crc, Address(data), length); }
-		public uint Native_adler32(uint adler, int data, uint length) { return (uint)adler32(adler, Address(data), length); }
+		public uint Native_crc32(uint crc, IntPtr data, uint length) { return (uint)crc32(crc, data, length); }
+		public uint Native_adler32(uint adler, IntPtr data, uint length) { return (uint)adler32(adler, data, length); }
 	}
 }
