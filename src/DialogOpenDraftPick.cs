@@ -555,7 +555,8 @@ public class DialogOpenDraftPick : UIDialog
 		if (playerRegular == null)
 		{
 			ShellManager.Instance.ShowNoPlayersAvailablePopup();
-			Close();
+			// Close would wait for a dismiss that a dialog not yet brought in never runs.
+			CloseImmediate();
 			return false;
 		}
 

@@ -279,7 +279,7 @@ public class StoreTests
 	public void APickOpenedAtOnceWithNoPlayerLeftOnlySaysSo()
 	{
 		ShellManager shell = Game.OpenMenu();
-		int noneLeft = Game.Shown<DialogOk>();
+		int noneLeft = Game.Shown<DialogOk>(), open = Game.Shown<DialogOpenDraftPick>();
 		long soft = User.SoftCurrency, hard = User.HardCurrency;
 		DraftPick noPosition = DraftPick.FromXML(Config.DraftPicks.Items.First().ToXML());
 		noPosition.LegalDraftPositions = 0;
@@ -287,7 +287,7 @@ public class StoreTests
 		Game.RunFrames(5);
 		Assert.Equal(noneLeft + 1, Game.Shown<DialogOk>());
 		Assert.Equal((soft, hard), (User.SoftCurrency, User.HardCurrency));
-		Game.Close<DialogOpenDraftPick>();
+		Assert.Equal(open, Game.Shown<DialogOpenDraftPick>());
 	}
 
 	/// <summary>The store row buys a multi-draft and opens every pick in it: five new players, the picks spent.</summary>
