@@ -264,7 +264,7 @@ public class StoreTests
 			Game.Close<DialogOpenDraftPick>();
 			// A positive consumable delta gives rings.
 			Assert.True(Answer(cb => SM.ApplyConsumableDelta(ConsumableType.BLUE_RING, 2, cb)));
-			Assert.Equal(rings - 1, User.ConsumablesOwned.HowManyOwned(ConsumableType.BLUE_RING));
+			Assert.Equal(rings - 3 + 2, User.ConsumablesOwned.HowManyOwned(ConsumableType.BLUE_RING));
 		}
 		finally
 		{
